@@ -1,0 +1,7 @@
+namespace Rentetor.ValleLia.PlayerRun.Narration
+{
+    public interface IDialogIdCondition
+    {
+        bool IsValid(string dialogId);
+    }
+}

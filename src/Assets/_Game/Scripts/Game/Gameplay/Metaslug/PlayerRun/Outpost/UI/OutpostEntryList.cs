@@ -1,0 +1,12 @@
+using Rentetor.Tools.Data.Config;
+using Rentetor.Tools.Values;
+using UnityEngine;
+
+namespace Rentetor.ValleLia.PlayerRun.Outpost
+{
+    [CreateAssetMenu(fileName = "OutpostEntryList", menuName = "MetalSlug/PlayerRun/Outpost/OutpostEntryList")]
+    internal class OutpostEntryList : ListValue<OutpostEntry>
+    {
+
+    }
+}

@@ -1,0 +1,69 @@
+using Rentetor.Tools.FSM;
+using System;
+using System.IO;
+using System.IO.Compression;
+using Rentetor.Helpers.Coroutines;
+using Rentetor.ValleLia.PlayerRun.Profiles;
+using Rentetor.Tools.Extensions;
+using Rentetor.Tools.IMGUI;
+using UnityEngine;
+
+namespace Rentetor.ValleLia.PlayerRun
+{
+    internal class SaveAdminInterface : BaseAdminInterface
+    {
+        [SerializeField] private PlayerSave _save;
+        [SerializeField] private StateActivator _reloadStateActivator;
+
+        protected override void DrawTool(int windowID)
+        {
+            if (Seaven.PlatformManager.Instance is not Seaven.BasicFileAccessPlatformManager manager)
+            {
+                return;
+            }
+            if (GUILayout.Button("Copy Save folder location"))
+            {
+                GUIUtility.systemCopyBuffer = manager.GetSaveFolderPath();
+            }
+            if (GUILayout.Button("Open Save folder"))
+            {
+                Application.OpenURL(@"file:///" + manager.GetSaveFolderPath());
+            }
+            if (GUILayout.Button("Dump Save folder to ZIP"))
+            {
+                try
+                {
+                    string destination = SFB.StandaloneFileBrowser.SaveFilePanel("Archive Destination", String.Empty, "MS Dump", "zip");
+                    ZipFile.CreateFromDirectory(manager.GetSaveFolderPath(), destination);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogError(e);
+                }
+            }
+            if (GUILayout.Button("Load Save from ZIP"))
+            {
+                try
+                {
+                    var files = SFB.StandaloneFileBrowser.OpenFilePanel("Archive", null, "zip", false);
+                    var file = files.SafeGet(0);
+                    if (string.IsNullOrEmpty(file))
+                    {
+                        return;
+                    }
+
+                    if (Directory.Exists(manager.GetSaveFolderPath()))
+                    {
+                        Directory.Delete(manager.GetSaveFolderPath(), true);
+                    }
+                    ZipFile.ExtractToDirectory(file, manager.GetSaveFolderPath());
+                    Run(_save.LoadMeta().Append(_save.Load()).Append(_reloadStateActivator.RequestNextState));
+                }
+                catch (Exception e)
+                {
+                    Debug.LogError(e);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using Rentetor.Tools.GUI;
+
+namespace Rentetor.ValleLia.PlayerRun.Arsenal
+{
+    internal class ArsenalWeaponRewardUI : SelectableUI<ArsenalWeaponReward, ArsenalWeaponRewardReference, ArsenalWeaponRewardUiElement> { }
+}

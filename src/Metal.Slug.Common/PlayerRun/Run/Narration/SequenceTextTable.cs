@@ -1,0 +1,9 @@
+using Rentetor.Tools.Tables;
+
+namespace Rentetor.ValleLia.PlayerRun.Narration
+{
+	public class SequenceTextTable : AssetListTextTable<RegionSequenceSheet>
+	{
+		 
+	}
+}

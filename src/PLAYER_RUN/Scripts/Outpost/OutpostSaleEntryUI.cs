@@ -1,0 +1,9 @@
+using Rentetor.Tools.GUI;
+
+namespace Rentetor.ValleLia.PlayerRun.Outpost
+{
+    class OutpostSaleEntryUI : SelectableUI<OutpostSaleEntry, OutpostSaleEntryReference, OutpostSaleEntryUiElement>
+    {
+
+    }
+}

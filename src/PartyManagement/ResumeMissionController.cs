@@ -1,0 +1,28 @@
+using Rentetor.ValleLia.Characters;
+using Rentetor.Tools.FSM;
+using UnityEngine;
+
+namespace Rentetor.ValleLia.PlayerRun
+{
+    public class ResumeMissionController : StateController
+    {
+        [SerializeField]
+        private PlayerSave _save = null;
+        [SerializeField]
+        private TacticMapContext _context = null;
+        [SerializeField]
+        private FullRunData _fullRunData = null;
+
+        protected override void Activate()
+        {
+        }
+
+        protected override void Deactivate()
+        {
+        }
+
+        protected override void CleanUp()
+        {
+        }
+    }
+}

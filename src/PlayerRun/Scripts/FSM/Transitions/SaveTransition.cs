@@ -1,0 +1,18 @@
+using Rentetor.Tools.FSM;
+using System.Collections;
+using UnityEngine;
+
+namespace Rentetor.ValleLia.PlayerRun
+{
+    public class SaveTransition : TransitionView
+    {
+        #region Fields
+        [SerializeField]
+        private PlayerSave _save = default;
+        #endregion
+
+        #region Main
+        protected override IEnumerator GetRun() => _save.Save();
+		#endregion
+	}
+}

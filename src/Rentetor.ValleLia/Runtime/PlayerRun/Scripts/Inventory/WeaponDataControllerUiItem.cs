@@ -1,0 +1,18 @@
+using System;
+using Rentetor.Tools.GUI;
+using Rentetor.Tools.GUI.List;
+using Rentetor.Tools.GUI.List.RentetorTools.UI.List;
+using Rentetor.Tools;
+using UnityEngine;
+
+namespace Rentetor.ValleLia.PlayerRun.UI
+{
+    partial class WeaponDataControllerUIItem : UIControllerItem<WeaponDataContext, WeaponDataContextReference, WeaponDataUiElement, WeaponDataView>
+    {
+    }
+    [Serializable]
+    partial class WeaponDataUIPooler : BehaviourPooler<WeaponDataControllerUIItem>
+    {
+        public WeaponDataUIPooler(int initialCount) : base(initialCount) { }
+    }
+}

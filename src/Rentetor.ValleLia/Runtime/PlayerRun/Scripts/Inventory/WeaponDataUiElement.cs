@@ -1,0 +1,9 @@
+using Rentetor.Tools.GUI;
+
+namespace Rentetor.ValleLia.PlayerRun.UI
+{
+    abstract class WeaponDataUiElement : SelectableUiElement<WeaponDataContext>
+    {
+        
+    }
+}

@@ -1,0 +1,6 @@
+using Rentetor.Tools.GUI;
+
+namespace Rentetor.ValleLia.PlayerRun.Rerolls
+{
+    public abstract class RerollUiElement : SelectableUiElement<Reroll> { }
+}

@@ -1,0 +1,6 @@
+using Rentetor.Tools.GUI;
+
+namespace Rentetor.ValleLia.PlayerRun.ArsenalMod
+{
+    internal class ArsenalModRewardUI : SelectableUI<ArsenalModReward, ArsenalModRewardReference, ArsenalModRewardUiElement> { }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using System.Collections.Generic;
+using Rentetor.Tools.FSM;
+using Sirenix.OdinInspector;
+
+namespace Rentetor.ValleLia.PlayerRun.Profiles
+{
+  internal class LimitProfileCount : ACollectionCountFsmCondition<List<ProfileEntry>, ProfileListValue>
+  { }
+}
