@@ -1,20 +1,174 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text;
+using Rentetor.Tools.FSM;
+using Seaven;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
 
 namespace PlayerRun.Host
 {
-    /// <summary>Sets up the game's assets and scene objects, runs frames and carries out the input lines.</summary>
-    public class GameHost
+    /// <summary>
+    /// Does the Unity player's part: sets up the game's assets and scene objects, runs frames,
+    /// carries out the player's input lines and prints what the screen shows.
+    /// </summary>
+    internal class GameHost
     {
-        public string SaveFolder { get; }
+        private const int MaxFramesPerLine = 3000;
+        private const string PlatformPrompt = "Start";
 
-        public GameHost(string saveFolder)
+        public string SaveFolder { get; }
+        public Scene Scene { get; private set; }
+        public TransitionsController Flow => Scene.Flow;
+
+        /// <summary>A platform that needs the user's engagement (a console: "press start", sign-in, switch user).</summary>
+        public bool Console { get; }
+
+        private static UserEngagementManager Engagement => PlatformManager.Instance.GetUserEngagementManager();
+
+        public GameHost(string saveFolder, bool console = false)
         {
-            SaveFolder = saveFolder;
-            Directory.CreateDirectory(saveFolder);
+            Console = console;
+            SaveFolder = Path.GetFullPath(saveFolder);
+            Directory.CreateDirectory(SaveFolder);
         }
 
-        public string Start() => "state: (none)\n";
+        /// <summary>Loads the game: its assets and scene, then runs frames until it waits for the player.</summary>
+        public string Start()
+        {
+            PlayerLoopStandIn.Reset();
+            Application.persistentDataPath = SaveFolder;
+            PlatformManager.Instance = null;
+            Engagement.NeedEngagement = Console;
+            Scene = Scene.Build();
+            RunUntilIdle();
+            return Screen();
+        }
 
-        public string Input(string line) => "unknown input: " + line + "\n";
+        /// <summary>Carries out one input line, runs frames until the game is idle, then prints the screen.</summary>
+        public string Input(string line)
+        {
+            string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            string error = words.Length == 0 ? "empty line" : words[0] switch
+            {
+                "press" when words.Length >= 2 => Press(string.Join(' ', words.Skip(1))),
+                "type" when words.Length >= 2 => Type(words[1], words.Length > 2 ? words[2] : string.Empty),
+                "pick" when words.Length == 3 => Pick(words[1], words[2]),
+                "wait" when words.Length == 2 => Wait(words[1]),
+                _ => "unknown input: " + line.Trim(),
+            };
+            if (error != null) return error + "\n";
+            RunUntilIdle();
+            return Screen();
+        }
+
+        #region Input
+
+        private string Press(string name)
+        {
+            if (name == PlatformPrompt && Engagement.Prompting)
+            {
+                Engagement.Engage();
+                return null;
+            }
+            Button button = ActiveButtons().FirstOrDefault(b => b.name == name && b.interactable)
+                            ?? ActiveButtons().FirstOrDefault(b => b.name == name);
+            if (button != null)
+            {
+                if (!button.interactable) return $"button {name} can't be pressed now";
+                button.onClick.Invoke();
+                return null;
+            }
+            if (IMGUIStandIn.Labels.Contains(name))
+            {
+                IMGUIStandIn.Press(name);
+                return null;
+            }
+            return $"no button {name} on screen";
+        }
+
+        private string Type(string name, string text)
+        {
+            TMP_InputField field = Scene.Root.GetComponentsInChildren<TMP_InputField>(false).FirstOrDefault(f => f.name == name);
+            if (field == null) return $"no input field {name} on screen";
+            field.text = text;
+            field.onSubmit.Invoke(field.text);
+            return null;
+        }
+
+        private string Pick(string name, string number)
+        {
+            if (!int.TryParse(number, out int index) || index < 0) return $"not an entry number: {number}";
+            GameObject list = Scene.Root.GetComponentsInChildren<Transform>(false).Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+            if (list == null) return $"no list {name} on screen";
+            // An entry is a child holding buttons; its first button picks it.
+            List<Button> entries = new List<Button>();
+            foreach (Transform child in list.transform)
+            {
+                if (!child.gameObject.activeInHierarchy) continue;
+                Button button = child.GetComponentInChildren<Button>(false);
+                if (button != null) entries.Add(button);
+            }
+            if (index >= entries.Count) return $"list {name} has {entries.Count} entries";
+            if (!entries[index].interactable) return $"entry {index} of {name} can't be picked now";
+            entries[index].onClick.Invoke();
+            return null;
+        }
+
+        private string Wait(string frames)
+        {
+            if (!int.TryParse(frames, out int count) || count < 0) return $"not a frame count: {frames}";
+            for (int i = 0; i < count; i++) PlayerLoopStandIn.RunFrame();
+            return null;
+        }
+
+        #endregion
+
+        #region Frames and screen
+
+        /// <summary>Runs frames until no coroutine or transition runs and a press has been consumed (bounded).</summary>
+        public void RunUntilIdle()
+        {
+            int frames = 0;
+            do
+            {
+                PlayerLoopStandIn.RunFrame();
+                frames++;
+            } while (frames < MaxFramesPerLine && (frames < 2 || !PlayerLoopStandIn.IsIdle || Flow.IsTransitionRunning || IMGUIStandIn.PressPending));
+        }
+
+        private IEnumerable<Button> ActiveButtons() => Scene.Root.GetComponentsInChildren<Button>(false);
+
+        /// <summary>The active state and what the screen shows: texts, buttons, input fields, admin-menu labels.</summary>
+        public string Screen()
+        {
+            var screen = new StringBuilder();
+            screen.Append("state: ").Append(Flow.Current != null ? Flow.Current.name : "(none)").Append('\n');
+            foreach (Component element in Scene.Root.GetComponentsInChildren<Component>(false))
+            {
+                switch (element)
+                {
+                    case TMP_InputField input:
+                        screen.Append("  input ").Append(input.name).Append(": ").Append(input.text).Append('\n');
+                        break;
+                    case TMP_Text text when !string.IsNullOrEmpty(text.text) && text.GetComponentInParent<TMP_InputField>() == null:
+                        screen.Append("  ").Append(text.text).Append('\n');
+                        break;
+                    case Button button:
+                        screen.Append("  [").Append(button.name).Append(button.interactable ? "]" : "] (disabled)").Append('\n');
+                        break;
+                }
+            }
+            if (Engagement.Prompting)
+                screen.Append("  platform: press [").Append(PlatformPrompt).Append("] to sign in\n");
+            foreach (string label in IMGUIStandIn.Labels)
+                screen.Append("  admin: ").Append(label).Append('\n');
+            return screen.ToString();
+        }
+
+        #endregion
     }
 }

@@ -1,11 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Rentetor.ValleLia.Characters;
-using Rentetor.ValleLia.TeamSelection.Repositories;
-using Rentetor.ValleLia.Characters.Stats;
-using Rentetor.ValleLia.PlayerRun.Bosses;
-using Rentetor.ValleLia.PlayerRun.Campaigns;
-using Rentetor.ValleLia.PlayerRun.StrategicMap;
 using Rentetor.Tools;
 using UnityEngine;
 

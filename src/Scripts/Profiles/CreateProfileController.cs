@@ -1,7 +1,5 @@
 using System;
-using Cysharp.Threading.Tasks;
 using Rentetor.Helpers.Coroutines;
-using Sirenix.OdinInspector;
 using Rentetor.Tools;
 using Rentetor.Tools.FSM;
 using Rentetor.Tools.GUI;
@@ -10,7 +8,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
-using Void = Rentetor.Tools.Void;
 using Values;
 using Object = UnityEngine.Object;
 

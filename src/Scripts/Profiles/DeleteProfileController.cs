@@ -1,15 +1,12 @@
 using System;
 using System.Collections;
-using Cysharp.Threading.Tasks;
 using Rentetor.Helpers.Coroutines;
-using Sirenix.OdinInspector;
 using Rentetor.Tools;
 using Rentetor.Tools.FSM;
 using Rentetor.Tools.GUI;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Void = Rentetor.Tools.Void;
 
 namespace Rentetor.ValleLia.PlayerRun.Profiles
 {

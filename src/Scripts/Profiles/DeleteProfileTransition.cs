@@ -1,16 +1,12 @@
 using System;
 using System.Collections;
-using Cysharp.Threading.Tasks;
-using DG.Tweening;
 using Rentetor.Helpers.Coroutines;
 using Rentetor.Tools;
 using Rentetor.Tools.References;
-using Sirenix.OdinInspector;
 using Rentetor.Tools.FSM;
 using Rentetor.Tools.GUI;
 using UnityEngine;
 using UnityEngine.Events;
-using Void = Rentetor.Tools.Void;
 
 namespace Rentetor.ValleLia.PlayerRun.Profiles
 {

@@ -1,4 +1,3 @@
-using Cysharp.Threading.Tasks;
 using Rentetor.Helpers.Coroutines;
 using Rentetor.Tools.FSM;
 using UnityEngine;

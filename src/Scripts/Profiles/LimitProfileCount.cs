@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Rentetor.Tools.FSM;
-using Sirenix.OdinInspector;
 
 namespace Rentetor.ValleLia.PlayerRun.Profiles
 {

@@ -1,5 +1,4 @@
 using Values;
-using Sirenix.OdinInspector;
 using UnityEngine;
 
 namespace Rentetor.ValleLia.PlayerRun.Profiles

@@ -1,7 +1,6 @@
 using Rentetor.Tools;
 using Rentetor.Tools.GUI;
 using Rentetor.Tools.References;
-using Sirenix.OdinInspector;
 using UnityEngine;
 using UnityEngine.Serialization;
 

@@ -1,6 +1,5 @@
 using Rentetor.ValleLia.PlayerRun.Profiles;
 using Rentetor.Tools.GUI;
-using Sirenix.OdinInspector;
 using UnityEngine;
 
 namespace Rentetor.ValleLia.PlayerRun.Profiles

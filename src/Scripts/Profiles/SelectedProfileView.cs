@@ -1,7 +1,6 @@
 using Rentetor.ValleLia.PlayerRun.Profiles;
 using Rentetor.Tools;
 using Rentetor.Tools.References;
-using Sirenix.OdinInspector;
 using TMPro;
 using UnityEngine;
 

@@ -10,9 +10,7 @@ using Rentetor.Tools.Tables;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using static Rentetor.ValleLia.PlayerRun.BarracksEntry;
 using static Rentetor.ValleLia.PlayerRun.MacroData;
-using static Rentetor.Tools.Logger;
 
 namespace Rentetor.ValleLia.PlayerRun
 {

@@ -60,5 +60,5 @@ namespace Rentetor.ValleLia.PlayerRun.Rerolls
 
     public class RerollList : Values.ListValue<Reroll> { }
 
-    public class RerollReference : References.Reference<Reroll> { }
+    public class RerollReference : Tools.References.Reference<Reroll> { }
 }

@@ -1,10 +1,5 @@
 using System;
-using DG.Tweening;   
 using Rentetor.ValleLia.Characters;
-using Rentetor.ValleLia.Dialogs;
-using Rentetor.ValleLia.Localization;
-using Rentetor.ValleLia.PlayerRun.Battle;
-using Rentetor.ValleLia.PlayerRun.Campaigns;
 using Rentetor.ValleLia.StrategicMap;
 using Rentetor.Tools;
 using Rentetor.Tools.Extensions;

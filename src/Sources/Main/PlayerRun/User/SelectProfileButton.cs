@@ -1,7 +1,7 @@
 using System;
 using Rentetor.Tools.FSM;
 using Rentetor.Tools.GUI;
-using Elmetra;
+using Seaven;
 using UnityEngine;
 
 public class SelectProfileButton : MonoBehaviour

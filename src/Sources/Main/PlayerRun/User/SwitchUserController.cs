@@ -1,6 +1,6 @@
 using Rentetor.Tools.FSM;
 using Rentetor.Tools.Inputs;
-using Elmetra;
+using Seaven;
 using UnityEngine;
 using UnityEngine.InputSystem;
 

@@ -1,6 +1,5 @@
 using Rentetor.Tools;
 using Rentetor.Tools.GUI;
-using Rentetor.Tools.GUI.Popups;
 using System;
 
 using Rentetor.Tools.Localization;

@@ -1,0 +1,84 @@
+using System;
+using System.Collections.Generic;
+
+namespace Rentetor
+{
+    public static class ListExtensions
+    {
+        /// <summary>The count, 0 for a null collection.</summary>
+        public static int SafeCount<T>(this IReadOnlyCollection<T> collection) => collection?.Count ?? 0;
+
+        /// <summary>Removes and gives the last element (default when empty).</summary>
+        public static T RemoveAndGetLast<T>(this List<T> list)
+        {
+            if (list == null || list.Count == 0) return default;
+            T last = list[list.Count - 1];
+            list.RemoveAt(list.Count - 1);
+            return last;
+        }
+
+        public static bool TryFind<T>(this List<T> list, Predicate<T> match, out T found)
+        {
+            int index = list?.FindIndex(match) ?? -1;
+            found = index >= 0 ? list[index] : default;
+            return index >= 0;
+        }
+
+        /// <summary>Removes and gives an element picked with UnityEngine.Random; false when the list is empty.</summary>
+        public static bool TryRandomPop<T>(this List<T> list, out T item)
+        {
+            if (list == null || list.Count == 0)
+            {
+                item = default;
+                return false;
+            }
+            int index = UnityEngine.Random.Range(0, list.Count);
+            item = list[index];
+            list.RemoveAt(index);
+            return true;
+        }
+
+        /// <summary>Adds the items that are not null (nor destroyed objects).</summary>
+        public static void AddRangeNotNull<T>(this ICollection<T> collection, IEnumerable<T> items)
+        {
+            if (items == null) return;
+            foreach (T item in items)
+            {
+                if (!(item is UnityEngine.Object unityObject ? unityObject == null : item == null)) collection.Add(item);
+            }
+        }
+
+        /// <summary>Shuffles in place with UnityEngine.Random (Fisher-Yates).</summary>
+        public static void Shuffle<T>(this IList<T> list)
+        {
+            for (int i = list.Count - 1; i > 0; i--)
+            {
+                int j = UnityEngine.Random.Range(0, i + 1);
+                (list[i], list[j]) = (list[j], list[i]);
+            }
+        }
+
+        /// <summary>Inserts at <paramref name="index"/>, or adds at the end when the index is out of range.</summary>
+        public static void SafeInsert<T>(this List<T> list, int index, T item)
+        {
+            if (index >= 0 && index <= list.Count) list.Insert(index, item);
+            else list.Add(item);
+        }
+
+        /// <summary>An element picked with UnityEngine.Random (default when empty).</summary>
+        public static T Random<T>(this IList<T> list)
+            => list == null || list.Count == 0 ? default : list[UnityEngine.Random.Range(0, list.Count)];
+
+        public static bool InRange<T>(this IList<T> list, int index) => list != null && index >= 0 && index < list.Count;
+
+        public static bool TryGet<T>(this IList<T> list, int index, out T item)
+        {
+            bool inRange = list.InRange(index);
+            item = inRange ? list[index] : default;
+            return inRange;
+        }
+
+        /// <summary>The elements' ToString joined by <paramref name="separator"/>.</summary>
+        public static string ConcatToString<T>(this IEnumerable<T> items, string separator) => items == null ? string.Empty : string.Join(separator, items);
+    }
+}

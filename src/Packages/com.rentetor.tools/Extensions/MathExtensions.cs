@@ -1,0 +1,13 @@
+namespace Rentetor
+{
+    public static class MathExtensions
+    {
+        /// <summary>The remainder of value / modulo, in [0, modulo) even for a negative value (0 for a modulo of 0).</summary>
+        public static int PositiveModulo(this int value, int modulo)
+        {
+            if (modulo == 0) return 0;
+            int remainder = value % modulo;
+            return remainder < 0 ? remainder + System.Math.Abs(modulo) : remainder;
+        }
+    }
+}

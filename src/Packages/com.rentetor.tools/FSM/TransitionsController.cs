@@ -1,0 +1,75 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Rentetor.Tools.FSM
+{
+    /// <summary>
+    /// Runs a flow: its states are GameObjects under this one, only the current one active. A change of state runs
+    /// as a coroutine: the current state is deactivated, its transitions run in order, then it is cleaned up and
+    /// hidden and the next state is shown, registered, prepared and activated.
+    /// </summary>
+    public class TransitionsController : MonoBehaviour
+    {
+        [SerializeField] private StateController _initialState;
+
+        private readonly List<TransitionView> _currentTransitions = new List<TransitionView>();
+
+        public StateController Current { get; private set; }
+
+        public bool IsTransitionRunning { get; private set; }
+
+        public IReadOnlyList<TransitionView> CurrentTransitions => _currentTransitions;
+
+        private void Start()
+        {
+            Request(_initialState, null);
+        }
+
+        private void Update()
+        {
+            if (!IsTransitionRunning && Current != null)
+            {
+                Current.UpdateState();
+            }
+        }
+
+        /// <summary>Moves the flow to <paramref name="target"/> through <paramref name="transitions"/>; refused while a change runs.</summary>
+        public bool Request(StateController target, IList<TransitionView> transitions)
+        {
+            if (IsTransitionRunning || target == null) return false;
+            IsTransitionRunning = true;
+            _currentTransitions.Clear();
+            if (transitions != null) _currentTransitions.AddRange(transitions);
+            StartCoroutine(RunTransition(target));
+            return true;
+        }
+
+        /// <summary>Called when a change of state starts (true) and when it ends (false).</summary>
+        protected virtual void OnTransitionRunning(bool transitionRunning)
+        {
+        }
+
+        private IEnumerator RunTransition(StateController target)
+        {
+            StateController previous = Current;
+            if (previous != null) previous.ExitState();
+            OnTransitionRunning(true);
+            foreach (TransitionView transition in _currentTransitions.ToArray())
+            {
+                if (transition != null) yield return transition.Run();
+            }
+            if (previous != null)
+            {
+                previous.EndState();
+                previous.gameObject.SetActive(false);
+            }
+            Current = target;
+            target.gameObject.SetActive(true);
+            target.EnterState();
+            _currentTransitions.Clear();
+            IsTransitionRunning = false;
+            OnTransitionRunning(false);
+        }
+    }
+}

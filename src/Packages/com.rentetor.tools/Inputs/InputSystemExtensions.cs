@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine.InputSystem;
+
+namespace Rentetor.Tools.Inputs
+{
+    public static class InputSystemExtensions
+    {
+        private static readonly Dictionary<Action<InputAction>, Action<InputAction.CallbackContext>> Performs =
+            new Dictionary<Action<InputAction>, Action<InputAction.CallbackContext>>();
+
+        /// <summary>Adds (toggle true) or removes (toggle false) a callback called when the action is performed.</summary>
+        public static void SafeRegisterPerform(this InputActionValueRef input, Action<InputAction> callback, bool toggle)
+        {
+            RegisterPerform(input?.GetValue, callback, toggle);
+        }
+
+        /// <summary>The same, remembering in <paramref name="registered"/> the action registered on, so it is the one unregistered.</summary>
+        public static void SafeRegisterPerform(this InputActionValueRef input, ref InputAction registered, Action<InputAction> callback, bool toggle)
+        {
+            RegisterPerform(registered, callback, false);
+            registered = toggle ? input?.GetValue : null;
+            RegisterPerform(registered, callback, true);
+        }
+
+        private static void RegisterPerform(InputAction action, Action<InputAction> callback, bool toggle)
+        {
+            if (action == null || callback == null) return;
+            if (!Performs.TryGetValue(callback, out Action<InputAction.CallbackContext> perform))
+            {
+                perform = context => callback(context.action);
+                Performs[callback] = perform;
+            }
+            action.performed -= perform;
+            if (toggle) action.performed += perform;
+        }
+    }
+}

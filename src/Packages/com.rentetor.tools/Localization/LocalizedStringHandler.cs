@@ -1,0 +1,40 @@
+using System;
+using UnityEngine;
+using UnityEngine.Localization;
+using UnityEngine.Localization.Settings;
+using UnityEngine.Localization.Tables;
+
+namespace Rentetor.Tools.Localization
+{
+    /// <summary>A localized text: a table entry, giving its text in the language in use (its key when no table holds it).</summary>
+    [Serializable]
+    public class LocalizedStringHandler
+    {
+        [SerializeField] private LocalizedString _string = new LocalizedString();
+
+        public LocalizedStringHandler(TableReference table, string key) => _string = new LocalizedString(table, key);
+
+        public string GetKey()
+        {
+            TryGetSharedEntry(out SharedTableData table, out _);
+            return _string.TableEntryReference.ResolveKeyName(table);
+        }
+
+        public string GetLocalizedString(bool warnIfMissing)
+        {
+            if (warnIfMissing && !TryGetSharedEntry(out _, out _))
+            {
+                Debug.LogWarning($"No localized entry for {_string}");
+            }
+            return _string.GetLocalizedString();
+        }
+
+        /// <summary>The shared keys of the entry's table and the entry among them.</summary>
+        public bool TryGetSharedEntry(out SharedTableData table, out SharedTableData.SharedTableEntry entry)
+        {
+            table = LocalizationSettings.StringDatabase.GetTable(_string.TableReference)?.SharedData;
+            entry = table?.GetEntryFromReference(_string.TableEntryReference);
+            return entry != null;
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+
+namespace Rentetor.Tools.References
+{
+    /// <summary>An asset holding one object (the selected profile, character...); its listeners are called each time it is set.</summary>
+    public class Reference<T> : RentetorScriptableObject
+    {
+        [NonSerialized] private T _object;
+        [NonSerialized] private Listeners _listeners;
+
+        public T Object => _object;
+
+        public void SetObject(T value)
+        {
+            _object = value;
+            _listeners?.Invoke();
+        }
+
+        public void Reset() => SetObject(default);
+
+        /// <summary>Adds (toggle true) or removes (toggle false) the <paramref name="owner"/>'s change callback.</summary>
+        public void Listen(object owner, Action callback, bool toggle) => (_listeners ??= new Listeners()).Listen(owner, callback, toggle);
+    }
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+namespace Rentetor.Tools.ValueTarget
+{
+    /// <summary>A component that shows a value it is given (a color on graphics, a number in a text...).</summary>
+    public abstract class ValueTarget<T> : MonoBehaviour
+    {
+        [SerializeField] private T _value;
+
+        public T Value => _value;
+
+        public void SetValue(T value)
+        {
+            _value = value;
+            UpdateTarget(value);
+        }
+
+        /// <summary>Shows <paramref name="value"/>.</summary>
+        protected abstract void UpdateTarget(T value);
+
+        protected virtual void AdditionalRegister(bool toggle)
+        {
+        }
+
+        private void OnEnable() => AdditionalRegister(true);
+
+        private void OnDisable() => AdditionalRegister(false);
+    }
+}

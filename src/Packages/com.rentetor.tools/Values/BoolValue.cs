@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Values
+{
+    [CreateAssetMenu(fileName = "BoolValue", menuName = "Rentetor/Values/BoolValue")]
+    public class BoolValue : Value<bool>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Values
+{
+    [CreateAssetMenu(fileName = "ColorGradientValue", menuName = "Rentetor/Values/ColorGradientValue")]
+    public class ColorGradientValue : Value<Gradient>
+    {
+    }
+}

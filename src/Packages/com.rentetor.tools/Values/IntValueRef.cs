@@ -1,0 +1,12 @@
+using System;
+
+namespace Values
+{
+    [Serializable]
+    public class IntValueRef : ValueReference<int, IntValue>
+    {
+        public IntValueRef(int value) : base(value)
+        {
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Values;
+
+namespace Rentetor
+{
+    public static class ValueExtensions
+    {
+        public static T SafeGetValue<T>(this Value<T> value) => value != null ? value.GetValue : default;
+
+        public static T SafeGetOrDefault<T, TValue>(this ValueReference<T, TValue> reference, T defaultValue = default) where TValue : Value<T>
+        {
+            return reference != null ? reference.GetValue : defaultValue;
+        }
+    }
+}

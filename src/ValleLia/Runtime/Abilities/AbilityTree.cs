@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+
+namespace Rentetor.ValleLia.Abilities
+{
+    /// <summary>
+    /// The abilities a character can learn at each level, when level ups don't use pools.
+    /// </summary>
+    [Serializable]
+    public class AbilityTree
+    {
+        [Serializable]
+        public class Level
+        {
+            public int level;
+            public List<Ability> abilities = new List<Ability>();
+        }
+
+        public List<Level> levels = new List<Level>();
+
+        public int LevelMax
+        {
+            get
+            {
+                int max = 0;
+                foreach (Level level in levels)
+                {
+                    max = Math.Max(max, level.level);
+                }
+
+                return max;
+            }
+        }
+    }
+}

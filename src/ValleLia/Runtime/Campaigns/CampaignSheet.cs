@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using Rentetor.Tools;
+using UnityEngine;
+
+namespace Rentetor.ValleLia.Campaigns
+{
+    /// <summary>A campaign (a way): its regions, played in order.</summary>
+    [CreateAssetMenu(fileName = "CampaignSheet", menuName = "ValleLia/Campaigns/CampaignSheet")]
+    public class CampaignSheet : RentetorScriptableObject
+    {
+        [SerializeField] private List<RegionSheet> _regions = new List<RegionSheet>();
+
+        public string UniqueId => name;
+        public int RegionCount => _regions.Count;
+
+        public bool TryGetRegion(int index, out RegionSheet region)
+        {
+            region = _regions.SafeGetWithDefault(index);
+            return region.IsNotNull();
+        }
+
+        public bool IsLastRegion(RegionSheet region) => region.IsNotNull() && _regions.Count > 0 && _regions[_regions.Count - 1] == region;
+
+        public void FillRegions(List<RegionSheet> regions) => regions.AddRange(_regions);
+
+        public PoolableList<RegionSheet> PoolRegions(out List<RegionSheet> regions)
+        {
+            PoolableList<RegionSheet> pool = PoolableList<RegionSheet>.Pool(out regions);
+            FillRegions(regions);
+            return pool;
+        }
+    }
+}

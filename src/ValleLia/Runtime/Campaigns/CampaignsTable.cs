@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using Rentetor.Tools;
+using UnityEngine;
+
+namespace Rentetor.ValleLia.Campaigns
+{
+    /// <summary>All the campaigns, found by id; their regions found by id.</summary>
+    [CreateAssetMenu(fileName = "CampaignsTable", menuName = "ValleLia/Campaigns/CampaignsTable")]
+    public class CampaignsTable : RentetorScriptableObject
+    {
+        [SerializeField] private List<CampaignSheet> _campaigns = new List<CampaignSheet>();
+
+        public CampaignSheet GetSheet(string uniqueId)
+        {
+            if (uniqueId.IsNullOrEmpty()) return null;
+            foreach (CampaignSheet campaign in _campaigns)
+            {
+                if (campaign.IsNotNull() && campaign.UniqueId == uniqueId) return campaign;
+            }
+            return null;
+        }
+
+        /// <summary>Adds the regions of the given ids, in the ids' order.</summary>
+        public void Fill(List<string> regionIds, List<RegionSheet> regions)
+        {
+            using (PoolableList<RegionSheet>.Pool(out List<RegionSheet> all))
+            {
+                foreach (CampaignSheet campaign in _campaigns)
+                {
+                    campaign.Safe()?.FillRegions(all);
+                }
+                foreach (string id in regionIds)
+                {
+                    RegionSheet region = all.Find(r => r.IsNotNull() && r.UniqueId == id);
+                    if (region.IsNotNull()) regions.Add(region);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+using System.Collections.Generic;
+using Rentetor.ValleLia.Abilities;
+using Rentetor.ValleLia.Weapons;
+
+namespace Rentetor.ValleLia.Characters
+{
+    /// <summary>
+    /// The abilities and weapons a character can start a run with.
+    /// </summary>
+    [Serializable]
+    public class StartingKit
+    {
+        public List<Ability> abilities = new List<Ability>();
+        public List<WeaponSheet> weapons = new List<WeaponSheet>();
+    }
+}

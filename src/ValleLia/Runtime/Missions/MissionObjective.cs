@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Rentetor.ValleLia.Missions
+{
+    /// <summary>An objective of a mission (its asset name is its id in the save).</summary>
+    [CreateAssetMenu(fileName = "MissionObjective", menuName = "ValleLia/Missions/MissionObjective")]
+    public class MissionObjective : RentetorScriptableObject
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace Rentetor.ValleLia.Pathfinding
+{
+    /// <summary>A side of a room or tile.</summary>
+    public enum EDirection
+    {
+        North,
+        East,
+        South,
+        West
+    }
+}

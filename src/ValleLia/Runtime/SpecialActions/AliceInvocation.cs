@@ -1,0 +1,19 @@
+using Rentetor.ValleLia.TacticMap;
+using UnityEngine;
+
+namespace Rentetor.ValleLia.SpecialActions
+{
+    /// <summary>The special action summoning Alice for some turns: the unit it summoned and how long it has been there.</summary>
+    [CreateAssetMenu(fileName = "AliceInvocation", menuName = "ValleLia/SpecialActions/AliceInvocation")]
+    public class AliceInvocation : RentetorScriptableObject
+    {
+        [SerializeField] private int _currentDurationInTurns;
+
+        private CharacterInstance _instance;
+
+        public string UniqueId => name;
+        public int CurrentDurationInTurns => _currentDurationInTurns;
+
+        public bool IsInstance(CharacterInstance unit) => unit != null && unit == _instance;
+    }
+}

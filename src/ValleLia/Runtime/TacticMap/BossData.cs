@@ -1,0 +1,21 @@
+using System;
+using UnityEngine;
+
+namespace Rentetor.ValleLia.TacticMap
+{
+    /// <summary>The saved form of the mission's boss, if it has one: its id and where it stands.</summary>
+    [Serializable]
+    public struct BossData
+    {
+        public bool hasBoss;
+        public string id;
+        public Vector3 position;
+
+        public BossData(BossInstance boss)
+        {
+            hasBoss = boss != null;
+            id = hasBoss ? boss.name : null;
+            position = hasBoss ? boss.transform.position : Vector3.zero;
+        }
+    }
+}

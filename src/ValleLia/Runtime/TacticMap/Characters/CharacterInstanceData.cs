@@ -1,0 +1,22 @@
+using System;
+
+namespace Rentetor.ValleLia.TacticMap.Characters
+{
+    /// <summary>The saved form of a unit in a mission: who it is, whether it stands, and whether and when it fell.</summary>
+    [Serializable]
+    public struct CharacterInstanceData
+    {
+        public string characterId;
+        public bool alive;
+        public bool canRevive;
+        public int turnOfDeath;
+
+        public CharacterInstanceData(CharacterInstance unit, bool canRevive, int turnOfDeath)
+        {
+            characterId = unit.Sheet.Safe()?.UniqueId;
+            alive = unit.Alive;
+            this.canRevive = canRevive;
+            this.turnOfDeath = turnOfDeath;
+        }
+    }
+}

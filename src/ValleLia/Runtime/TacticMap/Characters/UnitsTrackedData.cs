@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Rentetor.ValleLia.TacticMap.Characters
+{
+    /// <summary>What happened to the units during the mission: the turn each fallen unit fell.</summary>
+    [CreateAssetMenu(fileName = "UnitsTrackedData", menuName = "ValleLia/TacticMap/UnitsTrackedData")]
+    public class UnitsTrackedData : RentetorScriptableObject
+    {
+        private readonly Dictionary<CharacterInstance, int> _turnOfDeath = new Dictionary<CharacterInstance, int>();
+
+        /// <summary>The turn the unit fell, -1 if it did not.</summary>
+        public int TurnOfDeath(CharacterInstance unit) => unit != null && _turnOfDeath.TryGetValue(unit, out int turn) ? turn : -1;
+
+        public void Clear() => _turnOfDeath.Clear();
+
+        public ExtraUnitsData Save()
+        {
+            ExtraUnitsData data = new ExtraUnitsData { deaths = new List<ExtraUnitsData.Death>(_turnOfDeath.Count) };
+            foreach (KeyValuePair<CharacterInstance, int> pair in _turnOfDeath)
+            {
+                data.deaths.Add(new ExtraUnitsData.Death { unitId = pair.Key.ToString(), turn = pair.Value });
+            }
+            return data;
+        }
+    }
+}

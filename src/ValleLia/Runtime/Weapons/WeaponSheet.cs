@@ -1,0 +1,27 @@
+using Rentetor.ValleLia.Characteristics;
+using UnityEngine;
+
+namespace Rentetor.ValleLia.Weapons
+{
+    /// <summary>
+    /// A weapon's asset: its id, name, system and the base values of its characteristics (ammo, damage...).
+    /// </summary>
+    [CreateAssetMenu(fileName = "WeaponSheet", menuName = "ValleLia/Weapons/WeaponSheet")]
+    public class WeaponSheet : RentetorScriptableObject
+    {
+        [SerializeField] private string _displayName;
+        [SerializeField] private WeaponSystem _system;
+        [SerializeField] private CharacteristicValues _characteristics = new CharacteristicValues();
+
+        public string UniqueId => name;
+        public string DisplayName => string.IsNullOrEmpty(_displayName) ? name : _displayName;
+        public WeaponSystem System => _system;
+
+        public int GetValue(Characteristic characteristic, Modifiers modifiers = null)
+        {
+            return _characteristics.GetValue(characteristic, modifiers);
+        }
+
+        public override string ToString() => UniqueId;
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for Unity's Screen (not the engine): a fixed 1920x1080 screen.
+namespace UnityEngine
+{
+    public static class Screen
+    {
+        public static int width { get; set; } = 1920;
+        public static int height { get; set; } = 1080;
+    }
+}
