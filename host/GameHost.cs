@@ -56,7 +56,7 @@ namespace PlayerRun.Host
             {
                 "press" when words.Length >= 2 => Press(string.Join(' ', words.Skip(1))),
                 "type" when words.Length >= 2 => Type(words[1], words.Length > 2 ? words[2] : string.Empty),
-                "pick" when words.Length == 3 => Pick(words[1], words[2]),
+                "pick" when words.Length == 3 => Pick(words[1], words[2].Split(' ', 2)),
                 "wait" when words.Length == 2 => Wait(words[1]),
                 _ => "unknown input: " + line.Trim(),
             };
@@ -99,8 +99,10 @@ namespace PlayerRun.Host
             return null;
         }
 
-        private string Pick(string name, string number)
+        /// <summary>Picks entry N of a list (its first button), or presses the named button inside that entry.</summary>
+        private string Pick(string name, string[] entry)
         {
+            string number = entry[0], buttonName = entry.Length > 1 ? entry[1] : null;
             if (!int.TryParse(number, out int index) || index < 0) return $"not an entry number: {number}";
             GameObject list = Scene.Root.GetComponentsInChildren<Transform>(false).Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
             if (list == null) return $"no list {name} on screen";
@@ -109,10 +111,12 @@ namespace PlayerRun.Host
             foreach (Transform child in list.transform)
             {
                 if (!child.gameObject.activeInHierarchy) continue;
-                Button button = child.GetComponentInChildren<Button>(false);
+                Button button = buttonName == null
+                    ? child.GetComponentInChildren<Button>(false)
+                    : child.GetComponentsInChildren<Button>(false).FirstOrDefault(b => b.name == buttonName);
                 if (button != null) entries.Add(button);
             }
-            if (index >= entries.Count) return $"list {name} has {entries.Count} entries";
+            if (index >= entries.Count) return $"list {name} has {entries.Count} entries" + (buttonName != null ? $" with a button {buttonName}" : "");
             if (!entries[index].interactable) return $"entry {index} of {name} can't be picked now";
             entries[index].onClick.Invoke();
             return null;
@@ -162,6 +166,12 @@ namespace PlayerRun.Host
                         break;
                 }
             }
+            // What the system shows outside the game: the clipboard, the pages or folders opened.
+            if (!string.IsNullOrEmpty(GUIUtility.systemCopyBuffer))
+                screen.Append("  clipboard: ").Append(GUIUtility.systemCopyBuffer).Append('\n');
+            foreach (string url in Application.OpenedUrls)
+                screen.Append("  opened: ").Append(url).Append('\n');
+            Application.OpenedUrls.Clear();
             if (Engagement.Prompting)
                 screen.Append("  platform: press [").Append(PlatformPrompt).Append("] to sign in\n");
             foreach (string label in IMGUIStandIn.Labels)

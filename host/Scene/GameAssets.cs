@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Rentetor.Tools;
+using Rentetor.ValleLia.Characters;
 using Rentetor.Tools.Options;
 using Rentetor.Tools.Stats;
 using Rentetor.Tools.Tutorials;
@@ -25,6 +26,7 @@ namespace PlayerRun.Host
         public readonly FullRunData FullRun = Asset<FullRunData>("FullRunData");
         public readonly PartySaveData Party = Asset<PartySaveData>("PlayerParty");
         public readonly Purse Purse = Asset<Purse>("Purse");
+        public readonly CharacterList Characters = Asset<CharacterList>("PlayerCharacters");
 
         public GameAssets()
         {
@@ -53,6 +55,12 @@ namespace PlayerRun.Host
                 .Set("_difficultyCompletionStats", Asset<DifficultyStatTable>("DifficultyCompletionStats"))
                 .Set("_systemOptions", Asset<OptionSheet>("SystemOptions"))
                 .Set("_profileOptions", Asset<OptionSheet>("ProfileOptions"));
+
+            // The run's narration structure and its conditions (the true ending), which the full run saves.
+            Shared<MacroNarrationStructure>()
+                .Set("_unlock", Shared<UnlockAllDialogsCondition>())
+                .Set("_unlockTrueEnding", Shared<UnlockTrueEndingCondition>())
+                .Set("_trueEndingComplete", Shared<TrueEndingCompleteCondition>());
         }
     }
 }

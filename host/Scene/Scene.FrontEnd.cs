@@ -58,16 +58,20 @@ namespace PlayerRun.Host
             LButton profilesButton = Button("Profiles", m);
             var toProfiles = Activator<LButtonStateActivator>(profilesButton, profiles);
             profilesButton.gameObject.Add<SelectProfileButton>().Set("_stateActivator", toProfiles).Set("_button", profilesButton);
+            // 4. The admin save menu (a tester's window on the main menu); after loading a save it reloads the menu.
+            var reload = Node("ReloadMenu", m).Add<PublicStateActivator>().Set("_target", menu);
+            Node("SaveAdmin", m).Add<SaveAdminInterface>().Set("_save", save).Set("_reloadStateActivator", reload);
+
             Branch(newGameCheck, confirmErase, conditions: new FsmCondition[] { hasRun });
-            Branch(newGameCheck, runStart, new TransitionView[] { newGame, saveRun });
+            Branch(newGameCheck, runStart, new TransitionView[] { newGame, saveRun, saveMeta });
 
             Text("Question", confirmErase.transform, "Erase the current run and start a new one?");
             confirmErase.Set("_hasRun", hasRun).Set("_validate", Button("Erase", confirmErase.transform));
             Activator<LButtonStateActivator>(Button("Cancel", confirmErase.transform), menu);
-            Branch(confirmErase, runStart, new TransitionView[] { newGame, saveRun });
+            Branch(confirmErase, runStart, new TransitionView[] { newGame, saveRun, saveMeta });
 
             Text("Title", runStart.transform, "A new run begins");
-            Activator<LButtonStateActivator>(Button("Back", runStart.transform), menu, new TransitionView[] { saveRun });
+            Activator<LButtonStateActivator>(Button("Back", runStart.transform), menu, new TransitionView[] { saveRun, saveMeta });
 
             // 2. Profiles.
             Transform p = profiles.transform;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Rentetor.Tools.Annotations;
 using Rentetor.Tools.FSM;
 using Rentetor.Tools.References;
 

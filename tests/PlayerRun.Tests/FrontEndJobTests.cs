@@ -1,0 +1,136 @@
+using System.Collections.Generic;
+using System.IO;
+using Rentetor.ValleLia.Abilities;
+using Rentetor.ValleLia.Characters;
+using Rentetor.ValleLia.Weapons;
+using Xunit;
+
+namespace PlayerRun.Tests
+{
+    /// <summary>Jobs 1-4, driven from the program's start as a player would.</summary>
+    public class FrontEndJobTests
+    {
+        [Fact]
+        public void Job1_StartScreenWaitsForTheUsersEngagementThenLoadsTheProfiles()
+        {
+            var player = new Session(console: true);
+            player.AssertState("StartScreen");
+            Assert.Contains("platform: press [Start]", player.Do("wait 5"));
+            player.AssertState("StartScreen");
+
+            player.Do("press Start");
+            player.AssertState("MainMenu");
+            Assert.Contains("  Player\n", player.Screen); // the platform user's profile, made by the meta load
+        }
+
+        [Fact]
+        public void Job2_ProfilesAreCreatedRefusedPickedAndDeleted()
+        {
+            var player = new Session();
+            player.Do("press Profiles", "press Create", "type Name ");
+            Assert.Contains("[Validate] (disabled)", player.Screen);
+            player.AssertState("CreateProfile");
+
+            player.Do("type Name Alice", "press Create", "type Name Bob");
+            player.Do("press Create", "type Name Alice");
+            player.AssertState("CreateProfile");
+            Assert.Contains("This name is already used", player.Screen);
+            Assert.Contains("[Validate] (disabled)", player.Screen);
+
+            player.Do("press Cancel");
+            Assert.Matches("Player\n(.*\n)*.*Alice\n(.*\n)*.*Bob\n", player.Screen);
+            player.Do("pick ProfileList 2");
+            player.AssertState("MainMenu");
+            Assert.Contains("  Bob\n", player.Screen);
+
+            player.Do("press Profiles", "pick ProfileList 1 Delete");
+            player.AssertState("DeleteProfile");
+            Assert.Contains("Alice", player.Screen);
+            player.Do("press Confirm");
+            player.AssertState("ProfileSelection");
+            Assert.DoesNotContain("Alice", player.Screen);
+            Assert.DoesNotContain("Alice", File.ReadAllText(Path.Combine(player.Folder, "meta", "Profiles.json")));
+        }
+
+        [Fact]
+        public void Job2_ProfileCountIsLimited()
+        {
+            var player = new Session();
+            player.Do("press Profiles");
+            foreach (string name in new[] { "A", "B", "C" }) player.Do("press Create", "type Name " + name);
+            Assert.Contains("[Create] (disabled)", player.Screen); // 4 profiles: the limit
+            Assert.Equal("button Create can't be pressed now\n", player.Do("press Create"));
+        }
+
+        [Fact]
+        public void Job3_ContinueOnlyWithARun_NewGameAsksBeforeErasingIt()
+        {
+            var player = new Session();
+            Assert.Contains("[Continue] (disabled)", player.Screen);
+            player.Do("press NewGame");
+            player.AssertState("RunStart");
+
+            StartRunWithOneCharacter(player);
+            player.Do("press Back");
+            Assert.Contains("[Continue]\n", player.Screen);
+
+            player.Restart();
+            player.Do("press Continue");
+            player.AssertState("RunStart");
+            Assert.Equal(1, player.Host.Scene.Assets.Party.Count);
+
+            player.Do("press Back", "press NewGame");
+            player.AssertState("ConfirmEraseRun");
+            player.Do("press Cancel");
+            Assert.Contains("[Continue]\n", player.Screen);
+            player.Do("press NewGame", "press Erase");
+            player.AssertState("RunStart");
+            player.Do("press Back");
+            Assert.Contains("[Continue] (disabled)", player.Screen);
+            Assert.Contains("[Continue] (disabled)", player.Restart().Screen);
+        }
+
+        [Fact]
+        public void Job4_ProfilesRunAndPurseAreSavedAndFoundOnTheNextStart()
+        {
+            var player = new Session();
+            player.Do("press Profiles", "press Create", "type Name Alice", "press Back");
+            player.Do("press NewGame");
+            StartRunWithOneCharacter(player);
+            player.Host.Scene.Assets.Purse.AddCoins(120);
+            player.Do("press Back");
+
+            player.Restart();
+            player.Do("press Profiles");
+            Assert.Matches("Player\n(.*\n)*.*Player\n", player.Screen); // both profiles; the active one takes the platform user's name
+            player.Do("press Back", "press Continue");
+            Assert.Equal(120, player.Host.Scene.Assets.Purse.Coins);
+            Assert.Equal(1, player.Host.Scene.Assets.Party.Count);
+        }
+
+        [Fact]
+        public void Job4_AdminSaveMenuDumpsAndLoadsTheSaveFolder()
+        {
+            var player = new Session();
+            player.Do("press Copy Save folder location");
+            Assert.Contains("clipboard: " + player.Folder, player.Screen);
+            player.Do("press Dump Save folder to ZIP");
+            Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(player.Folder), "MS Dump.zip")));
+
+            player.Do("press Profiles", "press Create", "type Name Zed", "press Back");
+            Assert.Contains("  Zed\n", player.Screen);
+            player.Do("press Load Save from ZIP");
+            player.AssertState("MainMenu");
+            Assert.DoesNotContain("Zed", player.Do("press Profiles"));
+        }
+
+        /// <summary>What team selection (job 7) does when a run starts: the party gets its first character.</summary>
+        internal static void StartRunWithOneCharacter(Session player)
+        {
+            var marco = Host.Wiring.Asset<CharacterSheet>("Marco");
+            player.Host.Scene.Assets.Characters.GetValue.Add(marco);
+            player.Host.Scene.Assets.Party.AddCharacter(marco, new List<Ability>(), new List<WeaponSheet>());
+            player.Host.Scene.Assets.Save.NewGame();
+        }
+    }
+}
