@@ -100,9 +100,12 @@ namespace PlayerRun.Tests
             player.Host.Scene.Assets.Purse.AddCoins(120);
             player.Do("press Back");
 
+            // The active profile takes the platform user's name when the profiles load: sign in as Alice (--user Alice).
+            File.WriteAllText(Path.Combine(player.Folder, Seaven.BasicFileAccessPlatformManager.UserFile), "Alice");
             player.Restart();
+            Assert.Contains("  Alice\n", player.Screen);
             player.Do("press Profiles");
-            Assert.Matches("Player\n(.*\n)*.*Player\n", player.Screen); // both profiles; the active one takes the platform user's name
+            Assert.Matches("Player\n(.*\n)*.*Alice\n", player.Screen);
             player.Do("press Back", "press Continue");
             Assert.Equal(120, player.Host.Scene.Assets.Purse.Coins);
             Assert.Equal(1, player.Host.Scene.Assets.Party.Count);

@@ -1,0 +1,64 @@
+using System.IO;
+using System.Linq;
+using PlayerRun.Host;
+using Rentetor.Tools;
+using Rentetor.ValleLia.PlayerRun;
+using UnityEngine;
+using Xunit;
+
+namespace PlayerRun.Tests
+{
+    /// <summary>The save: each part round-trips, the files the platform writes, the feedback while saving.</summary>
+    public class SaveTests
+    {
+        [Fact]
+        public void EverySavedPartRoundTrips()
+        {
+            var player = new Session();
+            player.Do("press NewGame");
+            FrontEndJobTests.StartRunWithOneCharacter(player);
+            player.Host.Scene.Assets.Purse.AddCoins(42);
+            player.Host.Scene.Assets.MasterRandom.InitSeed(7);
+
+            var parts = Wiring.AllAssets().OfType<ISaveable>().ToList();
+            Assert.True(parts.Count >= 20);
+            foreach (ISaveable part in parts)
+            {
+                string json = part.Serialize();
+                part.Clear();
+                part.Deserialize(json);
+                Assert.Equal(json, part.Serialize());
+            }
+            Assert.Equal(42, player.Host.Scene.Assets.Purse.Coins);
+            Assert.Equal(1, player.Host.Scene.Assets.Party.Count);
+        }
+
+        [Fact]
+        public void TheRunIsSavedUnderTheActiveProfileAndTheProfilesAsMeta()
+        {
+            var player = new Session();
+            player.Do("press NewGame", "press Back");
+            string[] files = Directory.GetFiles(player.Folder, "*.json", SearchOption.AllDirectories)
+                .Select(f => Path.GetRelativePath(player.Folder, f)).ToArray();
+            Assert.Contains(Path.Combine("meta", "Profiles.json"), files);
+            Assert.Contains(Path.Combine("meta", "Options.json"), files);
+            foreach (string key in new[] { "FullRun", "FullRunNarration", "Campaign", "StrategicMap", "PlayerParty", "Coins", "Alert",
+                         "Reinforcement", "Inventory", "TacticMap", "TacticMapRewind", "Options", "Tutorials", "Macro", "Narration",
+                         "MacroCharacterStats", "FullRunCharacterStats", "CampaignCharacterStats", "TacticMapCharacterStats",
+                         "DifficultyCompletion", "Random" })
+                Assert.Contains(Path.Combine("Profile0", key + ".json"), files);
+        }
+
+        [Fact]
+        public void TheSaveFeedbackShowsWhileSaving()
+        {
+            var player = new Session();
+            player.Do("press NewGame");
+            player.Host.Scene.Root.GetComponentsInChildren<UnityEngine.UI.Button>(false).First(b => b.name == "Back").onClick.Invoke();
+            PlayerLoopStandIn.RunFrame();
+            Assert.Contains("Saving...", player.Host.Screen());
+            player.Host.RunUntilIdle();
+            Assert.DoesNotContain("Saving...", player.Host.Screen());
+        }
+    }
+}
