@@ -29,9 +29,13 @@ namespace PlayerRun.Host
 
         private static UserEngagementManager Engagement => PlatformManager.Instance.GetUserEngagementManager();
 
-        public GameHost(string saveFolder, bool console = false)
+        /// <summary>The platform asks the game to start on its own (launched into a session).</summary>
+        public bool AutoStart { get; }
+
+        public GameHost(string saveFolder, bool console = false, bool autoStart = false)
         {
             Console = console;
+            AutoStart = autoStart;
             SaveFolder = Path.GetFullPath(saveFolder);
             Directory.CreateDirectory(SaveFolder);
         }
@@ -43,6 +47,7 @@ namespace PlayerRun.Host
             Application.persistentDataPath = SaveFolder;
             PlatformManager.Instance = null;
             Engagement.NeedEngagement = Console;
+            PlatformManager.Instance.AutoStart = AutoStart;
             Scene = Scene.Build();
             RunUntilIdle();
             return Screen();

@@ -8,15 +8,16 @@ namespace PlayerRun.Host
     {
         public static int Main(string[] args)
         {
-            bool console = false;
+            bool console = false, autoStart = false;
             string user = null;
             while (args.Length > 0 && args[0].StartsWith("--"))
             {
                 if (args[0] == "--console") console = true;
+                else if (args[0] == "--autostart") autoStart = true;
                 else if (args[0] == "--user" && args.Length > 1) (user, args) = (args[1], args[1..]);
                 else
                 {
-                    Console.Error.WriteLine("usage: Host [--console] [--user NAME] [SAVE_FOLDER] [INPUT_FILE]");
+                    Console.Error.WriteLine("usage: Host [--console] [--autostart] [--user NAME] [SAVE_FOLDER] [INPUT_FILE]");
                     return 2;
                 }
                 args = args[1..];
@@ -29,7 +30,7 @@ namespace PlayerRun.Host
                 File.WriteAllText(Path.Combine(saveFolder, Seaven.BasicFileAccessPlatformManager.UserFile), user);
             }
             TextReader input = args.Length > 1 ? new StreamReader(args[1]) : Console.In;
-            var game = new GameHost(saveFolder, console);
+            var game = new GameHost(saveFolder, console, autoStart);
             Console.Write(game.Start());
             string line;
             while ((line = input.ReadLine()) != null)

@@ -24,6 +24,20 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void Job1_AnAutoStartSkipsTheStartScreen_ASwitchOfUserAsksToSignInAgain()
+        {
+            var player = new Session(console: true, autoStart: true);
+            Assert.Contains("platform: press [Start]", player.Screen); // the meta load still waits for the user
+            player.Do("press Start");
+            player.AssertState("MainMenu");
+
+            player.Do("press Profiles"); // on such a platform, a profile is a platform user
+            player.AssertState("MainMenu");
+            Assert.Contains("platform: press [Start]", player.Screen);
+            Assert.DoesNotContain("platform:", player.Do("press Start"));
+        }
+
+        [Fact]
         public void Job2_ProfilesAreCreatedRefusedPickedAndDeleted()
         {
             var player = new Session();

@@ -12,16 +12,16 @@ namespace PlayerRun.Tests
         public string Folder { get; }
         public string Screen { get; private set; }
 
-        public Session(bool console = false, string folder = null)
+        public Session(bool console = false, bool autoStart = false)
         {
-            Folder = folder ?? Path.Combine(Path.GetTempPath(), "playerrun-" + Guid.NewGuid().ToString("N"), "saves");
-            Restart(console);
+            Folder = Path.Combine(Path.GetTempPath(), "playerrun-" + Guid.NewGuid().ToString("N"), "saves");
+            Restart(console, autoStart);
         }
 
         /// <summary>Quits and starts the program again on the same save folder.</summary>
-        public Session Restart(bool console = false)
+        public Session Restart(bool console = false, bool autoStart = false)
         {
-            Host = new GameHost(Folder, console);
+            Host = new GameHost(Folder, console, autoStart);
             Screen = Host.Start();
             return this;
         }
