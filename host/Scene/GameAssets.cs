@@ -3,13 +3,9 @@ using Rentetor.Tools;
 using Rentetor.ValleLia.Characters;
 using Rentetor.Tools.Options;
 using Rentetor.Tools.Stats;
-using Rentetor.Tools.Tutorials;
-using Rentetor.ValleLia.Alert;
 using Rentetor.ValleLia.PlayerRun;
 using Rentetor.ValleLia.PlayerRun.Narration;
 using Rentetor.ValleLia.PlayerRun.Profiles;
-using Rentetor.ValleLia.Reinforcement;
-using Rentetor.ValleLia.StrategicMap;
 using static PlayerRun.Host.Wiring;
 
 namespace PlayerRun.Host
@@ -23,28 +19,17 @@ namespace PlayerRun.Host
         public readonly ProfileReference ProfileToDelete = Asset<ProfileReference>("ProfileToDelete");
         public readonly ProfileListValue AllProfiles = Asset<ProfileListValue>("AllProfiles");
         public readonly RandomThreadAsset MasterRandom = Asset<RandomThreadAsset>("MasterRandom");
-        public readonly FullRunData FullRun = Asset<FullRunData>("FullRunData");
         public readonly PartySaveData Party = Asset<PartySaveData>("PlayerParty");
         public readonly Purse Purse = Asset<Purse>("Purse");
         public readonly CharacterList Characters = Asset<CharacterList>("PlayerCharacters");
 
         public GameAssets()
         {
-            Save.Set("_fullRun", FullRun)
-                .Set("_fullRunNarration", Asset<NarrationSaveData>("FullRunNarration"))
-                .Set("_campaign", Asset<CampaignRunData>("CampaignRunData"))
-                .Set("_strategicMapContext", Asset<StrategicMapContext>("StrategicMapContext"))
-                .Set("_playerParty", Party)
-                .Set("_purse", Purse)
-                .Set("_alertLevelContext", Asset<AlertLevelContext>("AlertLevelContext"))
-                .Set("_reinforcementContext", Asset<ReinforcementContext>("ReinforcementContext"))
-                .Set("_inventory", Asset<Inventory>("Inventory"))
+            // The save's parts of which the game has several; its other fields get the game's one asset of their type.
+            Save.Set("_fullRunNarration", Asset<NarrationSaveData>("FullRunNarration"))
+                .Set("_narration", Asset<NarrationSaveData>("NarrationSaveData"))
                 .Set("_tacticMapContext", Asset<TacticMapContext>("TacticMapContext"))
                 .Set("_tacticMapContextRewind", Asset<TacticMapContext>("TacticMapContextRewind"))
-                .Set("_profiles", Profiles)
-                .Set("_tutorials", Asset<TutorialSaveData>("TutorialSaveData"))
-                .Set("_macro", Asset<MacroData>("MacroData"))
-                .Set("_narration", Asset<NarrationSaveData>("NarrationSaveData"))
                 .Set("_activeProfile", ActiveProfile)
                 .Set("_masterRandom", MasterRandom)
                 .Set("_randoms", new List<RandomThreadAsset> { Asset<RandomThreadAsset>("MapRandom"), Asset<RandomThreadAsset>("RewardRandom") })
@@ -52,7 +37,6 @@ namespace PlayerRun.Host
                 .Set("_fullRunCharacterStats", Asset<CharacterStatTable>("FullRunCharacterStats"))
                 .Set("_campaignCharacterStats", Asset<CharacterStatTable>("CampaignCharacterStats"))
                 .Set("_tacticmapCharacterStats", Asset<CharacterStatTable>("TacticMapCharacterStats"))
-                .Set("_difficultyCompletionStats", Asset<DifficultyStatTable>("DifficultyCompletionStats"))
                 .Set("_systemOptions", Asset<OptionSheet>("SystemOptions"))
                 .Set("_profileOptions", Asset<OptionSheet>("ProfileOptions"));
 

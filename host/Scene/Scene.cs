@@ -21,10 +21,6 @@ namespace PlayerRun.Host
         public TransitionsController Flow { get; private set; }
         public GameAssets Assets { get; private set; }
 
-        private readonly Dictionary<string, StateController> _states = new();
-
-        public StateController State(string name) => _states[name];
-
         public static Scene Build()
         {
             ClearAssets();
@@ -42,23 +38,18 @@ namespace PlayerRun.Host
 
         private T AddState<T>(string name) where T : StateController
         {
-            T state = Node(name, Root.transform, false).Add<T>();
-            _states[name] = state;
-            return state;
+            return Node(name, Root.transform, false).Add<T>();
         }
 
         private static void Branch(StateController from, StateController to, IEnumerable<TransitionView> transitions = null,
-            IEnumerable<FsmCondition> conditions = null, IEnumerable<FsmCondition> falseConditions = null)
+            IEnumerable<FsmCondition> conditions = null)
         {
-            var branches = (List<StateBranch>)from.Get("_nextStates") ?? new List<StateBranch>();
-            branches.Add(new StateBranch
+            ((List<StateBranch>)from.Get("_nextStates")).Add(new StateBranch
             {
                 state = to,
                 transitions = new List<TransitionView>(transitions ?? Array.Empty<TransitionView>()),
                 conditions = new List<FsmCondition>(conditions ?? Array.Empty<FsmCondition>()),
-                falseConditions = new List<FsmCondition>(falseConditions ?? Array.Empty<FsmCondition>()),
             });
-            from.Set("_nextStates", branches);
         }
 
         private static TMP_Text Text(string name, Transform parent, string text = null)

@@ -9,8 +9,8 @@ namespace Seaven
     {
         /// <summary>File in the save folder holding the platform's signed-in user name.</summary>
         public const string UserFile = "platform_user.txt";
-        public const string AchievementsFile = "achievements.txt";
-        public const string ProgressFile = "progress.log";
+        private const string AchievementsFile = "achievements.txt";
+        private const string ProgressFile = "progress.log";
 
         private readonly UserEngagementManager _engagement = new UserEngagementManager();
         private ProgressManager _progress;

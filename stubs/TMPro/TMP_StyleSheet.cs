@@ -8,8 +8,6 @@ namespace TMPro
     {
         [SerializeField] private List<TMP_Style> m_StyleList = new List<TMP_Style>();
 
-        public List<TMP_Style> styles => m_StyleList;
-
         public TMP_Style GetStyle(string name) => m_StyleList.Find(style => style != null && style.name == name);
     }
 }

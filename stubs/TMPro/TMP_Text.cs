@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-    public abstract class TMP_Text : MaskableGraphic
+    public abstract class TMP_Text : Graphic
     {
         private static readonly Regex s_RichTextTag = new Regex("<[^<>]*>");
 
@@ -14,16 +14,10 @@ namespace TMPro
         [SerializeField] protected TMP_StyleSheet m_StyleSheet;
         [SerializeField] protected TMP_Style m_TextStyle;
 
-        public virtual string text
+        public string text
         {
             get => m_text;
             set => m_text = value;
-        }
-
-        public float alpha
-        {
-            get => color.a;
-            set { Color c = color; color = new Color(c.r, c.g, c.b, value); }
         }
 
         /// <summary>How many characters show (typewriter effects).</summary>
@@ -45,7 +39,7 @@ namespace TMPro
             set => m_TextStyle = value;
         }
 
-        public void SetText(string sourceText, bool syncTextInputBox = true) => text = sourceText;
+        public void SetText(string sourceText) => text = sourceText;
 
         /// <summary>The layout of the given text: its characters once rich-text tags are taken out.</summary>
         public TMP_TextInfo GetTextInfo(string text)

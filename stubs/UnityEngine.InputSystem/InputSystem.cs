@@ -9,13 +9,12 @@ namespace UnityEngine.InputSystem
 
         public static IReadOnlyList<InputDevice> devices => s_Devices;
 
+        /// <summary>Stand-in, called by the host: a device is plugged in.</summary>
         public static TDevice AddDevice<TDevice>() where TDevice : InputDevice, new()
         {
             var device = new TDevice();
             s_Devices.Add(device);
             return device;
         }
-
-        public static void RemoveDevice(InputDevice device) => s_Devices.Remove(device);
     }
 }

@@ -11,18 +11,6 @@ namespace UnityEngine.UI
 
         [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
-        public ButtonClickedEvent onClick
-        {
-            get => m_OnClick;
-            set => m_OnClick = value;
-        }
-
-        /// <summary>Stand-in: a click from the host. Runs onClick when the button is active, enabled and interactable; false otherwise.</summary>
-        public bool Press()
-        {
-            if (!isActiveAndEnabled || !IsInteractable()) return false;
-            m_OnClick.Invoke();
-            return true;
-        }
+        public ButtonClickedEvent onClick => m_OnClick;
     }
 }

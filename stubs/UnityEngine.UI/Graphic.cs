@@ -5,7 +5,7 @@ namespace UnityEngine.UI
     {
         [SerializeField] private Color m_Color = Color.white;
 
-        public virtual Color color
+        public Color color
         {
             get => m_Color;
             set => m_Color = value;

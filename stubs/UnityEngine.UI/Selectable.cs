@@ -12,7 +12,7 @@ namespace UnityEngine.UI
         }
 
         /// <summary>Interactable, and no enabled CanvasGroup on it or above it blocks interaction (up to one that ignores its parents), as in Unity.</summary>
-        public virtual bool IsInteractable()
+        public bool IsInteractable()
         {
             if (!m_Interactable) return false;
             for (Transform t = transform; t != null; t = t.parent)

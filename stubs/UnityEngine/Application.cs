@@ -5,8 +5,6 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { WindowsPlayer = 2, OSXPlayer = 1, LinuxPlayer = 13 }
-
     public static class Application
     {
         // Stand-in only: settable so the host can point it at its save folder.
@@ -14,8 +12,6 @@ namespace UnityEngine
 
         public static bool isPlaying => true;
         public static bool isEditor => false;
-        public static RuntimePlatform platform => OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
-        public static string version => "1.0";
 
         // Stand-in only: the URLs opened so far (nothing is launched); cleared by PlayerLoopStandIn.Reset.
         public static readonly List<string> OpenedUrls = new List<string>();

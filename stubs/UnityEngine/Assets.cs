@@ -1,7 +1,7 @@
-// Stand-in for Unity's asset types (not the engine): Texture, Texture2D (a plain pixel array), Sprite, AudioClip, Material.
+// Stand-in for Unity's asset types (not the engine): Texture, Texture2D (a plain pixel array), Sprite.
 namespace UnityEngine
 {
-    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
+    public enum TextureWrapMode { Clamp }
 
     public class Texture : Object
     {
@@ -32,17 +32,9 @@ namespace UnityEngine
         public void Apply() { }
     }
 
+    // Nothing reads a sprite's texture or frame back: a sprite is a placeholder.
     public sealed class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; } = 100f;
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
-            => new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) => new Sprite();
     }
-
-    public sealed class AudioClip : Object { }
-    public class Material : Object { }
 }

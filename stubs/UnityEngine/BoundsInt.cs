@@ -7,10 +7,5 @@ namespace UnityEngine
     public struct BoundsInt
     {
         public Vector3Int position, size;
-
-        public BoundsInt(Vector3Int position, Vector3Int size) { this.position = position; this.size = size; }
-
-        public Vector3Int min => position;
-        public Vector3Int max => position + size;
     }
 }

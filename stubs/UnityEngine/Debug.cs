@@ -5,22 +5,13 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        static void Write(string kind, object message, Object context)
-        {
-            string text = message == null ? "Null" : message.ToString();
-            Console.Error.WriteLine(kind == null ? text : kind + ": " + text);
-        }
+        static void Write(string kind, object message) => Console.Error.WriteLine(kind + (message ?? "Null"));
 
-        public static void Log(object message) => Write(null, message, null);
-        public static void Log(object message, Object context) => Write(null, message, context);
-        public static void LogWarning(object message) => Write("Warning", message, null);
-        public static void LogWarning(object message, Object context) => Write("Warning", message, context);
-        public static void LogError(object message) => Write("Error", message, null);
-        public static void LogError(object message, Object context) => Write("Error", message, context);
-        public static void LogException(Exception exception) => Write("Exception", exception, null);
-        public static void LogException(Exception exception, Object context) => Write("Exception", exception, context);
-        public static void Assert(bool condition) { if (!condition) Write("Assertion failed", "", null); }
-        public static void Assert(bool condition, object message) { if (!condition) Write("Assertion failed", message, null); }
-        public static void Assert(bool condition, object message, Object context) { if (!condition) Write("Assertion failed", message, context); }
+        public static void Log(object message) => Write("", message);
+        public static void Log(object message, Object context) => Write("", message);
+        public static void LogWarning(object message) => Write("Warning: ", message);
+        public static void LogError(object message) => Write("Error: ", message);
+        public static void LogError(object message, Object context) => Write("Error: ", message);
+        public static void LogException(Exception exception) => Write("Exception: ", exception);
     }
 }

@@ -5,7 +5,7 @@ namespace UnityEngine
     {
         public Vector3 cellSize { get; set; } = Vector3.one;
 
-        public Vector3 GetCellCenterLocal(Vector3Int position) => new Vector3((position.x + 0.5f) * cellSize.x, (position.y + 0.5f) * cellSize.y, position.z * cellSize.z);
-        public Vector3 GetCellCenterWorld(Vector3Int position) => transform.position + GetCellCenterLocal(position);
+        public Vector3 GetCellCenterWorld(Vector3Int position)
+            => transform.position + new Vector3((position.x + 0.5f) * cellSize.x, (position.y + 0.5f) * cellSize.y, position.z * cellSize.z);
     }
 }

@@ -17,9 +17,5 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(Coroutine routine) => Coroutine.Stop(this, routine);
-        public void StopCoroutine(IEnumerator routine) => Coroutine.Stop(this, routine);
-        public void StopAllCoroutines() => Coroutine.StopAll(this);
-
-        public static void print(object message) => Debug.Log(message);
     }
 }

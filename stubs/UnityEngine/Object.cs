@@ -1,5 +1,4 @@
 // Stand-in for Unity's Object (not the engine): identity, names, Instantiate (deep clone), Destroy, and "destroyed == null".
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -50,34 +49,18 @@ namespace UnityEngine
         #endregion
 
         #region Instantiate
-        public static Object Instantiate(Object original) => ObjectCloner.Instantiate(original, null, true);
-        public static Object Instantiate(Object original, Transform parent) => ObjectCloner.Instantiate(original, parent, false);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => ObjectCloner.Instantiate(original, parent, instantiateInWorldSpace);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => ObjectCloner.Instantiate(original, null, true, position);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => ObjectCloner.Instantiate(original, parent, true, position);
-        public static T Instantiate<T>(T original) where T : Object => (T)ObjectCloner.Instantiate(original, null, true);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)ObjectCloner.Instantiate(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)ObjectCloner.Instantiate(original, parent, worldPositionStays);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)ObjectCloner.Instantiate(original, null, true, position);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)ObjectCloner.Instantiate(original, parent, true, position);
+        public static T Instantiate<T>(T original) where T : Object => (T)ObjectCloner.Instantiate(original, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)ObjectCloner.Instantiate(original, parent);
         #endregion
 
         #region Destroy
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
-        public static void Destroy(Object obj, float t)
+        // At the end of the frame, as in Unity.
+        public static void Destroy(Object obj)
         {
             if (IsNull(obj) || obj.m_DestroyQueued) return;
             if (obj is Transform) { Debug.LogError("Destroying the transform component is not allowed; destroy the GameObject instead."); return; }
             obj.m_DestroyQueued = true;
-            PlayerLoopStandIn.QueueDestroy(obj, t);
-        }
-
-        public static void DestroyImmediate(Object obj) => DestroyImmediate(obj, false);
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-        {
-            if (IsNull(obj)) return;
-            if (obj is Transform) { Debug.LogError("Destroying the transform component is not allowed; destroy the GameObject instead."); return; }
-            PlayerLoopStandIn.DestroyNow(obj);
+            PlayerLoopStandIn.QueueDestroy(obj);
         }
 
         internal void MarkDestroyed()
@@ -90,14 +73,12 @@ namespace UnityEngine
         #endregion
 
         #region Find
-        public static T FindObjectOfType<T>() where T : Object => FindObjectOfType<T>(false);
-        public static T FindObjectOfType<T>(bool includeInactive) where T : Object
+        public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (T found in Find<T>(includeInactive)) return found;
+            foreach (T found in Find<T>(false)) return found;
             return null;
         }
 
-        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => new List<T>(Find<T>(includeInactive)).ToArray();
 
         static IEnumerable<T> Find<T>(bool includeInactive) where T : Object

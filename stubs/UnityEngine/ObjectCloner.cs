@@ -12,20 +12,20 @@ namespace UnityEngine
         static readonly Dictionary<Type, FieldInfo[]> s_fields = new Dictionary<Type, FieldInfo[]>();
         static readonly HashSet<Type> s_engineBases = new HashSet<Type>
         {
-            typeof(Object), typeof(GameObject), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour),
-            typeof(ScriptableObject), typeof(Transform), typeof(RectTransform)
+            typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(ScriptableObject)
         };
 
-        internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays, Vector3? position = null)
+        // Without a parent the clone keeps the original's world position; under a parent, its local values.
+        internal static Object Instantiate(Object original, Transform parent)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             switch (original)
             {
                 case GameObject go:
-                    return CloneHierarchy(go, parent, worldPositionStays, position, map);
+                    return CloneHierarchy(go, parent, map);
                 case Component c:
-                    CloneHierarchy(c.m_GameObject, parent, worldPositionStays, position, map);
+                    CloneHierarchy(c.m_GameObject, parent, map);
                     return (Object)map[c];
                 default:
                     var clone = (Object)NewInstance(original.GetType(), out bool _);
@@ -39,7 +39,7 @@ namespace UnityEngine
         }
 
         #region GameObjects
-        static GameObject CloneHierarchy(GameObject original, Transform parent, bool worldPositionStays, Vector3? position, Dictionary<object, object> map)
+        static GameObject CloneHierarchy(GameObject original, Transform parent, Dictionary<object, object> map)
         {
             GameObject root = Shell(original, map);
             foreach (KeyValuePair<object, object> pair in new List<KeyValuePair<object, object>>(map))
@@ -51,8 +51,7 @@ namespace UnityEngine
                 t.m_Parent = parent;
                 parent.m_Children.Add(t);
             }
-            if (position.HasValue) t.position = position.Value;
-            else if (worldPositionStays) t.position = original.m_Transform.position;
+            else t.localPosition = original.m_Transform.position;
             root.m_ActiveSelf = original.m_ActiveSelf;
             if (root.activeInHierarchy) PlayerLoopStandIn.HierarchyActivityChanged(root);
             return root;
@@ -61,11 +60,13 @@ namespace UnityEngine
         // An inactive copy of the object and its children; components are built by their constructors, not yet filled.
         static GameObject Shell(GameObject original, Dictionary<object, object> map)
         {
-            var transform = (Transform)Activator.CreateInstance(original.m_Transform.GetType(), true);
-            var go = new GameObject(original.m_Name, transform) { tag = original.tag, layer = original.layer };
-            transform.CopyValues(original.m_Transform);
+            var go = new GameObject(original.m_Name) { m_ActiveSelf = false };
+            Transform transform = go.m_Transform, from = original.m_Transform;
+            transform.localPosition = from.localPosition;
+            transform.localScale = from.localScale;
+            transform.localRotation = from.localRotation;
             map[original] = go;
-            map[original.m_Transform] = transform;
+            map[from] = transform;
             foreach (Component c in original.m_Components)
             {
                 if (c is Transform || c.m_Destroyed) continue;

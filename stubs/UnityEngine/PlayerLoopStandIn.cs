@@ -11,21 +11,20 @@ namespace UnityEngine
         static readonly List<GameObject> s_gameObjects = new List<GameObject>();
         static readonly List<ScriptableObject> s_scriptables = new List<ScriptableObject>();
         static readonly List<Behaviour> s_behaviours = new List<Behaviour>();
-        static readonly List<(Object obj, double time)> s_destroyQueue = new List<(Object, double)>();
+        static readonly List<Object> s_destroyQueue = new List<Object>();
         static readonly Dictionary<(Type, string), MethodInfo> s_messages = new Dictionary<(Type, string), MethodInfo>();
 
         #region Host API
-        // One frame: Start where due, Update, coroutines, LateUpdate, OnGUI, end-of-frame coroutines, due destroys.
+        // One frame: Start where due, Update, coroutines, LateUpdate, OnGUI, then the destroys asked for.
         public static void RunFrame()
         {
             Time.Advance();
             RunStarts();
             Broadcast("Update");
-            Coroutine.RunDue(false);
+            Coroutine.RunDue();
             RunStarts();
             Broadcast("LateUpdate");
             RunOnGUI();
-            Coroutine.RunDue(true);
             FlushDestroys();
         }
 
@@ -54,10 +53,8 @@ namespace UnityEngine
             Coroutine.s_running.Clear();
             Time.Reset();
             Random.InitState(0);
-            PlayerPrefs.ResetStandIn();
             IMGUIStandIn.Reset();
             Application.OpenedUrls.Clear();
-            SceneManagement.SceneManager.ResetStandIn();
         }
         #endregion
 
@@ -65,17 +62,6 @@ namespace UnityEngine
         internal static void RegisterGameObject(GameObject go) => s_gameObjects.Add(go);
         internal static GameObject[] SceneObjects() => s_gameObjects.ToArray();
         internal static ScriptableObject[] ScriptableObjects() => s_scriptables.ToArray();
-
-        internal static int RootIndex(GameObject go)
-        {
-            int i = 0;
-            foreach (GameObject g in s_gameObjects)
-            {
-                if (g == go) return i;
-                if ((object)g.m_Transform.m_Parent == null) i++;
-            }
-            return -1;
-        }
 
         internal static void RegisterScriptable(ScriptableObject so)
         {
@@ -176,15 +162,14 @@ namespace UnityEngine
         #endregion
 
         #region Destroy
-        internal static void QueueDestroy(Object obj, float delay) => s_destroyQueue.Add((obj, Time.timeAsDouble + delay));
+        internal static void QueueDestroy(Object obj) => s_destroyQueue.Add(obj);
 
         static void FlushDestroys()
         {
-            for (int i = 0; i < s_destroyQueue.Count; i++)
+            while (s_destroyQueue.Count > 0)
             {
-                (Object obj, double time) = s_destroyQueue[i];
-                if (time > Time.timeAsDouble + 1e-6) continue;
-                s_destroyQueue.RemoveAt(i--);
+                Object obj = s_destroyQueue[0];
+                s_destroyQueue.RemoveAt(0);
                 DestroyNow(obj);
             }
         }

@@ -33,9 +33,6 @@ namespace UnityEngine
             return s_w = s_w ^ (s_w >> 19) ^ t ^ (t >> 8);
         }
 
-        // In [0, 1], both ends included.
-        public static float value => (Next() & 0x7FFFFFu) / 8388607f;
-
         // min included, max excluded (a max below min gives a value in (max, min]).
         public static int Range(int minInclusive, int maxExclusive)
         {
@@ -44,7 +41,5 @@ namespace UnityEngine
             long offset = (long)(Next() % (ulong)Math.Abs(span));
             return (int)(span > 0 ? minInclusive + offset : minInclusive - offset);
         }
-
-        public static float Range(float minInclusive, float maxInclusive) => minInclusive + (maxInclusive - minInclusive) * value;
     }
 }

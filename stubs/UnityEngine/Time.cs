@@ -7,11 +7,8 @@ namespace UnityEngine
         static double s_time, s_unscaledTime;
 
         public static float time => (float)s_time;
-        public static double timeAsDouble => s_time;
         public static float realtimeSinceStartup => (float)s_unscaledTime;
-        public static double realtimeSinceStartupAsDouble => s_unscaledTime;
         public static float deltaTime => FrameSeconds * timeScale;
-        public static float unscaledDeltaTime => FrameSeconds;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
 

@@ -82,7 +82,7 @@ namespace PlayerRun.Tests
             a.Set("_nextStates", new List<StateBranch>
             {
                 new StateBranch { state = b, conditions = new List<FsmCondition> { blocked } },
-                new StateBranch { state = c, falseConditions = new List<FsmCondition> { blocked }, transitions = new List<TransitionView> { slow } },
+                new StateBranch { state = c, transitions = new List<TransitionView> { slow } },
             });
             Frames(2);
 
@@ -95,6 +95,9 @@ namespace PlayerRun.Tests
 
             blocked.value = true;
             Assert.False(a.Next()); // only the current state moves the flow on
+            Assert.True(c.Set("_nextStates", a.Get("_nextStates")).Next());
+            Frames(1);
+            Assert.Same(b, flow.Current); // the first branch, now that it holds
         }
     }
 }

@@ -9,7 +9,7 @@ namespace DG.Tweening
         internal bool m_Complete;
 
         /// <summary>Not killed yet.</summary>
-        public bool active { get; internal set; } = true;
+        internal bool active = true;
 
         /// <summary>Moves the tween to <paramref name="time"/> (its start values are read the first time).</summary>
         internal void Goto(float time)

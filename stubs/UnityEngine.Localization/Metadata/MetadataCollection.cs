@@ -14,7 +14,6 @@ namespace UnityEngine.Localization.Metadata
         public IList<IMetadata> MetadataEntries => m_Items;
 
         public void AddMetadata(IMetadata md) => m_Items.Add(md);
-        public bool RemoveMetadata(IMetadata md) => m_Items.Remove(md);
         public TObject GetMetadata<TObject>() where TObject : IMetadata => m_Items.Find(md => md is TObject) is TObject found ? found : default;
     }
 }

@@ -3,6 +3,6 @@ namespace UnityEngine.Localization.Settings
 {
     public static class LocalizationSettings
     {
-        public static LocalizedStringDatabase StringDatabase { get; set; } = new LocalizedStringDatabase();
+        public static LocalizedStringDatabase StringDatabase { get; } = new LocalizedStringDatabase();
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity Localization's SharedTableData (not the real package): a table collection's name, Guid and keys (with their ids and metadata).
+// Stand-in for Unity Localization's SharedTableData (not the real package): a table collection's name, Guid and keys (with their metadata).
 using System;
 using System.Collections.Generic;
 using UnityEngine.Localization.Metadata;
@@ -10,15 +10,11 @@ namespace UnityEngine.Localization.Tables
         [Serializable]
         public class SharedTableEntry
         {
-            [SerializeField] private long m_Id;
             [SerializeField] private string m_Key;
             [SerializeField] private MetadataCollection m_Metadata = new MetadataCollection();
 
-            public long Id { get => m_Id; internal set => m_Id = value; }
             public string Key { get => m_Key; internal set => m_Key = value; }
             public MetadataCollection Metadata => m_Metadata;
-
-            public override string ToString() => $"{m_Id} - {m_Key}";
         }
 
         [SerializeField] private string m_TableCollectionName;
@@ -26,30 +22,16 @@ namespace UnityEngine.Localization.Tables
         [SerializeField] private List<SharedTableEntry> m_Entries = new List<SharedTableEntry>();
 
         public string TableCollectionName { get => m_TableCollectionName; set => m_TableCollectionName = value; }
-
-        public Guid TableCollectionNameGuid
-        {
-            get => Guid.TryParse(m_TableCollectionNameGuidString, out Guid guid) ? guid : Guid.Empty;
-            set => m_TableCollectionNameGuidString = value.ToString("N");
-        }
-
+        public Guid TableCollectionNameGuid => Guid.TryParse(m_TableCollectionNameGuidString, out Guid guid) ? guid : Guid.Empty;
         public List<SharedTableEntry> Entries => m_Entries;
 
-        public SharedTableEntry GetEntry(string key) => m_Entries.Find(e => e.Key == key);
-        public SharedTableEntry GetEntry(long id) => m_Entries.Find(e => e.Id == id);
+        public SharedTableEntry GetEntryFromReference(TableEntryReference reference) => m_Entries.Find(e => e.Key == reference.Key);
 
-        public SharedTableEntry GetEntryFromReference(TableEntryReference reference)
-            => reference.ReferenceType == TableEntryReference.Type.Id ? GetEntry(reference.KeyId) : GetEntry(reference.Key);
-
-        /// <summary>Adds a key with the next free id, or gives the entry that has it already.</summary>
-        public SharedTableEntry AddKey(string key)
+        /// <summary>Adds a key, or gives the entry that has it already.</summary>
+        internal SharedTableEntry AddKey(string key)
         {
-            SharedTableEntry entry = GetEntry(key);
-            if (entry != null) return entry;
-            long id = 1;
-            foreach (SharedTableEntry e in m_Entries) id = Math.Max(id, e.Id + 1);
-            entry = new SharedTableEntry { Id = id, Key = key };
-            m_Entries.Add(entry);
+            SharedTableEntry entry = GetEntryFromReference(key);
+            if (entry == null) m_Entries.Add(entry = new SharedTableEntry { Key = key });
             return entry;
         }
     }

@@ -9,16 +9,11 @@ namespace UnityEngine.Localization.Tables
         [SerializeField] private SharedTableData m_SharedData;
         [SerializeField] private List<StringTableEntry> m_TableData = new List<StringTableEntry>();
 
-        public SharedTableData SharedData { get => m_SharedData; set => m_SharedData = value; }
-        public string TableCollectionName => m_SharedData?.TableCollectionName;
+        public SharedTableData SharedData => m_SharedData;
 
-        public StringTableEntry GetEntry(string key) => GetEntry(m_SharedData?.GetEntry(key)?.Id ?? 0);
-        public StringTableEntry GetEntry(long keyId) => keyId == 0 ? null : m_TableData.Find(e => e.KeyId == keyId);
+        public StringTableEntry GetEntry(string key) => m_TableData.Find(e => e.Key == key);
 
-        public StringTableEntry GetEntryFromReference(TableEntryReference reference)
-            => reference.ReferenceType == TableEntryReference.Type.Id ? GetEntry(reference.KeyId) : GetEntry(reference.Key);
-
-        /// <summary>Sets the text of <paramref name="key"/>, adding the key to the shared data (made at need) when new.</summary>
+        /// <summary>Sets the text of <paramref name="key"/>, adding the key to the shared data (made at need, named after this table) when new.</summary>
         public StringTableEntry AddEntry(string key, string localized)
         {
             if (m_SharedData == null)
@@ -26,10 +21,10 @@ namespace UnityEngine.Localization.Tables
                 m_SharedData = CreateInstance<SharedTableData>();
                 m_SharedData.TableCollectionName = name;
             }
-            long id = m_SharedData.AddKey(key).Id;
-            StringTableEntry entry = GetEntry(id);
-            if (entry == null) m_TableData.Add(entry = new StringTableEntry(id, key, localized));
-            else entry.Value = localized;
+            m_SharedData.AddKey(key);
+            StringTableEntry entry = GetEntry(key);
+            if (entry == null) m_TableData.Add(entry = new StringTableEntry { Key = key });
+            entry.Value = localized;
             return entry;
         }
     }
@@ -37,19 +32,10 @@ namespace UnityEngine.Localization.Tables
     [Serializable]
     public class StringTableEntry
     {
-        [SerializeField] private long m_KeyId;
         [SerializeField] private string m_Key;
         [SerializeField] private string m_Localized;
 
-        public StringTableEntry(long keyId, string key, string localized)
-        {
-            m_KeyId = keyId;
-            m_Key = key;
-            m_Localized = localized;
-        }
-
-        public long KeyId => m_KeyId;
-        public string Key => m_Key;
+        public string Key { get => m_Key; internal set => m_Key = value; }
         public string Value { get => m_Localized; set => m_Localized = value; }
     }
 }

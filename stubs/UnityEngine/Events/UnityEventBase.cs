@@ -11,7 +11,6 @@ namespace UnityEngine.Events
 
         protected void Add(Delegate call) { if (call != null) m_Listeners.Add(call); }
         protected void Remove(Delegate call) { m_Listeners.Remove(call); }
-        public void RemoveAllListeners() => m_Listeners.Clear();
 
         // Listeners added or removed while invoking take effect from the next Invoke, as in Unity.
         protected void InvokeAll(Action<Delegate> call)

@@ -1,10 +1,10 @@
-// Stand-in for Unity's IMGUI Event (not the engine): each OnGUI pass sees one left-button event.
+// Stand-in for Unity's IMGUI Event (not the engine): the host's presses are left-button clicks.
 namespace UnityEngine
 {
     public sealed class Event
     {
-        public static Event current { get; internal set; } = new Event();
+        public static Event current { get; } = new Event();
 
-        public int button { get; set; }
+        public int button { get; }
     }
 }

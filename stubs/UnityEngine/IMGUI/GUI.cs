@@ -1,4 +1,4 @@
-// Stand-in for Unity's GUI (not the engine): IMGUI state and the controls src/ draws; controls report to IMGUIStandIn.
+// Stand-in for Unity's GUI (not the engine): the IMGUI state src/ reads and sets; controls report to IMGUIStandIn.
 namespace UnityEngine
 {
     public static class GUI
@@ -8,12 +8,5 @@ namespace UnityEngine
         public static bool enabled { get; set; } = true;
         public static Color color { get; set; } = Color.white;
         public static GUISkin skin { get; } = new GUISkin();
-
-        // Draws the window's content at once.
-        public static Rect Window(int id, Rect clientRect, WindowFunction func, string text)
-        {
-            func?.Invoke(id);
-            return clientRect;
-        }
     }
 }

@@ -3,12 +3,8 @@ using System;
 
 namespace UnityEngine
 {
-    public sealed class GUILayoutOption
-    {
-        internal readonly string m_Kind;
-        internal readonly object m_Value;
-        internal GUILayoutOption(string kind, object value) { m_Kind = kind; m_Value = value; }
-    }
+    // Layout hints: nothing is laid out.
+    public sealed class GUILayoutOption { }
 
     public static class GUILayout
     {
@@ -39,35 +35,19 @@ namespace UnityEngine
         public static string TextField(string text, params GUILayoutOption[] options) => text;
         public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) => text;
 
-        public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, params GUILayoutOption[] options) => GUI.Window(id, screenRect, func, text);
+        // Draws the window's content at once.
+        public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, params GUILayoutOption[] options)
+        {
+            func?.Invoke(id);
+            return screenRect;
+        }
 
         public static void Space(float pixels) { }
-        public static void FlexibleSpace() { }
         public static void BeginHorizontal(params GUILayoutOption[] options) { }
-        public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { }
         public static void EndHorizontal() { }
-        public static void BeginVertical(params GUILayoutOption[] options) { }
-        public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { }
-        public static void EndVertical() { }
-        public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) => scrollPosition;
-        public static void EndScrollView() { }
+        public static GUILayoutOption ExpandWidth(bool expand) => new GUILayoutOption();
 
-        public static GUILayoutOption Width(float width) => new GUILayoutOption("Width", width);
-        public static GUILayoutOption Height(float height) => new GUILayoutOption("Height", height);
-        public static GUILayoutOption ExpandWidth(bool expand) => new GUILayoutOption("ExpandWidth", expand);
-
-        public class HorizontalScope : IDisposable
-        {
-            public HorizontalScope(params GUILayoutOption[] options) => BeginHorizontal(options);
-            public HorizontalScope(GUIStyle style, params GUILayoutOption[] options) => BeginHorizontal(style, options);
-            public void Dispose() => EndHorizontal();
-        }
-
-        public class VerticalScope : IDisposable
-        {
-            public VerticalScope(params GUILayoutOption[] options) => BeginVertical(options);
-            public VerticalScope(GUIStyle style, params GUILayoutOption[] options) => BeginVertical(style, options);
-            public void Dispose() => EndVertical();
-        }
+        public sealed class HorizontalScope : IDisposable { public void Dispose() { } }
+        public sealed class VerticalScope : IDisposable { public void Dispose() { } }
     }
 }

@@ -21,7 +21,6 @@ namespace UnityEngine
         internal static void BeginPass()
         {
             s_drawing = new List<string>();
-            Event.current = new Event();
         }
 
         internal static void EndPass()

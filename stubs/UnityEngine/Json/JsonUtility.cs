@@ -15,36 +15,24 @@ namespace UnityEngine
         static readonly Dictionary<Type, FieldInfo[]> s_fields = new Dictionary<Type, FieldInfo[]>();
 
         #region API
-        public static string ToJson(object obj) => ToJson(obj, false);
-
-        public static string ToJson(object obj, bool prettyPrint)
+        public static string ToJson(object obj)
         {
             if (obj == null) return "";
             Type type = obj.GetType();
-            var sb = new StringBuilder();
             if (type.IsPrimitive || obj is string || type.IsEnum || IsCollection(type)) return "{}";
-            WriteObject(sb, obj, type, prettyPrint, 0);
+            var sb = new StringBuilder();
+            WriteObject(sb, obj, type, 0);
             return sb.ToString();
         }
 
-        public static T FromJson<T>(string json) => string.IsNullOrEmpty(json) ? default : (T)FromJson(json, typeof(T));
-
-        public static object FromJson(string json, Type type)
+        public static T FromJson<T>(string json)
         {
-            if (string.IsNullOrEmpty(json) || type == null) return null;
-            if (typeof(Object).IsAssignableFrom(type))
-                throw new ArgumentException($"Cannot deserialize JSON to new instances of type '{type.Name}.'");
-            object target = NewInstance(type);
+            if (string.IsNullOrEmpty(json)) return default;
+            if (typeof(Object).IsAssignableFrom(typeof(T)))
+                throw new ArgumentException($"Cannot deserialize JSON to new instances of type '{typeof(T).Name}.'");
+            object target = NewInstance(typeof(T));
             Fill(target, JsonParser.ParseObject(json), 0);
-            return target;
-        }
-
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (objectToOverwrite == null) throw new ArgumentNullException(nameof(objectToOverwrite));
-            if (string.IsNullOrEmpty(json)) return;
-            if (objectToOverwrite.GetType().IsValueType) throw new ArgumentException("Cannot overwrite a value type: it would be a copy.");
-            Fill(objectToOverwrite, JsonParser.ParseObject(json), 0);
+            return (T)target;
         }
         #endregion
 
@@ -91,25 +79,22 @@ namespace UnityEngine
         #endregion
 
         #region Writing
-        static void WriteObject(StringBuilder sb, object obj, Type type, bool pretty, int depth)
+        static void WriteObject(StringBuilder sb, object obj, Type type, int depth)
         {
-            (obj as ISerializationCallbackReceiver)?.OnBeforeSerialize();
             FieldInfo[] fields = depth > MaxDepth ? Array.Empty<FieldInfo>() : Fields(type);
             if (fields.Length == 0) { sb.Append("{}"); return; }
             sb.Append('{');
             for (int i = 0; i < fields.Length; i++)
             {
                 if (i > 0) sb.Append(',');
-                NewLine(sb, pretty, depth + 1);
                 WriteString(sb, fields[i].Name);
-                sb.Append(pretty ? ": " : ":");
-                WriteValue(sb, fields[i].GetValue(obj), fields[i].FieldType, pretty, depth + 1);
+                sb.Append(':');
+                WriteValue(sb, fields[i].GetValue(obj), fields[i].FieldType, depth + 1);
             }
-            NewLine(sb, pretty, depth);
             sb.Append('}');
         }
 
-        static void WriteValue(StringBuilder sb, object value, Type type, bool pretty, int depth)
+        static void WriteValue(StringBuilder sb, object value, Type type, int depth)
         {
             if (type == typeof(string)) { WriteString(sb, (string)value ?? ""); return; }
             if (type == typeof(bool)) { sb.Append((bool)value ? "true" : "false"); return; }
@@ -120,9 +105,7 @@ namespace UnityEngine
             if (typeof(Object).IsAssignableFrom(type))
             {
                 var o = (Object)value;
-                sb.Append(pretty ? "{\n" + Indent(depth + 1) + "\"instanceID\": " : "{\"instanceID\":").Append(o == null ? 0 : o.GetInstanceID());
-                NewLine(sb, pretty, depth);
-                sb.Append('}');
+                sb.Append("{\"instanceID\":").Append(o == null ? 0 : o.GetInstanceID()).Append('}');
                 return;
             }
             if (IsCollection(type))
@@ -134,15 +117,13 @@ namespace UnityEngine
                 for (int i = 0; i < items.Count; i++)
                 {
                     if (i > 0) sb.Append(',');
-                    NewLine(sb, pretty, depth + 1);
-                    WriteValue(sb, items[i], element, pretty, depth + 1);
+                    WriteValue(sb, items[i], element, depth + 1);
                 }
-                NewLine(sb, pretty, depth);
                 sb.Append(']');
                 return;
             }
             // A null serializable class is written as a default instance, as Unity does (it has no null for them).
-            WriteObject(sb, value ?? (depth > MaxDepth ? null : NewInstance(type)), type, pretty, depth);
+            WriteObject(sb, value ?? (depth > MaxDepth ? null : NewInstance(type)), type, depth);
         }
 
         static void WriteFloat(StringBuilder sb, double value, string text)
@@ -174,13 +155,6 @@ namespace UnityEngine
             }
             sb.Append('"');
         }
-
-        static void NewLine(StringBuilder sb, bool pretty, int depth)
-        {
-            if (pretty) sb.Append('\n').Append(Indent(depth));
-        }
-
-        static string Indent(int depth) => new string(' ', 4 * depth);
         #endregion
 
         #region Reading
@@ -192,7 +166,6 @@ namespace UnityEngine
                 if (!TryGet(json, f, out object node)) continue;
                 f.SetValue(target, Read(node, f.FieldType, f.GetValue(target), depth + 1));
             }
-            (target as ISerializationCallbackReceiver)?.OnAfterDeserialize();
         }
 
         static bool TryGet(Dictionary<string, object> json, FieldInfo f, out object node)
@@ -237,11 +210,5 @@ namespace UnityEngine
             return target;
         }
         #endregion
-    }
-
-    public interface ISerializationCallbackReceiver
-    {
-        void OnBeforeSerialize();
-        void OnAfterDeserialize();
     }
 }

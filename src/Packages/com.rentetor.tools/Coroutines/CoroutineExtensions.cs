@@ -1,4 +1,3 @@
-using System.Collections;
 using Rentetor.Helpers.Coroutines;
 
 namespace Rentetor

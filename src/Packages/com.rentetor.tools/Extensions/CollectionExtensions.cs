@@ -20,8 +20,7 @@ namespace Rentetor
         /// <summary>Adds the item unless it is null (or a destroyed object) or already in the collection; true when added.</summary>
         public static bool AddNotNullNoDuplicate<T>(this ICollection<T> collection, T item)
         {
-            bool isNull = item is UnityEngine.Object unityObject ? unityObject == null : item == null;
-            if (collection == null || isNull || collection.Contains(item)) return false;
+            if (collection == null || item.IsNull() || collection.Contains(item)) return false;
             collection.Add(item);
             return true;
         }

@@ -8,10 +8,5 @@ namespace Rentetor
         {
             if (gameObject != null && gameObject.activeSelf != active) gameObject.SetActive(active);
         }
-
-        public static void SafeSetActive(this Component component, bool active)
-        {
-            if (component != null) component.gameObject.SafeSetActive(active);
-        }
     }
 }

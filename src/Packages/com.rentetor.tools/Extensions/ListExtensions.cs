@@ -44,7 +44,7 @@ namespace Rentetor
             if (items == null) return;
             foreach (T item in items)
             {
-                if (!(item is UnityEngine.Object unityObject ? unityObject == null : item == null)) collection.Add(item);
+                if (!item.IsNull()) collection.Add(item);
             }
         }
 

@@ -3,10 +3,7 @@ namespace Rentetor
     /// <summary>Null checks that also see a destroyed UnityEngine.Object as null.</summary>
     public static class ObjectExtensions
     {
-        public static bool IsNull<T>(this T obj) where T : class
-        {
-            return obj is UnityEngine.Object unityObject ? unityObject == null : obj == null;
-        }
+        public static bool IsNull<T>(this T obj) => obj is UnityEngine.Object unityObject ? unityObject == null : obj == null;
 
         public static bool IsNotNull<T>(this T obj) where T : class => !obj.IsNull();
 

@@ -25,7 +25,7 @@ namespace Rentetor.Tools.FSM
         }
 
         public bool CanActivate => enabled && gameObject.activeInHierarchy && Runner != null && !Runner.IsTransitionRunning
-                                   && ConditionsHold() && AdditionalCheckForCanBeActivated();
+                                   && FsmCondition.All(_conditions) && AdditionalCheckForCanBeActivated();
 
         public void RequestNextState()
         {
@@ -62,16 +62,6 @@ namespace Rentetor.Tools.FSM
 
         #endregion
 
-        private bool ConditionsHold()
-        {
-            if (_conditions == null) return true;
-            foreach (FsmCondition condition in _conditions)
-            {
-                if (condition != null && !condition.IsValid()) return false;
-            }
-            return true;
-        }
-
         #region MonoBehaviour
 
         private void Awake() => Init();
@@ -88,10 +78,7 @@ namespace Rentetor.Tools.FSM
 
         private void Update()
         {
-            if ((_autoActivation || TryAutomaticActivation()) && CanActivate)
-            {
-                RequestNextState();
-            }
+            if (_autoActivation || TryAutomaticActivation()) RequestNextState();
             RefreshActivator();
         }
 

@@ -13,13 +13,9 @@ namespace Rentetor.Tools.FSM
     {
         [SerializeField] private StateController _initialState;
 
-        private readonly List<TransitionView> _currentTransitions = new List<TransitionView>();
-
         public StateController Current { get; private set; }
 
         public bool IsTransitionRunning { get; private set; }
-
-        public IReadOnlyList<TransitionView> CurrentTransitions => _currentTransitions;
 
         private void Start()
         {
@@ -39,9 +35,7 @@ namespace Rentetor.Tools.FSM
         {
             if (IsTransitionRunning || target == null) return false;
             IsTransitionRunning = true;
-            _currentTransitions.Clear();
-            if (transitions != null) _currentTransitions.AddRange(transitions);
-            StartCoroutine(RunTransition(target));
+            StartCoroutine(RunTransition(target, new List<TransitionView>(transitions ?? new TransitionView[0])));
             return true;
         }
 
@@ -50,12 +44,12 @@ namespace Rentetor.Tools.FSM
         {
         }
 
-        private IEnumerator RunTransition(StateController target)
+        private IEnumerator RunTransition(StateController target, List<TransitionView> transitions)
         {
             StateController previous = Current;
             if (previous != null) previous.ExitState();
             OnTransitionRunning(true);
-            foreach (TransitionView transition in _currentTransitions.ToArray())
+            foreach (TransitionView transition in transitions)
             {
                 if (transition != null) yield return transition.Run();
             }
@@ -67,7 +61,6 @@ namespace Rentetor.Tools.FSM
             Current = target;
             target.gameObject.SetActive(true);
             target.EnterState();
-            _currentTransitions.Clear();
             IsTransitionRunning = false;
             OnTransitionRunning(false);
         }

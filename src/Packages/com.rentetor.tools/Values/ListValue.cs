@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Rentetor;
 
 namespace Values
 {
@@ -30,11 +31,7 @@ namespace Values
 
         public void Set(IEnumerable<T> items)
         {
-            if (!ReferenceEquals(items, _value))
-            {
-                _value.Clear();
-                if (items != null) _value.AddRange(items);
-            }
+            _value.Synchronize(items);
             CallUpdate();
         }
 

@@ -32,13 +32,11 @@ namespace Rentetor.ValleLia.Abilities
                 for (int pick = 0; pick < poolsToPick; pick++)
                 {
                     candidates.Clear();
-                    int total = 0;
                     foreach (AbilityPool pool in _pools)
                     {
                         if (pool != null && !usedPools.Contains(pool) && FillOffers(pool, level, learned, chains, locked, picks, weights, entries) > 0)
                         {
                             candidates.Add(pool);
-                            total += PoolWeight(pool, bonusPerPool);
                         }
                     }
 
@@ -47,36 +45,33 @@ namespace Rentetor.ValleLia.Abilities
                         break;
                     }
 
-                    AbilityPool picked = candidates[candidates.Count - 1];
-                    int roll = Random.Range(0, total);
-                    foreach (AbilityPool pool in candidates)
-                    {
-                        roll -= PoolWeight(pool, bonusPerPool);
-                        if (roll < 0)
-                        {
-                            picked = pool;
-                            break;
-                        }
-                    }
-
+                    AbilityPool picked = PickWeighted(candidates, p => PoolWeight(p, bonusPerPool));
                     usedPools.Add(picked);
-                    int entriesWeight = FillOffers(picked, level, learned, chains, locked, picks, weights, entries);
-                    roll = Random.Range(0, entriesWeight);
-                    foreach (AbilityPool.Entry entry in entries)
-                    {
-                        roll -= Weight(entry, weights);
-                        if (roll < 0)
-                        {
-                            LevelUpPick levelUpPick = StaticPooler<LevelUpPick>.Get();
-                            levelUpPick.ability = entry.ability;
-                            picks.Add(levelUpPick);
-                            break;
-                        }
-                    }
+                    FillOffers(picked, level, learned, chains, locked, picks, weights, entries);
+                    LevelUpPick levelUpPick = StaticPooler<LevelUpPick>.Get();
+                    levelUpPick.ability = PickWeighted(entries, e => Weight(e, weights)).ability;
+                    picks.Add(levelUpPick);
                 }
 
                 missingChoices = picks.Count < poolsToPick;
             }
+        }
+
+        private static T PickWeighted<T>(List<T> items, Func<T, int> weight)
+        {
+            int total = 0;
+            items.ForEach(item => total += weight(item));
+            int roll = Random.Range(0, total);
+            foreach (T item in items)
+            {
+                roll -= weight(item);
+                if (roll < 0)
+                {
+                    return item;
+                }
+            }
+
+            return items[items.Count - 1];
         }
 
         private static int PoolWeight(AbilityPool pool, Dictionary<AbilityPool, int> bonusPerPool)
@@ -89,12 +84,11 @@ namespace Rentetor.ValleLia.Abilities
             return weights == null ? entry.weight : weights.GetWeight(entry.level, entry.weight);
         }
 
-        /// <summary>Fills the pool's entries that can be offered and returns their total weight.</summary>
+        /// <summary>Fills the pool's entries that can be offered and returns their count.</summary>
         private static int FillOffers(AbilityPool pool, int level, List<Ability> learned, AbilityDependencyChainsTable chains,
             List<Ability> locked, List<LevelUpPick> picks, WeightModifierPerLevel weights, List<AbilityPool.Entry> offers)
         {
             offers.Clear();
-            int total = 0;
             foreach (AbilityPool.Entry entry in pool.Entries)
             {
                 Ability ability = entry.ability;
@@ -105,10 +99,9 @@ namespace Rentetor.ValleLia.Abilities
                 }
 
                 offers.Add(entry);
-                total += Weight(entry, weights);
             }
 
-            return total;
+            return offers.Count;
         }
     }
 }

@@ -10,15 +10,7 @@ namespace Rentetor.ValleLia.Campaigns
     {
         [SerializeField] private List<CampaignSheet> _campaigns = new List<CampaignSheet>();
 
-        public CampaignSheet GetSheet(string uniqueId)
-        {
-            if (uniqueId.IsNullOrEmpty()) return null;
-            foreach (CampaignSheet campaign in _campaigns)
-            {
-                if (campaign.IsNotNull() && campaign.UniqueId == uniqueId) return campaign;
-            }
-            return null;
-        }
+        public CampaignSheet GetSheet(string uniqueId) => _campaigns.Find(c => c.IsNotNull() && c.UniqueId == uniqueId);
 
         /// <summary>Adds the regions of the given ids, in the ids' order.</summary>
         public void Fill(List<string> regionIds, List<RegionSheet> regions)

@@ -8,6 +8,5 @@ namespace Rentetor.ValleLia.Characteristics
     [CreateAssetMenu(fileName = "Characteristic", menuName = "ValleLia/Characteristics/Characteristic")]
     public class Characteristic : RentetorScriptableObject
     {
-        public string UniqueId => name;
     }
 }

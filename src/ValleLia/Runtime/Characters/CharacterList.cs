@@ -19,9 +19,8 @@ namespace Rentetor.ValleLia.Characters
         /// <summary>Adds the sheets, calling the listeners once.</summary>
         public void AddRange(List<CharacterSheet> sheets)
         {
-            List<CharacterSheet> all = new List<CharacterSheet>(GetValue);
-            all.AddRange(sheets);
-            Set(all);
+            _value.AddRange(sheets);
+            CallUpdate();
         }
     }
 }

@@ -3,9 +3,10 @@ namespace Rentetor.ValleLia.Pathfinding
     /// <summary>A side of a room or tile.</summary>
     public enum EDirection
     {
-        North,
-        East,
-        South,
-        West
+        None,
+        Up,
+        Right,
+        Down,
+        Left
     }
 }

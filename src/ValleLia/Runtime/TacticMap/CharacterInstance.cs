@@ -14,14 +14,12 @@ namespace Rentetor.ValleLia.TacticMap
 
         public CharacterSheet Sheet { get; }
         public bool Alive { get; set; } = true;
-        public List<WeaponInstance> Weapons => _weapons;
 
-        public CharacterInstance(CharacterSheet sheet)
+        public CharacterInstance(CharacterSheet sheet, bool enemy = false)
         {
             Sheet = sheet;
+            _enemy = enemy;
         }
-
-        public CharacterInstance(CharacterSheet sheet, bool enemy) : this(sheet) => _enemy = enemy;
 
         /// <summary>Whether the unit fights on the enemy side.</summary>
         public bool IsEnemy() => _enemy;

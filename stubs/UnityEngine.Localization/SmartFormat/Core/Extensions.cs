@@ -3,24 +3,11 @@ using UnityEngine.Localization.SmartFormat.Core.Parsing;
 
 namespace UnityEngine.Localization.SmartFormat.Core.Extensions
 {
-    /// <summary>The selector of a placeholder being evaluated (e.g. "name" in {name.Length}).</summary>
-    public interface ISelectorInfo
-    {
-        string SelectorText { get; }
-    }
-
-    /// <summary>A placeholder being formatted: its value, its format part (after ':'), and where to write.</summary>
+    /// <summary>A placeholder being formatted: its format part (after ':'), and where to write.</summary>
     public interface IFormattingInfo
     {
-        object CurrentValue { get; }
         Format Format { get; }
         void Write(string text);
-    }
-
-    /// <summary>A formatter added to the SmartFormatter: it writes a placeholder's value when it can.</summary>
-    public interface IFormatter
-    {
-        bool TryEvaluateFormat(IFormattingInfo formattingInfo);
     }
 }
 
@@ -32,7 +19,5 @@ namespace UnityEngine.Localization.SmartFormat.Core.Parsing
         public Format(string rawText) => RawText = rawText;
 
         public string RawText { get; }
-
-        public override string ToString() => RawText;
     }
 }
