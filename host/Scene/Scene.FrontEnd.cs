@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Rentetor.Tools.FSM;
 using Rentetor.Tools.GUI;
 using Rentetor.ValleLia.PlayerRun;
@@ -10,7 +11,7 @@ using static PlayerRun.Host.Wiring;
 
 namespace PlayerRun.Host
 {
-    /// <summary>Jobs 1-4: the start screen, the main menu, the profile screens and the save feedback.</summary>
+    /// <summary>Jobs 1-4: the start screen, the main menu, the profile screens and the save feedback; New Game leads to team selection.</summary>
     internal partial class Scene
     {
         private void BuildFrontEnd()
@@ -37,11 +38,11 @@ namespace PlayerRun.Host
             var menu = AddState<SwitchUserController>("MainMenu");
             var newGameCheck = AddState<ScreenState>("NewGameCheck").Set("_passThrough", true);
             var confirmErase = AddState<ConfirmEraseRunController>("ConfirmEraseRun");
-            var runStart = AddState<ScreenState>("RunStart");
             var profiles = AddState<SelectProfileController>("ProfileSelection");
             var create = AddState<CreateProfileController>("CreateProfile");
             var delete = AddState<DeleteProfileController>("DeleteProfile");
             Flow.Set("_initialState", start);
+            BuildTeamSelection(menu, saveRun, saveMeta);
 
             // 1. Start screen: waits for the user's engagement (the platform's prompt), or auto-starts.
             Text("Title", start.transform, "Press Start");
@@ -53,7 +54,7 @@ namespace PlayerRun.Host
             // 3. Main menu.
             Transform m = menu.transform;
             Node("Profile", m).Add<SelectedProfileView>().Set("_selectedProfile", a.ActiveProfile).Set("_text", Text("ProfileName", m));
-            Activator<ContinueButtonActivator>(Button("Continue", m), runStart, new TransitionView[] { continueRun }).Set("_save", save);
+            Activator<ContinueButtonActivator>(Button("Continue", m), _runStart, new TransitionView[] { continueRun }.Concat(_setUpParty)).Set("_save", save);
             Activator<LButtonStateActivator>(Button("NewGame", m), newGameCheck);
             LButton profilesButton = Button("Profiles", m);
             var toProfiles = Activator<LButtonStateActivator>(profilesButton, profiles);
@@ -63,15 +64,13 @@ namespace PlayerRun.Host
             Node("SaveAdmin", m).Add<SaveAdminInterface>().Set("_save", save).Set("_reloadStateActivator", reload);
 
             Branch(newGameCheck, confirmErase, conditions: new FsmCondition[] { hasRun });
-            Branch(newGameCheck, runStart, new TransitionView[] { newGame, saveRun, saveMeta });
+            TransitionView[] newRun = new TransitionView[] { newGame, saveRun, saveMeta }.Concat(_enterTeamSelection).ToArray();
+            Branch(newGameCheck, _teamSelection, newRun);
 
             Text("Question", confirmErase.transform, "Erase the current run and start a new one?");
             confirmErase.Set("_hasRun", hasRun).Set("_validate", Button("Erase", confirmErase.transform));
             Activator<LButtonStateActivator>(Button("Cancel", confirmErase.transform), menu);
-            Branch(confirmErase, runStart, new TransitionView[] { newGame, saveRun, saveMeta });
-
-            Text("Title", runStart.transform, "A new run begins");
-            Activator<LButtonStateActivator>(Button("Back", runStart.transform), menu, new TransitionView[] { saveRun, saveMeta });
+            Branch(confirmErase, _teamSelection, newRun);
 
             // 2. Profiles.
             Transform p = profiles.transform;
@@ -111,18 +110,15 @@ namespace PlayerRun.Host
         private ProfileSelector ProfileList(Transform parent, StateController delete)
         {
             GameObject list = Node("ProfileList", parent);
-            GameObject prefab = Node("Entry", null, false);
+            GameObject prefab = Prefab("Entry");
             prefab.Add<Button>();
             TMP_Text label = Text("Name", prefab.transform);
             var item = prefab.Add<ProfileSelectorItem>().Set("_toDelete", Assets.ProfileToDelete).Set("_label", label);
             LButton deleteButton = Button("Delete", prefab.transform);
             item.Set("_deleteButton", deleteButton);
             Activator<LButtonStateActivator>(deleteButton, delete);
-            var selector = list.Add<ProfileSelector>().Set("_selected", Assets.ActiveProfile).Set("_entries", Assets.AllProfiles);
-            object pooler = System.Activator.CreateInstance(typeof(ProfileSelector).GetNestedType("SelectorItemPooler", System.Reflection.BindingFlags.NonPublic),
-                System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new object[] { 4 }, null);
-            pooler.Set("_prefab", item).Set("_parent", list.transform);
-            return selector.Set("_pooler", pooler);
+            return list.Add<ProfileSelector>().Set("_selected", Assets.ActiveProfile).Set("_entries", Assets.AllProfiles)
+                .Pooled("_pooler", item, list.transform);
         }
     }
 }

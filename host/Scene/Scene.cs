@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Rentetor.Tools.FSM;
 using Rentetor.Tools.GUI;
 using Rentetor.ValleLia.PlayerRun;
@@ -20,21 +21,34 @@ namespace PlayerRun.Host
         public GameObject Root { get; private set; }
         public TransitionsController Flow { get; private set; }
         public GameAssets Assets { get; private set; }
+        public GameContent Content { get; private set; }
 
         public static Scene Build()
         {
             ClearAssets();
             var scene = new Scene { Assets = new GameAssets() };
+            scene.Content = new GameContent(scene.Assets);
             scene.Root = Node("Game", null, false);
             scene.Flow = scene.Root.Add<TransitionsController>();
             scene.BuildFrontEnd();
             foreach (ScriptableObject asset in new List<ScriptableObject>(AllAssets())) WireAssets(asset);
-            foreach (MonoBehaviour behaviour in scene.Root.GetComponentsInChildren<MonoBehaviour>(true)) WireAssets(behaviour);
+            foreach (GameObject root in scene._prefabs.Append(scene.Root))
+                foreach (MonoBehaviour behaviour in root.GetComponentsInChildren<MonoBehaviour>(true)) WireAssets(behaviour);
             scene.Root.SetActive(true);
             return scene;
         }
 
         #region Building blocks
+
+        private readonly List<GameObject> _prefabs = new List<GameObject>();
+
+        /// <summary>A prefab (outside the scene, inactive): its clones are made by a pooler.</summary>
+        private GameObject Prefab(string name)
+        {
+            GameObject prefab = Node(name, null, false);
+            _prefabs.Add(prefab);
+            return prefab;
+        }
 
         private T AddState<T>(string name) where T : StateController
         {

@@ -24,6 +24,8 @@ namespace UnityEngine
         public Transform parent { get => m_Parent; set => SetParent(value, true); }
         public IEnumerator GetEnumerator() => new List<Transform>(m_Children).GetEnumerator();
 
+        public void SetParent(Transform p) => SetParent(p, true);
+
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if ((object)p == m_Parent) return;

@@ -82,7 +82,7 @@ namespace PlayerRun.Tests
             var player = new Session();
             Assert.Contains("[Continue] (disabled)", player.Screen);
             player.Do("press NewGame");
-            player.AssertState("RunStart");
+            player.AssertState("TeamSelection");
 
             StartRunWithOneCharacter(player);
             player.Do("press Back");
@@ -98,7 +98,7 @@ namespace PlayerRun.Tests
             player.Do("press Cancel");
             Assert.Contains("[Continue]\n", player.Screen);
             player.Do("press NewGame", "press Erase");
-            player.AssertState("RunStart");
+            player.AssertState("TeamSelection");
             player.Do("press Back");
             Assert.Contains("[Continue] (disabled)", player.Screen);
             Assert.Contains("[Continue] (disabled)", player.Restart().Screen);
@@ -142,12 +142,11 @@ namespace PlayerRun.Tests
         }
 
         /// <summary>What team selection (job 7) does when a run starts: the party gets its first character.</summary>
+        /// <summary>On the team screen: the character shown joins, and the run starts.</summary>
         internal static void StartRunWithOneCharacter(Session player)
         {
-            var marco = Host.Wiring.Asset<CharacterSheet>("Marco");
-            player.Host.Scene.Assets.Characters.GetValue.Add(marco);
-            player.Host.Scene.Assets.Party.AddCharacter(marco, new List<Ability>(), new List<WeaponSheet>());
-            player.Host.Scene.Assets.Save.NewGame();
+            player.Do("press Join", "press Start");
+            player.AssertState("RunStart");
         }
     }
 }

@@ -54,6 +54,7 @@ namespace PlayerRun.Tests
         {
             var player = new Session();
             player.Do("press NewGame");
+            FrontEndJobTests.StartRunWithOneCharacter(player);
             player.Host.Scene.Root.GetComponentsInChildren<UnityEngine.UI.Button>(false).First(b => b.name == "Back").onClick.Invoke();
             PlayerLoopStandIn.RunFrame();
             Assert.Contains("Saving...", player.Host.Screen());

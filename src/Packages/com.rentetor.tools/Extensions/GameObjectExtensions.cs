@@ -8,5 +8,10 @@ namespace Rentetor
         {
             if (gameObject != null && gameObject.activeSelf != active) gameObject.SetActive(active);
         }
+
+        public static void SafeSetGameobjectActive(this Component component, bool active)
+        {
+            if (component != null) component.gameObject.SafeSetActive(active);
+        }
     }
 }

@@ -69,6 +69,12 @@ namespace Rentetor
         public static T Random<T>(this IList<T> list)
             => list == null || list.Count == 0 ? default : list[UnityEngine.Random.Range(0, list.Count)];
 
+        /// <summary>True when the list holds every one of the items.</summary>
+        public static bool Contains<T>(this List<T> list, List<T> items) => items.TrueForAll(list.Contains);
+
+        /// <summary>The index after (or before, backward) <paramref name="index"/>, going round the list's ends.</summary>
+        public static int Cycle<T>(this IList<T> list, int index, bool backward) => (index + (backward ? -1 : 1) + list.Count) % list.Count;
+
         public static bool InRange<T>(this IList<T> list, int index) => list != null && index >= 0 && index < list.Count;
 
         public static bool TryGet<T>(this IList<T> list, int index, out T item)

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Rentetor.Tools;
 
@@ -7,5 +8,21 @@ namespace Rentetor
     {
         /// <summary>A pooled copy of the items, to iterate while the source may change; dispose it to give it back.</summary>
         public static PoolableList<T> Pool<T>(this IEnumerable<T> items, out List<T> copy) => PoolableList<T>.Pool(items, out copy);
+
+        public static PoolableList<T> Pool<T>(this IEnumerable<T> items) => PoolableList<T>.Pool(items, out _);
+
+        /// <summary>Gives each item back to its pool, then empties the list.</summary>
+        public static void FreeAndClear<T>(this List<T> items) where T : IDisposable
+        {
+            foreach (T item in items) item?.Dispose();
+            items.Clear();
+        }
+
+        /// <summary>Gives the items, then the list, back to their pools.</summary>
+        public static void FreeItemsAndList<T>(this PoolableList<T> pool) where T : IDisposable
+        {
+            pool.List.FreeAndClear();
+            pool.Dispose();
+        }
     }
 }

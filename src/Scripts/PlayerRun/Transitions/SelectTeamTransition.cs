@@ -10,7 +10,6 @@ using Rentetor.ValleLia.PlayerRun.ArsenalMod;
 using Rentetor.ValleLia.TeamSelection;
 using Rentetor.ValleLia.Weapons;
 using Rentetor.Tools;
-using Rentetor.Tools.Arguments;
 using Rentetor.Tools.FSM;
 using UnityEngine;
 

@@ -22,9 +22,8 @@ namespace Rentetor.ValleLia.Abilities
 
         [SerializeField] private List<Ability> _abilities = new List<Ability>();
 
-        public AsyncLoadAbility GetAbility(string uniqueId)
-        {
-            return new AsyncLoadAbility(_abilities.Find(a => a != null && a.UniqueId == uniqueId));
-        }
+        public AsyncLoadAbility GetAbility(string uniqueId) => new AsyncLoadAbility(GetAbilityImmediate(uniqueId));
+
+        public Ability GetAbilityImmediate(string uniqueId) => _abilities.Find(a => a != null && a.UniqueId == uniqueId);
     }
 }

@@ -20,6 +20,12 @@ namespace Rentetor.ValleLia.Abilities
 
         [SerializeField] private List<Entry> _entries = new List<Entry>();
 
+        public bool TryGetValue(Ability ability, out SpecialActionProxy specialAction)
+        {
+            specialAction = _entries.Find(e => e.ability == ability)?.specialAction;
+            return specialAction != null;
+        }
+
         /// <summary>The first ability that gives <paramref name="specialAction"/>.</summary>
         public bool TryGetFirstKey(SpecialActionProxy specialAction, out Ability ability)
         {

@@ -1,3 +1,5 @@
+using System;
+using Rentetor.Tools.GUI;
 using Rentetor.ValleLia.Characteristics;
 using UnityEngine;
 using UnityEngine.Localization;
@@ -6,13 +8,15 @@ namespace Rentetor.ValleLia.Characters
 {
     /// <summary>
     /// A playable (or enemy) character's asset: its id, its name and the base values of its characteristics.
+    /// Its views are called back when a screen changes what it shows of it (its picked kit...).
     /// </summary>
     [CreateAssetMenu(fileName = "CharacterSheet", menuName = "ValleLia/Characters/CharacterSheet")]
-    public class CharacterSheet : RentetorScriptableObject
+    public class CharacterSheet : RentetorScriptableObject, ILockableUpdateable
     {
         [SerializeField] private string _displayName;
         [SerializeField] private LocalizedString _localizedDisplayName = new LocalizedString();
         [SerializeField] private CharacteristicValues _characteristics = new CharacteristicValues();
+        [NonSerialized] private Action _onUpdate;
 
         public string UniqueId => name;
         public LocalizedString LocalizedDisplayName => _localizedDisplayName;
@@ -22,6 +26,14 @@ namespace Rentetor.ValleLia.Characters
         {
             return _characteristics.GetValue(characteristic, modifiers);
         }
+
+        public void RegisterUpdateCallback(Action callback, bool toggle)
+        {
+            if (toggle) _onUpdate += callback;
+            else _onUpdate -= callback;
+        }
+
+        public void CallUpdateCallback() => _onUpdate?.Invoke();
 
         public override string ToString() => UniqueId;
     }

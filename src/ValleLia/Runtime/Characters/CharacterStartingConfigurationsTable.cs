@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Rentetor.ValleLia.Abilities;
+using Rentetor.ValleLia.Weapons;
 using UnityEngine;
 
 namespace Rentetor.ValleLia.Characters
@@ -33,6 +34,15 @@ namespace Rentetor.ValleLia.Characters
         {
             kitIndex = TryGetStartingConfiguration(sheet, out CharacterStartingConfiguration configuration) ? configuration.kits.IndexOf(kit) : -1;
             return kitIndex >= 0;
+        }
+
+        public void FillWeapons(CharacterSheet sheet, List<WeaponSheet> weapons, int kitIndex)
+        {
+            StartingKit kit = GetConfig(sheet, kitIndex);
+            if (kit != null)
+            {
+                weapons.AddRange(kit.weapons.FindAll(w => w != null));
+            }
         }
 
         public void FillAbilities(CharacterSheet sheet, List<Ability> abilities, int kitIndex)

@@ -11,6 +11,7 @@ namespace Rentetor.ValleLia.Characters
     [Serializable]
     public class StartingKit
     {
+        public string kitName;
         public List<Ability> abilities = new List<Ability>();
         public List<WeaponSheet> weapons = new List<WeaponSheet>();
     }

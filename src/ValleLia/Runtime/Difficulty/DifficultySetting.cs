@@ -6,5 +6,6 @@ namespace Rentetor.ValleLia.Difficulty
     [CreateAssetMenu(fileName = "DifficultySetting", menuName = "ValleLia/Difficulty/DifficultySetting")]
     public class DifficultySetting : RentetorScriptableObject
     {
+        public override string ToString() => name;
     }
 }

@@ -1,10 +1,12 @@
+using System.Collections.Generic;
+using Rentetor.ValleLia.Abilities;
 using Rentetor.ValleLia.Characteristics;
 using UnityEngine;
 
 namespace Rentetor.ValleLia.Weapons
 {
     /// <summary>
-    /// A weapon's asset: its id, name, system and the base values of its characteristics (ammo, damage...).
+    /// A weapon's asset: its id, name, system, own abilities and the base values of its characteristics (ammo, damage...).
     /// </summary>
     [CreateAssetMenu(fileName = "WeaponSheet", menuName = "ValleLia/Weapons/WeaponSheet")]
     public class WeaponSheet : RentetorScriptableObject
@@ -12,6 +14,7 @@ namespace Rentetor.ValleLia.Weapons
         [SerializeField] private string _displayName;
         [SerializeField] private WeaponSystem _system;
         [SerializeField] private CharacteristicValues _characteristics = new CharacteristicValues();
+        [SerializeField] private List<Ability> _abilities = new List<Ability>();
 
         public string UniqueId => name;
         public string DisplayName => string.IsNullOrEmpty(_displayName) ? name : _displayName;
@@ -21,6 +24,8 @@ namespace Rentetor.ValleLia.Weapons
         {
             return _characteristics.GetValue(characteristic, modifiers);
         }
+
+        public void FillAbilities(List<Ability> abilities) => abilities.AddRange(_abilities.FindAll(a => a != null));
 
         public override string ToString() => UniqueId;
     }

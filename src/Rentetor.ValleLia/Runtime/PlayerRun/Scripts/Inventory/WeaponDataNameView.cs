@@ -1,6 +1,4 @@
 using Rentetor.ValleLia.Weapons;
-using Rentetor.Tools.GUI.List;
-using Rentetor.Tools.GUI.List.RentetorTools.UI.List;
 using Rentetor.Tools.GUI;
 using Rentetor.Tools;
 using UnityEngine;

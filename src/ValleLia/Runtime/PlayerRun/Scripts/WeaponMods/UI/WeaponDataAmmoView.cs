@@ -5,8 +5,6 @@ using Rentetor.ValleLia.PlayerRun.ArsenalMod;
 
 namespace Rentetor.ValleLia.PlayerRun.UI
 {
-	using MetalSlug;
-	using Serialization;
 	using UnityEngine;
 	using UnityEngine.Serialization;
 

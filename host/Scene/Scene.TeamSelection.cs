@@ -1,0 +1,166 @@
+using System.Collections.Generic;
+using System.Linq;
+using Rentetor.Tools;
+using Rentetor.Tools.FSM;
+using Rentetor.Tools.GUI;
+using Rentetor.Tools.ValueTarget;
+using Rentetor.ValleLia.Abilities;
+using Rentetor.ValleLia.Abilities.Descriptions;
+using Rentetor.ValleLia.Characters;
+using Rentetor.ValleLia.Characters.UI;
+using Rentetor.ValleLia.Difficulty;
+using Rentetor.ValleLia.LevelBuilding;
+using Rentetor.ValleLia.PlayerRun;
+using Rentetor.ValleLia.PlayerRun.StrategicMap;
+using Rentetor.ValleLia.PlayerRun.UI;
+using Rentetor.ValleLia.TacticMap;
+using Rentetor.ValleLia.TeamSelection;
+using Rentetor.ValleLia.Weapons.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using static PlayerRun.Host.Wiring;
+
+namespace PlayerRun.Host
+{
+    /// <summary>Jobs 6-7: the difficulty and team selection after New Game, and the party set up on the way to the map.</summary>
+    internal partial class Scene
+    {
+        /// <summary>The transitions into team selection (after the new run is made).</summary>
+        private TransitionView[] _enterTeamSelection;
+
+        /// <summary>The transitions that set the saved party up on the way to the map (after Start or Continue).</summary>
+        private TransitionView[] _setUpParty;
+
+        private StateController _teamSelection;
+        private StateController _runStart;
+
+        private void BuildTeamSelection(StateController menu, TransitionView saveRun, TransitionView saveMeta)
+        {
+            GameAssets a = Assets;
+            GameContent c = Content;
+            var available = Asset<CharacterList>("AvailableCharacters");
+            var visible = Asset<DifficultySettingsList>("VisibleDifficulties");
+            var unlocked = Asset<DifficultySettingsList>("UnlockedDifficulties");
+            var shown = Asset<CharacterReference>("TeamSelectionCharacter");
+            var team = Asset<TeamConfig>("Team");
+            var partyCharacters = Asset<CharacterList>("PartyCharacters");
+            var leader = Asset<CharacterReference>("TeamLeader");
+
+            // Transitions.
+            var fillCharacters = Transition<FillAvailableCharactersTransition>("FillAvailableCharacters").Set("_playerCharacters", a.Characters)
+                .Set("_availableCharacters", available).Set("_unlockedCharacters", Asset<CharacterList>("UnlockedCharacters"));
+            var fillDifficulties = Transition<FillAvailableDifficultiesTransition>("FillAvailableDifficulties").Set("_allDifficulties", c.AllDifficulties)
+                .Set("_visibleDifficulties", visible).Set("_unlockedDifficulties", unlocked).Set("_completionStats", new List<Rentetor.Tools.Stats.Statistic> { c.RunWon });
+            var ensureCharacter = Transition<EnsureCharacterFromListTransition>("EnsureCharacterFromList")
+                .Set("_reference", shown).Set("_list", new CharacterListValueRef(null).Set("_value", available));
+            var ensureDifficulty = Transition<EnsureDifficultyFromListTransition>("EnsureDifficultyFromList")
+                .Set("_list", new DifficultySettingsListValueRef(null).Set("_value", unlocked));
+            _enterTeamSelection = new TransitionView[] { fillCharacters, fillDifficulties, ensureCharacter, ensureDifficulty };
+            var selectTeam = Transition<SelectTeamTransition>("SelectTeam").Set("_players", team).Set("_playerParty", a.Party)
+                .Set("_save", a.Save).Set("_slots", c.Slots).Set("_maxAmmo", c.MaxAmmo).Set("_playersCampaignSelector", Asset<TeamConfig>("CampaignTeam"));
+            var loadCharacters = Transition<LoadPlayerCharacters>("LoadPlayerCharacters").Set("_data", a.Party)
+                .Set("_playerCharacters", partyCharacters).Set("_selectedCharacter", Asset<CharacterReference>("SelectedCharacter"));
+            var setupLeader = Transition<SetupTeamLeader>("SetupTeamLeader").Set("_data", a.Party).Set("_teamLeader", leader);
+            var initParty = Transition<InitPlayerParty>("InitPlayerParty").Set("_saveData", a.Party)
+                .Set("_playerParty", Asset<CharacterParty>("PlayerUnits")).Set("_enemyParty", Asset<CharacterParty>("EnemyUnits"))
+                .Set("_availableStrategicAssets", Asset<SpecialActionProxyList>("AvailableStrategicAssets")).Set("_enemiesTable", c.Enemies);
+            _setUpParty = new TransitionView[] { loadCharacters, setupLeader, initParty };
+
+            // States.
+            _teamSelection = AddState<ScreenState>("TeamSelection");
+            _runStart = AddState<ScreenState>("RunStart");
+            Transform t = _teamSelection.transform;
+
+            // 6. The difficulties: the unlocked ones can be picked, the next one shows locked.
+            Text("Title", t, "Pick the difficulty and your team");
+            GameObject difficulties = Node("Difficulties", t);
+            GameObject difficultyEntry = Entry();
+            var difficultyItem = difficultyEntry.Add<DifficultySelectorItem>().Set("_label", difficultyEntry.transform.GetComponentInChildren<TMP_Text>(true))
+                .Set("_unlocked", unlocked).Set("_isLocked", Flag("Locked", difficultyEntry.transform, "(locked)"))
+                .Set("_isPicked", Flag("Picked", difficultyEntry.transform, "(picked)"));
+            difficulties.Add<DifficultySelector>().Set("_entries", visible).Pooled("_pooler", difficultyItem, difficulties.transform);
+
+            // 7. The characters, and the panel of the one picked: name, kit (name, text, weapons with ammo, abilities).
+            CharacterList(t, "Characters", available, shown);
+            var panel = Node("Character", t).Add<CharacterSheetUI>().Set("_reference", shown);
+            Transform p = panel.transform;
+            var name = Node("Name", p).Add<TextMeshProUGUI>().gameObject.Add<LocalizeStringValueTarget>();
+            name.Set("_text", name.GetComponent<TMP_Text>()).gameObject.Add<CharacterSheetLocalizedTextView>().Set("_table", c.CharacterNames).Set("_target", name);
+            var kitName = Node("KitName", p).Add<RentetorText>();
+            kitName.gameObject.Add<CharacterSheetKitNameView>().Set("_text", kitName);
+            var kit = Node("Kit", p).Add<StartingKitUI>();
+            Node("KitSelector", p).Add<CharacterStartingKitView>().Set("_kit", kit).Set("_prevKit", Button("Prev", p)).Set("_nextKit", Button("Next", p));
+            var member = Node("Member", p).Add<TeamMemberToggle>().Set("_team", team).Set("_toggle", Button("Join", p))
+                .Set("_isMember", Flag("InTeam", p, "In the team"));
+
+            Transform k = kit.transform;
+            var kitText = Node("KitText", k).Add<TextMeshProUGUI>().gameObject.Add<LocalizeStringValueTarget>();
+            kitText.Set("_text", kitText.GetComponent<TMP_Text>()).gameObject.Add<StartKitTextView>()
+                .Set("_text", c.KitTexts).Set("_character", panel).Set("_target", kitText);
+            var layout = Node("Weapons", k).Add<WeaponSlotLayout>();
+            var roots = layout.Get<List<WeaponSlotLayout.WeaponSlotRoot>>("_roots");
+            foreach (string slot in new[] { "Primary", "Secondary" })
+                roots.Add(new WeaponSlotLayout.WeaponSlotRoot { key = slot, value = Node(slot, layout.transform).transform });
+            layout.gameObject.Add<WeaponsStartKitsView>().Set("_maxAmmo", c.MaxAmmo).Set("_slotConstraint", c.Slots).Set("_character", shown)
+                .Set("_slotLayout", layout).Pooled("_pooler", WeaponView(), layout.transform);
+            GameObject abilities = Node("Abilities", k);
+            var abilityItem = Prefab("Ability").Add<AbilityTooltipItemView>();
+            abilityItem.Set("_name", Text("Name", abilityItem.transform));
+            var abilityList = abilities.Add<AbilityListContextView>().Pooled("_pooler", abilityItem, abilities.transform);
+            abilities.Add<StartKitAbilitiesView>().Set("_view", abilityList);
+
+            Activator<LButtonStateActivator>(Button("Start", t), _runStart, new TransitionView[] { selectTeam }.Concat(_setUpParty),
+                Asset<HasTeamCondition>("HasTeamCondition").Set("_team", team));
+            Activator<LButtonStateActivator>(Button("Back", t), menu);
+
+            // Until campaign selection comes in: the run's party, its leader first.
+            Transform r = _runStart.transform;
+            Text("Title", r, "Campaign selection comes next");
+            var leaderName = Node("Leader", r).Add<CharacterSheetUI>().Set("_reference", leader).gameObject.Add<TextMeshProUGUI>().gameObject.Add<LocalizeStringValueTarget>();
+            leaderName.Set("_text", leaderName.GetComponent<TMP_Text>()).gameObject.Add<CharacterSheetLocalizedTextView>()
+                .Set("_table", c.CharacterNames).Set("_target", leaderName);
+            CharacterList(r, "Party", partyCharacters, Asset<CharacterReference>("SelectedCharacter"));
+            Activator<LButtonStateActivator>(Button("Back", r), menu, new TransitionView[] { saveRun, saveMeta });
+        }
+
+        /// <summary>A list entry: a button with a name.</summary>
+        private GameObject Entry()
+        {
+            GameObject entry = Prefab("Entry");
+            entry.Add<Button>();
+            Text("Name", entry.transform);
+            return entry;
+        }
+
+        /// <summary>A text shown while its flag is true.</summary>
+        private static BoolTarget Flag(string name, Transform parent, string text)
+        {
+            TMP_Text label = Text(name, parent, text);
+            label.gameObject.SetActive(false);
+            var flag = label.gameObject.Add<BoolTarget>();
+            flag.Get<List<GameObject>>("_targets").Add(label.gameObject);
+            return flag;
+        }
+
+        /// <summary>A list of characters; picking one sets <paramref name="picked"/>.</summary>
+        private void CharacterList(Transform parent, string name, CharacterList characters, CharacterReference picked)
+        {
+            GameObject list = Node(name, parent);
+            GameObject entry = Entry();
+            var item = entry.Add<SelectorItem<CharacterSheet>>().Set("_label", entry.transform.GetComponentInChildren<TMP_Text>(true));
+            list.Add<CharacterSelector>().Set("_entries", characters).Set("_selected", picked).Pooled("_pooler", item, list.transform);
+        }
+
+        /// <summary>A weapon's view: its name and ammo.</summary>
+        private WeaponDataView WeaponView()
+        {
+            var view = Prefab("Weapon").Add<WeaponDataView>();
+            var weaponName = Node("WeaponName", view.transform).Add<RentetorText>();
+            weaponName.gameObject.Add<WeaponDataNameView>().Set("_text", weaponName);
+            var ammo = Node("Ammo", view.transform).Add<TextMeshProUGUI>();
+            ammo.gameObject.Add<WeaponDataAmmoView>().Set("_text", ammo).Set("_maxAmmo", Content.MaxAmmo).Set("_ammoPerAttack", Content.AmmoPerAttack);
+            return view;
+        }
+    }
+}
