@@ -1,8 +1,4 @@
-using System.Collections.Generic;
 using System.IO;
-using Rentetor.ValleLia.Abilities;
-using Rentetor.ValleLia.Characters;
-using Rentetor.ValleLia.Weapons;
 using Xunit;
 
 namespace PlayerRun.Tests
