@@ -104,6 +104,12 @@ namespace PlayerRun.Host
                 roots.Add(new WeaponSlotLayout.WeaponSlotRoot { key = slot, value = Node(slot, layout.transform).transform });
             layout.gameObject.Add<WeaponsStartKitsView>().Set("_maxAmmo", c.MaxAmmo).Set("_slotConstraint", c.Slots).Set("_character", shown)
                 .Set("_slotLayout", layout).Pooled("_pooler", WeaponView(), layout.transform);
+            // The kit's price (shown when it has one), and the character's view of it.
+            var credits = Node("Credits", k, false).Add<RentetorText>();
+            var useCredit = credits.gameObject.Add<BoolTarget>();
+            useCredit.Get<List<GameObject>>("_targets").Add(credits.gameObject);
+            var price = Node("Price", k).Add<CharacterPriceView>().Set("_useCredit", useCredit).Set("_creditText", credits);
+            price.gameObject.Add<CharacterStartKitsPriceView>().Set("_character", shown).Set("_price", price);
             GameObject abilities = Node("Abilities", k);
             var abilityItem = Prefab("Ability").Add<AbilityTooltipItemView>();
             abilityItem.Set("_name", Text("Name", abilityItem.transform));

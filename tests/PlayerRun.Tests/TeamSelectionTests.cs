@@ -78,7 +78,7 @@ namespace PlayerRun.Tests
             Assert.Contains("  Demolition\n", player.Do("press Prev"));
 
             Wiring.Shared<MacroData>().AdminSetStartingKitIsUnlock("Marco", 2, true);
-            Assert.Contains("  Veteran\n  For the seasoned\n  Handgun\n  ∞\n  Shotgun\n", player.Do("press Next"));
+            Assert.Contains("  Veteran\n  For the seasoned\n  Handgun\n  ∞\n  Shotgun\n  20/20\n  $1000\n  Medic\n", player.Do("press Next"));
         }
 
         [Fact]

@@ -20,7 +20,7 @@ namespace Rentetor.Tools.Localization
             return _string.TableEntryReference.ResolveKeyName(table);
         }
 
-        public string GetLocalizedString(bool warnIfMissing)
+        public string GetLocalizedString(bool warnIfMissing = false)
         {
             if (warnIfMissing && !TryGetSharedEntry(out _, out _))
             {

@@ -18,6 +18,13 @@ namespace Rentetor
             items.Clear();
         }
 
+        /// <summary>Gives the object back to its pool when there is one; null, to clear the field that held it.</summary>
+        public static T TryDispose<T>(this T item) where T : class, IDisposable
+        {
+            item?.Dispose();
+            return null;
+        }
+
         /// <summary>Gives the items, then the list, back to their pools.</summary>
         public static void FreeItemsAndList<T>(this PoolableList<T> pool) where T : IDisposable
         {

@@ -1,4 +1,5 @@
 using System;
+using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.Characters.UI;
 using Rentetor.ValleLia.PlayerRun.Achievements;
 using Rentetor.ValleLia.PlayerRun.Narration;
