@@ -77,26 +77,25 @@ namespace PlayerRun.Host
             GameObject difficulties = Node("Difficulties", t);
             GameObject difficultyEntry = Entry();
             var difficultyItem = difficultyEntry.Add<DifficultySelectorItem>().Set("_label", difficultyEntry.transform.GetComponentInChildren<TMP_Text>(true))
-                .Set("_unlocked", unlocked).Set("_isLocked", Flag("Locked", difficultyEntry.transform, "(locked)"))
-                .Set("_isPicked", Flag("Picked", difficultyEntry.transform, "(picked)"));
+                .Set("_unlocked", unlocked).Set("_isLocked", Flag(Text("Locked", difficultyEntry.transform, "(locked)")))
+                .Set("_isPicked", Flag(Text("Picked", difficultyEntry.transform, "(picked)")));
             difficulties.Add<DifficultySelector>().Set("_entries", visible).Pooled("_pooler", difficultyItem, difficulties.transform);
 
             // 7. The characters, and the panel of the one picked: name, kit (name, text, weapons with ammo, abilities).
             CharacterList(t, "Characters", available, shown);
             var panel = Node("Character", t).Add<CharacterSheetUI>().Set("_reference", shown);
             Transform p = panel.transform;
-            var name = Node("Name", p).Add<TextMeshProUGUI>().gameObject.Add<LocalizeStringValueTarget>();
-            name.Set("_text", name.GetComponent<TMP_Text>()).gameObject.Add<CharacterSheetLocalizedTextView>().Set("_table", c.CharacterNames).Set("_target", name);
+            CharacterName(Node("Name", p));
             var kitName = Node("KitName", p).Add<RentetorText>();
             kitName.gameObject.Add<CharacterSheetKitNameView>().Set("_text", kitName);
             var kit = Node("Kit", p).Add<StartingKitUI>();
             Node("KitSelector", p).Add<CharacterStartingKitView>().Set("_kit", kit).Set("_prevKit", Button("Prev", p)).Set("_nextKit", Button("Next", p));
-            var member = Node("Member", p).Add<TeamMemberToggle>().Set("_team", team).Set("_toggle", Button("Join", p))
-                .Set("_isMember", Flag("InTeam", p, "In the team"));
+            Node("Member", p).Add<TeamMemberToggle>().Set("_team", team).Set("_toggle", Button("Join", p))
+                .Set("_isMember", Flag(Text("InTeam", p, "In the team")));
 
             Transform k = kit.transform;
-            var kitText = Node("KitText", k).Add<TextMeshProUGUI>().gameObject.Add<LocalizeStringValueTarget>();
-            kitText.Set("_text", kitText.GetComponent<TMP_Text>()).gameObject.Add<StartKitTextView>()
+            var kitText = LocalizedText(Node("KitText", k));
+            kitText.gameObject.Add<StartKitTextView>()
                 .Set("_text", c.KitTexts).Set("_character", panel).Set("_target", kitText);
             var layout = Node("Weapons", k).Add<WeaponSlotLayout>();
             var roots = layout.Get<List<WeaponSlotLayout.WeaponSlotRoot>>("_roots");
@@ -105,10 +104,8 @@ namespace PlayerRun.Host
             layout.gameObject.Add<WeaponsStartKitsView>().Set("_maxAmmo", c.MaxAmmo).Set("_slotConstraint", c.Slots).Set("_character", shown)
                 .Set("_slotLayout", layout).Pooled("_pooler", WeaponView(), layout.transform);
             // The kit's price (shown when it has one), and the character's view of it.
-            var credits = Node("Credits", k, false).Add<RentetorText>();
-            var useCredit = credits.gameObject.Add<BoolTarget>();
-            useCredit.Get<List<GameObject>>("_targets").Add(credits.gameObject);
-            var price = Node("Price", k).Add<CharacterPriceView>().Set("_useCredit", useCredit).Set("_creditText", credits);
+            var credits = Node("Credits", k).Add<RentetorText>();
+            var price = Node("Price", k).Add<CharacterPriceView>().Set("_useCredit", Flag(credits)).Set("_creditText", credits);
             price.gameObject.Add<CharacterStartKitsPriceView>().Set("_character", shown).Set("_price", price);
             GameObject abilities = Node("Abilities", k);
             var abilityItem = Prefab("Ability").Add<AbilityTooltipItemView>();
@@ -123,9 +120,7 @@ namespace PlayerRun.Host
             // Until campaign selection comes in: the run's party, its leader first.
             Transform r = _runStart.transform;
             Text("Title", r, "Campaign selection comes next");
-            var leaderName = Node("Leader", r).Add<CharacterSheetUI>().Set("_reference", leader).gameObject.Add<TextMeshProUGUI>().gameObject.Add<LocalizeStringValueTarget>();
-            leaderName.Set("_text", leaderName.GetComponent<TMP_Text>()).gameObject.Add<CharacterSheetLocalizedTextView>()
-                .Set("_table", c.CharacterNames).Set("_target", leaderName);
+            CharacterName(Node("Leader", r).Add<CharacterSheetUI>().Set("_reference", leader).gameObject);
             CharacterList(r, "Party", partyCharacters, Asset<CharacterReference>("SelectedCharacter"));
             Activator<LButtonStateActivator>(Button("Back", r), menu, new TransitionView[] { saveRun, saveMeta });
         }
@@ -139,10 +134,22 @@ namespace PlayerRun.Host
             return entry;
         }
 
-        /// <summary>A text shown while its flag is true.</summary>
-        private static BoolTarget Flag(string name, Transform parent, string text)
+        /// <summary>A text showing a localized string.</summary>
+        private static LocalizeStringValueTarget LocalizedText(GameObject node)
         {
-            TMP_Text label = Text(name, parent, text);
+            return node.Add<LocalizeStringValueTarget>().Set("_text", node.Add<TextMeshProUGUI>());
+        }
+
+        /// <summary>The name of the character of the view above <paramref name="node"/>.</summary>
+        private void CharacterName(GameObject node)
+        {
+            var text = LocalizedText(node);
+            node.Add<CharacterSheetLocalizedTextView>().Set("_table", Content.CharacterNames).Set("_target", text);
+        }
+
+        /// <summary>Makes <paramref name="label"/> a text shown only while its flag is true.</summary>
+        private static BoolTarget Flag(TMP_Text label)
+        {
             label.gameObject.SetActive(false);
             var flag = label.gameObject.Add<BoolTarget>();
             flag.Get<List<GameObject>>("_targets").Add(label.gameObject);
