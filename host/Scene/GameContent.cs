@@ -20,7 +20,7 @@ namespace PlayerRun.Host
     /// The game content the jobs need, in its plainest working form: characters with their starting kits, weapons,
     /// abilities, difficulties and enemies (what the project's content assets hold).
     /// </summary>
-    internal class GameContent
+    internal partial class GameContent
     {
         public readonly Characteristic MaxAmmo = Asset<Characteristic>("MaxAmmo");
         public readonly Characteristic AmmoPerAttack = Asset<Characteristic>("AmmoPerAttack");
@@ -80,6 +80,8 @@ namespace PlayerRun.Host
             shiee.Get<List<EnemyUnlockCondition>>("_unlockConditions").Add(Asset<KillCountEnemyUnlockCondition>("ShieeUnlock")
                 .Set("_toKill", new List<EnemySheet> { rebel }).Set("_requiredKillCount", 10));
             Enemies.Get<List<EnemySheet>>("_sheets").AddRange(new[] { rebel, mars, shiee });
+
+            Campaigns();
         }
 
         private WeaponSheet Weapon(string name, WeaponSystem system, int maxAmmo, int ammoPerAttack)

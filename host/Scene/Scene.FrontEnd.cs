@@ -54,7 +54,7 @@ namespace PlayerRun.Host
             // 3. Main menu.
             Transform m = menu.transform;
             Node("Profile", m).Add<SelectedProfileView>().Set("_selectedProfile", a.ActiveProfile).Set("_text", Text("ProfileName", m));
-            Activator<ContinueButtonActivator>(Button("Continue", m), _runStart, new TransitionView[] { continueRun }.Concat(_setUpParty)).Set("_save", save);
+            Activator<ContinueButtonActivator>(Button("Continue", m), _continueRun, new TransitionView[] { continueRun }.Concat(_setUpParty)).Set("_save", save);
             Activator<LButtonStateActivator>(Button("NewGame", m), newGameCheck);
             LButton profilesButton = Button("Profiles", m);
             var toProfiles = Activator<LButtonStateActivator>(profilesButton, profiles);

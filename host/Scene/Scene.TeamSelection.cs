@@ -23,7 +23,7 @@ using static PlayerRun.Host.Wiring;
 
 namespace PlayerRun.Host
 {
-    /// <summary>Jobs 6-7: the difficulty and team selection after New Game, and the party set up on the way to the map.</summary>
+    /// <summary>Jobs 6-7: the difficulty and team selection after New Game, and the party set up on the way to way selection.</summary>
     internal partial class Scene
     {
         /// <summary>The transitions into team selection (after the new run is made).</summary>
@@ -33,7 +33,6 @@ namespace PlayerRun.Host
         private TransitionView[] _setUpParty;
 
         private StateController _teamSelection;
-        private StateController _runStart;
 
         private void BuildTeamSelection(StateController menu, TransitionView saveRun, TransitionView saveMeta)
         {
@@ -69,7 +68,6 @@ namespace PlayerRun.Host
 
             // States.
             _teamSelection = AddState<ScreenState>("TeamSelection");
-            _runStart = AddState<ScreenState>("RunStart");
             Transform t = _teamSelection.transform;
 
             // 6. The difficulties: the unlocked ones can be picked, the next one shows locked.
@@ -113,16 +111,10 @@ namespace PlayerRun.Host
             var abilityList = abilities.Add<AbilityListContextView>().Pooled("_pooler", abilityItem, abilities.transform);
             abilities.Add<StartKitAbilitiesView>().Set("_view", abilityList);
 
-            Activator<LButtonStateActivator>(Button("Start", t), _runStart, new TransitionView[] { selectTeam }.Concat(_setUpParty),
+            BuildCampaignSelection(menu, saveRun, saveMeta, leader, team, partyCharacters);
+            Activator<LButtonStateActivator>(Button("Start", t), _waySelection, new TransitionView[] { selectTeam }.Concat(_setUpParty).Concat(_enterWaySelection),
                 Asset<HasTeamCondition>("HasTeamCondition").Set("_team", team));
             Activator<LButtonStateActivator>(Button("Back", t), menu);
-
-            // Until campaign selection comes in: the run's party, its leader first.
-            Transform r = _runStart.transform;
-            Text("Title", r, "Campaign selection comes next");
-            CharacterName(Node("Leader", r).Add<CharacterSheetUI>().Set("_reference", leader).gameObject);
-            CharacterList(r, "Party", partyCharacters, Asset<CharacterReference>("SelectedCharacter"));
-            Activator<LButtonStateActivator>(Button("Back", r), menu, new TransitionView[] { saveRun, saveMeta });
         }
 
         /// <summary>A list entry: a button with a name.</summary>

@@ -9,6 +9,7 @@ namespace UnityEngine
         public static float time => (float)s_time;
         public static float realtimeSinceStartup => (float)s_unscaledTime;
         public static float deltaTime => FrameSeconds * timeScale;
+        public static float unscaledDeltaTime => FrameSeconds;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
 

@@ -86,7 +86,7 @@ namespace PlayerRun.Tests
 
             player.Restart();
             player.Do("press Continue");
-            player.AssertState("RunStart");
+            player.AssertState("WaySelection");
             Assert.Equal(1, player.Host.Scene.Assets.Party.Count);
 
             player.Do("press Back", "press NewGame");
@@ -142,7 +142,7 @@ namespace PlayerRun.Tests
         internal static void StartRunWithOneCharacter(Session player)
         {
             player.Do("press Join", "press Start");
-            player.AssertState("RunStart");
+            player.AssertState("WaySelection");
         }
     }
 }

@@ -54,8 +54,8 @@ namespace PlayerRun.Tests
             Assert.DoesNotContain("[Next]", player.Screen); // Eri has one kit
             player.Do("press Join", "press Start");
 
-            player.AssertState("RunStart");
-            Assert.Contains("Campaign selection comes next\n  Marco\n", player.Screen); // the leader
+            player.AssertState("WaySelection");
+            Assert.Contains("Driver:\n  Marco\n", player.Screen); // the leader
             PartySaveData party = player.Host.Scene.Assets.Party;
             Assert.Equal(new[] { "Marco", "Eri" }, new[] { party.GetCharacter(0).name, party.GetCharacter(1).name });
             Assert.Equal(45, party.GetWeaponData(0, "Secondary").ammo); // 30 rockets, +50% from the kit's ammo pack
@@ -65,7 +65,7 @@ namespace PlayerRun.Tests
             player.Do("press Back");
             Assert.Contains("[Continue]\n", player.Restart().Screen);
             player.Do("press Continue");
-            Assert.Contains("Campaign selection comes next\n  Marco\n", player.Screen);
+            Assert.Contains("Driver:\n  Marco\n", player.Screen);
         }
 
         [Fact]

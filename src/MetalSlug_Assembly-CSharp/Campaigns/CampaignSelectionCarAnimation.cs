@@ -6,7 +6,6 @@ using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.PlayerRun;
 using Rentetor.Tools;
 using Rentetor.Tools.References;
-using Rentetor.Tools.Timelines;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 

@@ -1,5 +1,4 @@
 using Rentetor.Tools;
-using Rentetor.Tools.GUI.Jobs;
 using Rentetor.Tools.ValueTarget;
 using UnityEngine;
 

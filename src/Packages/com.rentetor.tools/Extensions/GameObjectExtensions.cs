@@ -9,6 +9,19 @@ namespace Rentetor
             if (gameObject != null && gameObject.activeSelf != active) gameObject.SetActive(active);
         }
 
+        public static void SafeSetParent(this Transform transform, Transform parent)
+        {
+            if (transform != null && parent != null) transform.SetParent(parent, false);
+        }
+
+        /// <summary>Puts the transform at its parent's origin, unscaled.</summary>
+        public static void ResetLocal(this Transform transform)
+        {
+            transform.localPosition = Vector3.zero;
+            transform.localRotation = Quaternion.identity;
+            transform.localScale = Vector3.one;
+        }
+
         public static void SafeSetGameobjectActive(this Component component, bool active)
         {
             if (component != null) component.gameObject.SafeSetActive(active);

@@ -17,6 +17,20 @@ namespace Rentetor
             return last;
         }
 
+        /// <summary>The last item, or default for an empty list.</summary>
+        public static T Last<T>(this List<T> list) => list.Count > 0 ? list[list.Count - 1] : default;
+
+        /// <summary>Removes each of <paramref name="items"/> from the list.</summary>
+        public static void RemoveRange<T>(this List<T> list, List<T> items) => list.RemoveAll(items.Contains);
+
+        /// <summary>Removes the item at index and gives it.</summary>
+        public static T RemoveAtAndGet<T>(this List<T> list, int index)
+        {
+            T item = list[index];
+            list.RemoveAt(index);
+            return item;
+        }
+
         public static bool TryFind<T>(this List<T> list, Predicate<T> match, out T found)
         {
             int index = list?.FindIndex(match) ?? -1;

@@ -10,6 +10,9 @@ namespace Rentetor
             if (text != null) text.SetText(value ?? string.Empty);
         }
 
+        /// <summary>The number written as the player's culture writes it.</summary>
+        public static string ToCulture(this int value) => value.ToString(System.Globalization.CultureInfo.CurrentCulture);
+
         public static bool IsNullOrWhitespace(this string value) => string.IsNullOrWhiteSpace(value);
     }
 }

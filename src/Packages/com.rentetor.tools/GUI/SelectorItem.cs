@@ -9,7 +9,7 @@ namespace Rentetor.Tools.GUI
     /// The view of one item of a <see cref="Selector{TItem,TSelectorItem}"/>: shows the item's name and, when its
     /// button is clicked, makes the item the selector's selected one. Refreshed when an updateable item changes.
     /// </summary>
-    public class SelectorItem<TItem> : MonoBehaviour
+    public class SelectorItem<TItem> : MonoBehaviour, IUIControllerItem<TItem>
     {
         [SerializeField] private Button _button;
         [SerializeField] private TMP_Text _label;
@@ -37,6 +37,8 @@ namespace Rentetor.Tools.GUI
             if (registered) Register(true);
             OnUpdated();
         }
+
+        public void SetItem(TItem item) => Bind(item, _onSelect);
 
         protected virtual void Register(bool toggle)
         {

@@ -10,6 +10,8 @@ namespace Values
 
         public int Count => _value.Count;
 
+        public bool Contains(T item) => _value.Contains(item);
+
         public void Add(T item)
         {
             _value.Add(item);

@@ -18,5 +18,8 @@ namespace Values
         public void Listen(object owner, Action callback, bool toggle) => (_listeners ??= new Listeners()).Listen(owner, callback, toggle);
 
         protected void CallUpdate() => _listeners?.Invoke();
+
+        /// <summary>Calls the listeners, as if the value had changed.</summary>
+        public void ForceUpdate() => CallUpdate();
     }
 }

@@ -8,15 +8,23 @@ namespace Rentetor.ValleLia.Campaigns
     [CreateAssetMenu(fileName = "CampaignSheet", menuName = "ValleLia/Campaigns/CampaignSheet")]
     public class CampaignSheet : RentetorScriptableObject
     {
+        [SerializeField] private string _displayName;
         [SerializeField] private List<RegionSheet> _regions = new List<RegionSheet>();
 
         public string UniqueId => name;
+        public string DisplayName => _displayName.IsNullOrEmpty() ? name : _displayName;
         public int RegionCount => _regions.Count;
 
         public bool TryGetRegion(int index, out RegionSheet region)
         {
             region = _regions.SafeGetWithDefault(index);
             return region.IsNotNull();
+        }
+
+        public bool TryGetRegionIndex(RegionSheet region, out int index)
+        {
+            index = _regions.IndexOf(region);
+            return index >= 0;
         }
 
         public bool IsLastRegion(RegionSheet region) => region.IsNotNull() && _regions.Count > 0 && _regions[_regions.Count - 1] == region;
@@ -29,5 +37,7 @@ namespace Rentetor.ValleLia.Campaigns
             FillRegions(regions);
             return pool;
         }
+
+        public PoolableList<RegionSheet> PoolRegions() => PoolRegions(out _);
     }
 }

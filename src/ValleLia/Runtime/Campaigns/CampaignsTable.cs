@@ -12,6 +12,9 @@ namespace Rentetor.ValleLia.Campaigns
 
         public CampaignSheet GetSheet(string uniqueId) => _campaigns.Find(c => c.IsNotNull() && c.UniqueId == uniqueId);
 
+        /// <summary>Adds every campaign.</summary>
+        public void FillCampaign(List<CampaignSheet> campaigns) => campaigns.AddRangeNotNullNoDuplicate(_campaigns);
+
         /// <summary>Adds the regions of the given ids, in the ids' order.</summary>
         public void Fill(List<string> regionIds, List<RegionSheet> regions)
         {

@@ -16,11 +16,14 @@ namespace Rentetor.ValleLia.Characters
         [SerializeField] private string _displayName;
         [SerializeField] private LocalizedString _localizedDisplayName = new LocalizedString();
         [SerializeField] private CharacteristicValues _characteristics = new CharacteristicValues();
+        [Tooltip("The prefix of its animations' ids and tables")]
+        [SerializeField] private string _prefix;
         [NonSerialized] private Action _onUpdate;
 
         public string UniqueId => name;
         public LocalizedString LocalizedDisplayName => _localizedDisplayName;
         public string DisplayName => string.IsNullOrEmpty(_displayName) ? name : _displayName;
+        public string Prefix => _prefix;
 
         public int GetValue(Characteristic characteristic, Modifiers modifiers = null)
         {

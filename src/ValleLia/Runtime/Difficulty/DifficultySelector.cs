@@ -16,8 +16,6 @@ namespace Rentetor.ValleLia.Difficulty
         protected override Reference<DifficultySetting> SelectedItem => _selected;
         protected override Pooler<DifficultySelectorItem> Pooler => _pooler;
 
-        private void OnEnable() => Show(true);
-
         [System.Serializable]
         private class SelectorItemPooler : BehaviourPooler<DifficultySelectorItem>
         {

@@ -9,6 +9,8 @@ namespace Rentetor.ValleLia.Missions
     {
         [SerializeField] private List<MissionSheet> _missions = new List<MissionSheet>();
 
+        public bool Contains(MissionSheet mission) => _missions.Contains(mission);
+
         public void FillMissions(List<MissionSheet> missions) => missions.AddRangeNotNullNoDuplicate(_missions);
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Rentetor.ValleLia.Missions;
 using Rentetor.ValleLia.SpecialActions;
 using Rentetor.ValleLia.TacticMap.MissionGeneration;
 using UnityEngine;
@@ -15,6 +16,7 @@ namespace Rentetor.ValleLia.TacticMap
             public int seed;
         }
 
+        [SerializeField] private MissionSheet _mission;
         [SerializeField] private RoomSeedsData _roomSeeds;
         [SerializeField] private int _campaignCompletionCount;
         [SerializeField] private int _regionsWonInRunCount;
@@ -25,7 +27,23 @@ namespace Rentetor.ValleLia.TacticMap
         public RoomSeedsData RoomSeeds => _roomSeeds;
         public int CampaignCompletionCount => _campaignCompletionCount;
         public int RegionsWonInRunCount => _regionsWonInRunCount;
-        public int RoomsWithoutPowSpawn => _roomsWithoutPowSpawn;
+        public int RoomsWithoutPowSpawn
+        {
+            get => _roomsWithoutPowSpawn;
+            set => _roomsWithoutPowSpawn = value;
+        }
+
+        public MissionSheet Mission() => _mission;
+
+        public int CountPrisoners(PrisonerSheet sheet)
+        {
+            int count = 0;
+            foreach (PrisonerInstance prisoner in GetComponentsInChildren<PrisonerInstance>())
+            {
+                if (prisoner.Sheet == sheet) count++;
+            }
+            return count;
+        }
 
         public void Fill(List<VehicleInstance> vehicles, List<DelayedVehicleInvocation> delayedVehicles, List<PrisonerInstance> prisoners,
             List<MinerInstance> miners, List<Prop> props, out BossInstance boss, out RevealedRoomsContext rooms)

@@ -17,8 +17,6 @@ namespace Rentetor.ValleLia.TeamSelection
         protected override Reference<CharacterSheet> SelectedItem => _selected;
         protected override Pooler<SelectorItem<CharacterSheet>> Pooler => _pooler;
 
-        private void OnEnable() => Show(true);
-
         [System.Serializable]
         private class SelectorItemPooler : BehaviourPooler<SelectorItem<CharacterSheet>>
         {

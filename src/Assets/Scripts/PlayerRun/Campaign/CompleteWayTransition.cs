@@ -12,8 +12,8 @@ namespace Rentetor.ValleLia.PlayerRun.Campaign
         [SerializeField] private FullRunData _fullRun = default;
         [SerializeField] private CampaignRunData _campaignRun = default;
         [Header("First Run")]
-        [SerializeField] private MetalSlug.Campaigns.CampaignSheet _firstRun = default;
-        [SerializeField] private MetalSlug.Campaigns.CampaignSheet _firstRunOverride = default;
+        [SerializeField] private Rentetor.ValleLia.Campaigns.CampaignSheet _firstRun = default;
+        [SerializeField] private Rentetor.ValleLia.Campaigns.CampaignSheet _firstRunOverride = default;
 
         protected override IEnumerator GetRun()
         {

@@ -5,7 +5,7 @@ using Rentetor.ValleLia.Campaigns;
 using Rentetor.Tools;
 using Rentetor.Tools.GUI;
 using Rentetor.Tools.References;
-using Rentetor.Tools.Values;
+using Values;
 
 using UnityEngine;
 

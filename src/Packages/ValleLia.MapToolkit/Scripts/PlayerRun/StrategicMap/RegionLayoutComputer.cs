@@ -46,7 +46,7 @@ namespace Rentetor.ValleLia.StrategicMap
                 return;
             }
 
-            if (!context.Random.TryRandom(layouts, out var configLayout, out _))
+            if (!context.Random.TryRandom(layouts, out var configLayout, out var _))
             {
                 regionContext.Fail($"Fail to random pick layout in the region  {region.GetName()} {layouts.Select(l => l.EntryId).Join(";")}", this);
                 return;

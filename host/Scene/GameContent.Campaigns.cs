@@ -1,0 +1,141 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Rentetor.Tools.Localization;
+using Rentetor.ValleLia.Campaigns;
+using Rentetor.ValleLia.Missions;
+using Rentetor.ValleLia.PlayerRun;
+using Rentetor.ValleLia.PlayerRun.Campaign;
+using Rentetor.ValleLia.PlayerRun.Narration;
+using Rentetor.ValleLia.PlayerRun.StrategicMap;
+using Rentetor.ValleLia.StrategicMap;
+using UnityEngine;
+using static PlayerRun.Host.Wiring;
+
+namespace PlayerRun.Host
+{
+    /// <summary>
+    /// Jobs 5 and 8: the campaigns (ways) with their regions, missions, rewards, layouts and pools; the full run's structure,
+    /// the campaigns' unlock order, the narration sequence, the map's computers and the car's paths.
+    /// </summary>
+    internal partial class GameContent
+    {
+        public CampaignSheet DesertWay, JungleWay, FinalWay;
+        public readonly CampaignSheetList AllCampaigns = Asset<CampaignSheetList>("AllCampaigns");
+        public readonly CampaignSheetReference CurrentCampaign = Asset<CampaignSheetReference>("CurrentCampaign");
+        public readonly CampaignCarConfiguration IntroCar = Asset<CampaignCarConfiguration>("IntroCar");
+        public readonly CampaignCarConfiguration OutroCar = Asset<CampaignCarConfiguration>("OutroCar");
+        public readonly List<MissionSpawnRegionComputer> RegionComputers = new List<MissionSpawnRegionComputer>();
+        public readonly List<MissionSpawnComputer> MapComputers = new List<MissionSpawnComputer>();
+        public MissionReward Coins, Medal, AmmoCrate;
+
+        private void Campaigns()
+        {
+            // Rewards: a mission gives a main reward (coins or a medal) and a secondary one (an ammo crate or coins).
+            MissionRewardType coinsType = Asset<MissionRewardType>("CoinsType"), medalType = Asset<MissionRewardType>("MedalType"),
+                ammoType = Asset<MissionRewardType>("AmmoType");
+            Coins = Asset<MissionReward>("Coins").Set("_rewardType", coinsType);
+            Medal = Asset<MissionReward>("Medal").Set("_rewardType", medalType);
+            AmmoCrate = Asset<MissionReward>("Ammo Crate").Set("_rewardType", ammoType);
+
+            // The regions: their missions (the boss's last), the completion pools by boss kills, the layouts (entry nodes).
+            RegionSheet outskirts = Region("Desert Outskirts", new[] { "1A", "1B" },
+                new[] { "Desert Patrol", "Oasis Raid", "Rescue the Scientist", "Tani Oh" },
+                new[] { "Desert Patrol", "Oasis Raid", "Sandworm Nest", "Rescue the Scientist", "Tani Oh" });
+            RegionSheet town = Region("Desert Town", new[] { "2A" }, new[] { "Town Sweep", "Market Ambush", "Rooftop Chase", "Secret Documents", "Iron Nokana" });
+            RegionSheet edge = Region("Jungle Edge", new[] { "1A" }, new[] { "River Crossing", "Canopy Watch", "Huge Hermit" });
+            RegionSheet temple = Region("Jungle Temple", new string[0], new[] { "Temple Gates", "Idol Hunt", "Aeshi Nero" });
+            RegionSheet fortress = Region("Rebel Fortress", new[] { "1A" }, new[] { "Fortress Walls", "Armory Raid", "General Morden" });
+            Shared<MissionVariantTagsTable>().Get<IList>("_entries").Add(Entry("SEntry", typeof(MissionVariantTagsTable),
+                ("mission", Missions["Desert Patrol"]), ("tags", new List<string> { "Day", "Night" })));
+
+            DesertWay = Campaign("Desert Way", outskirts, town);
+            JungleWay = Campaign("Jungle Way", edge, temple);
+            FinalWay = Campaign("Final Way", fortress);
+            AllCampaigns.Set(new[] { DesertWay, JungleWay, FinalWay });
+            Shared<CampaignsTable>().Get<List<CampaignSheet>>("_campaigns").AddRange(AllCampaigns.GetValue);
+            Shared<CampaignsUnclockRule>().Get<List<CampaignSheet>>("_order").AddRange(AllCampaigns.GetValue);
+            foreach ((CampaignSheet way, string text) in new[] { (DesertWay, "Sand, scorpions and rebel outposts"),
+                         (JungleWay, "Rivers, ruins and what hides in them"), (FinalWay, "Storm the rebel fortress") })
+                AddEntry(Shared<CampaignTextTable>(), "_entries", way, new LocalizedStringHandler("Campaigns", text));
+
+            // The full run: two ways (the second opens once a region-1 boss was beaten), then the final way.
+            var regionOneBoss = Asset<FirstRunCampaignCondition>("RegionOneBossBeaten").Set("_validMissions", new List<MissionSheet> { Missions["Tani Oh"], Missions["Huge Hermit"] });
+            var regionTwoBoss = Asset<FirstRunCampaignCondition>("RegionTwoBossBeaten").Set("_validMissions", new List<MissionSheet> { Missions["Iron Nokana"], Missions["Aeshi Nero"] });
+            var structure = Shared<FullRunStructure>().Set("_completedRegion1", regionOneBoss).Set("_completedRegion2", regionTwoBoss);
+            Type leveled = typeof(FullRunStructure).GetNestedType("LeveledCampaignSheet", System.Reflection.BindingFlags.NonPublic);
+            object Way(CampaignSheet sheet) => Activator.CreateInstance(leveled).Set("leveledCampaign", new List<CampaignSheet> { sheet });
+            IList ways = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(leveled));
+            ways.Add(Way(DesertWay));
+            ways.Add(Way(JungleWay));
+            structure.Set("_ways", ways).Set("_final", Way(FinalWay));
+
+            // The narration sequence: the scientist is rescued in the outskirts, then the documents are found in town.
+            var sequence = Asset<RegionSequenceSheet>("Desert Story")
+                .Set("_completed", Asset<FirstRunCampaignCondition>("DesertStoryDone").Set("_validMissions", new List<MissionSheet> { Missions["Secret Documents"] }))
+                .Set("_excludesPool", Pool("Desert Story Missions", "Rescue the Scientist", "Secret Documents"));
+            sequence.Get<List<RegionSequenceSheet.RegionSequenceEntry>>("_sequence").AddRange(new[]
+            {
+                new RegionSequenceSheet.RegionSequenceEntry { Region = outskirts, Mission = Missions["Rescue the Scientist"] },
+                new RegionSequenceSheet.RegionSequenceEntry { Region = town, Mission = Missions["Secret Documents"] },
+            });
+            Shared<MacroNarrationStructure>().Set("_sequences", new List<RegionSequenceSheet> { sequence })
+                .Set("_trueEndingSequences", Asset<RegionSequenceSheet>("True Ending").Set("_completed", Shared<TrueEndingCompleteCondition>()))
+                .Set("_unlock", Asset<CampaignDialogCondition>("StoryCampaigns").Set("_campaigns", AllCampaigns.GetValue.ToList()).Set("_reference", CurrentCampaign));
+
+            // The map's computers; medals are given once a boss was beaten (coins before, with an ammo crate beside).
+            RegionComputers.AddRange(new MissionSpawnRegionComputer[]
+            {
+                Shared<RegionLayoutComputer>(), Shared<CompleteRegionMissionPoolComputer>(), Shared<NarrationSequenceMissionSpawnComputer>(),
+            });
+            var overrides = Shared<OverrideObjectivesMissionSpawnComputer>();
+            overrides.Get<IList>("_entries").Add(Entry("SEntry", typeof(OverrideObjectivesMissionSpawnComputer),
+                ("condition", Asset<FirstRunCampaignCondition>("BossBeaten").Set("_validMissions", Missions.Values.Where(m => m.IsBossMission).ToList())),
+                ("reward", Medal), ("fallback", Coins)));
+            overrides.Get<IList>("_secondaryFallbacks").Add(Entry("SSecondaryFallback", typeof(OverrideObjectivesMissionSpawnComputer),
+                ("type", coinsType), ("secondary", AmmoCrate)));
+            MapComputers.Add(overrides);
+
+            // The car drives in from the left and out to the right.
+            IntroCar.Set("_origin", new Vector3(-20, 0, 0)).Set("_trick", new Vector3(-10, 0, 0)).Set("_destination", Vector3.zero);
+            OutroCar.Set("_origin", Vector3.zero).Set("_trick", new Vector3(10, 0, 0)).Set("_destination", new Vector3(20, 0, 0));
+        }
+
+        private readonly Dictionary<string, MissionSheet> Missions = new Dictionary<string, MissionSheet>();
+
+        /// <summary>A region: its missions (the last one is its boss's), pooled by boss kills (the extra pool from one kill on).</summary>
+        private RegionSheet Region(string name, string[] entries, string[] missions, string[] afterBossKill = null)
+        {
+            foreach (string mission in missions.Concat(afterBossKill ?? new string[0]).Distinct().Where(m => !Missions.ContainsKey(m)))
+            {
+                bool boss = mission == missions.Last();
+                Missions[mission] = Asset<MissionSheet>(mission).Set("_isBossMission", boss)
+                    .Set("_rewards", boss ? new List<MissionReward> { Medal } : new List<MissionReward> { Coins, Medal })
+                    .Set("_secondaryRewards", new List<MissionReward> { AmmoCrate, Coins });
+            }
+            var pools = new List<MissionPool> { Pool(name + " 0", missions) };
+            if (afterBossKill != null) pools.Add(Pool(name + " 1", afterBossKill));
+            return Asset<RegionSheet>(name).Set("_completionPools", pools)
+                .Set("_layouts", entries.Select(e => new RegionSheet.SLayout(e)).ToList());
+        }
+
+        private MissionPool Pool(string name, params string[] missions)
+        {
+            return Asset<MissionPool>(name).Set("_missions", missions.Select(m => Missions[m]).ToList());
+        }
+
+        private static CampaignSheet Campaign(string name, params RegionSheet[] regions)
+        {
+            return Asset<CampaignSheet>(name).Set("_regions", regions.ToList());
+        }
+
+        /// <summary>An entry of a table's private list type, with its fields set.</summary>
+        private static object Entry(string type, Type owner, params (string field, object value)[] fields)
+        {
+            object entry = Activator.CreateInstance(owner.GetNestedType(type, System.Reflection.BindingFlags.NonPublic));
+            foreach ((string field, object value) in fields) entry.Set(field, value);
+            return entry;
+        }
+    }
+}

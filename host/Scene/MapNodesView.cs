@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using System.Text;
+using Rentetor.ValleLia.StrategicMap;
+using TMPro;
+using UnityEngine;
+
+namespace PlayerRun.Host
+{
+    /// <summary>
+    /// The host's stand-in for the map's node views (art in the game): a line per node built, with its mission, variant,
+    /// rewards and flags, written when the map shows.
+    /// </summary>
+    public class MapNodesView : MonoBehaviour
+    {
+        [SerializeField] private MissionSelectionController _controller;
+
+        private void OnEnable()
+        {
+            foreach (Transform child in transform) Destroy(child.gameObject);
+            var nodes = new List<StrategicMapNode>();
+            _controller.FillNodes(nodes);
+            var picked = new SPickedMission();
+            foreach (StrategicMapNode node in nodes)
+            {
+                node.GetMission(ref picked);
+                var line = new StringBuilder(node.GetComponentInParent<MapRegion>().GetName()).Append(' ').Append(node.UniqueId).Append(": ");
+                if (picked.IsEmpty) line.Append("(no mission)");
+                else line.Append(picked.mission.UniqueId).Append(string.IsNullOrEmpty(picked.variantTag) ? "" : $" ({picked.variantTag})")
+                    .Append(" - ").Append(picked.mainReward?.name ?? "no reward").Append(" + ").Append(picked.secondaryReward?.name ?? "no reward");
+                if (node.IsEntry) line.Append(" [entry]");
+                if (node.IsNarrative) line.Append(" [narrative]");
+                var text = new GameObject("Node").AddComponent<TextMeshProUGUI>();
+                text.transform.SetParent(transform, false);
+                text.text = line.ToString();
+            }
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+using System.Collections.Generic;
+
+namespace Rentetor.Tools.Extensions
+{
+    /// <summary>Queries on sequences.</summary>
+    public static class EnumerableExtensions
+    {
+        /// <summary>The first item (an error for an empty sequence).</summary>
+        public static T First<T>(this IEnumerable<T> items)
+        {
+            foreach (T item in items) return item;
+            throw new InvalidOperationException("The sequence is empty.");
+        }
+
+        public static IEnumerable<TResult> Select<T, TResult>(this IEnumerable<T> items, Func<T, TResult> selector)
+        {
+            foreach (T item in items) yield return selector(item);
+        }
+
+        /// <summary>The items' texts, separated.</summary>
+        public static string Join<T>(this IEnumerable<T> items, string separator) => string.Join(separator, items);
+    }
+}

@@ -1,0 +1,89 @@
+using System.Collections.Generic;
+using Rentetor.Tools;
+using Rentetor.ValleLia.Campaigns;
+using Rentetor.ValleLia.Missions;
+using UnityEngine;
+
+namespace Rentetor.ValleLia.StrategicMap
+{
+    /// <summary>
+    /// Builds the strategic map of the campaign: each map region shows a region of the campaign, in order; its computers
+    /// run in turn (layout, mission pool, narrative mission...), then its free nodes get missions; the map's computers run
+    /// last (reward overrides). Drawn from the map's saved seed, so that the same seed builds the same nodes.
+    /// </summary>
+    public class MissionSelectionController : MonoBehaviour
+    {
+        [SerializeField] private StrategicMapContext _context;
+        [SerializeField] private MissionVariantTagsTable _variantTable;
+        [SerializeField] private List<MapRegion> _regions = new List<MapRegion>();
+        [SerializeField] private List<MissionSpawnRegionComputer> _regionComputers = new List<MissionSpawnRegionComputer>();
+        [SerializeField] private List<MissionSpawnComputer> _computers = new List<MissionSpawnComputer>();
+
+        private CampaignSheet _campaign;
+
+        public void SetUpCampaign(CampaignSheet campaign)
+        {
+            _campaign = campaign;
+            SetUpNodes();
+        }
+
+        /// <summary>Builds the nodes of the campaign set up (with none, the nodes are left free) and keeps them in the map's context.</summary>
+        public void SetUpNodes()
+        {
+            var context = new MissionSpawnContext(_context.GetRandomSeed());
+            using (PoolableList<RegionSheet>.Pool(out List<RegionSheet> sheets))
+            {
+                _campaign.Safe()?.FillRegions(sheets);
+                for (int i = 0; i < _regions.Count; i++)
+                {
+                    MapRegion region = _regions[i];
+                    region.campaign = _campaign;
+                    region.sheet = sheets.SafeGet(i);
+                    region.gameObject.SetActive(region.sheet.IsNotNull());
+                    SetUpRegion(context, region);
+                }
+            }
+            foreach (MissionSpawnComputer computer in _computers)
+            {
+                computer.Run(context);
+            }
+            context.PickedMissions.Apply();
+            using (PoolableList<StrategicMapNode>.Pool(out List<StrategicMapNode> nodes))
+            {
+                FillNodes(nodes);
+                _context.SetNodes(nodes);
+            }
+        }
+
+        public void FillNodes(List<StrategicMapNode> nodes)
+        {
+            foreach (MapRegion region in _regions)
+            {
+                if (region.sheet.IsNotNull()) region.FillNodes(nodes);
+            }
+        }
+
+        private void SetUpRegion(MissionSpawnContext context, MapRegion region)
+        {
+            using (PoolableList<StrategicMapNode>.Pool(out List<StrategicMapNode> nodes))
+            {
+                region.FillNodes(nodes);
+                foreach (StrategicMapNode node in nodes)
+                {
+                    node.SetPickedMission(default);
+                    node.SetIsNarrative(false);
+                }
+            }
+            if (region.sheet.IsNull()) return;
+
+            var regionContext = new RegionMissionSpawnContext(context, region);
+            foreach (MissionSpawnRegionComputer computer in _regionComputers)
+            {
+                if (regionContext.Failed) break;
+                computer.Compute(regionContext);
+            }
+            regionContext.SetupNodes();
+            context.PickedMissions.SpawnMissions(regionContext, _variantTable);
+        }
+    }
+}
