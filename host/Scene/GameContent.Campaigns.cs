@@ -60,12 +60,12 @@ namespace PlayerRun.Host
                          (JungleWay, "Rivers, ruins and what hides in them"), (FinalWay, "Storm the rebel fortress") })
                 AddEntry(Shared<CampaignTextTable>(), "_entries", way, new LocalizedStringHandler("Campaigns", text));
 
-            // The full run: two ways (the second opens once a region-1 boss was beaten), then the final way.
+            // The full run: two ways (the second opens once a region-1 boss was beaten), each the same at both levels, then the final way.
             var regionOneBoss = Asset<FirstRunCampaignCondition>("RegionOneBossBeaten").Set("_validMissions", new List<MissionSheet> { Missions["Tani Oh"], Missions["Huge Hermit"] });
             var regionTwoBoss = Asset<FirstRunCampaignCondition>("RegionTwoBossBeaten").Set("_validMissions", new List<MissionSheet> { Missions["Iron Nokana"], Missions["Aeshi Nero"] });
             var structure = Shared<FullRunStructure>().Set("_completedRegion1", regionOneBoss).Set("_completedRegion2", regionTwoBoss);
             Type leveled = typeof(FullRunStructure).GetNestedType("LeveledCampaignSheet", System.Reflection.BindingFlags.NonPublic);
-            object Way(CampaignSheet sheet) => Activator.CreateInstance(leveled).Set("leveledCampaign", new List<CampaignSheet> { sheet });
+            object Way(CampaignSheet sheet) => Activator.CreateInstance(leveled).Set("leveledCampaign", new List<CampaignSheet> { sheet, sheet });
             IList ways = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(leveled));
             ways.Add(Way(DesertWay));
             ways.Add(Way(JungleWay));
