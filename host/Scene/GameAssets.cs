@@ -6,6 +6,7 @@ using Rentetor.Tools.Stats;
 using Rentetor.ValleLia.PlayerRun;
 using Rentetor.ValleLia.PlayerRun.Narration;
 using Rentetor.ValleLia.PlayerRun.Profiles;
+using Rentetor.ValleLia.StrategicMap;
 using static PlayerRun.Host.Wiring;
 
 namespace PlayerRun.Host
@@ -19,6 +20,7 @@ namespace PlayerRun.Host
         public readonly ProfileReference ProfileToDelete = Asset<ProfileReference>("ProfileToDelete");
         public readonly ProfileListValue AllProfiles = Asset<ProfileListValue>("AllProfiles");
         public readonly RandomThreadAsset MasterRandom = Asset<RandomThreadAsset>("MasterRandom");
+        public readonly RandomThreadAsset MapRandom = Asset<RandomThreadAsset>("MapRandom");
         public readonly PartySaveData Party = Asset<PartySaveData>("PlayerParty");
         public readonly Purse Purse = Asset<Purse>("Purse");
         public readonly CharacterList Characters = Asset<CharacterList>("PlayerCharacters");
@@ -32,13 +34,16 @@ namespace PlayerRun.Host
                 .Set("_tacticMapContextRewind", Asset<TacticMapContext>("TacticMapContextRewind"))
                 .Set("_activeProfile", ActiveProfile)
                 .Set("_masterRandom", MasterRandom)
-                .Set("_randoms", new List<RandomThreadAsset> { Asset<RandomThreadAsset>("MapRandom"), Asset<RandomThreadAsset>("RewardRandom") })
+                .Set("_randoms", new List<RandomThreadAsset> { MapRandom, Asset<RandomThreadAsset>("RewardRandom") })
                 .Set("_macroCharacterStats", Asset<CharacterStatTable>("MacroCharacterStats"))
                 .Set("_fullRunCharacterStats", Asset<CharacterStatTable>("FullRunCharacterStats"))
                 .Set("_campaignCharacterStats", Asset<CharacterStatTable>("CampaignCharacterStats"))
                 .Set("_tacticmapCharacterStats", Asset<CharacterStatTable>("TacticMapCharacterStats"))
                 .Set("_systemOptions", Asset<OptionSheet>("SystemOptions"))
                 .Set("_profileOptions", Asset<OptionSheet>("ProfileOptions"));
+
+            // The map's seed is drawn from the run's map random.
+            Shared<StrategicMapContext>().Set("_random", MapRandom);
 
             // The run's narration structure and its conditions (the true ending), which the full run saves.
             Shared<MacroNarrationStructure>()

@@ -135,7 +135,7 @@ namespace PlayerRun.Tests
             for (int seed = 1; seed <= seeds; seed++)
             {
                 Wiring.Shared<StrategicMapContext>().Clear();
-                player.Host.Scene.Assets.MasterRandom.InitSeed(seed);
+                player.Host.Scene.Assets.MapRandom.InitSeed(seed);
                 controller.SetUpCampaign(campaign);
                 var nodes = new List<StrategicMapNode>();
                 controller.FillNodes(nodes);

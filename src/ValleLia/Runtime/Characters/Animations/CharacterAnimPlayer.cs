@@ -5,7 +5,7 @@ namespace Rentetor.ValleLia.Characters
 {
     /// <summary>
     /// Plays a character's frame animations, a frame a tick: once (then none is current) or in a loop. Stand-in for the
-    /// game's sprite player: no sprite is drawn, only the frames are counted.
+    /// game's sprite player: no sprite is drawn (nor flipped), only the frames are counted.
     /// </summary>
     public class CharacterAnimPlayer : MonoBehaviour
     {
@@ -15,8 +15,6 @@ namespace Rentetor.ValleLia.Characters
         private int _frame;
         private int _frameLimit;
 
-        public bool Flip { get; private set; }
-
         public void InitTick() => _ticking = true;
 
         public void StopTick() => _ticking = false;
@@ -25,9 +23,9 @@ namespace Rentetor.ValleLia.Characters
 
         public void CancelLoop() => _loop = false;
 
-        public void Loop(OrientedMsAnimation anim, bool flip) => Play(anim, true, flip);
+        public void Loop(OrientedMsAnimation anim, bool flip) => Play(anim, true);
 
-        public void PlayOnce(OrientedMsAnimation anim, bool flip) => Play(anim, false, flip);
+        public void PlayOnce(OrientedMsAnimation anim, bool flip) => Play(anim, false);
 
         /// <summary>Ends the current animation after <paramref name="count"/> frames.</summary>
         public void LimiteFrames(int count) => _frameLimit = count;
@@ -37,11 +35,10 @@ namespace Rentetor.ValleLia.Characters
             while (anim != null && _current == anim) yield return null;
         }
 
-        private void Play(OrientedMsAnimation anim, bool loop, bool flip)
+        private void Play(OrientedMsAnimation anim, bool loop)
         {
             _current = anim;
             _loop = loop;
-            Flip = flip;
             _frame = 0;
             _frameLimit = 0;
         }
