@@ -19,6 +19,6 @@ namespace Rentetor.Tools.Extensions
         }
 
         /// <summary>The items' texts, separated.</summary>
-        public static string Join<T>(this IEnumerable<T> items, string separator) => string.Join(separator, items);
+        public static string Join<T>(this IEnumerable<T> items, string separator) => items.ConcatToString(separator);
     }
 }
