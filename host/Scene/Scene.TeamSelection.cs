@@ -153,7 +153,7 @@ namespace PlayerRun.Host
         {
             GameObject list = Node(name, parent);
             GameObject entry = Entry();
-            var item = entry.Add<SelectorItem<CharacterSheet>>().Set("_label", entry.transform.GetComponentInChildren<TMP_Text>(true));
+            var item = entry.Add<CharacterSelectorItem>().Set("_label", entry.transform.GetComponentInChildren<TMP_Text>(true));
             list.Add<CharacterSelector>().Set("_entries", characters).Set("_selected", picked).Pooled("_pooler", item, list.transform);
         }
 

@@ -2,7 +2,6 @@ using Rentetor.Attributes.Drawers;
 using Rentetor.ValleLia.Characters;
 using Rentetor.Tools.FSM;
 using UnityEngine;
-using UnityEngine.Localization.Components;
 using Values;
 
 namespace Rentetor.ValleLia.PlayerRun

@@ -1,4 +1,4 @@
-// Stand-in for Addressables (not the real package): loads complete at once; each load gives a blank placeholder named after its key.
+// Stand-in for Addressables (not the real package): loads complete at once; each load gives a blank placeholder named after its key, or the blank prefab the host registered under it.
 using System;
 using UnityEngine.ResourceManagement.AsyncOperations;
 
@@ -10,6 +10,8 @@ namespace UnityEngine.AddressableAssets
         public static AsyncOperationHandle<TObject> LoadAssetAsync<TObject>(object key)
         {
             Type type = typeof(TObject);
+            if (type == typeof(GameObject) && Evaluate(key) is string prefabKey && Prefabs.TryGetValue(prefabKey, out GameObject registered))
+                return new AsyncOperationHandle<TObject>((TObject)(object)registered);
             Object placeholder = type == typeof(Sprite) ? Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f))
                 : typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract ? ScriptableObject.CreateInstance(type) : null;
             if (placeholder == null)
@@ -21,18 +23,35 @@ namespace UnityEngine.AddressableAssets
             return new AsyncOperationHandle<TObject>((TObject)(object)placeholder);
         }
 
-        /// <summary>An empty GameObject named after the key, under <paramref name="parent"/>.</summary>
+        /// <summary>
+        /// The blank prefabs the host registers by key, with the game's components their art sits on (a room and its
+        /// bounds...), as the project's addressable prefabs hold them.
+        /// </summary>
+        public static readonly System.Collections.Generic.Dictionary<string, GameObject> Prefabs = new System.Collections.Generic.Dictionary<string, GameObject>();
+
+        /// <summary>A clone of the prefab registered under the key, else an empty GameObject named after it, under <paramref name="parent"/>.</summary>
         public static AsyncOperationHandle<GameObject> InstantiateAsync(object key, Transform parent = null, bool instantiateInWorldSpace = false, bool trackHandle = true)
         {
-            var instance = new GameObject(Evaluate(key)?.ToString() ?? "Placeholder");
-            if (parent != null) instance.transform.SetParent(parent, instantiateInWorldSpace);
+            string name = Evaluate(key)?.ToString();
+            GameObject instance;
+            if (name != null && Prefabs.TryGetValue(name, out GameObject prefab))
+            {
+                instance = Object.Instantiate(prefab, parent);
+                instance.name = name;
+                instance.SetActive(true);
+            }
+            else
+            {
+                instance = new GameObject(name ?? "Placeholder");
+                if (parent != null) instance.transform.SetParent(parent, instantiateInWorldSpace);
+            }
             return new AsyncOperationHandle<GameObject>(instance);
         }
 
-        /// <summary>Destroys the loaded placeholder.</summary>
+        /// <summary>Destroys the loaded placeholder (a registered prefab stays).</summary>
         public static void Release<TObject>(AsyncOperationHandle<TObject> handle)
         {
-            if (handle.Result is Object asset && asset != null) Object.Destroy(asset);
+            if (handle.Result is Object asset && asset != null && !(asset is GameObject go && Prefabs.ContainsValue(go))) Object.Destroy(asset);
         }
 
         public static void ReleaseInstance(AsyncOperationHandle<GameObject> handle) => Release(handle);

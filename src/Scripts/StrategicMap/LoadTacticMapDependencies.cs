@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Cysharp.Threading.Tasks;
 using Rentetor.Tools;
 using Rentetor.Tools.FSM;
 using Rentetor.Helpers.Coroutines;

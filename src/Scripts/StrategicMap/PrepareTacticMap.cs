@@ -2,7 +2,6 @@ using Rentetor.ValleLia.TacticMap;
 using Rentetor.ValleLia.TacticMap.Flow;
 using Rentetor.Tools.FSM;
 using Rentetor.Tools.References;
-using Sirenix.OdinInspector;
 using UnityEngine;
 
 namespace Rentetor.ValleLia.PlayerRun.StrategicMap

@@ -8,5 +8,7 @@ namespace UnityEngine
         public static bool enabled { get; set; } = true;
         public static Color color { get; set; } = Color.white;
         public static GUISkin skin { get; } = new GUISkin();
+
+        public static void Box(Rect position, GUIContent content) => IMGUIStandIn.Record(content.text);
     }
 }

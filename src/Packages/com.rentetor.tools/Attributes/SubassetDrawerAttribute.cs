@@ -8,5 +8,6 @@ namespace Rentetor.Attributes.Drawers
     {
         public string AssetName { get; set; }
         public string OnAfterCreation { get; set; }
+        public string OnBeforeDeletion { get; set; }
     }
 }

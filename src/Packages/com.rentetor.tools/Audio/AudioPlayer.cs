@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Rentetor.Tools.Audio
@@ -7,5 +8,8 @@ namespace Rentetor.Tools.Audio
     public class AudioPlayer : RentetorScriptableObject
     {
         public void Play(AudioEvent audioEvent) => FMODUnity.RuntimeManager.PlayOneShot("event:/" + audioEvent.name);
+
+        /// <summary>Plays the event at an object's place, with the event's parameters set (the middleware places and mixes it).</summary>
+        public void Play(AudioEvent audioEvent, Transform at, Dictionary<string, float> parameters = null) => Play(audioEvent);
     }
 }

@@ -4,6 +4,8 @@ namespace Rentetor
 {
     public static class DictionaryExtensions
     {
+        public static bool SafeRemove<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key) => dictionary != null && key != null && dictionary.Remove(key);
+
         /// <summary>Sets the key's value, adding the key when new (does nothing on a null dictionary).</summary>
         public static void SafeAddOrReplace<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue value)
         {

@@ -20,5 +20,15 @@ namespace Rentetor.Tools.Extensions
 
         /// <summary>The items' texts, separated.</summary>
         public static string Join<T>(this IEnumerable<T> items, string separator) => items.ConcatToString(separator);
+
+        public static IEnumerable<T> Where<T>(this IEnumerable<T> items, Func<T, bool> predicate)
+        {
+            foreach (T item in items)
+            {
+                if (predicate(item)) yield return item;
+            }
+        }
+
+        public static List<T> ToList<T>(this IEnumerable<T> items) => new List<T>(items);
     }
 }

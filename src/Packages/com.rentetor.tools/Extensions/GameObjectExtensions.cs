@@ -22,6 +22,11 @@ namespace Rentetor
             transform.localScale = Vector3.one;
         }
 
+        public static void SafeSetAnchorMax(this RectTransform transform, Vector2 anchorMax)
+        {
+            if (transform != null) transform.anchorMax = anchorMax;
+        }
+
         public static void SafeSetGameobjectActive(this Component component, bool active)
         {
             if (component != null) component.gameObject.SafeSetActive(active);

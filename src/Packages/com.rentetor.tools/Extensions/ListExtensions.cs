@@ -5,6 +5,8 @@ namespace Rentetor
 {
     public static class ListExtensions
     {
+        public static bool IsNullOrEmpty<T>(List<T> list) => list == null || list.Count == 0;
+
         /// <summary>The count, 0 for a null collection.</summary>
         public static int SafeCount<T>(this IReadOnlyCollection<T> collection) => collection?.Count ?? 0;
 

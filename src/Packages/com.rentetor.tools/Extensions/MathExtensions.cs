@@ -2,6 +2,8 @@ namespace Rentetor
 {
     public static class MathExtensions
     {
+        public static UnityEngine.Vector3 SetZ(this UnityEngine.Vector3 vector, float z) => new UnityEngine.Vector3(vector.x, vector.y, z);
+
         /// <summary>The remainder of value / modulo, in [0, modulo) even for a negative value (0 for a modulo of 0).</summary>
         public static int PositiveModulo(this int value, int modulo)
         {

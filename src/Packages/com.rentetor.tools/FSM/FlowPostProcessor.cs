@@ -7,5 +7,8 @@ namespace Rentetor.Tools.FSM
     {
         /// <summary>True when there is a routine to run, given in <paramref name="postProcess"/>.</summary>
         protected abstract bool PostProcess(out IEnumerator postProcess);
+
+        /// <summary>Runs the step: true when it hands back a routine to run, given in <paramref name="postProcess"/>.</summary>
+        public bool GetPostProcess(out IEnumerator postProcess) => PostProcess(out postProcess);
     }
 }

@@ -15,6 +15,9 @@ namespace Rentetor.Tools.FSM
 
         public StateController Current { get; private set; }
 
+        /// <summary>The state left to enter the current one.</summary>
+        public StateController Previous { get; private set; }
+
         public bool IsTransitionRunning { get; private set; }
 
         private void Start()
@@ -58,6 +61,7 @@ namespace Rentetor.Tools.FSM
                 previous.EndState();
                 previous.gameObject.SetActive(false);
             }
+            Previous = previous;
             Current = target;
             target.gameObject.SetActive(true);
             target.EnterState();

@@ -16,6 +16,9 @@ namespace Rentetor.Tools.GUI
         private List<TItem> _overrideItems;
         private Action _onDataChanged;
 
+        /// <summary>The item views spawned.</summary>
+        protected IReadOnlyList<TController> Views => _views;
+
         protected abstract ListValue<TItem> DataSource { get; }
 
         protected abstract Pooler<TController> Pooler { get; }

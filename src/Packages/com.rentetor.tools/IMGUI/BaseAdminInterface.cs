@@ -33,6 +33,9 @@ namespace Rentetor.Tools.IMGUI
         /// <summary>Whether the window may open: by default while its component is enabled.</summary>
         protected virtual bool CanActivate => enabled && gameObject.activeInHierarchy;
 
+        /// <summary>Where the window is drawn.</summary>
+        protected Rect WindowRect => _windowRect;
+
         private string Title => string.IsNullOrEmpty(_title) ? GetType().Name : _title;
 
         public virtual void Toggle() => Active = !Active;

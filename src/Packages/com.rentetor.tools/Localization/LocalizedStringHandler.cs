@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.Localization;
 using UnityEngine.Localization.Settings;
+using UnityEngine.Localization.SmartFormat.PersistentVariables;
 using UnityEngine.Localization.Tables;
 
 namespace Rentetor.Tools.Localization
@@ -13,6 +14,13 @@ namespace Rentetor.Tools.Localization
         [SerializeField] private LocalizedString _string = new LocalizedString();
 
         public LocalizedStringHandler(TableReference table, string key) => _string = new LocalizedString(table, key);
+
+        /// <summary>A variable of the text, put in for its {name}.</summary>
+        public IVariable this[string name]
+        {
+            get => _string[name];
+            set => _string[name] = value;
+        }
 
         public string GetKey()
         {

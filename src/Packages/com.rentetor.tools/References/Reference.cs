@@ -10,6 +10,8 @@ namespace Rentetor.Tools.References
 
         public T Object => _object;
 
+        public bool HasValue => _object != null;
+
         public void SetObject(T value)
         {
             _object = value;

@@ -3,11 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using Rentetor.ValleLia.Alert;
-using Rentetor.ValleLia.Bombings;
 using Rentetor.ValleLia.Bosses.JupiterKing;
 using Rentetor.ValleLia.Campaigns;
 using Rentetor.ValleLia.Characters;
-using Rentetor.ValleLia.Characters.Units;
 using Rentetor.ValleLia.Difficulty;
 using Rentetor.ValleLia.LevelBuilding;
 using Rentetor.ValleLia.Missions;
@@ -410,7 +408,7 @@ namespace Rentetor.ValleLia.StrategicMap
             _context.ForceGoTo(node);
             string missionId = sheet.UniqueId;
             bool isBossMission = sheet.IsBossMission;
-            _campaignSave.OnMissionVictoryEnd(_playerParty, missionId, isBossMission);
+            _campaignSave.OnMissionVictoryEnd(_playerParty, missionId, isBossMission, _context.LatestNodeRegionIndex, 0, 0);
 
             foreach (EvaluateDialogConditionsTransition post in _dialogs)
             {

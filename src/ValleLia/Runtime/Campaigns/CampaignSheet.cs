@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Rentetor.Tools;
+using Rentetor.ValleLia.Missions;
 using UnityEngine;
 
 namespace Rentetor.ValleLia.Campaigns
@@ -10,10 +11,16 @@ namespace Rentetor.ValleLia.Campaigns
     {
         [SerializeField] private string _displayName;
         [SerializeField] private List<RegionSheet> _regions = new List<RegionSheet>();
+        [SerializeField] private MissionSheet _bossMission;
 
         public string UniqueId => name;
         public string DisplayName => _displayName.IsNullOrEmpty() ? name : _displayName;
         public int RegionCount => _regions.Count;
+
+        /// <summary>The campaign's boss.</summary>
+        public MissionSheet BossMission() => _bossMission;
+
+        public bool ContainsMission(MissionSheet mission) => _regions.Exists(r => r.IsNotNull() && r.ContainsMission(mission));
 
         public bool TryGetRegion(int index, out RegionSheet region)
         {

@@ -32,6 +32,8 @@ namespace Rentetor.ValleLia.Campaigns
             }
         }
 
+        [Tooltip("The missions won in the region before its boss comes")]
+        [SerializeField] private int _missionCountBeforeBoss = 2;
         [SerializeField] private int _creditPerMission;
         [SerializeField] private int _creditBossKill;
         [SerializeField] private int _tokenBossKill;
@@ -44,6 +46,7 @@ namespace Rentetor.ValleLia.Campaigns
         public Sprite uncompletedIcon;
 
         public string UniqueId => name;
+        public int MissionCountBeforeBoss => _missionCountBeforeBoss;
         public int CreditPerMission => _creditPerMission;
         public int CreditBossKill => _creditBossKill;
         public int TokenBossKill => _tokenBossKill;
@@ -51,6 +54,8 @@ namespace Rentetor.ValleLia.Campaigns
         public void FillLayout(List<SLayout> layouts) => layouts.AddRange(_layouts);
 
         public bool TryGetSharedNodeConfig(string nodeId, out SRegionNodeConfig config) => _sharedNodes.TryFind(n => n.NodeId == nodeId, out config);
+
+        public bool ContainsMission(MissionSheet mission) => _completionPools.Exists(p => p.IsNotNull() && p.Contains(mission));
 
         public bool TryGetCompletionPool(int completionCount, out MissionPool pool)
         {

@@ -23,7 +23,7 @@ namespace Rentetor.ValleLia.Characteristics
         {
             Entry entry = _entries.Find(e => e.characteristic == characteristic);
             int value = entry?.value ?? 0;
-            return modifiers == null ? value : modifiers.Apply(characteristic, value);
+            return modifiers == null ? value : modifiers.GetModifiedValue(characteristic, value);
         }
     }
 }

@@ -31,7 +31,8 @@ namespace Rentetor.ValleLia.Characteristics
             }
         }
 
-        public int Apply(Characteristic characteristic, int value)
+        /// <summary>What the modifiers make of <paramref name="value"/> (from 0: the flat change they give).</summary>
+        public int GetModifiedValue(Characteristic characteristic, int value)
         {
             int add = 0, percent = 0;
             foreach (Modifier modifier in _entries)

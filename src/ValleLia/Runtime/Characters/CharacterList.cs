@@ -1,5 +1,9 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.AddressableAssets;
+using UnityEngine.ResourceManagement.AsyncOperations;
 using Values;
 
 namespace Rentetor.ValleLia.Characters
@@ -10,6 +14,28 @@ namespace Rentetor.ValleLia.Characters
     [CreateAssetMenu(fileName = "CharacterList", menuName = "ValleLia/Characters/CharacterList")]
     public class CharacterList : ListValue<CharacterSheet>
     {
+        [NonSerialized] private List<AsyncOperationHandle<CharacterAnimationsTable>> _animationTables;
+
+        /// <summary>Loads each character's animation table (by its prefix), kept until released.</summary>
+        public IEnumerator LoadAnimationTables()
+        {
+            ReleaseAnimationTables();
+            _animationTables = new List<AsyncOperationHandle<CharacterAnimationsTable>>();
+            foreach (CharacterSheet sheet in GetValue)
+            {
+                if (sheet == null) continue;
+                var handle = CharacterAnimationsTable.LoadAsync(sheet.Prefix);
+                _animationTables.Add(handle);
+                yield return handle;
+            }
+        }
+
+        public void ReleaseAnimationTables()
+        {
+            _animationTables?.ForEach(Addressables.Release);
+            _animationTables = null;
+        }
+
         public bool TryGetSheet(string uniqueId, out CharacterSheet sheet)
         {
             sheet = GetValue.Find(s => s != null && s.UniqueId == uniqueId);

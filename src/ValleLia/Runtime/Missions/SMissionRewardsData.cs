@@ -14,5 +14,18 @@ namespace Rentetor.ValleLia.Missions
             mainRewardId = main.Safe()?.name;
             secondaryRewardId = secondary.Safe()?.name;
         }
+
+        /// <summary>The saved reward of the category (main or secondary) among the mission's rewards.</summary>
+        public bool TryGetReward(MissionSheet mission, out MissionReward reward, EMissionRewardCategory category = EMissionRewardCategory.Mission)
+        {
+            reward = null;
+            if (mission == null) return false;
+            string id = category == EMissionRewardCategory.Secondary ? secondaryRewardId : mainRewardId;
+            foreach (MissionReward candidate in mission.GetRewards(category))
+            {
+                if (candidate != null && candidate.name == id) reward = candidate;
+            }
+            return reward != null;
+        }
     }
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Rentetor.ValleLia.Reinforcement
 {
-    /// <summary>The run's reinforcement points.</summary>
+    /// <summary>The run's reinforcement points, up to a maximum.</summary>
     [CreateAssetMenu(fileName = "ReinforcementContext", menuName = "ValleLia/Reinforcement/ReinforcementContext")]
     public class ReinforcementContext : RentetorScriptableObject, ISaveable
     {
@@ -14,8 +14,17 @@ namespace Rentetor.ValleLia.Reinforcement
             public int points;
         }
 
+        [SerializeField] private int _maxPoints = 3;
+
         [NonSerialized] private Data _data;
         private Data SaveData => _data ??= new Data();
+
+        public int Points => SaveData.points;
+        public int MaxPoints => _maxPoints;
+
+        public void Add(int points) => SaveData.points = Mathf.Min(_maxPoints, SaveData.points + points);
+
+        public void Remove(int points) => SaveData.points = Mathf.Max(0, SaveData.points - points);
 
         public void Clear() => _data = new Data();
         public string Serialize() => JsonUtility.ToJson(SaveData);

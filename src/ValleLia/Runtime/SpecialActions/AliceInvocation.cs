@@ -1,3 +1,4 @@
+using System.Collections;
 using Rentetor.ValleLia.TacticMap;
 using UnityEngine;
 
@@ -14,6 +15,17 @@ namespace Rentetor.ValleLia.SpecialActions
         public string UniqueId => name;
         public int CurrentDurationInTurns => _currentDurationInTurns;
 
+        /// <summary>The vehicle Alice came with.</summary>
+        public VehicleInstance Vehicle { get; private set; }
+
         public bool IsInstance(CharacterInstance unit) => unit != null && unit == _instance;
+
+        /// <summary>Alice back from a save, with the vehicle of <paramref name="context"/>, for the turns she has been there.</summary>
+        public IEnumerator Restore(SAContext context, int currentDuration)
+        {
+            Vehicle = context.vehicleTarget;
+            _currentDurationInTurns = currentDuration;
+            yield break;
+        }
     }
 }

@@ -1,3 +1,6 @@
+using Rentetor.ValleLia.PlayerRun;
+using Rentetor.ValleLia.Missions.UI;
+using Rentetor.Tools.FSM;
 using System.Collections.Generic;
 using Rentetor.Tools;
 using Rentetor.ValleLia.Campaigns;
@@ -18,6 +21,13 @@ namespace Rentetor.ValleLia.StrategicMap
         [SerializeField] private List<MapRegion> _regions = new List<MapRegion>();
         [SerializeField] private List<MissionSpawnRegionComputer> _regionComputers = new List<MissionSpawnRegionComputer>();
         [SerializeField] private List<MissionSpawnComputer> _computers = new List<MissionSpawnComputer>();
+        [Header("Selection")]
+        [SerializeField] private CampaignRunData _runData;
+        [SerializeField] private IsRegionBossTriggeredCondition _bossTriggered;
+        [SerializeField] private MissionSheetReference _selectedMission;
+        [SerializeField] private MissionRewardReference _selectedMainReward;
+        [SerializeField] private MissionRewardReference _selectedSecondaryReward;
+        [SerializeField] private PublicStateActivator _preview;
 
         private CampaignSheet _campaign;
 
@@ -53,6 +63,52 @@ namespace Rentetor.ValleLia.StrategicMap
                 FillNodes(nodes);
                 _context.SetNodes(nodes);
             }
+            RefreshStates();
+        }
+
+        /// <summary>
+        /// Goes to a node the player picked (one of the current region's not visited yet; its boss's once the boss is due)
+        /// and previews its mission with its rewards; false for another node.
+        /// </summary>
+        public bool Select(StrategicMapNode node)
+        {
+            if (!_context.GoTo(node)) return false;
+            var picked = new SPickedMission();
+            node.GetMission(ref picked);
+            _selectedMission.SetObject(picked.mission);
+            _selectedMainReward.SafeSetObject(picked.mainReward);
+            _selectedSecondaryReward.SafeSetObject(picked.secondaryReward);
+            RefreshStates();
+            _preview.RequestNextState();
+            return true;
+        }
+
+        /// <summary>Locks every node but those of the current region not visited yet: its missions, or its boss once due.</summary>
+        private void RefreshStates()
+        {
+            int current = _runData.TryGetCurrentRegion(out RegionSheet sheet) && _campaign.IsNotNull() && _campaign.TryGetRegionIndex(sheet, out int index) ? index : -1;
+            bool bossDue = _bossTriggered.IsValid();
+            using (PoolableList<StrategicMapNode>.Pool(out var nodes))
+            {
+                for (int i = 0; i < _regions.Count; i++)
+                {
+                    nodes.Clear();
+                    _regions[i].FillNodes(nodes);
+                    foreach (StrategicMapNode node in nodes)
+                    {
+                        bool visited = _context.IsVisited(node);
+                        bool selectable = i == current && !visited && node.GetMission().IsNotNull() && (node.Type == EStrategicNodeType.Boss) == bossDue;
+                        node.SetState(EStrategicNodeState.Visited, visited);
+                        node.SetState(EStrategicNodeState.Selectable, selectable);
+                        node.SetState(EStrategicNodeState.Locked, !selectable);
+                    }
+                }
+            }
+        }
+
+        private void OnEnable()
+        {
+            if (_campaign.IsNotNull()) RefreshStates();
         }
 
         public void FillNodes(List<StrategicMapNode> nodes)

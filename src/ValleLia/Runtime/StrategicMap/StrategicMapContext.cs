@@ -26,6 +26,8 @@ namespace Rentetor.ValleLia.StrategicMap
             public int seed;
             public List<NodeData> nodes = new List<NodeData>();
             public List<string> visitedNodes = new List<string>();
+            public int latestRegionIndex = -1;
+            public bool latestIsBoss;
         }
 
         [Tooltip("The run's map random, which seeds each campaign's map")]
@@ -35,6 +37,52 @@ namespace Rentetor.ValleLia.StrategicMap
         private Data SaveData => _data ??= new Data();
 
         public bool IsFirstNode => SaveData.visitedNodes.Count == 0;
+
+        /// <summary>The campaign's region of the node visited last (-1 before any).</summary>
+        public int LatestNodeRegionIndex => SaveData.latestRegionIndex;
+
+        public bool LatestNodeIsBoss => SaveData.latestIsBoss;
+
+        public bool IsVisited(StrategicMapNode node) => SaveData.visitedNodes.Contains(node.UniqueId);
+
+        /// <summary>Goes to a node the player may pick now (selectable, or freed by a tester); false for another.</summary>
+        public bool GoTo(StrategicMapNode node)
+        {
+            if (!node.HasState(EStrategicNodeState.Selectable) && !node.HasState(EStrategicNodeState.Free)) return false;
+            ForceGoTo(node);
+            return true;
+        }
+
+        /// <summary>Goes to <paramref name="node"/> whatever its state: it becomes the latest node visited.</summary>
+        public void ForceGoTo(StrategicMapNode node)
+        {
+            MapRegion region = node.GetComponentInParent<MapRegion>(true);
+            SaveData.latestRegionIndex = region != null && region.campaign != null && region.campaign.TryGetRegionIndex(region.sheet, out int index) ? index : -1;
+            SaveData.latestIsBoss = node.Type == EStrategicNodeType.Boss;
+            SaveData.visitedNodes.Add(node.UniqueId);
+            node.SetState(EStrategicNodeState.Visited, true);
+        }
+
+        /// <summary>The seed of a mission's draws (its secondary objective...): the same for a mission on a map.</summary>
+        public int MissionRandomSeed(MissionSheet mission)
+        {
+            int seed = GetRandomSeed();
+            foreach (char c in mission.Safe()?.UniqueId ?? string.Empty)
+            {
+                seed = unchecked(seed * 31 + c);
+            }
+            return seed;
+        }
+
+        /// <summary>Puts the map under another seed (its nodes are to be built again).</summary>
+        public void OverrideRandomSeed(int seed)
+        {
+            SaveData.seed = seed;
+            SaveData.seeded = true;
+        }
+
+        /// <summary>Forgets the nodes built (not those visited).</summary>
+        public void ResetNodes() => SaveData.nodes.Clear();
 
         /// <summary>The seed of the map's nodes, drawn from the run's map random the first time.</summary>
         public int GetRandomSeed()

@@ -3,15 +3,18 @@ using UnityEngine;
 
 namespace Rentetor.ValleLia.StrategicMap
 {
-    /// <summary>A node of the strategic map (its name is its id): its type, and the mission the spawn placed on it.</summary>
+    /// <summary>A node of the strategic map (its name is its id): its type, where it is drawn, its state, and the mission the spawn placed on it.</summary>
     public class StrategicMapNode : MonoBehaviour
     {
         [SerializeField] private EStrategicNodeType _type = EStrategicNodeType.Normal;
+        [SerializeField] private Rect _rect;
 
         private SPickedMission _pickedMission;
+        private EStrategicNodeState _state;
 
         public string UniqueId => name;
         public EStrategicNodeType Type => _type;
+        public Rect Rect => _rect;
         public bool IsNarrative { get; private set; }
         public bool IsEntry { get; private set; }
 
@@ -21,6 +24,19 @@ namespace Rentetor.ValleLia.StrategicMap
 
         public void SetPickedMission(SPickedMission pickedMission) => _pickedMission = pickedMission;
 
+        /// <summary>Makes the node the boss's, with its mission.</summary>
+        public void SetBossPickedMission(SPickedMission pickedMission)
+        {
+            _type = EStrategicNodeType.Boss;
+            _pickedMission = pickedMission;
+        }
+
         public void GetMission(ref SPickedMission pickedMission) => pickedMission = _pickedMission;
+
+        public MissionSheet GetMission() => _pickedMission.mission;
+
+        public bool HasState(EStrategicNodeState state) => (_state & state) == state;
+
+        public void SetState(EStrategicNodeState state, bool toggle) => _state = toggle ? _state | state : _state & ~state;
     }
 }

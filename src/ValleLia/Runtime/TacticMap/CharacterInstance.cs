@@ -1,24 +1,54 @@
+using System.Collections;
 using System.Collections.Generic;
 using Rentetor.Tools;
+using Rentetor.ValleLia.Characteristics;
 using Rentetor.ValleLia.Characters;
+using Rentetor.ValleLia.LevelBuilding;
+using Rentetor.ValleLia.Pathfinding;
+using Rentetor.ValleLia.TacticMap.Characters;
+using UnityEngine;
 
 namespace Rentetor.ValleLia.TacticMap
 {
     /// <summary>
-    /// A character during a mission: its sheet, whether it's alive, its weapons.
+    /// A unit during a mission (its GameObject sits under the map): its sheet, its HP out of its max HP (the sheet's
+    /// health with its modifiers), the XP it gained in the mission, its weapons, the node it stands on, the points it
+    /// spent this turn and the animation it plays.
     /// </summary>
-    public class CharacterInstance
+    public class CharacterInstance : MonoBehaviour
     {
         private readonly List<WeaponInstance> _weapons = new List<WeaponInstance>();
-        private readonly bool _enemy;
+        private readonly Modifiers _modifiers = new Modifiers();
+        private Characteristic _health;
+        private bool _enemy;
 
-        public CharacterSheet Sheet { get; }
+        public CharacterSheet Sheet { get; private set; }
+        public EnemySheet EnemySheet => Sheet as EnemySheet;
         public bool Alive { get; set; } = true;
+        public int HP { get; private set; }
+        public int MaxHP => Sheet.GetValue(_health, _modifiers);
+        public int Xp { get; private set; }
+        public Node CurrentNode { get; set; }
+        public WeaponInstance EquippedWeapon => _weapons.Count > 0 ? _weapons[0] : null;
+        public bool MovementPointConsumed { get; private set; }
+        public bool AttackPointConsumed { get; private set; }
+        public string CurrentAnimation { get; private set; }
 
-        public CharacterInstance(CharacterSheet sheet, bool enemy = false)
+        /// <summary>Sets the unit up at full HP, or as <paramref name="saved"/> left it when given.</summary>
+        public void Init(CharacterSheet sheet, Characteristic health, bool enemy, List<WeaponInstance> weapons, CharacterInstanceData? saved = null)
         {
             Sheet = sheet;
+            _health = health;
             _enemy = enemy;
+            _weapons.Clear();
+            _weapons.AddRange(weapons);
+            HP = MaxHP;
+            if (saved is CharacterInstanceData data && data.characterId == sheet.UniqueId)
+            {
+                HP = Mathf.Clamp(data.hp, 0, MaxHP);
+                Xp = data.xp;
+                Alive = data.alive;
+            }
         }
 
         /// <summary>Whether the unit fights on the enemy side.</summary>
@@ -30,6 +60,35 @@ namespace Rentetor.ValleLia.TacticMap
             weapons.AddRange(_weapons);
             return pool;
         }
+
+        public void AddXp(int xp) => Xp += xp;
+
+        /// <summary>Adds characteristic modifiers; with <paramref name="clampHp"/>, HP above the new max HP drop to it (and the unit falls at 0).</summary>
+        public void AddModifiers(Modifiers modifiers, bool clampHp)
+        {
+            _modifiers.Add(modifiers);
+            if (!clampHp) return;
+            HP = Mathf.Clamp(HP, 0, Mathf.Max(0, MaxHP));
+            if (HP == 0) Alive = false;
+        }
+
+        public void ConsumeMovementPoint() => MovementPointConsumed = true;
+
+        public void ConsumeAttackPoint() => AttackPointConsumed = true;
+
+        /// <summary>A new turn gives the unit its points back.</summary>
+        public void ResetPoints() => MovementPointConsumed = AttackPointConsumed = false;
+
+        public IEnumerator PlayAnim(string animation, EDirection direction)
+        {
+            CurrentAnimation = direction == EDirection.None ? animation : animation + "_" + direction;
+            yield return null;
+        }
+
+        public IEnumerator PlayHit(EDirection direction, string weaponSuffix) => PlayAnim("Hit" + weaponSuffix, direction);
+
+        public IEnumerator PlayDeath(EDirection direction, string weaponSuffix, ECanRevive canRevive) =>
+            PlayAnim((canRevive == ECanRevive.No ? "Death" : "Down") + weaponSuffix, direction);
 
         public override string ToString() => Sheet == null ? "none" : Sheet.UniqueId;
     }

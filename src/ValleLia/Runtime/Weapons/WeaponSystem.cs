@@ -8,7 +8,11 @@ namespace Rentetor.ValleLia.Weapons
     [CreateAssetMenu(fileName = "WeaponSystem", menuName = "ValleLia/Weapons/WeaponSystem")]
     public class WeaponSystem : RentetorScriptableObject
     {
+        [Tooltip("The suffix of the animations of a unit attacked with the system's weapons (\"_Fire\"...)")]
+        [SerializeField] private string _attackerWeaponAnimationSuffix;
+
         public string UniqueId => name;
+        public string AttackerWeaponAnimationSuffix => _attackerWeaponAnimationSuffix;
 
         public override string ToString() => UniqueId;
     }

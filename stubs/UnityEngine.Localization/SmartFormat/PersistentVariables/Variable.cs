@@ -3,8 +3,13 @@ using System;
 
 namespace UnityEngine.Localization.SmartFormat.PersistentVariables
 {
+    public interface IVariable
+    {
+        object GetSourceValue();
+    }
+
     [Serializable]
-    public class Variable<T>
+    public class Variable<T> : IVariable
     {
         [SerializeField] private T m_Value;
 
@@ -13,6 +18,8 @@ namespace UnityEngine.Localization.SmartFormat.PersistentVariables
             get => m_Value;
             set => m_Value = value;
         }
+
+        public object GetSourceValue() => m_Value;
     }
 
     [Serializable] public class IntVariable : Variable<int> { }

@@ -2,7 +2,7 @@ using System.Collections;
 using Rentetor.ValleLia.Characters.UI;
 using Rentetor.Tools.FSM;
 using Rentetor.Tools.ValueTarget;
-using Toolbox.Extension;
+using Rentetor.ValleLia.Characters;
 using UnityEngine;
 
 namespace Rentetor.ValleLia.PlayerRun

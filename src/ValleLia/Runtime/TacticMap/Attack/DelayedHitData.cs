@@ -9,11 +9,13 @@ namespace Rentetor.ValleLia.TacticMap.Attack
     {
         public Vector3 position;
         public int turnsLeft;
+        public string attackerId;
 
         public DelayedHitData(DelayedHit hit)
         {
             position = hit.position;
             turnsLeft = hit.turnsLeft;
+            attackerId = hit.attacker?.ToString();
         }
     }
 }

@@ -9,6 +9,28 @@ namespace Rentetor.ValleLia.TacticMap.Attack
     {
         private readonly Dictionary<CharacterInstance, CharacterInstance> _provokedBy = new Dictionary<CharacterInstance, CharacterInstance>();
 
+        /// <summary>The saved provocations, between the parties' units.</summary>
+        public void Restore(ProvocationData data, List<CharacterParty> parties)
+        {
+            _provokedBy.Clear();
+            if (data.provoked == null) return;
+            foreach (ProvocationData.Entry entry in data.provoked)
+            {
+                CharacterInstance unit = Find(entry.unitId), provoker = Find(entry.provokerId);
+                if (unit != null && provoker != null) _provokedBy[unit] = provoker;
+            }
+
+            CharacterInstance Find(string id)
+            {
+                foreach (CharacterParty party in parties)
+                {
+                    CharacterInstance found = party.AllInstances.Find(u => u.ToString() == id);
+                    if (found != null) return found;
+                }
+                return null;
+            }
+        }
+
         public ProvocationData Save()
         {
             ProvocationData data = new ProvocationData { provoked = new List<ProvocationData.Entry>(_provokedBy.Count) };

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using Rentetor.Tools;
+using Rentetor.ValleLia.Abilities;
 using UnityEngine;
 
 namespace Rentetor.ValleLia.TacticMap.Characters
@@ -9,6 +11,9 @@ namespace Rentetor.ValleLia.TacticMap.Characters
     [CreateAssetMenu(fileName = "AbilityUsesCount", menuName = "ValleLia/TacticMap/AbilityUsesCount")]
     public class AbilityUsesCount : RentetorScriptableObject
     {
+        [Tooltip("The abilities that give the strategic assets: an asset is saved by its ability's id")]
+        [SerializeField] private AbilitySpecialActionsTable _specialActions;
+
         private readonly List<SpecialActionProxy> _usedAssets = new List<SpecialActionProxy>();
 
         /// <summary>One entry per use.</summary>
@@ -29,10 +34,23 @@ namespace Rentetor.ValleLia.TacticMap.Characters
 
         public void Clear() => _usedAssets.Clear();
 
+        public void ClearStrategicAssets() => _usedAssets.Clear();
+
+        /// <summary>The uses of a save: each asset found through its ability in <paramref name="abilities"/>.</summary>
+        public void Restore(AbilityUsesCountData data, AbilitiesTable abilities, TacticMapGraph map, List<CharacterParty> parties)
+        {
+            _usedAssets.Clear();
+            foreach (string id in data?.strategicAssets ?? new List<string>())
+            {
+                Ability ability = abilities.GetAbilityImmediate(id);
+                if (ability != null && _specialActions.Safe()?.TryGetValue(ability, out SpecialActionProxy asset) == true) _usedAssets.Add(asset);
+            }
+        }
+
         public AbilityUsesCountData Save()
         {
             AbilityUsesCountData data = new AbilityUsesCountData();
-            _usedAssets.ForEach(a => data.strategicAssets.Add(a.UniqueId));
+            _usedAssets.ForEach(a => data.strategicAssets.Add(_specialActions.Safe()?.TryGetFirstKey(a, out Ability ability) == true ? ability.UniqueId : a.UniqueId));
             return data;
         }
     }

@@ -1,8 +1,9 @@
 using System;
+using UnityEngine;
 
 namespace Rentetor.ValleLia.TacticMap.Characters
 {
-    /// <summary>The saved form of a unit in a mission: who it is, whether it stands, and whether and when it fell.</summary>
+    /// <summary>The saved form of a unit in a mission: who it is, whether it stands, its HP, the XP it gained and its node, and whether and when it fell.</summary>
     [Serializable]
     public struct CharacterInstanceData
     {
@@ -10,6 +11,9 @@ namespace Rentetor.ValleLia.TacticMap.Characters
         public bool alive;
         public bool canRevive;
         public int turnOfDeath;
+        public int hp;
+        public int xp;
+        public Vector3Int node;
 
         public CharacterInstanceData(CharacterInstance unit, bool canRevive, int turnOfDeath)
         {
@@ -17,6 +21,9 @@ namespace Rentetor.ValleLia.TacticMap.Characters
             alive = unit.Alive;
             this.canRevive = canRevive;
             this.turnOfDeath = turnOfDeath;
+            hp = unit.HP;
+            xp = unit.Xp;
+            node = unit.CurrentNode?.Coordinates ?? default;
         }
     }
 }

@@ -9,6 +9,12 @@ namespace Rentetor.ValleLia.TacticMap.EnemyReinforcements
         [SerializeField] private int _wavesSpawned;
         [SerializeField] private int _turnsBeforeNextWave;
 
+        public void Restore(EnemyReinforcementsData data)
+        {
+            _wavesSpawned = data.wavesSpawned;
+            _turnsBeforeNextWave = data.turnsBeforeNextWave;
+        }
+
         public EnemyReinforcementsData Save() => new EnemyReinforcementsData { wavesSpawned = _wavesSpawned, turnsBeforeNextWave = _turnsBeforeNextWave };
     }
 }

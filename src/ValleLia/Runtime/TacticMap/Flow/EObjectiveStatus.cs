@@ -1,10 +1,12 @@
 namespace Rentetor.ValleLia.TacticMap.Flow
 {
-    /// <summary>Where a mission objective stands.</summary>
+    /// <summary>Where a mission objective stands; "complete", "completed" and "succeeded" are the same status.</summary>
     public enum EObjectiveStatus
     {
         None,
         Completed,
-        Failed
+        Failed,
+        Complete = Completed,
+        Succeeded = Completed
     }
 }

@@ -12,7 +12,6 @@ using Rentetor.ValleLia.TacticMap.EnemyReinforcements;
 using Rentetor.ValleLia.TacticMap.Flow;
 using Rentetor.ValleLia.TacticMap.Objectives;
 using Rentetor.ValleLia.TacticMap.Props;
-using Rentetor.ValleLia.TacticMap.Statuses;
 using Rentetor.Tools;
 using Rentetor.Tools.FSM;
 using Rentetor.Tools.References;

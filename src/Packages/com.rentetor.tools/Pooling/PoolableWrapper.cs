@@ -1,0 +1,21 @@
+using System;
+using System.Collections.Generic;
+
+namespace Rentetor.Tools
+{
+    /// <summary>A pooled holder of one value, for a routine to hand back what it made (a spawned unit...); emptied when given back.</summary>
+    public sealed class PoolableWrapper<T> : IDisposable where T : class
+    {
+        private static readonly Stack<PoolableWrapper<T>> Free = new Stack<PoolableWrapper<T>>();
+
+        public T value;
+
+        public static PoolableWrapper<T> Pool() => Free.Count > 0 ? Free.Pop() : new PoolableWrapper<T>();
+
+        public void Dispose()
+        {
+            value = null;
+            Free.Push(this);
+        }
+    }
+}

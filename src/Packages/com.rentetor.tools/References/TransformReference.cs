@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Rentetor.Tools.References
+{
+    [CreateAssetMenu(fileName = "TransformReference", menuName = "Rentetor/References/TransformReference")]
+    public class TransformReference : Reference<Transform>
+    {
+    }
+}
