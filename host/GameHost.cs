@@ -63,6 +63,9 @@ namespace PlayerRun.Host
                 "type" when words.Length >= 2 => Type(words[1], words.Length > 2 ? words[2] : string.Empty),
                 "pick" when words.Length == 3 => Pick(words[1], words[2].Split(' ', 2)),
                 "wait" when words.Length == 2 => Wait(words[1]),
+                "turn" when words.Length == 1 => Scene.EndTurn(),
+                "defeat" when words.Length == 1 => Scene.Defeat(),
+                "rescue" when words.Length == 2 => Scene.Rescue(words[1]),
                 _ => "unknown input: " + line.Trim(),
             };
             if (error != null) return error + "\n";

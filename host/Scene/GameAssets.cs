@@ -7,6 +7,10 @@ using Rentetor.ValleLia.PlayerRun;
 using Rentetor.ValleLia.PlayerRun.Narration;
 using Rentetor.ValleLia.PlayerRun.Profiles;
 using Rentetor.ValleLia.StrategicMap;
+using Rentetor.ValleLia.Missions.UI;
+using Rentetor.ValleLia.TacticMap;
+using Rentetor.ValleLia.TacticMap.EnemyReinforcements;
+using Rentetor.ValleLia.TacticMap.Objectives;
 using static PlayerRun.Host.Wiring;
 
 namespace PlayerRun.Host
@@ -24,6 +28,10 @@ namespace PlayerRun.Host
         public readonly PartySaveData Party = Asset<PartySaveData>("PlayerParty");
         public readonly Purse Purse = Asset<Purse>("Purse");
         public readonly CharacterList Characters = Asset<CharacterList>("PlayerCharacters");
+        public readonly CharacterParty PlayerUnits = Asset<CharacterParty>("PlayerUnits");
+        public readonly CharacterParty EnemyUnits = Asset<CharacterParty>("EnemyUnits");
+        public readonly MissionRewardReference MainReward = Asset<MissionRewardReference>("SelectedMainReward");
+        public readonly MissionRewardReference SecondaryReward = Asset<MissionRewardReference>("SelectedSecondaryReward");
 
         public GameAssets()
         {
@@ -41,6 +49,13 @@ namespace PlayerRun.Host
                 .Set("_tacticmapCharacterStats", Asset<CharacterStatTable>("TacticMapCharacterStats"))
                 .Set("_systemOptions", Asset<OptionSheet>("SystemOptions"))
                 .Set("_profileOptions", Asset<OptionSheet>("ProfileOptions"));
+
+            // The mission's sides and its two rewards, wherever the game holds both; the objectives and reinforcements under way.
+            foreach (TacticMapContext context in new[] { Save.Get<TacticMapContext>("_tacticMapContext"), Save.Get<TacticMapContext>("_tacticMapContextRewind") })
+                context.Set("_mainReward", MainReward).Set("_secondaryReward", SecondaryReward);
+            Shared<ObjectivesContext>().Set("_mainReward", MainReward).Set("_secondaryReward", SecondaryReward);
+            Shared<ObjectivesContextReference>().SetObject(Shared<ObjectivesContext>());
+            Shared<EnemyReinforcementsContextReference>().SetObject(Shared<EnemyReinforcementsContext>());
 
             // The map's seed is drawn from the run's map random.
             Shared<StrategicMapContext>().Set("_random", MapRandom);

@@ -35,9 +35,11 @@ namespace PlayerRun.Host
             // Rewards: a mission gives a main reward (coins or a medal) and a secondary one (an ammo crate or coins).
             MissionRewardType coinsType = Asset<MissionRewardType>("CoinsType"), medalType = Asset<MissionRewardType>("MedalType"),
                 ammoType = Asset<MissionRewardType>("AmmoType");
-            Coins = Asset<MissionReward>("Coins").Set("_rewardType", coinsType);
-            Medal = Asset<MissionReward>("Medal").Set("_rewardType", medalType);
-            AmmoCrate = Asset<MissionReward>("Ammo Crate").Set("_rewardType", ammoType);
+            Coins = Asset<MissionReward>("Coins").Set("_rewardType", coinsType).Set("_amount", 150);
+            Medal = Asset<MissionReward>("Medal").Set("_rewardType", medalType).Set("_amount", 1);
+            AmmoCrate = Asset<MissionReward>("Ammo Crate").Set("_rewardType", ammoType).Set("_amount", 1);
+            Shared<ApplyMissionReward>().Set("_coinsReward", coinsType).Set("_medalsReward", medalType).Set("_ammoReward", ammoType)
+                .Set("_reinforcementReward", Asset<MissionRewardType>("ReinforcementType"));
 
             // The regions: their missions (the boss's last), the completion pools by boss kills, the layouts (entry nodes).
             RegionSheet outskirts = Region("Desert Outskirts", new[] { "1A", "1B" },
@@ -50,9 +52,10 @@ namespace PlayerRun.Host
             Shared<MissionVariantTagsTable>().Get<IList>("_entries").Add(Entry("SEntry", typeof(MissionVariantTagsTable),
                 ("mission", Missions["Desert Patrol"]), ("tags", new List<string> { "Day", "Night" })));
 
-            DesertWay = Campaign("Desert Way", outskirts, town);
-            JungleWay = Campaign("Jungle Way", edge, temple);
-            FinalWay = Campaign("Final Way", fortress);
+            DesertWay = Campaign("Desert Way", outskirts, town).Set("_bossMission", Missions["Iron Nokana"]);
+            JungleWay = Campaign("Jungle Way", edge, temple).Set("_bossMission", Missions["Aeshi Nero"]);
+            FinalWay = Campaign("Final Way", fortress).Set("_bossMission", Missions["General Morden"]);
+            Shared<MissionsTable>().Get<List<MissionSheet>>("_sheets").AddRange(Missions.Values);
             AllCampaigns.Set(new[] { DesertWay, JungleWay, FinalWay });
             Shared<CampaignsTable>().Get<List<CampaignSheet>>("_campaigns").AddRange(AllCampaigns.GetValue);
             Shared<CampaignsUnclockRule>().Get<List<CampaignSheet>>("_order").AddRange(AllCampaigns.GetValue);
@@ -102,17 +105,22 @@ namespace PlayerRun.Host
             OutroCar.Set("_origin", Vector3.zero).Set("_trick", new Vector3(10, 0, 0)).Set("_destination", new Vector3(20, 0, 0));
         }
 
-        private readonly Dictionary<string, MissionSheet> Missions = new Dictionary<string, MissionSheet>();
+        public readonly Dictionary<string, MissionSheet> Missions = new Dictionary<string, MissionSheet>();
 
-        /// <summary>A region: its missions (the last one is its boss's), pooled by boss kills (the extra pool from one kill on).</summary>
+        /// <summary>
+        /// A region: its missions (the last one is its boss's), pooled by boss kills (the extra pool from one kill on); each
+        /// starts in the room, to reach the exit (a boss to defeat) with a secondary objective, for XP.
+        /// </summary>
         private RegionSheet Region(string name, string[] entries, string[] missions, string[] afterBossKill = null)
         {
             foreach (string mission in missions.Concat(afterBossKill ?? new string[0]).Distinct().Where(m => !Missions.ContainsKey(m)))
             {
                 bool boss = mission == missions.Last();
                 Missions[mission] = Asset<MissionSheet>(mission).Set("_isBossMission", boss)
-                    .Set("_rewards", boss ? new List<MissionReward> { Medal } : new List<MissionReward> { Coins, Medal })
-                    .Set("_secondaryRewards", new List<MissionReward> { AmmoCrate, Coins });
+                    .Set("_rewards", boss ? new List<MissionReward> { Medal, Coins } : new List<MissionReward> { Coins, Medal })
+                    .Set("_secondaryRewards", new List<MissionReward> { AmmoCrate, Coins })
+                    .Set("_rooms", new List<string> { RoomId }).Set("_poolId", name).Set("_xp", boss ? 30 : 10)
+                    .Set("_mainObjective", boss ? DefeatBoss : ReachExit).Set("_secondaryObjectives", new List<MissionObjective>(SecondaryObjectives));
             }
             var pools = new List<MissionPool> { Pool(name + " 0", missions) };
             if (afterBossKill != null) pools.Add(Pool(name + " 1", afterBossKill));

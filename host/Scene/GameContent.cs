@@ -17,7 +17,7 @@ using static PlayerRun.Host.Wiring;
 namespace PlayerRun.Host
 {
     /// <summary>
-    /// The game content the jobs need, in its plainest working form: characters with their starting kits, weapons,
+    /// The game content the jobs need, in its plainest working form: characters (10 HP each) with their starting kits, weapons,
     /// abilities, difficulties and enemies (what the project's content assets hold).
     /// </summary>
     internal partial class GameContent
@@ -81,6 +81,7 @@ namespace PlayerRun.Host
                 .Set("_toKill", new List<EnemySheet> { rebel }).Set("_requiredKillCount", 10));
             Enemies.Get<List<EnemySheet>>("_sheets").AddRange(new[] { rebel, mars, shiee });
 
+            Objectives();
             Campaigns();
         }
 
@@ -96,6 +97,8 @@ namespace PlayerRun.Host
         private CharacterSheet Character(GameAssets assets, string name)
         {
             var sheet = Asset<CharacterSheet>(name);
+            sheet.Get<CharacteristicValues>("_characteristics").Get<List<CharacteristicValues.Entry>>("_entries")
+                .Add(new CharacteristicValues.Entry { characteristic = Health, value = 10 });
             assets.Characters.Add(sheet);
             AddEntry(CharacterNames, "_entries", sheet, new LocalizedStringHandler("Characters", name));
             return sheet;

@@ -3,12 +3,13 @@ using System.Text;
 using Rentetor.ValleLia.StrategicMap;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace PlayerRun.Host
 {
     /// <summary>
     /// The host's stand-in for the map's node views (art in the game): a line per node built, with its mission, variant,
-    /// rewards and flags, written when the map shows.
+    /// rewards, flags and state, written when the map shows; clicking a node the player may pick selects it.
     /// </summary>
     public class MapNodesView : MonoBehaviour
     {
@@ -29,8 +30,13 @@ namespace PlayerRun.Host
                     .Append(" - ").Append(picked.mainReward?.name ?? "no reward").Append(" + ").Append(picked.secondaryReward?.name ?? "no reward");
                 if (node.IsEntry) line.Append(" [entry]");
                 if (node.IsNarrative) line.Append(" [narrative]");
-                var text = new GameObject("Node").AddComponent<TextMeshProUGUI>();
-                text.transform.SetParent(transform, false);
+                line.Append(node.HasState(EStrategicNodeState.Visited) ? " [visited]" : node.HasState(EStrategicNodeState.Selectable) ? " [open]" : "");
+                var entry = new GameObject(node.UniqueId);
+                entry.transform.SetParent(transform, false);
+                var button = entry.AddComponent<Button>();
+                button.interactable = node.HasState(EStrategicNodeState.Selectable) || node.HasState(EStrategicNodeState.Free);
+                button.onClick.AddListener(() => _controller.Select(node));
+                var text = entry.AddComponent<TextMeshProUGUI>();
                 text.text = line.ToString();
             }
         }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Rentetor.Tools;
 using Rentetor.Tools.FSM;
 using Rentetor.Tools.Localization;
@@ -26,7 +27,7 @@ namespace PlayerRun.Host
 
         private StateController _waySelection;
 
-        /// <summary>Continue's decision: the map when the run has a campaign, else way selection.</summary>
+        /// <summary>The run's entry (Continue's, and Go's on way selection): it reports the run started or resumed to the platform.</summary>
         private StateController _continueRun;
 
         private void BuildCampaignSelection(StateController menu, TransitionView saveRun, TransitionView saveMeta, CharacterReference leader, TeamConfig team,
@@ -39,7 +40,8 @@ namespace PlayerRun.Host
             var unlocked = Asset<CampaignSheetList>("UnlockedCampaigns");
             var selected = Asset<CampaignSheetReference>("SelectedWay");
             _waySelection = AddState<ScreenState>("WaySelection");
-            _continueRun = AddState<ScreenState>("ContinueRun").Set("_passThrough", true);
+            _continueRun = AddState<ProgressRunController>("ProgressRun");
+            var continueDecision = AddState<ScreenState>("ContinueRun").Set("_passThrough", true);
             StateController map = BuildStrategicMap(menu, saveRun, saveMeta, out TransitionView setUpCampaign);
             Transform w = _waySelection.transform;
 
@@ -105,16 +107,26 @@ namespace PlayerRun.Host
             hasNext.Get<List<GameObject>>("_targets").Add(next.gameObject);
             next.gameObject.Add<CampaignNextUnlock>().Set("_button", next).Set("_reference", selected).Set("_existNextUnlock", hasNext);
 
-            Activator<WaySelectionActivator>(Button("Go", w), map, new[] { outro, selectCampaign, setUpCampaign, saveRun })
+            Activator<WaySelectionActivator>(Button("Go", w), _continueRun, new[] { outro, selectCampaign, setUpCampaign, saveRun })
                 .Set("_selected", selected).Set("_available", available);
             Activator<LButtonStateActivator>(Button("Back", w), menu, new TransitionView[] { saveRun, saveMeta });
             Node("CampaignAdmin", w).Add<CampaignSelectionAdminInterface>().Set("_availableCampaigns", available).Set("_selectedCampaigns", selected)
                 .Set("_intro", intro).Set("_outro", outro).Set("_carConfigurations", new List<CampaignCarConfiguration> { c.IntroCar, c.OutroCar })
                 .Set("_teamConfig", team).Set("_partyData", a.Party);
 
-            // Continue: to the map when the run has its campaign (set up again from the saved seed), else to way selection.
-            Branch(_continueRun, map, new[] { setUpCampaign }, new FsmCondition[] { Shared<HasCampaignSelectedCondition>() });
-            Branch(_continueRun, _waySelection, _enterWaySelection);
+            // The run's entry: a new run (from way selection) goes on to the map, a continued one to Continue's decision.
+            var newRun = Asset<FsmExitStateCondition>("NewRunExit").Set("_exitState", _waySelection);
+            var resumedRun = Asset<FsmExitStateCondition>("ContinueExit").Set("_exitState", menu);
+            _continueRun.Set("_newGameExitStateCondition", newRun).Set("_continueExitStateCondition", resumedRun);
+            Node("ToMap", _continueRun.transform).Add<StateActivator>().Set("_target", map).Set("_transitions", new List<TransitionView>(_enterMap))
+                .Set("_conditions", new List<FsmCondition> { newRun }).Set("_autoActivation", true);
+            Node("ToContinue", _continueRun.transform).Add<StateActivator>().Set("_target", continueDecision)
+                .Set("_conditions", new List<FsmCondition> { resumedRun }).Set("_autoActivation", true);
+
+            // Continue: the mission under way, else the map when the run has its campaign (set up again from the saved seed), else way selection.
+            Branch(continueDecision, _resumeMission, new[] { setUpCampaign }, new FsmCondition[] { Shared<HasOnGoingMissionCondition>() });
+            Branch(continueDecision, map, new[] { setUpCampaign }.Concat(_enterMap), new FsmCondition[] { Shared<HasCampaignSelectedCondition>() });
+            Branch(continueDecision, _waySelection, _enterWaySelection);
         }
 
         /// <summary>The name of the campaign of the view above <paramref name="parent"/>.</summary>

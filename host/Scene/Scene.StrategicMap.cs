@@ -1,21 +1,32 @@
 using System.Collections.Generic;
 using Rentetor.Tools.FSM;
+using Rentetor.ValleLia.Bosses.JupiterKing;
 using Rentetor.ValleLia.Campaigns;
+using Rentetor.ValleLia.Difficulty;
+using Rentetor.ValleLia.PlayerRun;
 using Rentetor.ValleLia.PlayerRun.StrategicMap;
 using Rentetor.ValleLia.StrategicMap;
+using Rentetor.ValleLia.TacticMap;
 using UnityEngine;
 using static PlayerRun.Host.Wiring;
 
 namespace PlayerRun.Host
 {
-    /// <summary>Job 8: the strategic map of the selected campaign, its nodes built by the region computers; mission selection comes next.</summary>
+    /// <summary>
+    /// Jobs 8 and 9: the strategic map of the selected campaign, its nodes built by the region computers; a node picked
+    /// previews its mission; the map's admin menu; the screens that later issues bring (level up, outpost, end of run).
+    /// </summary>
     internal partial class Scene
     {
+        /// <summary>The transitions into the map: the selectable nodes' missions preloaded.</summary>
+        private TransitionView[] _enterMap;
+
         /// <summary>The map scene: two regions of four nodes each (the entry, two mission nodes, the boss's node).</summary>
         private StateController BuildStrategicMap(StateController menu, TransitionView saveRun, TransitionView saveMeta, out TransitionView setUpCampaign)
         {
             GameContent c = Content;
             var map = AddState<ScreenState>("StrategicMap");
+            var preview = AddState<ScreenState>("MissionPreview");
             Transform m = map.transform;
             var regions = new List<MapRegion>();
             for (int r = 1; r <= 2; r++)
@@ -24,19 +35,61 @@ namespace PlayerRun.Host
                 var nodes = region.Get<List<StrategicMapNode>>("_nodes");
                 foreach ((string id, EStrategicNodeType type) in new[] { ("A", EStrategicNodeType.Entry), ("B", EStrategicNodeType.Normal),
                              ("C", EStrategicNodeType.Normal), ("Boss", EStrategicNodeType.Boss) })
-                    nodes.Add(Node(r + id, region.transform).Add<StrategicMapNode>().Set("_type", type));
+                    nodes.Add(Node(r + id, region.transform).Add<StrategicMapNode>().Set("_type", type).Set("_rect", new Rect(100 * nodes.Count, 100 * r, 80, 40)));
                 regions.Add(region);
             }
+            var toPreview = Node("ToPreview", m).Add<PublicStateActivator>().Set("_target", preview);
             var controller = Node("MissionSelection", m).Add<MissionSelectionController>().Set("_regions", regions)
-                .Set("_regionComputers", c.RegionComputers).Set("_computers", c.MapComputers);
+                .Set("_regionComputers", c.RegionComputers).Set("_computers", c.MapComputers).Set("_selectedSecondaryReward", Assets.SecondaryReward)
+                .Set("_preview", toPreview);
             setUpCampaign = Transition<SetUpCampaignTransition>("SetUpCampaign").Set("_currentCampaign", c.CurrentCampaign).Set("_controller", controller);
+            _enterMap = new TransitionView[] { Transition<LoadTacticMapDependencies>("LoadTacticMapDependencies").Set("_controller", controller) };
 
-            // Until mission selection comes in: the campaign's name and its nodes.
-            Text("Title", m, "Strategic map (mission selection comes next)");
+            // 9. The campaign, the coins, the nodes (pick one to preview its mission).
+            Text("Title", m, "Strategic map");
             CampaignName(Node("Campaign", m).Add<CampaignSheetUI>().Set("_reference", c.CurrentCampaign).transform);
+            Coins(m);
             Node("Nodes", m).Add<MapNodesView>().Set("_controller", controller);
             Activator<LButtonStateActivator>(Button("Back", m), menu, new TransitionView[] { saveRun, saveMeta });
+
+            // The screens later issues bring: each says so and leads back.
+            StateController levelUp = Placeholder("LevelUp", "Level up (comes with the level-up issue)", map, _enterMap);
+            StateController outpost = Placeholder("Outpost", "Outpost (comes with the outpost issue)", map, _enterMap);
+            StateController endRun = Placeholder("EndRun", "End of the run (comes with the end-of-run issue)", menu, new[] { saveRun, saveMeta });
+
+            StateController result = BuildMission(map, preview, levelUp, endRun, saveRun, out StateController mission, out PublicStateActivator skip, out PublicStateActivator defeat);
+
+            // 9. The tester's map menu; on the mission screen, its Skip Mission and Lose Run.
+            PublicStateActivator Public(string name, StateController to, IEnumerable<TransitionView> transitions = null, params FsmCondition[] conditions) =>
+                Node(name, m).Add<PublicStateActivator>().Set("_target", to).Set("_transitions", new List<TransitionView>(transitions ?? new TransitionView[0]))
+                    .Set("_conditions", new List<FsmCondition>(conditions));
+            StrategicMapAdminInterface MapAdmin(Transform parent, PublicStateActivator toEndRun) => Node("MapAdmin", parent).Add<StrategicMapAdminInterface>()
+                .Set("_controller", controller).Set("_mission", c.Missions["Desert Patrol"]).Set("_playerParty", Assets.PlayerUnits)
+                .Set("_campaignSelected", c.CurrentCampaign).Set("_missionPreview", toPreview).Set("_endRunActivator", toEndRun)
+                .Set("_missionResult", Public("ToResult", result)).Set("_outpostActivator", Public("ToOutpost", outpost, _enterMap))
+                .Set("_levelUp", Public("ToLevelUp", levelUp)).Set("_skipMissionActivator", skip)
+                .Set("_triggerBoss", Public("TriggerBoss", map, _enterMap, Shared<IsRegionBossTriggeredCondition>()))
+                .Set("_roomDifficulties", c.RoomProfiles).Set("_desertTown", c.DesertWay).Set("_desertRuins", c.DesertWay)
+                .Set("_jungle", c.JungleWay).Set("_city", c.FinalWay);
+            MapAdmin(m, Public("ToEndRun", endRun));
+            MapAdmin(mission.transform, defeat);
             return map;
+        }
+
+        /// <summary>A screen a later issue brings: its name, and Continue to <paramref name="back"/>.</summary>
+        private StateController Placeholder(string name, string text, StateController back, IEnumerable<TransitionView> transitions)
+        {
+            var state = AddState<ScreenState>(name);
+            Text("Title", state.transform, text);
+            Activator<LButtonStateActivator>(Button("Continue", state.transform), back, transitions);
+            return state;
+        }
+
+        /// <summary>The run's coins.</summary>
+        private static void Coins(Transform parent)
+        {
+            Text("CoinsLabel", parent, "Coins:");
+            Node("Coins", parent).Add<CoinsView>().Set("_text", Text("CoinsCount", parent));
         }
     }
 }

@@ -32,6 +32,9 @@ namespace PlayerRun.Host
         /// <summary>The transitions that set the saved party up on the way to the map (after Start or Continue).</summary>
         private TransitionView[] _setUpParty;
 
+        /// <summary>The run's party, set up by <see cref="_setUpParty"/>.</summary>
+        private CharacterList _partyCharacters;
+
         private StateController _teamSelection;
 
         private void BuildTeamSelection(StateController menu, TransitionView saveRun, TransitionView saveMeta)
@@ -43,7 +46,7 @@ namespace PlayerRun.Host
             var unlocked = Asset<DifficultySettingsList>("UnlockedDifficulties");
             var shown = Asset<CharacterReference>("TeamSelectionCharacter");
             var team = Asset<TeamConfig>("Team");
-            var partyCharacters = Asset<CharacterList>("PartyCharacters");
+            CharacterList partyCharacters = _partyCharacters = Asset<CharacterList>("PartyCharacters");
             var leader = Asset<CharacterReference>("TeamLeader");
 
             // Transitions.
@@ -62,7 +65,7 @@ namespace PlayerRun.Host
                 .Set("_playerCharacters", partyCharacters).Set("_selectedCharacter", Asset<CharacterReference>("SelectedCharacter"));
             var setupLeader = Transition<SetupTeamLeader>("SetupTeamLeader").Set("_data", a.Party).Set("_teamLeader", leader);
             var initParty = Transition<InitPlayerParty>("InitPlayerParty").Set("_saveData", a.Party)
-                .Set("_playerParty", Asset<CharacterParty>("PlayerUnits")).Set("_enemyParty", Asset<CharacterParty>("EnemyUnits"))
+                .Set("_playerParty", a.PlayerUnits).Set("_enemyParty", a.EnemyUnits)
                 .Set("_availableStrategicAssets", Asset<SpecialActionProxyList>("AvailableStrategicAssets")).Set("_enemiesTable", c.Enemies);
             _setUpParty = new TransitionView[] { loadCharacters, setupLeader, initParty };
 

@@ -27,7 +27,7 @@ namespace PlayerRun.Tests
         }
 
         /// <summary>The map's lines (REGION NODE: MISSION ...), as the host prints them.</summary>
-        private static string[] Nodes(string screen) => screen.Split('\n').Where(l => l.StartsWith("  ") && l.Contains(": ")).ToArray();
+        private static string[] Nodes(string screen) => screen.Split('\n').Where(l => l.StartsWith("  ") && l.Contains(": ") && !l.StartsWith("  admin:")).ToArray();
 
         /// <summary>Enters way selection again, as Continue does without a selected campaign.</summary>
         private static void InitWays(Session player)
@@ -72,7 +72,7 @@ namespace PlayerRun.Tests
             Session player = ToWaySelection();
             string[] nodes = Nodes(player.Do("pick Ways 0", "press Go"));
             Assert.Equal(8, nodes.Length);
-            Assert.Single(nodes, n => n.Contains("Rescue the Scientist") && n.EndsWith("[narrative]"));
+            Assert.Single(nodes, n => n.Contains("Rescue the Scientist") && n.Contains("[narrative]"));
             Assert.DoesNotContain(nodes, n => n.Contains("Secret Documents")); // the sequence's next step, not yet
 
             player.Restart();

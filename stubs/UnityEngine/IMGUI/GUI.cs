@@ -9,6 +9,7 @@ namespace UnityEngine
         public static Color color { get; set; } = Color.white;
         public static GUISkin skin { get; } = new GUISkin();
 
-        public static void Box(Rect position, GUIContent content) => IMGUIStandIn.Record(content.text);
+        // A box's lines are recorded as one.
+        public static void Box(Rect position, GUIContent content) => IMGUIStandIn.Record(content.text.Replace("\n", " / "));
     }
 }

@@ -83,7 +83,10 @@ namespace Rentetor.ValleLia.StrategicMap
             return true;
         }
 
-        /// <summary>Locks every node but those of the current region not visited yet: its missions, or its boss once due.</summary>
+        /// <summary>
+        /// Frees the nodes of the current region not visited yet (its missions, or its boss once due), the player may pick
+        /// them; locks the others (a tester's unblocking lasts until then).
+        /// </summary>
         private void RefreshStates()
         {
             int current = _runData.TryGetCurrentRegion(out RegionSheet sheet) && _campaign.IsNotNull() && _campaign.TryGetRegionIndex(sheet, out int index) ? index : -1;
@@ -100,6 +103,7 @@ namespace Rentetor.ValleLia.StrategicMap
                         bool selectable = i == current && !visited && node.GetMission().IsNotNull() && (node.Type == EStrategicNodeType.Boss) == bossDue;
                         node.SetState(EStrategicNodeState.Visited, visited);
                         node.SetState(EStrategicNodeState.Selectable, selectable);
+                        node.SetState(EStrategicNodeState.Free, selectable);
                         node.SetState(EStrategicNodeState.Locked, !selectable);
                     }
                 }

@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace Rentetor.ValleLia.TacticMap
 {
-    /// <summary>A prisoner (POW) on the tactic map, waiting to be rescued. Its GameObject sits under the map's <see cref="TacticMapGraph"/>; its name is its id.</summary>
+    /// <summary>A prisoner (POW) on the tactic map, waiting to be rescued, or rescued. Its GameObject sits under the map's <see cref="TacticMapGraph"/>; its name is its id.</summary>
     public class PrisonerInstance : MonoBehaviour
     {
         [SerializeField] private PrisonerSheet _sheet;
@@ -14,19 +14,19 @@ namespace Rentetor.ValleLia.TacticMap
         public Node CurrentNode { get; private set; }
         public bool Rescued { get; private set; }
 
-        public void Init(PrisonerSheet sheet, Node node)
+        public void Init(PrisonerSheet sheet, Node node, bool rescued = false)
         {
             _sheet = sheet;
             CurrentNode = node;
+            Rescued = rescued;
         }
 
-        /// <summary>The prisoner is freed and leaves the map (its sound plays at its place).</summary>
+        /// <summary>The prisoner is freed (its sound plays); it stays counted among the mission's prisoners.</summary>
         public IEnumerator Rescue(EDirection direction, AudioPlayer audioPlayer, AudioEvent sfx)
         {
             Rescued = true;
             audioPlayer.SafePlay(sfx);
             yield return null;
-            Destroy(gameObject);
         }
     }
 }

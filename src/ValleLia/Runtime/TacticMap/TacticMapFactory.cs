@@ -63,7 +63,7 @@ namespace Rentetor.ValleLia.TacticMap
 
         public IEnumerator RestorePrisoner(TacticMapGraph map, PrisonerData data)
         {
-            map.SpawnPrisoner(_prisoners.Find(p => p != null && p.name == data.sheetId), data.id, data.position);
+            map.SpawnPrisoner(_prisoners.Find(p => p != null && p.name == data.sheetId), data.id, data.position, data.rescued);
             yield break;
         }
 

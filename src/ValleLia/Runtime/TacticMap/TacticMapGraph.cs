@@ -24,7 +24,6 @@ namespace Rentetor.ValleLia.TacticMap
             public int seed;
         }
 
-        [SerializeField] private MissionSheet _mission;
         [SerializeField] private RoomSeedsData _roomSeeds;
         [SerializeField] private int _campaignCompletionCount;
         [SerializeField] private int _regionsWonInRunCount;
@@ -35,6 +34,7 @@ namespace Rentetor.ValleLia.TacticMap
         [SerializeField] private PrisonerSheet _pow;
 
         private readonly RevealedRoomsContext _rooms = new RevealedRoomsContext();
+        private MissionSheet _mission;
         private TilemapGraph _tilemap;
         private int _prisonersSpawned;
 
@@ -84,7 +84,7 @@ namespace Rentetor.ValleLia.TacticMap
 
         /// <summary>
         /// Adds a room on the path: its tiles join the grid after the rooms before it. A room newly revealed
-        /// (<paramref name="spawnPrisoners"/>) may hold a prisoner, as the prisoner spawn decides.
+        /// (<paramref name="spawnPrisoners"/>) may hold a prisoner on its first tile, as the prisoner spawn decides.
         /// </summary>
         public void RevealRoom(MissionPathEntry entry, Room room, bool spawnPrisoners)
         {
@@ -100,15 +100,15 @@ namespace Rentetor.ValleLia.TacticMap
             {
                 _tilemap.AddTiles(room.GetBounds(), nodes);
                 if (!spawnPrisoners || _prisonerSpawn == null || nodes.Count == 0) return;
-                if (_prisonerSpawn.CanSpawnPOW(this)) SpawnPrisoner(_pow, "POW " + ++_prisonersSpawned, nodes[nodes.Count - 1].Position);
+                if (_prisonerSpawn.CanSpawnPOW(this)) SpawnPrisoner(_pow, "POW " + ++_prisonersSpawned, nodes[0].Position);
                 else _prisonerSpawn.NoSpawns(this);
             }
         }
 
-        public PrisonerInstance SpawnPrisoner(PrisonerSheet sheet, string id, Vector3 position)
+        public PrisonerInstance SpawnPrisoner(PrisonerSheet sheet, string id, Vector3 position, bool rescued = false)
         {
             var prisoner = Spawn<PrisonerInstance>(id, position);
-            prisoner.Init(sheet, GetNodeByPosition(position));
+            prisoner.Init(sheet, GetNodeByPosition(position), rescued);
             return prisoner;
         }
 

@@ -2,19 +2,21 @@ using System.Collections;
 using System.Collections.Generic;
 using Rentetor.Tools;
 using Rentetor.Tools.FSM;
+using Rentetor.ValleLia.Difficulty;
 using Rentetor.ValleLia.LevelBuilding;
 using Rentetor.ValleLia.Missions;
 using Rentetor.ValleLia.Pathfinding;
 using Rentetor.ValleLia.TacticMap.Objectives;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
+using Values;
 
 namespace Rentetor.ValleLia.TacticMap.Flow
 {
     /// <summary>
     /// Runs a mission's turns: prepares the map of the selected mission (its first room, its objectives, the party
     /// spawned), restores a saved one, ends turns and the mission; the units taking part (assists are units lent for
-    /// the mission). Its post-processors run at the mission's start, on a resume, at each turn's end and on a reveal.
+    /// the mission). Its post-processors run at the mission's start, on a resume, at each turn's end, on a reveal and at its end.
     /// </summary>
     [CreateAssetMenu(fileName = "TacticMapFlowManager", menuName = "ValleLia/TacticMap/TacticMapFlowManager")]
     public class TacticMapFlowManager : RentetorScriptableObject
@@ -28,11 +30,17 @@ namespace Rentetor.ValleLia.TacticMap.Flow
         [SerializeField] private CharacterParty _playerParty;
         [SerializeField] private CharacterParty _enemyParty;
         [SerializeField] private CharacterInstanceFactory _characterFactory;
+        [Header("Enemies' spawn")]
+        [SerializeField] private RandomThreadAsset _random;
+        [SerializeField] private IntValue _campaignCompletionCount;
+        [SerializeField] private IntValue _regionsWonInRunCount;
+        [SerializeField] private RoomProfileDifficultyTable _difficultyTable;
         [Header("Post processes")]
         [SerializeField] private List<FlowPostProcessor> _startPostProcessors = new List<FlowPostProcessor>();
         [SerializeField] private List<FlowPostProcessor> _resumePostProcessors = new List<FlowPostProcessor>();
         [SerializeField] private List<FlowPostProcessor> _turnEndPostProcessors = new List<FlowPostProcessor>();
         [SerializeField] private List<FlowPostProcessor> _revealPostProcessors = new List<FlowPostProcessor>();
+        [SerializeField] private List<FlowPostProcessor> _endPostProcessors = new List<FlowPostProcessor>();
 
         private readonly List<CharacterInstance> _agents = new List<CharacterInstance>();
         private readonly List<CharacterInstance> _assists = new List<CharacterInstance>();
@@ -54,11 +62,15 @@ namespace Rentetor.ValleLia.TacticMap.Flow
 
         public bool IsAssist(CharacterInstance unit) => _assists.Contains(unit);
 
-        /// <summary>Sets the selected mission up on <paramref name="tilemap"/>: turn 1, its objectives, its first room, the party; then the start post-processors.</summary>
+        /// <summary>
+        /// Sets the selected mission up on <paramref name="tilemap"/>: the enemies' spawn (seed, room profile), turn 1, its
+        /// objectives, its first room, the party; then the start post-processors.
+        /// </summary>
         public IEnumerator Prepare(TilemapGraph tilemap)
         {
             MissionSheet mission = _mission.Object;
             _tacticMap.SetUp(mission, tilemap);
+            _tacticMap.SetUpSpawnParameters(_random.GetRandomSeed(), _campaignCompletionCount.SafeGetValue(), _regionsWonInRunCount.SafeGetValue(), _difficultyTable);
             _turns = 1;
             _objectives.SetUp(mission, _secondaryObjective.SafeGetObject());
             string roomId = mission.GetFirstRoomId(out string poolId);
@@ -115,17 +127,20 @@ namespace Rentetor.ValleLia.TacticMap.Flow
 
         /// <summary>
         /// The mission ends: won, its main objective and its secondary one (unless failed) are completed and each of the
-        /// player's units gains the mission's XP; lost, its main objective fails.
+        /// player's units standing gains the mission's XP; lost, its objectives fail. Then the end post-processors.
         /// </summary>
-        public void EndMission(bool victory)
+        public IEnumerator EndMission(bool victory)
         {
             EObjectiveStatus secondary = _objectives.SecondaryStatus == EObjectiveStatus.Failed || !victory ? EObjectiveStatus.Failed : EObjectiveStatus.Completed;
             _objectives.SetStatuses(victory ? EObjectiveStatus.Completed : EObjectiveStatus.Failed, secondary);
-            if (!victory) return;
-            foreach (CharacterInstance unit in _playerParty.AllInstances)
+            if (victory)
             {
-                if (unit.Alive) unit.AddXp(_mission.Object.Xp);
+                foreach (CharacterInstance unit in _playerParty.AllInstances)
+                {
+                    if (unit.Alive) unit.AddXp(_mission.Object.Xp);
+                }
             }
+            yield return RunPostProcessors(_endPostProcessors);
         }
 
         /// <summary>Empties the map and the parties (their units destroyed with <paramref name="destroyUnits"/>).</summary>

@@ -13,13 +13,13 @@ namespace Rentetor.ValleLia.TacticMap.Objectives
     [CreateAssetMenu(fileName = "ObjectivesContext", menuName = "ValleLia/TacticMap/ObjectivesContext")]
     public class ObjectivesContext : RentetorScriptableObject, IUpdateable<Action>
     {
-        [SerializeField] private MissionObjective _mainObjective;
-        [SerializeField] private MissionObjective _secondaryObjective;
-        [SerializeField] private EObjectiveStatus _mainStatus;
-        [SerializeField] private EObjectiveStatus _secondaryStatus;
         [SerializeField] private MissionRewardReference _mainReward;
         [SerializeField] private MissionRewardReference _secondaryReward;
 
+        private MissionObjective _mainObjective;
+        private MissionObjective _secondaryObjective;
+        private EObjectiveStatus _mainStatus;
+        private EObjectiveStatus _secondaryStatus;
         private Action _onUpdate;
 
         public MissionObjective MainObjective => _mainObjective;

@@ -1,0 +1,111 @@
+using System.Collections.Generic;
+using System.Linq;
+using Rentetor.ValleLia.Missions;
+using Rentetor.ValleLia.Missions.UI;
+using Rentetor.ValleLia.PlayerRun;
+using Rentetor.ValleLia.TacticMap;
+using Rentetor.ValleLia.TacticMap.Flow;
+using Rentetor.ValleLia.TacticMap.Inspector;
+using Rentetor.ValleLia.TacticMap.Objectives;
+using Rentetor.ValleLia.TacticMap.UI;
+using TMPro;
+using UnityEngine;
+
+namespace PlayerRun.Host
+{
+    /// <summary>
+    /// The host's stand-in for the mission's HUD and the preview's and result's art: a line each for the mission, its rewards,
+    /// its objectives (with their status on the result), and while it is played the turn, each unit (HP, level, XP), the
+    /// prisoners and the feedback popping over the units. Written each frame.
+    /// </summary>
+    public class MissionScreenView : MonoBehaviour
+    {
+        [SerializeField] private bool _playing;
+        [SerializeField] private bool _result;
+        [SerializeField] private MissionSheetReference _mission;
+        [SerializeField] private MissionRewardReference _mainReward;
+        [SerializeField] private MissionRewardReference _secondaryReward;
+        [SerializeField] private MissionObjectiveReference _secondaryObjective;
+        [SerializeField] private ObjectivesContext _objectives;
+        [SerializeField] private ObjectiveFormatter _formatter;
+        [SerializeField] private TacticMapFlowManager _flow;
+        [SerializeField] private CharacterParty _units;
+
+        private readonly List<TMP_Text> _lines = new List<TMP_Text>();
+        private readonly Dictionary<CharacterInstance, GameObject> _unitViews = new Dictionary<CharacterInstance, GameObject>();
+        private Transform _linesRoot, _unitsRoot;
+
+        private void Awake()
+        {
+            _linesRoot = Wiring.Node("Lines", transform).transform;
+            _unitsRoot = Wiring.Node("Units", transform).transform;
+        }
+
+        private void LateUpdate()
+        {
+            var lines = new List<string>();
+            MissionSheet mission = _mission.Object;
+            if (mission == null) return;
+            lines.Add("Mission: " + mission.UniqueId);
+            lines.Add("Rewards: " + Reward(_mainReward.Object) + " + " + Reward(_secondaryReward.Object));
+            if (_result)
+            {
+                lines.Add($"Objective: {Objective(_objectives.MainObjective)} - {_objectives.MainStatus}");
+                if (_objectives.SecondaryObjective != null)
+                    lines.Add($"Secondary objective: {Objective(_objectives.SecondaryObjective)} - {_objectives.SecondaryStatus}");
+                var earned = new List<MissionReward>();
+                _objectives.FillRewards(earned);
+                lines.Add("Rewards earned: " + (earned.Count == 0 ? "none" : string.Join(", ", earned.Select(Reward))));
+            }
+            else lines.Add("Objective: " + Objective(mission.MainObjective));
+            if (_playing)
+            {
+                lines.Add("Secondary objective: " + Objective(_secondaryObjective.Object));
+                lines.Add("Turn " + _flow.Turns);
+                foreach (PrisonerInstance prisoner in _flow.TacticMap.GetComponentsInChildren<PrisonerInstance>())
+                    lines.Add($"{prisoner.name} {(prisoner.Rescued ? "rescued" : "held")} at {prisoner.CurrentNode}");
+                foreach ((CharacterInstance unit, string text) in CharacterFeedback.Shown) lines.Add($"{unit}: {text}");
+            }
+            Show(lines);
+            if (_playing) ShowUnits();
+        }
+
+        private string Objective(MissionObjective objective) => objective == null ? "none" : _formatter.Format(objective);
+
+        private static string Reward(MissionReward reward) => reward == null ? "no reward" : $"{reward.name} x{reward.RewardAmount}";
+
+        private void Show(List<string> lines)
+        {
+            while (_lines.Count < lines.Count)
+            {
+                var line = new GameObject("Line").AddComponent<TextMeshProUGUI>();
+                line.transform.SetParent(_linesRoot, false);
+                _lines.Add(line);
+            }
+            for (int i = 0; i < _lines.Count; i++) _lines[i].text = i < lines.Count ? lines[i] : null;
+        }
+
+        /// <summary>A view per unit: its HP (here), its level and XP (the game's unit views).</summary>
+        private void ShowUnits()
+        {
+            foreach (CharacterInstance gone in _unitViews.Keys.Where(u => u == null || !_units.AllInstances.Contains(u)).ToList())
+            {
+                if (_unitViews[gone] != null) Destroy(_unitViews[gone]);
+                _unitViews.Remove(gone);
+            }
+            foreach (CharacterInstance unit in _units.AllInstances)
+            {
+                if (!_unitViews.TryGetValue(unit, out GameObject view))
+                {
+                    _unitViews[unit] = view = Wiring.Node("Unit", _unitsRoot, false);
+                    view.AddComponent<TextMeshProUGUI>();
+                    Wiring.WireAssets(Wiring.Node("Level", view.transform).AddComponent<CharacterInstanceLevelView>().Set("_text", Wiring.Node("LevelText", view.transform).AddComponent<TextMeshProUGUI>()));
+                    Wiring.WireAssets(Wiring.Node("Xp", view.transform).AddComponent<CharacterInstanceXpTextView>().Set("_text", Wiring.Node("XpText", view.transform).AddComponent<TextMeshProUGUI>()));
+                    view.AddComponent<CharacterInstanceUI>().SetInstance(unit);
+                    view.SetActive(true);
+                }
+                view.GetComponent<TMP_Text>().text = $"{unit}: HP {unit.HP}/{unit.MaxHP}" + (unit.Alive ? "" : " (down)");
+            }
+        }
+    }
+}

@@ -1,0 +1,205 @@
+using System.Collections.Generic;
+using System.Linq;
+using Rentetor.Tools;
+using Rentetor.Tools.FSM;
+using Rentetor.Tools.GUI;
+using Rentetor.Tools.Localization;
+using Rentetor.Tools.ValueTarget;
+using Rentetor.ValleLia.Alert;
+using Rentetor.ValleLia.Characters;
+using Rentetor.ValleLia.Characters.UI;
+using Rentetor.ValleLia.Difficulty;
+using Rentetor.ValleLia.Missions;
+using Rentetor.ValleLia.Missions.UI;
+using Rentetor.ValleLia.Pathfinding;
+using Rentetor.ValleLia.PlayerRun;
+using Rentetor.ValleLia.PlayerRun.StrategicMap;
+using Rentetor.ValleLia.PlayerRun.UI;
+using Rentetor.ValleLia.StrategicMap;
+using Rentetor.ValleLia.TacticMap;
+using Rentetor.ValleLia.TacticMap.Flow;
+using TMPro;
+using UnityEngine;
+using Values;
+using static PlayerRun.Host.Wiring;
+
+namespace PlayerRun.Host
+{
+    /// <summary>
+    /// Jobs 9, 10, 11 and 30: a mission previewed, started (the tactic map prepared, the bombings), played turn by turn
+    /// from the host's lines, resumed from a save, and ended (its result: objectives, rewards, XP, alert).
+    /// </summary>
+    internal partial class Scene
+    {
+        private StateController _mission;
+        private PublicStateActivator _defeat;
+        private PerformRescuePrisoner _rescue;
+
+        private TacticMapFlowManager MissionFlow => Shared<TacticMapFlowManager>();
+
+        /// <summary>The preview, the mission and its result; returns the result screen.</summary>
+        private StateController BuildMission(StateController map, StateController preview, StateController levelUp, StateController endRun,
+            TransitionView saveRun, out StateController mission, out PublicStateActivator skip, out PublicStateActivator defeat)
+        {
+            GameAssets a = Assets;
+            GameContent c = Content;
+            mission = _mission = AddState<StartMissionController>("Mission");
+            var resume = AddState<ResumeMissionController>("ResumeMission");
+            var result = AddState<ScreenState>("MissionResult");
+
+            // The tactic map: its grid, its graph (rooms, units, prisoners), its camera; the flow's post-processors.
+            var graph = Node("TacticMap", Root.transform).Add<TacticMapGraph>().Set("_prisonerSpawn", Shared<PowSpawnComputer>()).Set("_pow", c.Pow);
+            var tilemap = Node("Tilemap", Root.transform).Add<TilemapGraph>().Set("_grid", Node("Grid", Root.transform).Add<Grid>());
+            var save = Shared<SaveDataFlowPostProcessor>();
+            MissionFlow.Set("_tacticMap", graph).Set("_camera", Node("Camera", Root.transform).Add<TacticMapCamera>().Set("_map", graph))
+                .Set("_enemyParty", a.EnemyUnits).Set("_random", a.MapRandom)
+                .Set("_startPostProcessors", new List<FlowPostProcessor> { Shared<BombingsFlowPostProcessor>(), save })
+                .Set("_resumePostProcessors", new List<FlowPostProcessor> { Shared<RestoreBombingsEffectFlowPostProcessor>() })
+                .Set("_turnEndPostProcessors", new List<FlowPostProcessor> { save })
+                .Set("_endPostProcessors", new List<FlowPostProcessor> { Shared<ProgressMissionEndFlowPostProcessor>(), Shared<SaveDifficultyStatsPostProcessor>() });
+            Shared<CharacterInstanceFactory>().Set("_enemyParty", a.EnemyUnits).Set("_health", c.Health).Set("_characters", a.Characters).Set("_enemies", c.Enemies);
+            var unload = Transition<UnloadTacticMapDependenciesTransition>("UnloadTacticMapDependencies").Set("_characterList", a.Characters);
+            var clear = Transition<ClearTacticMap>("ClearTacticMap");
+            var initParty = Root.transform.GetComponentInChildren<InitPlayerParty>(true);
+
+            // 9. The preview: the mission, its rewards and objectives, its room, the bombings, the boss countdown, the alert.
+            Transform p = preview.transform;
+            Text("Title", p, "Mission preview");
+            var view = Node("Preview", p).Add<MissionSheetUI>();
+            Transform v = view.transform;
+            Summary(v);
+            Node("Secondary", v).Add<MissionPickedSecondaryObjectiveView>().Set("_text", Node("SecondaryObjective", v).Add<RentetorText>());
+            Node("Room", v).Add<MissionPreview>().Set("_grid", Node("RoomGrid", v).Add<Grid>()).Set("_cameraRoot", Node("CameraRoot", v).transform);
+            var bombing = Node("Bombings", v);
+            var hasBombings = Flag(Text("HasBombings", bombing.transform, "Bombings are under way!"));
+            bombing.Add<BombingsUI>().Set("_hasBombings", hasBombings)
+                .Set("_missionsLeftBeforeBombings", Count(bombing.transform, "MissionsLeft", "{0} mission(s) left before the bombings"))
+                .Set("_maxHpMalus", Count(bombing.transform, "MaxHpMalus", "Max HP malus: {0}"))
+                .Set("_bombingsLevel", Count(bombing.transform, "Level", "Bombings level {0}"));
+            Node("BossCountdown", v).Add<BossTriggerCountdownView>()
+                .Set("_missionsCompleted", Count(v, "MissionsWon", "{0} mission(s) won in the region"))
+                .Set("_missionsLeftBeforeTrigger", Count(v, "MissionsLeft", "{0} mission(s) left before the boss"));
+            GameObject alert = Node("Alert", v), levelRoot = Node("AlertLevel", alert.transform);
+            alert.Add<MissionAlertPointsPreview>().Set("_root", alert).Set("_alertLevelRoot", levelRoot)
+                .Set("_levelText", Node("AlertLevelText", levelRoot.transform).Add<RentetorText>()).Set("_levelFormat", "Alert level {0} -> {1}")
+                .Set("_detailsText", Node("AlertDetails", alert.transform).Add<RentetorText>());
+            var biome = Transition<SetMissionBiomeTransition>("SetMissionBiome").Set("_desertTown", c.DesertWay).Set("_desertRuins", c.DesertWay)
+                .Set("_jungle", c.JungleWay).Set("_city", c.FinalWay);
+            Activator<LButtonStateActivator>(Button("Start", p), mission, new TransitionView[] { biome, initParty, Transition<PrepareTacticMap>("PrepareTacticMap") });
+
+            // 9, 30. The mission: its summary, its units; the tester's tactic-map menu; a rescue as the tactic map runs it.
+            Transform t = mission.transform;
+            Text("Title", t, "Mission");
+            Summary(t).Set("_playing", true);
+            Coins(t);
+            Node("TacticMapAdmin", t).Add<PlayerRunTacticMapAdminInterface>().Set("_strategicAssets", new List<SpecialActionProxy>());
+            _rescue = Node("RescuePrisoner", Root.transform).Add<PerformRescuePrisoner>().Set("_playerParty", a.PlayerUnits)
+                .Set("_prisonerRescueXP", Asset<IntValue>("PrisonerRescueXP").Set("_value", 5)).Set("_prisonerRescueCoins", Asset<IntValue>("PrisonerRescueCoins").Set("_value", 50))
+                .Set("_consumeActionPoint", Asset<BoolValue>("RescueConsumesActions").Set("_value", true))
+                .Set("_xpFeedback", new LocalizedStringHandler("Feedback", "+{count} XP")).Set("_coinsFeedback", new LocalizedStringHandler("Feedback", "+{count} coins"))
+                .Set("_countDescription", Asset<LocalizeVariableDescription>("count")).Set("_nadia", a.Characters.GetValue[3]);
+
+            // 11. Skip Mission: won; the victory's save data and a save, the map cleared. A defeat (or Lose Run): the defeat's save data.
+            var victory = Transition<MissionEnd>("MissionVictory").Set("_victory", true);
+            skip = Node("SkipMission", t).Add<PublicStateActivator>().Set("_target", result).Set("_transitions", new List<TransitionView>
+            {
+                victory, Transition<MissionVictorySaveDataTransition>("MissionVictorySaveData").Set("_enemyParty", a.EnemyUnits)
+                    .Set("_tacticMapContextRewind", a.Save.Get<TacticMapContext>("_tacticMapContextRewind")), saveRun, clear, unload,
+            });
+            defeat = _defeat = Node("Defeat", t).Add<PublicStateActivator>().Set("_target", endRun).Set("_transitions", new List<TransitionView>
+                { Transition<MissionEnd>("MissionDefeat"), Transition<MissionDefeatSaveDataTransition>("MissionDefeatSaveData"), clear, unload });
+
+            // 11. The result: the objectives done or failed, the XP each character gains; Continue gives the rewards, XP and alert.
+            Transform r = result.transform;
+            Text("Title", r, "Mission result");
+            Summary(r).Set("_result", true);
+            MissionResultObjectiveTransition Objective(string name) => Node(name, r).Add<MissionResultObjectiveTransition>()
+                .Set("_completedTransition", Show(r, name + "Completed", name + " completed")).Set("_failedTransition", Show(r, name + "Failed", name + " failed"));
+            var characters = BuildXpList(r);
+            var afterMission = AddState<ScreenState>("AfterMission").Set("_passThrough", true);
+            Branch(afterMission, levelUp, conditions: new FsmCondition[] { Shared<LevelUpCondition>() });
+            Branch(afterMission, map, _enterMap);
+            Activator<LButtonStateActivator>(Button("Continue", r), afterMission, new TransitionView[]
+            {
+                Transition<ApplyObjectivesRewardsTransition>("ApplyObjectivesRewards").Set("_mainObjective", Objective("MainObjective"))
+                    .Set("_secondaryObjectives", Objective("SecondaryObjective")),
+                Transition<ApplyMissionXPTransition>("ApplyMissionXP").Set("_selector", characters),
+                Transition<ApplyMissionAlertTransition>("ApplyMissionAlert"), Transition<TryLevelUpAlertTransition>("TryLevelUpAlert"), saveRun,
+            });
+
+            // 10. Resume: the map set up again, then the mission restored from the save.
+            Node("Resume", resume.transform).Add<StateActivator>().Set("_target", mission).Set("_autoActivation", true)
+                .Set("_transitions", new List<TransitionView> { initParty, Transition<RestoreOnGoingMissionTransition>("RestoreOnGoingMission")
+                    .Set("_selectedMissionSecondaryReward", a.SecondaryReward).Set("_parties", new List<CharacterParty> { a.PlayerUnits, a.EnemyUnits })
+                    .Set("_setMissionBiomeTransition", biome).Set("_graph", tilemap) });
+            _resumeMission = resume;
+            return result;
+        }
+
+        private StateController _resumeMission;
+
+        /// <summary>The party's characters, each with the XP it gains.</summary>
+        private CharacterSelector BuildXpList(Transform parent)
+        {
+            GameObject list = Node("Party", parent);
+            GameObject entry = Entry();
+            var sheet = entry.Add<CharacterSheetUI>();
+            CanvasFade gained = Panel("Gained", entry.transform);
+            entry.Add<GiveXPCharacterTransition>().Set("_gainedFade", gained).Set("_gainedXPText", Node("GainedXp", entry.transform).Add<RentetorText>())
+                .Set("_currentXPText", Node("Xp", entry.transform).Add<RentetorText>()).Set("_currentXpFormat", "XP {0}/{1}")
+                .Set("_progressSpeed", new FloatValueRef(0f));
+            var item = entry.Add<CharacterSelectorItem>().Set("_ui", sheet).Set("_label", entry.transform.GetComponentInChildren<TMP_Text>(true));
+            return list.Add<CharacterSelector>().Set("_entries", _partyCharacters).Pooled("_pooler", item, list.transform);
+        }
+
+        private MissionScreenView Summary(Transform parent) => Node("Summary", parent).Add<MissionScreenView>().Set("_secondaryReward", Assets.SecondaryReward);
+
+        /// <summary>A count shown through a format.</summary>
+        private static IntTarget Count(Transform parent, string name, string format) =>
+            Node(name + "Count", parent).Add<IntTarget>().Set("_text", Text(name, parent)).Set("_format", format);
+
+        /// <summary>A mark shown by its transition (an animation in the game).</summary>
+        private TransitionView Show(Transform parent, string name, string text)
+        {
+            GameObject mark = Text(name, parent, text).gameObject;
+            mark.SetActive(false);
+            return Transition<ShowTransition>("Show" + name).Set("_target", mark);
+        }
+
+        #region The tactic map's events (host lines)
+
+        private bool InMission(out string error)
+        {
+            error = Flow.Current == _mission && !Flow.IsTransitionRunning ? null : "no mission under way";
+            return error == null;
+        }
+
+        /// <summary>`turn`: the turn ends.</summary>
+        public string EndTurn()
+        {
+            if (InMission(out string error)) Flow.StartCoroutine(MissionFlow.EndTurn());
+            return error;
+        }
+
+        /// <summary>`defeat`: the party falls in combat.</summary>
+        public string Defeat()
+        {
+            if (InMission(out string error)) _defeat.RequestNextState();
+            return error;
+        }
+
+        /// <summary>`rescue UNIT`: the unit frees the prisoner on its node.</summary>
+        public string Rescue(string unitName)
+        {
+            if (!InMission(out string error)) return error;
+            CharacterInstance unit = Assets.PlayerUnits.AllInstances.FirstOrDefault(u => u.Sheet.UniqueId == unitName);
+            if (unit == null) return $"no unit {unitName} in the mission";
+            Shared<CharacterInstanceReference>().SetObject(unit);
+            Shared<NodeReference>().SetObject(unit.CurrentNode);
+            Flow.StartCoroutine(_rescue.Run());
+            return null;
+        }
+
+        #endregion
+    }
+}
