@@ -1,10 +1,10 @@
-using Rentetor.ValleLia.PlayerRun;
-using Rentetor.ValleLia.Missions.UI;
-using Rentetor.Tools.FSM;
 using System.Collections.Generic;
 using Rentetor.Tools;
+using Rentetor.Tools.FSM;
 using Rentetor.ValleLia.Campaigns;
 using Rentetor.ValleLia.Missions;
+using Rentetor.ValleLia.Missions.UI;
+using Rentetor.ValleLia.PlayerRun;
 using UnityEngine;
 
 namespace Rentetor.ValleLia.StrategicMap
