@@ -60,6 +60,8 @@ namespace PlayerRun.Tests
             Assert.Contains("Mission: Oasis Raid\n  Rewards: Coins x150 + Ammo Crate x1\n", player.Screen);
             Assert.Contains(secondary + "\n  Turn 2\n  POW 1 rescued at (0, 0, 0)\n", player.Screen);
             Assert.EndsWith("RunResumed\n", File.ReadAllText(Path.Combine(player.Folder, "progress.log")));
+            player.Do("press Skip Mission");
+            Assert.Contains("Objective: Reach the exit (7 turns left) - Completed\n  " + secondary.Trim() + " - Completed\n", player.Screen);
         }
 
         [Fact]

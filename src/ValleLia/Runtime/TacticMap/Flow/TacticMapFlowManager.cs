@@ -80,10 +80,11 @@ namespace Rentetor.ValleLia.TacticMap.Flow
             yield return ForceSetParty(_startPostProcessors);
         }
 
-        /// <summary>Builds the saved path's rooms again (no prisoner spawns: they are restored apart).</summary>
+        /// <summary>Sets the selected mission's objectives up again and builds the saved path's rooms (no prisoner spawns: they are restored apart).</summary>
         public IEnumerator RestoreGraph(TilemapGraph graph, List<MissionPathEntry> path)
         {
             _tacticMap.SetUp(_mission.Object, graph);
+            _objectives.SetUp(_mission.Object, _secondaryObjective.SafeGetObject());
             foreach (MissionPathEntry entry in path)
             {
                 yield return RevealRoom(entry, false);
