@@ -13,9 +13,6 @@ namespace Rentetor.ValleLia.Missions
 
         public EBiome Biome { get; set; }
 
-        /// <summary>The rooms drawn from the mission's pools.</summary>
-        public IReadOnlyList<string> PoolsPicks => _poolsPicks;
-
         public void PickRoom(string roomId) => _poolsPicks.Add(roomId);
 
         public void ResetPoolsPicks() => _poolsPicks.Clear();

@@ -11,19 +11,17 @@ namespace Rentetor.ValleLia.SpecialActions
         [SerializeField] private int _currentDurationInTurns;
 
         private CharacterInstance _instance;
+        private VehicleInstance _vehicle;
 
         public string UniqueId => name;
         public int CurrentDurationInTurns => _currentDurationInTurns;
-
-        /// <summary>The vehicle Alice came with.</summary>
-        public VehicleInstance Vehicle { get; private set; }
 
         public bool IsInstance(CharacterInstance unit) => unit != null && unit == _instance;
 
         /// <summary>Alice back from a save, with the vehicle of <paramref name="context"/>, for the turns she has been there.</summary>
         public IEnumerator Restore(SAContext context, int currentDuration)
         {
-            Vehicle = context.vehicleTarget;
+            _vehicle = context.vehicleTarget;
             _currentDurationInTurns = currentDuration;
             yield break;
         }

@@ -6,8 +6,7 @@ namespace Rentetor.ValleLia.TacticMap
     /// <summary>The damage numbers shown over a unit that is hit.</summary>
     public static class DamageFeedbackController
     {
-        /// <summary>The last damage shown, by unit.</summary>
-        public static readonly System.Collections.Generic.Dictionary<CharacterInstance, int> Shown = new System.Collections.Generic.Dictionary<CharacterInstance, int>();
+        private static readonly System.Collections.Generic.Dictionary<CharacterInstance, int> Shown = new System.Collections.Generic.Dictionary<CharacterInstance, int>();
 
         public static IEnumerator FeedbackHit(CharacterInstance unit, int damage)
         {

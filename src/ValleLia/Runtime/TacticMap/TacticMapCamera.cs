@@ -7,7 +7,7 @@ namespace Rentetor.ValleLia.TacticMap
     {
         [SerializeField] private TacticMapGraph _map;
 
-        public BoundsInt Bounds { get; private set; }
+        private BoundsInt _bounds;
 
         /// <summary>Bounds the camera to the rooms revealed.</summary>
         public void ResetBounds()
@@ -19,7 +19,7 @@ namespace Rentetor.ValleLia.TacticMap
                 bounds.size = new Vector3Int(Mathf.Max(bounds.size.x, roomBounds.position.x + roomBounds.size.x),
                     Mathf.Max(bounds.size.y, roomBounds.position.y + roomBounds.size.y), 0);
             }
-            Bounds = bounds;
+            _bounds = bounds;
         }
     }
 }

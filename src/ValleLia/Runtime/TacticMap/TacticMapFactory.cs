@@ -19,9 +19,6 @@ namespace Rentetor.ValleLia.TacticMap
 
         private readonly Dictionary<string, AsyncOperationHandle<GameObject>> _dependencies = new Dictionary<string, AsyncOperationHandle<GameObject>>();
 
-        /// <summary>The rooms loaded so far, by id.</summary>
-        public IReadOnlyCollection<string> LoadedRooms => _dependencies.Keys;
-
         public IEnumerator LoadDependencies(MissionSheet mission)
         {
             string roomId = mission.Safe()?.GetFirstRoomId(out _);

@@ -45,7 +45,6 @@ namespace Rentetor.ValleLia.TacticMap
         public int CampaignCompletionCount => _campaignCompletionCount;
         public int RegionsWonInRunCount => _regionsWonInRunCount;
         public RoomProfileDifficulty Profile { get; private set; }
-        public IReadOnlyList<MissionPathEntry> Rooms => _rooms.Rooms;
 
         public int RoomsWithoutPowSpawn
         {

@@ -11,8 +11,6 @@ namespace Rentetor.ValleLia.TacticMap
 
         private readonly Dictionary<Vector3Int, Node> _nodes = new Dictionary<Vector3Int, Node>();
 
-        public int Count => _nodes.Count;
-
         /// <summary>Adds a node for each tile of <paramref name="bounds"/>, in order (a row after another).</summary>
         public void AddTiles(BoundsInt bounds, List<Node> added = null)
         {

@@ -12,8 +12,6 @@ namespace Rentetor.ValleLia.TacticMap.Props
 
         private readonly List<LandMine> _mines = new List<LandMine>();
 
-        public IReadOnlyList<LandMine> Mines => _mines;
-
         public void RestoreBonuses()
         {
             _mines.Clear();
