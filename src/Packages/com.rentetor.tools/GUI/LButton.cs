@@ -20,6 +20,12 @@ namespace Rentetor.Tools.GUI
             }
         }
 
+        public bool IsInteractable
+        {
+            get => interactable;
+            set => interactable = value;
+        }
+
         /// <summary>Adds (toggle true) or removes (toggle false) a click listener.</summary>
         public void Listen(Action action, bool toggle) => Button.Listen(action, toggle);
     }

@@ -18,6 +18,12 @@ namespace Rentetor
             items.Clear();
         }
 
+        /// <summary>Gives each item back to the pool of its type; the list keeps them until it is cleared.</summary>
+        public static void Free<T>(this List<T> items) where T : class, new()
+        {
+            foreach (T item in items) StaticPooler<T>.Free(item);
+        }
+
         /// <summary>Gives the object back to its pool when there is one; null, to clear the field that held it.</summary>
         public static T TryDispose<T>(this T item) where T : class, IDisposable
         {

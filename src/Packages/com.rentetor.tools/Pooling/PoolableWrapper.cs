@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace Rentetor.Tools
 {
     /// <summary>A pooled holder of one value, for a routine to hand back what it made (a spawned unit...); emptied when given back.</summary>
-    public sealed class PoolableWrapper<T> : IDisposable where T : class
+    public sealed class PoolableWrapper<T> : IDisposable
     {
         private static readonly Stack<PoolableWrapper<T>> Free = new Stack<PoolableWrapper<T>>();
 
@@ -14,7 +14,7 @@ namespace Rentetor.Tools
 
         public void Dispose()
         {
-            value = null;
+            value = default;
             Free.Push(this);
         }
     }

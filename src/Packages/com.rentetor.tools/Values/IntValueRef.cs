@@ -1,3 +1,4 @@
+using Rentetor;
 using System;
 
 namespace Values
@@ -8,5 +9,7 @@ namespace Values
         public IntValueRef(int value) : base(value)
         {
         }
+
+        public static implicit operator int(IntValueRef value) => value.SafeGetOrDefault();
     }
 }

@@ -31,6 +31,9 @@ namespace Values
             CallUpdate();
         }
 
+        /// <summary>Empties the list, as a screen's clean-up does.</summary>
+        public void Reset() => Clear();
+
         public void Set(IEnumerable<T> items)
         {
             _value.Synchronize(items);

@@ -14,6 +14,13 @@ namespace Values
 
         public T GetValue => _value;
 
+        /// <summary>Sets the value and calls the listeners.</summary>
+        public void SetValue(T value)
+        {
+            _value = value;
+            CallUpdate();
+        }
+
         /// <summary>Adds (toggle true) or removes (toggle false) the <paramref name="owner"/>'s change callback.</summary>
         public void Listen(object owner, Action callback, bool toggle) => (_listeners ??= new Listeners()).Listen(owner, callback, toggle);
 

@@ -6,6 +6,8 @@ namespace Rentetor
     {
         public static T SafeGetValue<T>(this Value<T> value) => value != null ? value.GetValue : default;
 
+        public static void SafeSet<T>(this Value<T> value, T newValue) => value?.SetValue(newValue);
+
         public static T SafeGetOrDefault<T, TValue>(this ValueReference<T, TValue> reference, T defaultValue = default) where TValue : Value<T>
         {
             return reference != null ? reference.GetValue : defaultValue;

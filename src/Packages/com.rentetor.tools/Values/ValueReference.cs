@@ -13,5 +13,12 @@ namespace Values
         public ValueReference(T value) => _constant = value;
 
         public T GetValue => _value != null ? _value.GetValue : _constant;
+
+        /// <summary>Sets the shared value when the reference has one, else its constant.</summary>
+        public void SetValue(T value)
+        {
+            if (_value != null) _value.SetValue(value);
+            else _constant = value;
+        }
     }
 }

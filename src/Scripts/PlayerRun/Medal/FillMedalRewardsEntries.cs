@@ -67,7 +67,7 @@ namespace Rentetor.ValleLia.PlayerRun {
                                 if (_onlySpecialAction && !_specialActionsTable.TryGetValue(ability, out _)) {
                                     continue;
                                 }
-                                Ability offer = _abilityDependencies.GetOffer(ability, tmpAbilities, ref type, ref requirement);
+                                Ability offer = _abilityDependencies.GetOffer(ability, tmpAbilities, out type, out requirement);
                                 if (offer == ability || type != EChainType.NextLevel) {
                                     continue;
                                 }
@@ -106,7 +106,7 @@ namespace Rentetor.ValleLia.PlayerRun {
                         if (_onlySpecialAction && !_specialActionsTable.TryGetValue(genericGrade, out _)) {
                             continue;
                         }
-                        Ability offer = _abilityDependencies.GetOffer(genericGrade, abilities, ref chainType, ref requirement);
+                        Ability offer = _abilityDependencies.GetOffer(genericGrade, abilities, out chainType, out requirement);
                         if (offer == genericGrade || chainType != EChainType.NextLevel) {
                             continue;
                         }
@@ -174,7 +174,7 @@ namespace Rentetor.ValleLia.PlayerRun {
         private AbilityContext GetContext(Ability ability) {
             Ability requirement = default;
             EChainType chainType = default;
-            _abilityDependencies.TryGetRequirement(ability, ref requirement, ref chainType);
+            _abilityDependencies.TryGetRequirement(ability, out requirement, out chainType);
             _descriptionsTable.TryGetDescription(ability, out Description<Ability> description);
             AbilityType type = _descriptionsTable.GetTypeDescription(ability);
             AbilityContext context = AbilityContext.Get();

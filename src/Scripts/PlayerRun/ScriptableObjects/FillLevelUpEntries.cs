@@ -4,7 +4,6 @@ using UnityEngine;
 
 using Rentetor.Tools;
 using Rentetor.Tools.References;
-using Rentetor.Tools.Annotations;
 
 using Rentetor.ValleLia.Abilities;
 using Rentetor.ValleLia.Abilities.Descriptions;

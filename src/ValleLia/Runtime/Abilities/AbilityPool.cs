@@ -22,5 +22,7 @@ namespace Rentetor.ValleLia.Abilities
 
         public string UniqueId => name;
         public List<Entry> Entries => _entries;
+
+        public bool Contains(Ability ability) => _entries.Exists(e => e.ability == ability);
     }
 }

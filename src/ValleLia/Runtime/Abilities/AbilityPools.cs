@@ -13,8 +13,12 @@ namespace Rentetor.ValleLia.Abilities
     public class AbilityPools
     {
         [SerializeField] private List<AbilityPool> _pools = new List<AbilityPool>();
+        [SerializeField] private List<int> _overrideLevels = new List<int>();
 
         public List<AbilityPool> Pools => _pools;
+
+        /// <summary>True for a level whose level up leaves the pools' bonuses as they are.</summary>
+        public bool IsOverride(int level) => _overrideLevels.Contains(level);
 
         /// <summary>
         /// Adds to <paramref name="picks"/> one ability from each of up to <paramref name="poolsToPick"/> different pools; an ability is offered

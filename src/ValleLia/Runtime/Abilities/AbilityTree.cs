@@ -31,5 +31,17 @@ namespace Rentetor.ValleLia.Abilities
                 return max;
             }
         }
+
+        /// <summary>Adds the abilities of <paramref name="level"/>.</summary>
+        public void FillAbilities(int level, List<Ability> abilities)
+        {
+            levels.FindAll(l => l.level == level).ForEach(l => abilities.AddRange(l.abilities));
+        }
+
+        /// <summary>Adds the abilities of every level.</summary>
+        public void FillAllAbilities(List<Ability> abilities)
+        {
+            levels.ForEach(l => abilities.AddRange(l.abilities));
+        }
     }
 }

@@ -21,5 +21,8 @@ namespace Rentetor.ValleLia.Abilities
             int index = Math.Clamp(level - 1, 0, percentPerLevel.Count - 1);
             return weight * percentPerLevel[index] / 100;
         }
+
+        /// <summary>The weight of a draw at <paramref name="level"/>: its percentage.</summary>
+        public int GetLevelWeight(int level) => GetWeight(level, 100);
     }
 }

@@ -25,5 +25,8 @@ namespace Rentetor.ValleLia.Characters
             tree = sheet == null ? null : _entries.Find(e => e.character == sheet)?.tree;
             return tree != null;
         }
+
+        /// <summary>The character's tree; null when it has none.</summary>
+        public AbilityTree GetAbilityTree(CharacterSheet sheet) => TryGetAbilityTree(sheet, out AbilityTree tree) ? tree : null;
     }
 }

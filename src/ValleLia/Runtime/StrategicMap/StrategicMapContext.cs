@@ -64,10 +64,15 @@ namespace Rentetor.ValleLia.StrategicMap
         }
 
         /// <summary>The seed of a mission's draws (its secondary objective...): the same for a mission on a map.</summary>
-        public int MissionRandomSeed(MissionSheet mission)
+        public int MissionRandomSeed(MissionSheet mission) => Seed(mission.Safe()?.UniqueId);
+
+        /// <summary>The seed of the draws made at the node visited last (its rewards...): the same each time for that node.</summary>
+        public int CurrentNodeSeed => Seed(SaveData.visitedNodes.Count > 0 ? SaveData.visitedNodes[SaveData.visitedNodes.Count - 1] : null);
+
+        private int Seed(string id)
         {
             int seed = GetRandomSeed();
-            foreach (char c in mission.Safe()?.UniqueId ?? string.Empty)
+            foreach (char c in id ?? string.Empty)
             {
                 seed = unchecked(seed * 31 + c);
             }

@@ -1,6 +1,5 @@
 using System.Collections;
 using Rentetor.Tools.FSM;
-using Toolbox.Extension;
 using UnityEngine;
 
 namespace Rentetor.ValleLia.PlayerRun

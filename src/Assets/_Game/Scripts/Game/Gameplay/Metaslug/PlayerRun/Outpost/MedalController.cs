@@ -1,6 +1,5 @@
 using System;
 using Rentetor.ValleLia.Characters;
-using Rentetor.Tools.Data.Config;
 using Rentetor.Tools.FSM;
 using UnityEngine;
 

@@ -5,14 +5,11 @@ using Rentetor.ValleLia.Abilities;
 using Rentetor.ValleLia.Abilities.Descriptions;
 using Rentetor.ValleLia.Characters;
 using Rentetor.Tools;
-using Rentetor.Tools.Data;
 using Rentetor.Tools.FSM;
-using Rentetor.Tools.Pooling;
 using Rentetor.Tools.ValueTarget;
 using UnityEngine;
 
 using UnityObject = UnityEngine.Object;
-using ListExtensions = Rentetor.Tools.Data.ListExtensions;
 
 namespace Rentetor.ValleLia.PlayerRun.Outpost
 {

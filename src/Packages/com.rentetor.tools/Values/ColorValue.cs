@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Values
+{
+    [CreateAssetMenu(fileName = "ColorValue", menuName = "Rentetor/Values/ColorValue")]
+    public class ColorValue : Value<Color>
+    {
+    }
+}
