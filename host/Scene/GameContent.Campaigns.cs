@@ -28,7 +28,7 @@ namespace PlayerRun.Host
         public readonly CampaignCarConfiguration OutroCar = Asset<CampaignCarConfiguration>("OutroCar");
         public readonly List<MissionSpawnRegionComputer> RegionComputers = new List<MissionSpawnRegionComputer>();
         public readonly List<MissionSpawnComputer> MapComputers = new List<MissionSpawnComputer>();
-        public MissionReward Coins, Medal, AmmoCrate;
+        public MissionReward Coins, Medal, AmmoCrate, ScientistMedals;
 
         private void Campaigns()
         {
@@ -49,6 +49,9 @@ namespace PlayerRun.Host
             RegionSheet edge = Region("Jungle Edge", new[] { "1A" }, new[] { "River Crossing", "Canopy Watch", "Huge Hermit" });
             RegionSheet temple = Region("Jungle Temple", new string[0], new[] { "Temple Gates", "Idol Hunt", "Aeshi Nero" });
             RegionSheet fortress = Region("Rebel Fortress", new[] { "1A" }, new[] { "Fortress Walls", "Armory Raid", "General Morden" });
+            // Rescuing the scientist earns two medals, whatever was beaten before.
+            ScientistMedals = Asset<MissionReward>("Scientist's Medals").Set("_rewardType", medalType).Set("_amount", 2);
+            Missions["Rescue the Scientist"].Set("_rewards", new List<MissionReward> { ScientistMedals });
             Shared<MissionVariantTagsTable>().Get<IList>("_entries").Add(Entry("SEntry", typeof(MissionVariantTagsTable),
                 ("mission", Missions["Desert Patrol"]), ("tags", new List<string> { "Day", "Night" })));
 

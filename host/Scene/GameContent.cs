@@ -83,6 +83,7 @@ namespace PlayerRun.Host
 
             Objectives();
             Campaigns();
+            Abilities(assets);
         }
 
         private WeaponSheet Weapon(string name, WeaponSystem system, int maxAmmo, int ammoPerAttack)

@@ -27,7 +27,8 @@ namespace PlayerRun.Host
 {
     /// <summary>
     /// Jobs 9, 10, 11 and 30: a mission previewed, started (the tactic map prepared, the bombings), played turn by turn
-    /// from the host's lines, resumed from a save, and ended (its result: objectives, rewards, XP, alert).
+    /// from the host's lines, resumed from a save, and ended (its result: objectives, rewards, XP, alert); then the level ups
+    /// and the medal reward (jobs 12 and 16).
     /// </summary>
     internal partial class Scene
     {
@@ -38,7 +39,7 @@ namespace PlayerRun.Host
         private TacticMapFlowManager MissionFlow => Shared<TacticMapFlowManager>();
 
         /// <summary>The preview, the mission and its result; returns the result screen.</summary>
-        private StateController BuildMission(StateController map, StateController preview, StateController levelUp, StateController endRun,
+        private StateController BuildMission(StateController map, StateController preview, StateController endRun,
             TransitionView saveRun, out StateController mission, out PublicStateActivator skip, out PublicStateActivator defeat)
         {
             GameAssets a = Assets;
@@ -117,7 +118,8 @@ namespace PlayerRun.Host
                 .Set("_completedTransition", Show(r, name + "Completed", name + " completed")).Set("_failedTransition", Show(r, name + "Failed", name + " failed"));
             var characters = BuildXpList(r);
             var afterMission = AddState<ScreenState>("AfterMission").Set("_passThrough", true);
-            Branch(afterMission, levelUp, conditions: new FsmCondition[] { Shared<LevelUpCondition>() });
+            BuildLevelUp("LevelUp", afterMission, out _);
+            BuildMedalReward(afterMission, map, new[] { saveRun }.Concat(_enterMap));
             Branch(afterMission, map, _enterMap);
             Activator<LButtonStateActivator>(Button("Continue", r), afterMission, new TransitionView[]
             {

@@ -7,6 +7,7 @@ using Rentetor.ValleLia.PlayerRun;
 using Rentetor.ValleLia.PlayerRun.StrategicMap;
 using Rentetor.ValleLia.StrategicMap;
 using Rentetor.ValleLia.TacticMap;
+using TMPro;
 using UnityEngine;
 using static PlayerRun.Host.Wiring;
 
@@ -14,7 +15,7 @@ namespace PlayerRun.Host
 {
     /// <summary>
     /// Jobs 8 and 9: the strategic map of the selected campaign, its nodes built by the region computers; a node picked
-    /// previews its mission; the map's admin menu; the screens that later issues bring (level up, outpost, end of run).
+    /// previews its mission; the map's admin menu (with job 12's level up); the screens that later issues bring (end of run).
     /// </summary>
     internal partial class Scene
     {
@@ -49,15 +50,18 @@ namespace PlayerRun.Host
             Text("Title", m, "Strategic map");
             CampaignName(Node("Campaign", m).Add<CampaignSheetUI>().Set("_reference", c.CurrentCampaign).transform);
             Coins(m);
+            Medals(m);
             Node("Nodes", m).Add<MapNodesView>().Set("_controller", controller);
             Activator<LButtonStateActivator>(Button("Back", m), menu, new TransitionView[] { saveRun, saveMeta });
 
-            // The screens later issues bring: each says so and leads back.
-            StateController levelUp = Placeholder("LevelUp", "Level up (comes with the level-up issue)", map, _enterMap);
-            StateController outpost = Placeholder("Outpost", "Outpost (comes with the outpost issue)", map, _enterMap);
+            // 12. The admin's level up, back to the map; the screens later issues bring: each says so and leads back.
+            var afterLevelUp = AddState<ScreenState>("AfterAdminLevelUp").Set("_passThrough", true);
+            StateController levelUp = BuildLevelUp("AdminLevelUp", afterLevelUp, out TransitionView pickAbilities);
+            Branch(afterLevelUp, map, _enterMap);
+            StateController outpost = BuildOutpost(map, saveRun);
             StateController endRun = Placeholder("EndRun", "End of the run (comes with the end-of-run issue)", menu, new[] { saveRun, saveMeta });
 
-            StateController result = BuildMission(map, preview, levelUp, endRun, saveRun, out StateController mission, out PublicStateActivator skip, out PublicStateActivator defeat);
+            StateController result = BuildMission(map, preview, endRun, saveRun, out StateController mission, out PublicStateActivator skip, out PublicStateActivator defeat);
 
             // 9. The tester's map menu; on the mission screen, its Skip Mission and Lose Run.
             PublicStateActivator Public(string name, StateController to, IEnumerable<TransitionView> transitions = null, params FsmCondition[] conditions) =>
@@ -66,8 +70,8 @@ namespace PlayerRun.Host
             StrategicMapAdminInterface MapAdmin(Transform parent, PublicStateActivator toEndRun) => Node("MapAdmin", parent).Add<StrategicMapAdminInterface>()
                 .Set("_controller", controller).Set("_mission", c.Missions["Desert Patrol"]).Set("_playerParty", Assets.PlayerUnits)
                 .Set("_campaignSelected", c.CurrentCampaign).Set("_missionPreview", toPreview).Set("_endRunActivator", toEndRun)
-                .Set("_missionResult", Public("ToResult", result)).Set("_outpostActivator", Public("ToOutpost", outpost, _enterMap))
-                .Set("_levelUp", Public("ToLevelUp", levelUp)).Set("_skipMissionActivator", skip)
+                .Set("_missionResult", Public("ToResult", result)).Set("_outpostActivator", Public("ToOutpost", outpost))
+                .Set("_levelUp", Public("ToLevelUp", levelUp, new[] { pickAbilities })).Set("_skipMissionActivator", skip)
                 .Set("_triggerBoss", Public("TriggerBoss", map, _enterMap, Shared<IsRegionBossTriggeredCondition>()))
                 .Set("_roomDifficulties", c.RoomProfiles).Set("_desertTown", c.DesertWay).Set("_desertRuins", c.DesertWay)
                 .Set("_jungle", c.JungleWay).Set("_city", c.FinalWay);
@@ -90,6 +94,13 @@ namespace PlayerRun.Host
         {
             Text("CoinsLabel", parent, "Coins:");
             Node("Coins", parent).Add<CoinsView>().Set("_text", Text("CoinsCount", parent));
+        }
+
+        /// <summary>The run's medals not yet given.</summary>
+        private static void Medals(Transform parent)
+        {
+            Text("MedalsLabel", parent, "Medals:");
+            Node("Medals", parent).Add<MedalsView>().Set("_text", Node("MedalsCount", parent).Add<TextMeshProUGUI>());
         }
     }
 }

@@ -19,7 +19,7 @@ namespace PlayerRun.Tests
         private static T Shared<T>() where T : UnityEngine.ScriptableObject => Wiring.Shared<T>();
 
         /// <summary>A new run with Marco on the Desert Way's map.</summary>
-        private static Session ToMap()
+        internal static Session ToMap()
         {
             var player = new Session();
             player.Do("press NewGame");
@@ -86,19 +86,18 @@ namespace PlayerRun.Tests
         public void Job30_BombingsCutMaxHpOnceARegionMissionWasWonAndAPrisonerIsRescuedOnce()
         {
             Session player = ToMap();
-            player.Do("pick Nodes 1", "press Start", "press Skip Mission", "press Continue", "pick Nodes 0");
-            Assert.Contains("Bombings are under way!\n", player.Screen);
-            Assert.Contains("Max HP malus: -2\n", player.Screen);
-
-            player.Do("press Start");
-            Assert.Contains("Marco: HP 8/8\n", player.Screen);
-            player.Do("rescue Marco");
+            player.Do("pick Nodes 1", "press Start", "rescue Marco");
             Assert.Contains("POW 1 rescued", player.Screen);
-            Assert.Equal(150 + 50, Shared<Purse>().Coins);
+            Assert.Equal(50, Shared<Purse>().Coins);
             Assert.Equal("no unit Eri in the mission\n", player.Do("rescue Eri"));
             player.Do("rescue Marco");
-            Assert.Equal(150 + 50, Shared<Purse>().Coins);
+            Assert.Equal(50, Shared<Purse>().Coins);
 
+            player.Do("press Skip Mission", "press Continue", "pick Nodes 0");
+            Assert.Contains("Bombings are under way!\n", player.Screen);
+            Assert.Contains("Max HP malus: -2\n", player.Screen);
+            player.Do("press Start");
+            Assert.Contains("Marco: HP 8/8\n", player.Screen);
             player.Do("turn");
             player.Restart();
             Assert.Contains("Marco: HP 8/8\n", player.Do("press Continue"));
@@ -116,7 +115,7 @@ namespace PlayerRun.Tests
 
             player.Do("pick Nodes 1", "press Start", "press Skip Mission", "press Continue");
             Assert.Contains("[1B] (disabled)", player.Screen);
-            player.Do("pick Nodes 0", "press Start", "press Skip Mission", "press Continue");
+            player.Do("pick Nodes 0", "press Start", "press Skip Mission", "press Continue", "pick Choices 0", "press Validate");
             Assert.True(Shared<IsRegionBossTriggeredCondition>().IsValid());
             Assert.Contains("  [1C] (disabled)\n", player.Screen);
             Assert.Contains("  [1Boss]\n", player.Screen);
