@@ -1,5 +1,5 @@
-using Rentetor;
 using System;
+using Rentetor;
 
 namespace Values
 {
