@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Rentetor.Attributes.Drawers;
-using Rentetor.Data.Schema;
 using Rentetor.Helpers.Coroutines;
 using Rentetor.ValleLia.Abilities;
 using Rentetor.ValleLia.Characteristics;
@@ -13,7 +12,6 @@ using Rentetor.ValleLia.TacticMap.Objectives;
 using Rentetor.Tools;
 using Rentetor.Tools.FSM;
 using Rentetor.Tools.GUI;
-using Rentetor.Tools.Rendering;
 using Rentetor.Tools.ValueTarget;
 using UnityEngine;
 using Values;

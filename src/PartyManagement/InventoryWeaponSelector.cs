@@ -1,6 +1,5 @@
 using System;
 using Rentetor.Attributes.Drawers;
-using Rentetor.Data.Schema;
 using Rentetor.Helpers.Coroutines;
 using Rentetor.ValleLia.Abilities;
 using Rentetor.ValleLia.Characteristics;
@@ -14,7 +13,6 @@ using Rentetor.Tools.FSM;
 using Rentetor.Tools.GUI;
 using Rentetor.Tools.Inputs;
 using Rentetor.Tools.References;
-using Rentetor.Tools.Rendering;
 using Rentetor.Tools.ValueTarget;
 using UnityEngine;
 using UnityEngine.InputSystem;

@@ -7,15 +7,28 @@ namespace Rentetor.Tools
 {
     /// <summary>A dictionary kept as a serialized list of pairs (what the inspector edits), looked up by key.</summary>
     [Serializable]
-    public class SerializedDictionary<TKey, TValue, TPair> : IReadOnlyDictionary<TKey, TValue> where TPair : Pair<TKey, TValue>, new()
+    public class SerializedDictionary<TKey, TValue, TPair> : IDictionary<TKey, TValue>, IReadOnlyDictionary<TKey, TValue> where TPair : Pair<TKey, TValue>, new()
     {
         [SerializeField] private List<TPair> _pairs = new List<TPair>();
+        [NonSerialized] private IEqualityComparer<TKey> _comparer;
 
         public SerializedDictionary()
         {
         }
 
-        public SerializedDictionary(IDictionary<TKey, TValue> dictionary)
+        public SerializedDictionary(IEqualityComparer<TKey> comparer) => _comparer = comparer;
+
+        public SerializedDictionary(int capacity) : this(capacity, null)
+        {
+        }
+
+        public SerializedDictionary(int capacity, IEqualityComparer<TKey> comparer) : this(comparer) => _pairs.Capacity = capacity;
+
+        public SerializedDictionary(IDictionary<TKey, TValue> dictionary) : this(dictionary, null)
+        {
+        }
+
+        public SerializedDictionary(IDictionary<TKey, TValue> dictionary, IEqualityComparer<TKey> comparer) : this(comparer)
         {
             foreach (KeyValuePair<TKey, TValue> pair in dictionary)
             {
@@ -23,12 +36,33 @@ namespace Rentetor.Tools
             }
         }
 
-        private TPair Find(TKey key) => key == null ? null : _pairs.Find(p => p != null && EqualityComparer<TKey>.Default.Equals(p.key, key));
+        public SerializedDictionary(IEnumerable<(TKey, TValue)> enumerable) : this(enumerable, null)
+        {
+        }
+
+        public SerializedDictionary(IEnumerable<(TKey, TValue)> enumerable, IEqualityComparer<TKey> comparer) : this(comparer)
+        {
+            foreach ((TKey key, TValue value) in enumerable)
+            {
+                Add(key, value);
+            }
+        }
+
+        private TPair Find(TKey key) => key == null ? null : _pairs.Find(p => p != null && (_comparer ?? EqualityComparer<TKey>.Default).Equals(p.key, key));
 
         public int Count => _pairs.Count;
-        public TValue this[TKey key] => TryGetValue(key, out TValue value) ? value : throw new KeyNotFoundException(key?.ToString());
-        public IEnumerable<TKey> Keys => _pairs.ConvertAll(p => p.key);
-        public IEnumerable<TValue> Values => _pairs.ConvertAll(p => p.value);
+
+        public TValue this[TKey key]
+        {
+            get => TryGetValue(key, out TValue value) ? value : throw new KeyNotFoundException(key?.ToString());
+            set => Add(key, value);
+        }
+
+        public ICollection<TKey> Keys => _pairs.ConvertAll(p => p.key);
+        public ICollection<TValue> Values => _pairs.ConvertAll(p => p.value);
+        IEnumerable<TKey> IReadOnlyDictionary<TKey, TValue>.Keys => Keys;
+        IEnumerable<TValue> IReadOnlyDictionary<TKey, TValue>.Values => Values;
+        bool ICollection<KeyValuePair<TKey, TValue>>.IsReadOnly => false;
 
         public bool ContainsKey(TKey key) => Find(key) != null;
 
@@ -48,6 +82,30 @@ namespace Rentetor.Tools
                 _pairs.Add(pair = new TPair { key = key });
             }
             pair.value = value;
+        }
+
+        public bool Remove(TKey key) => _pairs.Remove(Find(key));
+
+        public void Clear() => _pairs.Clear();
+
+        void ICollection<KeyValuePair<TKey, TValue>>.Add(KeyValuePair<TKey, TValue> item) => Add(item.Key, item.Value);
+
+        bool ICollection<KeyValuePair<TKey, TValue>>.Contains(KeyValuePair<TKey, TValue> item)
+        {
+            return TryGetValue(item.Key, out TValue value) && EqualityComparer<TValue>.Default.Equals(value, item.Value);
+        }
+
+        void ICollection<KeyValuePair<TKey, TValue>>.CopyTo(KeyValuePair<TKey, TValue>[] array, int index)
+        {
+            foreach (KeyValuePair<TKey, TValue> pair in this)
+            {
+                array[index++] = pair;
+            }
+        }
+
+        bool ICollection<KeyValuePair<TKey, TValue>>.Remove(KeyValuePair<TKey, TValue> item)
+        {
+            return ((ICollection<KeyValuePair<TKey, TValue>>)this).Contains(item) && Remove(item.Key);
         }
 
         public IEnumerable<TKey> GetKeysWithValue(TValue value)

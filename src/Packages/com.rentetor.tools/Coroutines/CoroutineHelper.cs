@@ -47,14 +47,13 @@ namespace Rentetor.Helpers.Coroutines
             }
         }
 
-        public static bool IsAnyRunningRoutines(List<WaitForRentetorCoroutine> routines)
+        public static bool IsAnyRunningRoutines(List<WaitForRentetorCoroutine> routines) => IsAnyRunningRoutines(routines, out _);
+
+        /// <summary>True while one of the routines runs; <paramref name="running"/> is the first one found running.</summary>
+        public static bool IsAnyRunningRoutines(List<WaitForRentetorCoroutine> routines, out WaitForRentetorCoroutine running)
         {
-            if (routines == null) return false;
-            foreach (var routine in routines)
-            {
-                if (routine != null && routine.keepWaiting) return true;
-            }
-            return false;
+            running = routines?.Find(routine => routine != null && routine.keepWaiting);
+            return running != null;
         }
 
         public static void ClearStoppedRoutines(List<WaitForRentetorCoroutine> routines)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Rentetor.Tools;
 
 namespace Rentetor
 {
@@ -72,6 +73,25 @@ namespace Rentetor
             item = default;
             index = -1;
             return false;
+        }
+
+        /// <summary>Removes and gives an element picked with UnityEngine.Random (default when empty).</summary>
+        public static T PopRandom<T>(this List<T> list) => list.TryRandomPop(out T item) ? item : default;
+
+        /// <summary>An element picked with UnityEngine.Random among those not in <paramref name="excluded"/> (default when none is left).</summary>
+        public static T RandomExcluding<T>(this List<T> list, List<T> excluded) => list.FindAll(i => excluded == null || !excluded.Contains(i)).Random();
+
+        /// <summary>True when both lists hold the same elements, whatever their order.</summary>
+        public static bool Identical<T>(this List<T> list, List<T> other)
+        {
+            return list.Count == other.Count && list.TrueForAll(other.Contains) && other.TrueForAll(list.Contains);
+        }
+
+        /// <summary>Brings a list of pooled items to <paramref name="count"/>: the extra ones freed, the missing ones taken from the pool.</summary>
+        public static void FreeOrGetCount<T>(this List<T> list, int count) where T : class, new()
+        {
+            while (list.Count > count) StaticPooler<T>.Free(list.RemoveAndGetLast());
+            while (list.Count < count) list.Add(StaticPooler<T>.Get());
         }
 
         /// <summary>Adds the items that are not null (nor destroyed objects).</summary>

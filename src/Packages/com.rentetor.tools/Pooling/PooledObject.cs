@@ -11,7 +11,7 @@ namespace Rentetor.Tools
         where TSelf : PooledObject<TSelf, TValue>, new()
         where TValue : new()
     {
-        private static readonly Stack<TSelf> Free = new Stack<TSelf>();
+        private static readonly Stack<TSelf> FreeItems = new Stack<TSelf>();
 
         private bool _released;
 
@@ -19,7 +19,7 @@ namespace Rentetor.Tools
 
         protected static TSelf Take()
         {
-            TSelf pooled = Free.Count > 0 ? Free.Pop() : new TSelf();
+            TSelf pooled = FreeItems.Count > 0 ? FreeItems.Pop() : new TSelf();
             pooled._released = false;
             return pooled;
         }
@@ -32,7 +32,10 @@ namespace Rentetor.Tools
             if (_released) return;
             _released = true;
             Reset();
-            Free.Push((TSelf)this);
+            FreeItems.Push((TSelf)this);
         }
+
+        /// <summary>Gives it back to the pool (as Dispose).</summary>
+        public void Free() => Dispose();
     }
 }

@@ -20,7 +20,16 @@ namespace Rentetor.Tools.References
 
         public void Reset() => SetObject(default);
 
+        /// <summary>Holds <paramref name="value"/> (toggle true), or lets it go when it is the one held (toggle false).</summary>
+        public void RegisterObject(T value, bool toggle)
+        {
+            if (toggle) SetObject(value);
+            else if (value != null && Equals(_object, value)) Reset();
+        }
+
         /// <summary>Adds (toggle true) or removes (toggle false) the <paramref name="owner"/>'s change callback.</summary>
         public void Listen(object owner, Action callback, bool toggle) => (_listeners ??= new Listeners()).Listen(owner, callback, toggle);
+
+        public void Register(object owner, Action callback, bool toggle) => Listen(owner, callback, toggle);
     }
 }

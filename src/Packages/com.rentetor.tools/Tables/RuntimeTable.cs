@@ -1,9 +1,10 @@
+using System.Collections;
 using System.Collections.Generic;
 
 namespace Rentetor.Tools.Tables
 {
     /// <summary>A table filled while the game runs (not saved with the asset): maps its keys to values.</summary>
-    public abstract class RuntimeTable<TKey, TValue> : RentetorScriptableObject
+    public abstract class RuntimeTable<TKey, TValue> : RentetorScriptableObject, IEnumerable<KeyValuePair<TKey, TValue>>
     {
         private readonly Dictionary<TKey, TValue> _entries = new Dictionary<TKey, TValue>();
 
@@ -27,5 +28,9 @@ namespace Rentetor.Tools.Tables
         public bool Remove(TKey key) => key != null && _entries.Remove(key);
 
         public void Clear() => _entries.Clear();
+
+        public IEnumerator<KeyValuePair<TKey, TValue>> GetEnumerator() => _entries.GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 }

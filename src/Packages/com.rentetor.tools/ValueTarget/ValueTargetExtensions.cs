@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Rentetor.Tools.ValueTarget;
 
@@ -9,6 +10,11 @@ namespace Rentetor
         {
             if (target != null) target.SetValue(value);
         }
+
+        /// <summary>The value shown, or <paramref name="defaultValue"/> without a target.</summary>
+        public static T SafeGetValue<T>(this ValueTarget<T> target, T defaultValue) => target != null ? target.Value : defaultValue;
+
+        public static void SafeRegister(this IntTargetGetter getter, object owner, Action<int> callback, bool toggle) => getter?.Register(owner, callback, toggle);
 
         /// <summary>Sets the value only when it differs from the shown one.</summary>
         public static void SafeSetValueIfChange<T>(this ValueTarget<T> target, T value)

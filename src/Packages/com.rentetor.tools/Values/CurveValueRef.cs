@@ -10,5 +10,7 @@ namespace Values
         public CurveValueRef() : base(new AnimationCurve())
         {
         }
+
+        public static implicit operator AnimationCurve(CurveValueRef reference) => reference?.GetValue;
     }
 }

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Rentetor.ValleLia.Characters;
-using Rentetor.ValleLia.Characters.Weapons;
 using Rentetor.ValleLia.TacticMap;
 using Rentetor.ValleLia.TacticMap.UI;
 using Rentetor.Tools;

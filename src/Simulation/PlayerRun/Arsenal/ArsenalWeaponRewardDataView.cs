@@ -4,7 +4,6 @@ using Rentetor.ValleLia.Characters.UI;
 using Rentetor.ValleLia.PlayerRun.UI;
 using Rentetor.Tools;
 using Rentetor.Tools.GUI;
-using Rentetor.Tools.Pooling;
 using UnityEngine;
 
 namespace Rentetor.ValleLia.PlayerRun.Arsenal

@@ -21,6 +21,12 @@ namespace Rentetor.ValleLia.Characters
 
         [SerializeField] private List<Entry> _entries = new List<Entry>();
 
+        public bool TryGetValue(Ability ability, out Modifiers modifiers)
+        {
+            modifiers = null;
+            return ability != null && TryGetValue(ability.UniqueId, ref modifiers);
+        }
+
         public bool TryGetValue(string abilityId, ref Modifiers modifiers)
         {
             Entry entry = _entries.Find(e => e.ability != null && e.ability.UniqueId == abilityId);

@@ -23,6 +23,9 @@ namespace Rentetor.ValleLia.Characters
         public string UniqueId => name;
         public LocalizedString LocalizedDisplayName => _localizedDisplayName;
         public string DisplayName => string.IsNullOrEmpty(_displayName) ? name : _displayName;
+
+        /// <summary>No portrait: the art is not in this project.</summary>
+        public Sprite Sprite => null;
         public string Prefix => _prefix;
 
         public int GetValue(Characteristic characteristic, Modifiers modifiers = null)

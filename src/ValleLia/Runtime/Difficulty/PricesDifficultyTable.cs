@@ -9,6 +9,8 @@ namespace Rentetor.ValleLia.Difficulty
     {
         public int GetModifiedPrice(int price) => TryGetSettings(out Settings settings) ? Mathf.RoundToInt(price * settings.multiplier) : price;
 
+        public Vector2Int GetModifiedPriceRange(Vector2Int range) => new Vector2Int(GetModifiedPrice(range.x), GetModifiedPrice(range.y));
+
         [Serializable]
         public class Settings : GameplayDifficultySettings
         {

@@ -5,6 +5,12 @@ namespace Rentetor.ValleLia.Missions
     {
         Mission,
         Secondary,
-        Negative
+        Negative,
+        /// <summary>The main objective's (the combat's) reward, under the names the game reads.</summary>
+        Combat = Mission,
+        FirstReward = Mission,
+        /// <summary>The secondary objective's (the trade's) reward, under the names the game reads.</summary>
+        Trade = Secondary,
+        SecondReward = Secondary
     }
 }

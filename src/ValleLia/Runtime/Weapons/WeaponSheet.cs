@@ -15,6 +15,7 @@ namespace Rentetor.ValleLia.Weapons
         [SerializeField] private WeaponSystem _system;
         [SerializeField] private CharacteristicValues _characteristics = new CharacteristicValues();
         [SerializeField] private List<Ability> _abilities = new List<Ability>();
+        [SerializeField] private Modifiers _modifiers = new Modifiers();
 
         public string UniqueId => name;
         public string DisplayName => string.IsNullOrEmpty(_displayName) ? name : _displayName;
@@ -23,6 +24,13 @@ namespace Rentetor.ValleLia.Weapons
         public int GetValue(Characteristic characteristic, Modifiers modifiers = null)
         {
             return _characteristics.GetValue(characteristic, modifiers);
+        }
+
+        /// <summary>Adds the weapon's own modifiers to <paramref name="modifiers"/>, emptied first unless <paramref name="additive"/>.</summary>
+        public void SetupModifiers(Modifiers modifiers, bool additive)
+        {
+            if (!additive) modifiers.ResetElement();
+            modifiers.Add(_modifiers);
         }
 
         public void FillAbilities(List<Ability> abilities) => abilities.AddRange(_abilities.FindAll(a => a != null));

@@ -12,6 +12,7 @@ namespace Rentetor.ValleLia.Weapons
         [SerializeField] private string _attackerWeaponAnimationSuffix;
 
         public string UniqueId => name;
+        public string DisplayName => name;
         public string AttackerWeaponAnimationSuffix => _attackerWeaponAnimationSuffix;
 
         public override string ToString() => UniqueId;

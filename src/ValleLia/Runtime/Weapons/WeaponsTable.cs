@@ -26,9 +26,14 @@ namespace Rentetor.ValleLia.Weapons
 
         public bool Contains(string uniqueId) => _weapons.Exists(w => w != null && w.UniqueId == uniqueId);
 
-        public AsyncLoadWeapon GetWeapon(string uniqueId)
+        public AsyncLoadWeapon GetWeapon(string uniqueId) => new AsyncLoadWeapon(GetWeaponImmediate(uniqueId));
+
+        public WeaponSheet GetWeaponImmediate(string uniqueId) => _weapons.Find(w => w != null && w.UniqueId == uniqueId);
+
+        /// <summary>A weapon drawn with UnityEngine.Random among those <paramref name="exclude"/> leaves (none: a load of no weapon).</summary>
+        public AsyncLoadWeapon GetRandomWeaponPredicate(System.Predicate<WeaponSheet> exclude)
         {
-            return new AsyncLoadWeapon(_weapons.Find(w => w != null && w.UniqueId == uniqueId));
+            return new AsyncLoadWeapon(_weapons.FindAll(w => w != null && !exclude(w)).Random());
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Rentetor.Tools;
 using Rentetor.ValleLia.Abilities;
@@ -15,6 +16,7 @@ namespace Rentetor.ValleLia.TacticMap.Characters
         [SerializeField] private AbilitySpecialActionsTable _specialActions;
 
         private readonly List<SpecialActionProxy> _usedAssets = new List<SpecialActionProxy>();
+        [NonSerialized] private Action _onUpdate;
 
         /// <summary>One entry per use.</summary>
         public List<SpecialActionProxy> UsedAssets => _usedAssets;
@@ -24,7 +26,14 @@ namespace Rentetor.ValleLia.TacticMap.Characters
             if (asset != null)
             {
                 _usedAssets.Add(asset);
+                _onUpdate?.Invoke();
             }
+        }
+
+        public void RegisterUpdateCallback(Action callback, bool toggle)
+        {
+            if (toggle) _onUpdate += callback;
+            else _onUpdate -= callback;
         }
 
         public int StrategicAssetUsesCount(SpecialActionProxy asset)

@@ -23,6 +23,12 @@ namespace Rentetor.ValleLia.TacticMap.Weapons
 
         [SerializeField] private List<Entry> _entries = new List<Entry>();
 
+        public bool TryGetValue(Ability ability, WeaponSystem system, out Modifiers modifiers)
+        {
+            modifiers = null;
+            return ability != null && TryGetValue(ability.UniqueId, system, ref modifiers);
+        }
+
         public bool TryGetValue(string abilityId, WeaponSystem system, ref Modifiers modifiers)
         {
             Entry entry = _entries.Find(e => e.ability != null && e.ability.UniqueId == abilityId && e.system == system);

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Rentetor.Tools.References
+{
+    [CreateAssetMenu(fileName = "RectTransformReference", menuName = "Rentetor/References/RectTransformReference")]
+    public class RectTransformReference : Reference<RectTransform>
+    {
+    }
+}
