@@ -66,6 +66,7 @@ namespace PlayerRun.Host
                 "turn" when words.Length == 1 => Scene.EndTurn(),
                 "defeat" when words.Length == 1 => Scene.Defeat(),
                 "rescue" when words.Length == 2 => Scene.Rescue(words[1]),
+                "asset" when words.Length == 3 => Scene.UseAsset(words[1], words[2]),
                 _ => "unknown input: " + line.Trim(),
             };
             if (error != null) return error + "\n";
@@ -145,11 +146,15 @@ namespace PlayerRun.Host
         public void RunUntilIdle()
         {
             int frames = 0;
+            StateController entered;
             do
             {
+                entered = Flow.Current;
                 PlayerLoopStandIn.RunFrame();
                 frames++;
-            } while (frames < MaxFramesPerLine && (frames < 2 || !PlayerLoopStandIn.IsIdle || Flow.IsTransitionRunning || IMGUIStandIn.PressPending));
+                // A state just entered gets a frame of its own: it may move on by itself (a pass-through, an automatic activator).
+            } while (frames < MaxFramesPerLine && (frames < 2 || entered != Flow.Current || !PlayerLoopStandIn.IsIdle || Flow.IsTransitionRunning
+                                                    || IMGUIStandIn.PressPending));
         }
 
         private IEnumerable<Button> ActiveButtons() => Scene.Root.GetComponentsInChildren<Button>(false);

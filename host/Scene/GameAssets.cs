@@ -32,6 +32,7 @@ namespace PlayerRun.Host
         public readonly CharacterParty EnemyUnits = Asset<CharacterParty>("EnemyUnits");
         public readonly MissionRewardReference MainReward = Asset<MissionRewardReference>("SelectedMainReward");
         public readonly MissionRewardReference SecondaryReward = Asset<MissionRewardReference>("SelectedSecondaryReward");
+        public readonly SpecialActionProxyList PlayerStrategicAssets = Asset<SpecialActionProxyList>("PlayerStrategicAssets");
 
         public GameAssets()
         {

@@ -84,6 +84,7 @@ namespace PlayerRun.Host
             Objectives();
             Campaigns();
             Abilities(assets);
+            Rewards(assets);
         }
 
         private WeaponSheet Weapon(string name, WeaponSystem system, int maxAmmo, int ammoPerAttack)

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Rentetor.Tools;
@@ -18,6 +19,7 @@ using Rentetor.ValleLia.PlayerRun.UI;
 using Rentetor.ValleLia.StrategicMap;
 using Rentetor.ValleLia.TacticMap;
 using Rentetor.ValleLia.TacticMap.Flow;
+using Rentetor.ValleLia.TacticMap.UI;
 using TMPro;
 using UnityEngine;
 using Values;
@@ -94,6 +96,11 @@ namespace PlayerRun.Host
             Summary(t).Set("_playing", true);
             Coins(t);
             Node("TacticMapAdmin", t).Add<PlayerRunTacticMapAdminInterface>().Set("_strategicAssets", new List<SpecialActionProxy>());
+            Text("AssetsTitle", t, "Strategic assets:");
+            GameObject assets = Node("Assets", t), asset = Entry();
+            assets.Add<StrategicAssetAvailableView>();
+            assets.Add<SpecialActionProxySelector>().Unwired("_selected")
+                .Pooled("_pooler", asset.Add<SelectorItem<SpecialActionProxy>>().Set("_label", asset.transform.GetComponentInChildren<TMP_Text>(true)), assets.transform);
             _rescue = Node("RescuePrisoner", Root.transform).Add<PerformRescuePrisoner>().Set("_playerParty", a.PlayerUnits)
                 .Set("_prisonerRescueXP", Asset<IntValue>("PrisonerRescueXP").Set("_value", 5)).Set("_prisonerRescueCoins", Asset<IntValue>("PrisonerRescueCoins").Set("_value", 50))
                 .Set("_consumeActionPoint", Asset<BoolValue>("RescueConsumesActions").Set("_value", true))
@@ -119,8 +126,7 @@ namespace PlayerRun.Host
             var characters = BuildXpList(r);
             var afterMission = AddState<ScreenState>("AfterMission").Set("_passThrough", true);
             BuildLevelUp("LevelUp", afterMission, out _);
-            BuildMedalReward(afterMission, map, new[] { saveRun }.Concat(_enterMap));
-            Branch(afterMission, map, _enterMap);
+            BuildRewards(afterMission, map, saveRun);
             Activator<LButtonStateActivator>(Button("Continue", r), afterMission, new TransitionView[]
             {
                 Transition<ApplyObjectivesRewardsTransition>("ApplyObjectivesRewards").Set("_mainObjective", Objective("MainObjective"))
@@ -199,6 +205,19 @@ namespace PlayerRun.Host
             Shared<CharacterInstanceReference>().SetObject(unit);
             Shared<NodeReference>().SetObject(unit.CurrentNode);
             Flow.StartCoroutine(_rescue.Run());
+            return null;
+        }
+
+        /// <summary>`asset UNIT NAME`: the unit uses the party's strategic asset NAME (the special action's post-processors run).</summary>
+        public string UseAsset(string unitName, string assetName)
+        {
+            if (!InMission(out string error)) return error;
+            if (!Assets.PlayerUnits.AllInstances.Any(u => u.Sheet.UniqueId == unitName)) return $"no unit {unitName} in the mission";
+            SpecialActionProxy asset = Assets.PlayerStrategicAssets.GetValue.FirstOrDefault(a => a.UniqueId == assetName);
+            if (asset == null) return $"no strategic asset {assetName} to use";
+            var context = new SAContext { selectedSpecialAction = asset };
+            if (Shared<DecreaseStrategicAssetsUsesLeftPostProcessor>().GetPostProcess(context, out IEnumerator routine) && routine != null)
+                Flow.StartCoroutine(routine);
             return null;
         }
 

@@ -1,27 +1,62 @@
 using System.Collections.Generic;
+using System.Linq;
 using Rentetor.Tools.FSM;
+using Rentetor.Tools.GUI;
 using Rentetor.ValleLia.Abilities;
 using Rentetor.ValleLia.Characters.UI;
 using Rentetor.ValleLia.Missions;
+using Rentetor.ValleLia.Missions.UI;
 using Rentetor.ValleLia.PlayerRun;
+using Rentetor.ValleLia.PlayerRun.Ammo;
+using Rentetor.ValleLia.TacticMap;
+using Rentetor.ValleLia.TacticMap.UI;
+using TMPro;
 using UnityEngine;
+using Values;
 using static PlayerRun.Host.Wiring;
 
 namespace PlayerRun.Host
 {
     /// <summary>
-    /// Job 16: the rewards after a mission's result. The medal reward offers ability upgrades (the owner, the grade it has, the
-    /// next one); Validate applies the one picked, or gives coins when nothing could be offered.
+    /// Jobs 16 and 15: the rewards after a mission's result, in turn. The medal reward offers ability upgrades (the owner, the
+    /// grade it has, the next one); Validate applies the one picked, or gives coins when nothing could be offered. The
+    /// strategic-asset reward (job 15); the arsenal and ammo rewards are in Scene.Arsenal (job 13).
     /// </summary>
     internal partial class Scene
     {
+        /// <summary>
+        /// The reward screens after <paramref name="from"/> (a decision node), each reached when the mission earned its reward, in
+        /// turn: the medal, the arsenal, the ammo, the strategic assets; then the map.
+        /// </summary>
+        private void BuildRewards(StateController from, StateController map, TransitionView saveRun)
+        {
+            // Each decision node leads to its reward when earned, else on to the next node.
+            StateController Step(StateController previous, string name, System.Action<StateController, StateController> reward)
+            {
+                var step = AddState<ScreenState>(name).Set("_passThrough", true);
+                reward(previous, step);
+                Branch(previous, step);
+                return step;
+            }
+            var afterMedal = Step(from, "AfterMedalReward", (f, n) => BuildMedalReward(f, n, new TransitionView[0]));
+            var afterArsenal = Step(afterMedal, "AfterArsenalReward", BuildArsenalReward);
+            var afterAmmo = Step(afterArsenal, "AfterAmmoReward", BuildAmmoReward);
+            TransitionView[] toMap = new[] { saveRun }.Concat(_enterMap).ToArray();
+            BuildStrategicAssetReward(afterAmmo, map, toMap);
+            Branch(afterAmmo, map, toMap);
+        }
+
+        /// <summary>A condition that holds when the mission earned a reward of <paramref name="reward"/>'s type.</summary>
+        private static MissionHasRewardTypeCondition Earned(MissionReward reward) => Asset<MissionHasRewardTypeCondition>("Has" + reward.name)
+            .Set("_expectedRewardTypes", new List<MissionRewardType> { reward.RewardType });
+
         /// <summary>The medal reward, reached from <paramref name="from"/> when the mission gave a medal; Validate leads to <paramref name="next"/>.</summary>
         private void BuildMedalReward(StateController from, StateController next, IEnumerable<TransitionView> toNext)
         {
             MissionRewardType medalType = Content.Medal.RewardType;
             var medal = AddState<MedalRewardController>("MedalReward").Set("_medalType", medalType);
-            var hasMedal = Asset<MissionHasRewardTypeCondition>("HasMedalReward").Set("_expectedRewardTypes", new List<MissionRewardType> { medalType });
-            Branch(from, medal, new TransitionView[] { Transition<InitMedalRewardTransition>("InitMedalReward").Set("_medalType", medalType) }, new FsmCondition[] { hasMedal });
+            Branch(from, medal, new TransitionView[] { Transition<InitMedalRewardTransition>("InitMedalReward").Set("_medalType", medalType) },
+                new FsmCondition[] { Earned(Content.Medal) });
 
             Transform m = medal.transform;
             Text("Title", m, "Medal reward");
@@ -35,6 +70,49 @@ namespace PlayerRun.Host
             apply.AddRange(toNext);
             Branch(medal, next, apply);
             Node("MedalRewardAdmin", m).Add<MedalRewardAdminInterface>().Set("_medalType", medalType);
+        }
+
+        /// <summary>
+        /// Job 15: the strategic-asset reward, reached from <paramref name="from"/> when the mission earned it: the offers drawn for
+        /// the node; Validate (once one is picked) gives it, through the list to replace one of the party's when its slots are full;
+        /// Refuse gives nothing. Both lead to <paramref name="next"/>.
+        /// </summary>
+        private void BuildStrategicAssetReward(StateController from, StateController next, TransitionView[] toNext)
+        {
+            var reward = AddState<StrategicAssetRewardController>("StrategicAssetReward");
+            var replace = AddState<ScreenState>("ReplaceStrategicAsset");
+            Branch(from, reward, conditions: new FsmCondition[] { Earned(Content.StrategicAsset) });
+            var offers = Asset<SpecialActionProxyList>("StrategicAssetOffers");
+            var picked = Shared<SpecialActionProxyReference>();
+            Shared<FillStrategicAssetEntries>().Set("_availableStrategicAssets", Content.AllStrategicAssets).Set("_candidateStrategicAssets", offers)
+                .Set("_maxAssetCount", new IntValueRef(1));
+            var apply = new List<TransitionView> { Transition<ApplyStrategicAssetReward>("ApplyStrategicAssetReward").Set("_candidateStrategicAssets", offers) };
+            apply.AddRange(toNext);
+
+            Transform r = reward.transform;
+            Text("Title", r, "Strategic-asset reward");
+            GameObject list = Node("Offers", r);
+            GameObject entry = Entry();
+            list.Add<SpecialActionProxySelector>().Set("_entries", offers).Set("_selected", picked)
+                .Pooled("_pooler", entry.Add<SelectorItem<SpecialActionProxy>>().Set("_label", entry.transform.GetComponentInChildren<TMP_Text>(true)), list.transform);
+            reward.Set("_assetType", Content.StrategicAsset.RewardType).Set("_ammoType", Content.AmmoCrate.RewardType)
+                .Set("_rewardReference", Asset<MissionRewardReference>("StrategicAssetReward")).Set("_candidateStrategicAssets", offers)
+                .Set("_refuseButton", Button("Refuse", r)).Set("_validateButton", Button("Validate", r));
+            Branch(reward, replace, new TransitionView[] { Transition<FillPlayerStrategicAsset>("FillPlayerStrategicAsset") },
+                new FsmCondition[] { Shared<StrategicAssetRewardNeedReplaceCondition>() });
+            Branch(reward, next, apply);
+            Node("StrategicAssetRewardAdmin", r).Add<StrategicAssetRewardAdminInterface>().Set("_ammoType", Content.StrategicAsset.RewardType);
+
+            // The party's assets, with their uses left: the one picked loses a use for the new one.
+            Transform p = replace.transform;
+            Text("Title", p, "All slots are full: pick an asset to replace");
+            GameObject owned = Node("Owned", p);
+            GameObject ownedEntry = Entry();
+            Transform e = ownedEntry.transform;
+            ownedEntry.Add<StrategicAssetUsesLeftView>().Set("_uses", Count(e, "Uses", "{0} use(s) left"));
+            var ownedItem = ownedEntry.Add<SpecialActionUiContextSelectorItem>().Set("_label", e.GetComponentInChildren<TMP_Text>(true));
+            owned.Add<SpecialActionUiContextSelector>().Pooled("_pooler", ownedItem, owned.transform);
+            Activator<LButtonStateActivator>(Button("Validate", p), next, apply);
         }
 
         /// <summary>The medal's upgrades offered: one entry each (owner, grade had, next grade); picking one sets the reward picked.</summary>

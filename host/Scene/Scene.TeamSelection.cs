@@ -160,10 +160,10 @@ namespace PlayerRun.Host
             list.Add<CharacterSelector>().Set("_entries", characters).Set("_selected", picked).Pooled("_pooler", item, list.transform);
         }
 
-        /// <summary>A weapon's view: its name and ammo.</summary>
-        private WeaponDataView WeaponView()
+        /// <summary>A weapon's view (on <paramref name="node"/>, else a prefab): its name and ammo.</summary>
+        private WeaponDataView WeaponView(GameObject node = null)
         {
-            var view = Prefab("Weapon").Add<WeaponDataView>();
+            var view = (node ?? Prefab("Weapon")).Add<WeaponDataView>();
             var weaponName = Node("WeaponName", view.transform).Add<RentetorText>();
             weaponName.gameObject.Add<WeaponDataNameView>().Set("_text", weaponName);
             var ammo = Node("Ammo", view.transform).Add<TextMeshProUGUI>();

@@ -116,6 +116,7 @@ namespace PlayerRun.Tests
             player.Do("pick Nodes 1", "press Start", "press Skip Mission", "press Continue");
             Assert.Contains("[1B] (disabled)", player.Screen);
             player.Do("pick Nodes 0", "press Start", "press Skip Mission", "press Continue", "pick Choices 0", "press Validate");
+            player.Do("pick Inventory 0 Take", "press Validate", "press Refuse");
             Assert.True(Shared<IsRegionBossTriggeredCondition>().IsValid());
             Assert.Contains("  [1C] (disabled)\n", player.Screen);
             Assert.Contains("  [1Boss]\n", player.Screen);

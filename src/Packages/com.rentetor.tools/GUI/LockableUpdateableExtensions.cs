@@ -33,9 +33,10 @@ namespace Rentetor.Tools.GUI
 
         private static readonly ConditionalWeakTable<ILockableUpdateable, LockState> States = new ConditionalWeakTable<ILockableUpdateable, LockState>();
 
-        /// <summary>Holds back the update calls until the returned lock is disposed, then calls them once if any was asked.</summary>
+        /// <summary>Holds back the update calls until the returned lock is disposed, then calls them once if any was asked (nothing to hold without an object).</summary>
         public static IDisposable LockUpdate(this ILockableUpdateable updateable)
         {
+            if (updateable == null) return new Lock(null);
             States.GetOrCreateValue(updateable).locks++;
             return new Lock(updateable);
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Rentetor.Tools.GUI
@@ -17,12 +18,16 @@ namespace Rentetor.Tools.GUI
 
         private Action OnInstanceUpdated => _onInstanceUpdated ??= () => SetUp(_current);
 
+        /// <summary>Shows <paramref name="instance"/>; its listeners move to it when it is another one.</summary>
         public void SetInstance(T instance)
         {
-            bool registered = _registered;
-            if (registered) AdditionnalRegister(false);
-            _current = instance;
-            if (registered) AdditionnalRegister(true);
+            if (!EqualityComparer<T>.Default.Equals(instance, _current))
+            {
+                bool registered = _registered;
+                if (registered) AdditionnalRegister(false);
+                _current = instance;
+                if (registered) AdditionnalRegister(true);
+            }
             SetUp(instance);
         }
 

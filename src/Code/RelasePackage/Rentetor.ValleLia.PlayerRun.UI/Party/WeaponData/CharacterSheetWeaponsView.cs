@@ -3,7 +3,6 @@ using Rentetor.ValleLia.Characters.UI;
 using Rentetor.ValleLia.Weapons;
 using Rentetor.ValleLia.Weapons.UI;
 using Rentetor.Tools;
-using Rentetor.Tools.Values;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

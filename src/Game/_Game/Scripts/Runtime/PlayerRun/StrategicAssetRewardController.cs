@@ -38,7 +38,7 @@ namespace Rentetor.ValleLia.PlayerRun
 
             int amount = 3;
             if (_selectedMission.Object.TryGetRewardOfType(_assetType, out MissionReward reward, EMissionRewardCategory.Combat)
-                || _selectedMission.Object.TryGetRewardOfType(_ammoType, out reward, EMissionRewardCategory.Trade))
+                || _selectedMission.Object.TryGetRewardOfType(_assetType, out reward, EMissionRewardCategory.Trade))
             {
                 amount = reward.RewardAmount;
             }

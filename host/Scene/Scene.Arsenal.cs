@@ -1,0 +1,120 @@
+using System.Collections.Generic;
+using Rentetor.Tools;
+using Rentetor.Tools.FSM;
+using Rentetor.Tools.GUI;
+using Rentetor.ValleLia.Characters;
+using Rentetor.ValleLia.Characters.UI;
+using Rentetor.ValleLia.Missions;
+using Rentetor.ValleLia.Missions.UI;
+using Rentetor.ValleLia.PlayerRun;
+using Rentetor.ValleLia.PlayerRun.Ammo;
+using Rentetor.ValleLia.PlayerRun.Arsenal;
+using Rentetor.ValleLia.PlayerRun.UI;
+using Rentetor.ValleLia.Weapons.UI;
+using UnityEngine;
+using UnityEngine.UI;
+using static PlayerRun.Host.Wiring;
+
+namespace PlayerRun.Host
+{
+    /// <summary>
+    /// Job 13: the arsenal reward (a weapon offered, put in a character's slot or in the inventory; weapons dragged between
+    /// slots and inventory) and the ammo reward (a magazine for the weapons of the character picked).
+    /// </summary>
+    internal partial class Scene
+    {
+        /// <summary>The arsenal reward, reached from <paramref name="from"/> when the mission earned it; Validate leads to <paramref name="next"/>.</summary>
+        private void BuildArsenalReward(StateController from, StateController next)
+        {
+            var arsenal = AddState<ArsenalRewardController>("ArsenalReward");
+            var character = Asset<CharacterReference>("ArsenalCharacter");
+            Branch(from, arsenal, new TransitionView[] { Transition<InitArsenalTransition>("InitArsenal").Set("_arsenalType", Content.Arsenal.RewardType)
+                .Set("_selectedCharacter", character) }, new FsmCondition[] { Earned(Content.Arsenal) });
+
+            // The offers; the character picked (its recipient entry kept by a controller of its own), its slots, the inventory.
+            Transform a = arsenal.transform;
+            Text("Title", a, "Arsenal reward");
+            GameObject offers = Node("Offers", a);
+            GameObject entry = Entry();
+            var view = Node("View", entry.transform).Add<ArsenalWeaponRewardUI>().Unwired("_reference");
+            view.gameObject.Add<ArsenalRewardIsAmmoView>().Set("_target", Flag(Text("Ammo", view.transform, "(one more magazine for every weapon)")));
+            view.gameObject.Add<ArsenalWeaponRewardElement>().Set("_rect", view.gameObject.Add<RectTransform>()).Set("_proxy", view.gameObject.Add<TransformProxy>());
+            var item = entry.Add<ArsenalWeaponRewardSelectorItem>().Set("_label", entry.transform.GetComponentInChildren<TMPro.TMP_Text>(true)).Set("_view", view);
+            offers.Add<ArsenalWeaponRewardSelector>().Pooled("_pooler", item, offers.transform);
+            var offer = Node("Offer", a).Add<ArsenalWeaponRewardUI>().Set("_reference", Shared<ArsenalWeaponRewardReference>());
+            Text("OfferLabel", offer.transform, "Offer picked:");
+            CharacterList(a, "Party", _partyCharacters, character);
+            var recipient = Node("Recipient", a).Add<TransitionsController>();
+            recipient.Set("_initialState", Node("Character", recipient.transform).Add<ArsenalCharacterController>().Set("_character", character));
+            var sheet = Node("Character", a).Add<CharacterSheetUI>().Set("_reference", character);
+            offer.gameObject.Add<ArsenalWeaponRewardDataView>().Set("_owner", sheet).Set("_dataView", WeaponView(Node("Weapon", offer.transform)).Unwired("_reference"));
+            Weapons(sheet.transform, ArsenalSlot());
+            Inventory(a, ArsenalSlot());
+
+            // What Validate would do, and Validate.
+            arsenal.Set("_validateButton", Button("Validate", a)).Set("_selectedCharacter", sheet)
+                .Set("_slotCharacter", Flag(Text("ToSlot", a, "Goes to the slot picked")))
+                .Set("_slotInventory", Flag(Text("ToInventory", a, "Goes to the inventory")))
+                .Set("_hasFormerToInventory", Flag(Text("FormerToInventory", a, "The weapon it replaces goes to the inventory")))
+                .Set("_canUse", Flag(Text("CanUse", a, "The character can use it")))
+                .Set("_isSlotValid", Flag(Text("SlotValid", a, "The slot takes it")));
+            Branch(arsenal, next, new TransitionView[] { Transition<ApplyArsenalRewardTransition>("ApplyArsenalReward") });
+        }
+
+        /// <summary>The ammo reward, reached from <paramref name="from"/> when the mission earned it; it goes on by itself when it covers the party.</summary>
+        private void BuildAmmoReward(StateController from, StateController next)
+        {
+            var ammo = AddState<AmmoController>("AmmoReward");
+            var character = Asset<CharacterReference>("AmmoCharacter");
+            var reward = Asset<MissionRewardReference>("AmmoReward");
+            MissionRewardType ammoType = Content.AmmoCrate.RewardType;
+            Branch(from, ammo, conditions: new FsmCondition[] { Earned(Content.AmmoCrate) });
+            Transform m = ammo.transform;
+            Text("Title", m, "Ammo reward");
+            ammo.Set("_ammoType", ammoType).Set("_rewardCategory", EMissionRewardCategory.Trade).Set("_missionReward", reward).Set("_character", character)
+                .Set("_validateButton", Button("Validate", m)).Set("_needCharacterSelectionTarget", Flag(Text("PickCharacter", m, "Pick who gets it")));
+            CharacterList(m, "Party", _partyCharacters, character);
+            var slot = WeaponView();
+            Transform s = slot.transform;
+            s.gameObject.Add<AmmoRewardWeaponView>().Set("_ammoPerAttack", Content.AmmoPerAttack).Set("_maxAmmo", Content.MaxAmmo).Set("_reward", reward)
+                .Set("_ammoType", ammoType).Set("_recipient", character).Set("_anyAmmoGained", Flag(Text("Refill", s, "refilled")))
+                .Set("_ammoGained", Count(s, "Gained", "+{0}"));
+            Weapons(Node("Character", m).Add<CharacterSheetUI>().Set("_reference", character).transform, slot);
+            Node("Skip", m).Add<StateActivator>().Set("_target", next).Set("_autoActivation", true)
+                .Set("_conditions", new List<FsmCondition> { Shared<AmmoAutoSkipCondition>().Set("_missionReward", reward).Set("_ammoType", ammoType) });
+            Branch(ammo, next, new TransitionView[] { Transition<ApplyAmmoReward>("ApplyAmmoReward").Set("_character", character) });
+        }
+
+        /// <summary>A weapon slot of the arsenal: its weapon; picking it for the reward; its place for the moves; dragging it and dropping on it.</summary>
+        private WeaponDataView ArsenalSlot()
+        {
+            WeaponDataView slot = WeaponView();
+            Transform s = slot.transform;
+            s.gameObject.Add<ArsenalRewardWeaponSlotSelectorElement>().Set("_button", Button("Take", s))
+                .Set("_canSelect", Flag(Text("Fits", s, "fits"))).Set("_isSelected", Flag(Text("Picked", s, "(picked)")));
+            s.gameObject.Add<WeaponDataElement>().Set("_rect", s.gameObject.Add<RectTransform>()).Set("_proxy", s.gameObject.Add<TransformProxy>());
+            s.gameObject.Add<InventoryWeaponDragSelector>().Set("_button", Button("Drag", s)).Set("_isDragging", Flag(Text("Dragged", s, "(dragged)")));
+            s.gameObject.Add<InventoryWeaponDropSelector>().Set("_button", Button("Drop", s));
+            return slot;
+        }
+
+        /// <summary>The weapons in the slots of the character of <paramref name="sheet"/>, one <paramref name="slot"/> view each.</summary>
+        private void Weapons(Transform sheet, WeaponDataView slot)
+        {
+            CharacterName(Node("Name", sheet));
+            var layout = Node("Weapons", sheet).Add<WeaponSlotLayout>();
+            foreach (string id in new[] { "Primary", "Secondary" })
+                layout.Get<List<WeaponSlotLayout.WeaponSlotRoot>>("_roots").Add(new WeaponSlotLayout.WeaponSlotRoot { key = id, value = layout.transform });
+            layout.gameObject.Add<CharacterSheetWeaponsView>().Set("_layout", layout).Pooled("_pooler", slot, layout.transform);
+        }
+
+        /// <summary>The inventory, four weapons a page.</summary>
+        private void Inventory(Transform parent, WeaponDataView slot)
+        {
+            Text("InventoryTitle", parent, "Inventory:");
+            GameObject inventory = Node("Inventory", parent);
+            Node("Pages", parent).Add<InventoryWeaponsView>().Set("_paginationLeft", Button("PreviousPage", parent)).Set("_paginationRight", Button("NextPage", parent))
+                .Pooled("_pooler", slot, inventory.transform).Set("_separatorPooler", null);
+        }
+    }
+}
