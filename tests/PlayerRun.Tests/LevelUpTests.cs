@@ -37,14 +37,6 @@ namespace PlayerRun.Tests
             Party.AddNewAbility(character, Ability(by));
         }
 
-        /// <summary>Plays the node whose mission is <paramref name="mission"/> to its result and goes on.</summary>
-        private static void Play(Session player, string mission)
-        {
-            string line = player.Screen.Split('\n').First(l => l.Contains(": " + mission + " - "));
-            string node = line.Substring(0, line.IndexOf(':')).Split(' ').Last();
-            player.Do("press " + node, "press Start", "press Skip Mission", "press Continue");
-        }
-
         [Fact]
         public void Job12_AMedalGivenOnTheMapLevelsACharacterUpWithTheAbilityPicked()
         {
@@ -70,7 +62,7 @@ namespace PlayerRun.Tests
         public void Job16_TheScientistsMedalsOfferAnUpgradeThatReplacesItsGrade()
         {
             Session player = MissionTests.ToMap();
-            Play(player, "Rescue the Scientist");
+            MissionTests.Play(player, "Rescue the Scientist");
             player.AssertState("MedalReward");
             Assert.Contains("Marco\n  has Grenade: Throws a grenade (grade 1)\n  gets Grenade II: Throws a grenade (grade 2) (replaces Grenade)\n", player.Screen);
             Assert.Equal("button Validate can't be pressed now\n", player.Do("press Validate"));
@@ -86,7 +78,7 @@ namespace PlayerRun.Tests
         {
             Session player = MissionTests.ToMap();
             Replace(0, "Grenade", "Grenade III");
-            Play(player, "Rescue the Scientist");
+            MissionTests.Play(player, "Rescue the Scientist");
             player.AssertState("MedalReward");
             Assert.DoesNotContain("[MedalChoice", player.Screen);
             player.Do("press Validate");

@@ -29,6 +29,14 @@ namespace PlayerRun.Tests
             return player;
         }
 
+        /// <summary>Plays the node whose mission is <paramref name="mission"/> to its result and goes on.</summary>
+        internal static void Play(Session player, string mission)
+        {
+            string line = player.Screen.Split("\n").First(l => l.Contains(": " + mission + " "));
+            string node = line.Substring(0, line.IndexOf(':')).Split(' ').Last();
+            player.Do("press " + node, "press Start", "press Skip Mission", "press Continue");
+        }
+
         private static string TacticMapSave(Session player) => File.ReadAllText(Directory.GetFiles(player.Folder, "TacticMap.json", SearchOption.AllDirectories)[0]);
 
         [Fact]

@@ -11,5 +11,6 @@ namespace Rentetor.ValleLia.Missions
 
         public MissionRewardType RewardType => _rewardType;
         public int RewardAmount => _amount;
+        public string DisplayName => name;
     }
 }
