@@ -95,7 +95,7 @@ namespace PlayerRun.Host
             Text("Title", t, "Mission");
             Summary(t).Set("_playing", true);
             Coins(t);
-            Node("TacticMapAdmin", t).Add<PlayerRunTacticMapAdminInterface>().Set("_strategicAssets", new List<SpecialActionProxy>());
+            Node("TacticMapAdmin", t).Add<PlayerRunTacticMapAdminInterface>().Set("_strategicAssets", c.AllStrategicAssets.GetValue.ToList());
             Text("AssetsTitle", t, "Strategic assets:");
             GameObject assets = Node("Assets", t), asset = Entry();
             assets.Add<StrategicAssetAvailableView>();
