@@ -112,7 +112,8 @@ namespace PlayerRun.Host
             ownedEntry.Add<StrategicAssetUsesLeftView>().Set("_uses", Count(e, "Uses", "{0} use(s) left"));
             var ownedItem = ownedEntry.Add<SpecialActionUiContextSelectorItem>().Set("_label", e.GetComponentInChildren<TMP_Text>(true));
             owned.Add<SpecialActionUiContextSelector>().Pooled("_pooler", ownedItem, owned.transform);
-            Activator<LButtonStateActivator>(Button("Validate", p), next, apply);
+            Activator<LButtonStateActivator>(Button("Validate", p), next, apply,
+                Asset<ReferenceSetCondition>("ReplacedAssetPicked").Set("_reference", Shared<SpecialActionUiContextReference>()));
         }
 
         /// <summary>The medal's upgrades offered: one entry each (owner, grade had, next grade); picking one sets the reward picked.</summary>

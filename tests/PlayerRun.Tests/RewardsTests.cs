@@ -105,6 +105,7 @@ namespace PlayerRun.Tests
             player.Do($"pick Offers {other}", "press Validate");
             player.AssertState("ReplaceStrategicAsset");
             Assert.Contains("Supply Drop\n  1 use(s) left\n", player.Screen);
+            Assert.Equal("button Validate can't be pressed now\n", player.Do("press Validate"));
             player.Do("pick Owned 0", "press Validate");
             Assert.Equal((0, 1), (Party.GetStrategicAssetUsesLeft(Asset("Supply Drop")), Party.GetStrategicAssetUsesLeft(Asset(picked))));
 

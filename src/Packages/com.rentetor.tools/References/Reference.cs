@@ -3,7 +3,7 @@ using System;
 namespace Rentetor.Tools.References
 {
     /// <summary>An asset holding one object (the selected profile, character...); its listeners are called each time it is set.</summary>
-    public class Reference<T> : RentetorScriptableObject
+    public class Reference<T> : RentetorScriptableObject, IReference
     {
         [NonSerialized] private T _object;
         [NonSerialized] private Listeners _listeners;
