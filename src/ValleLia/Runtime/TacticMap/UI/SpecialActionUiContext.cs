@@ -8,8 +8,6 @@ namespace Rentetor.ValleLia.TacticMap.UI
     /// <summary>A special action as a list shows it: the action, and the unit that holds it (none for the party's strategic assets). Pooled.</summary>
     public class SpecialActionUiContext : IPoolable, ISelectable, IUpdateable
     {
-        private Action _onUpdate;
-
         public CharacterInstance Owner { get; set; }
         public SpecialActionProxy SA { get; set; }
 
@@ -18,12 +16,8 @@ namespace Rentetor.ValleLia.TacticMap.UI
 
         public static SpecialActionUiContext Get() => StaticPooler<SpecialActionUiContext>.Get();
 
-        public void RegisterUpdateCallback(Action callback, bool toggle)
-        {
-            if (toggle) _onUpdate += callback;
-            else _onUpdate -= callback;
-            SA.Safe()?.RegisterUpdateCallback(callback, toggle);
-        }
+        /// <summary>Its views follow its action's updates (its uses left...).</summary>
+        public void RegisterUpdateCallback(Action callback, bool toggle) => SA.Safe()?.RegisterUpdateCallback(callback, toggle);
 
         public void Prepare()
         { }
@@ -32,7 +26,6 @@ namespace Rentetor.ValleLia.TacticMap.UI
         {
             Owner = null;
             SA = null;
-            _onUpdate = null;
         }
     }
 }
