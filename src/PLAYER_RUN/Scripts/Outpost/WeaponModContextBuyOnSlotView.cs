@@ -36,7 +36,7 @@ namespace Rentetor.ValleLia.PlayerRun.Outpost
 
         protected override void SetUp(WeaponModContext instance)
         {
-            if (instance == null || _selectedEntry.Object?.Weapon == null || GameObjectExtension.IsNotNull(instance.Mod))
+            if (instance == null || _selectedEntry.Object?.Weapon == null || ObjectExtensions.IsNotNull(instance.Mod))
             {
                 _target.SafeSetValue(false);
                 return;

@@ -15,7 +15,18 @@ namespace Rentetor
         public static bool IsNotNullOrEmpty<T>(this IEnumerable<T> collection) => !collection.IsNullOrEmpty();
 
         /// <summary>The element at index, or default when the list is null or too short.</summary>
-        public static T SafeGet<T>(this IList<T> list, int index = 0) => list.SafeGetWithDefault(index);
+        public static T SafeGet<T>(this IReadOnlyList<T> list, int index = 0) => list.SafeGetWithDefault(index);
+
+        /// <summary>True when the collection holds one of the items at least.</summary>
+        public static bool ContainsAny<T>(this ICollection<T> collection, IEnumerable<T> items)
+        {
+            if (collection == null || items == null) return false;
+            foreach (T item in items)
+            {
+                if (collection.Contains(item)) return true;
+            }
+            return false;
+        }
 
         /// <summary>Adds the item unless it is null (or a destroyed object) or already in the collection; true when added.</summary>
         public static bool AddNotNullNoDuplicate<T>(this ICollection<T> collection, T item)
@@ -40,7 +51,7 @@ namespace Rentetor
             foreach (T item in items) collection.Add(item);
         }
 
-        public static T SafeGetWithDefault<T>(this IList<T> list, int index, T defaultValue = default)
+        public static T SafeGetWithDefault<T>(this IReadOnlyList<T> list, int index, T defaultValue = default)
         {
             return list != null && index >= 0 && index < list.Count ? list[index] : defaultValue;
         }

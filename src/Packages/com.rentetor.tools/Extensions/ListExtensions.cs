@@ -55,6 +55,14 @@ namespace Rentetor
             return true;
         }
 
+        /// <summary>An element picked with UnityEngine.Random, each as likely; false when the list is empty.</summary>
+        public static bool TryRandom<T>(this List<T> list, out T item, out int index)
+        {
+            index = list == null || list.Count == 0 ? -1 : UnityEngine.Random.Range(0, list.Count);
+            item = index < 0 ? default : list[index];
+            return index >= 0;
+        }
+
         /// <summary>An element picked with UnityEngine.Random, as likely as its weight; false when none weighs more than 0.</summary>
         public static bool TryRandom<T>(this List<T> list, Func<T, int> weight, out T item, out int index)
         {

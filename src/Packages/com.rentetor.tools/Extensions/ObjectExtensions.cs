@@ -9,5 +9,8 @@ namespace Rentetor
 
         /// <summary>The object, or a real null when it is null or destroyed (for ?. chains).</summary>
         public static T Safe<T>(this T obj) where T : class => obj.IsNull() ? null : obj;
+
+        /// <summary>The object's name, for logs ("null" when there is none).</summary>
+        public static string GetName(this UnityEngine.Object obj) => obj != null ? obj.name : "null";
     }
 }

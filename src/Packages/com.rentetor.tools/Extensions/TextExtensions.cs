@@ -4,6 +4,13 @@ namespace Rentetor
 {
     public static class TextExtensions
     {
+        /// <summary>True for no text; <paramref name="text"/> is the text itself.</summary>
+        public static bool IsNullOrEmpty(this string value, out string text)
+        {
+            text = value;
+            return string.IsNullOrEmpty(value);
+        }
+
         /// <summary>Sets the text (empty for null) when there is a text component.</summary>
         public static void SafeSetText(this TMP_Text text, string value)
         {

@@ -43,6 +43,12 @@ namespace Rentetor.Tools.GUI
             Spawn(true);
         }
 
+        /// <summary>Shows the data source's items again.</summary>
+        public void ClearOverrideItems() => OverrideItems(null);
+
+        /// <summary>Adds the items shown (those given instead, else the data source's).</summary>
+        public void FillItems(List<TItem> items) => items.AddRange(_overrideItems ?? DataSource?.GetValue ?? new List<TItem>());
+
         /// <summary>Hands <paramref name="item"/> to its view.</summary>
         protected virtual void SetUp(TController view, TItem item) => view.SetItem(item);
 

@@ -5,13 +5,13 @@ namespace Rentetor.Tools.ValueTarget
     /// <summary>A component that shows a value it is given (a color on graphics, a number in a text...).</summary>
     public abstract class ValueTarget<T> : MonoBehaviour
     {
-        [SerializeField] private T _value;
+        [SerializeField] protected T _valueRef;
 
-        public T Value => _value;
+        public T Value => _valueRef;
 
         public void SetValue(T value)
         {
-            _value = value;
+            _valueRef = value;
             UpdateTarget(value);
         }
 

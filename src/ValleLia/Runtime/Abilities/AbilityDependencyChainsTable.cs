@@ -26,6 +26,12 @@ namespace Rentetor.ValleLia.Abilities
             return true;
         }
 
+        /// <summary>Removes the abilities that are a chain's upper grade (not its first).</summary>
+        public void RemoveUpperLevels(List<Ability> abilities)
+        {
+            abilities.RemoveAll(a => TryGetDependencyChain(a, out DependencyChain chain) && chain.Abilities.IndexOf(a) > 0);
+        }
+
         /// <summary>The first chain that holds the ability.</summary>
         public bool TryGetDependencyChain(Ability ability, out DependencyChain chain)
         {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Rentetor.Tools;
 using Rentetor.ValleLia.Abilities;
 using UnityEngine;
 
@@ -19,6 +20,18 @@ namespace Rentetor.ValleLia.Characters
         }
 
         [SerializeField] private List<Entry> _entries = new List<Entry>();
+
+        /// <summary>A pooled list of the abilities of all the character's pools.</summary>
+        public PoolableList<Ability> PoolAbilities(CharacterSheet sheet, out List<Ability> abilities)
+        {
+            PoolableList<Ability> pool = PoolableList<Ability>.Pool(out List<Ability> found);
+            if (TryGetAbilityPools(sheet, out AbilityPools pools))
+            {
+                pools.Pools.ForEach(p => p.Entries.ForEach(e => found.AddNotNullNoDuplicate(e.ability)));
+            }
+            abilities = found;
+            return pool;
+        }
 
         public bool TryGetAbilityPools(CharacterSheet sheet, out AbilityPools pools)
         {

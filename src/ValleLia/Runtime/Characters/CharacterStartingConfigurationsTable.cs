@@ -45,6 +45,15 @@ namespace Rentetor.ValleLia.Characters
             }
         }
 
+        /// <summary>Adds the abilities of all the character's kits.</summary>
+        public void FillAbilities(CharacterSheet sheet, List<Ability> abilities)
+        {
+            if (TryGetStartingConfiguration(sheet, out CharacterStartingConfiguration configuration))
+            {
+                configuration.kits.ForEach(k => abilities.AddRange(k.abilities.FindAll(a => a != null)));
+            }
+        }
+
         public void FillAbilities(CharacterSheet sheet, List<Ability> abilities, int kitIndex)
         {
             StartingKit kit = GetConfig(sheet, kitIndex);

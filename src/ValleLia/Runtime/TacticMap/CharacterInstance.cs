@@ -42,6 +42,7 @@ namespace Rentetor.ValleLia.TacticMap
             _enemy = enemy;
             _weapons.Clear();
             _weapons.AddRange(weapons);
+            _weapons.ForEach(w => w.Owner = this);
             HP = MaxHP;
             if (saved is CharacterInstanceData data && data.characterId == sheet.UniqueId)
             {

@@ -16,6 +16,8 @@ namespace Rentetor.ValleLia.TacticMap
         /// <summary>Given during the mission (not one of the unit's own weapons).</summary>
         public bool WasAdded { get; }
         public int CurrentAmmo { get; set; }
+        /// <summary>The unit that carries it.</summary>
+        public CharacterInstance Owner { get; set; }
 
         public WeaponInstance(WeaponSheet sheet, string slotId, int ammo, List<WeaponModSheet> mods, bool wasAdded)
         {

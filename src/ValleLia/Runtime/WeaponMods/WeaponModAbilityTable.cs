@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Rentetor.Tools;
 using Rentetor.ValleLia.Abilities;
 using Rentetor.ValleLia.Weapons;
 using UnityEngine;
@@ -31,6 +32,14 @@ namespace Rentetor.ValleLia.WeaponMods
                     abilities.AddRange(entry.abilities.FindAll(a => a != null));
                 }
             }
+        }
+
+        /// <summary>A pooled list of the abilities the mod gives on a weapon of <paramref name="system"/>.</summary>
+        public PoolableList<Ability> PoolAbilities(WeaponModSheet mod, WeaponSystem system, out List<Ability> abilities)
+        {
+            PoolableList<Ability> pool = PoolableList<Ability>.Pool(out abilities);
+            FillAbilities(mod, system, abilities);
+            return pool;
         }
 
         public void FillAbilities(List<WeaponModSheet> mods, WeaponSystem system, List<Ability> abilities)

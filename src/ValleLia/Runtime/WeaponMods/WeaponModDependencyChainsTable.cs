@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Rentetor.Tools;
 using Rentetor.ValleLia.PlayerRun;
+using Rentetor.ValleLia.Weapons;
 using UnityEngine;
 
 namespace Rentetor.ValleLia.WeaponMods
@@ -18,6 +19,12 @@ namespace Rentetor.ValleLia.WeaponMods
         {
             chain = mod == null ? null : _chains.Find(c => c.Mods.Contains(mod));
             return chain != null;
+        }
+
+        /// <summary>The mod's level on a weapon of <paramref name="system"/>: its grade in its chain (1 for the first), 1 out of a chain; 0 for no mod.</summary>
+        public int GetLevel(WeaponSystem system, WeaponModSheet mod)
+        {
+            return mod == null ? 0 : TryGetDependencyChain(mod, out DependencyChain chain) ? chain.Mods.IndexOf(mod) + 1 : 1;
         }
 
         /// <summary>Every chain that holds the mod.</summary>

@@ -11,25 +11,18 @@ namespace Rentetor.ValleLia.WeaponMods
     {
         [SerializeField] private List<WeaponModSheet> _mods = new List<WeaponModSheet>();
 
-        public bool TryGetWeaponMod(string uniqueId, ref WeaponModSheet mod)
+        public bool TryGetWeaponMod(string uniqueId, out WeaponModSheet mod)
         {
-            WeaponModSheet found = _mods.Find(m => m != null && m.UniqueId == uniqueId);
-            if (found == null)
-            {
-                return false;
-            }
-
-            mod = found;
-            return true;
+            mod = _mods.Find(m => m != null && m.UniqueId == uniqueId);
+            return mod != null;
         }
 
         /// <summary>Adds the mods of these ids, skipping unknown ones.</summary>
         public void FillById(List<string> ids, List<WeaponModSheet> mods)
         {
-            WeaponModSheet mod = null;
             foreach (string id in ids)
             {
-                if (TryGetWeaponMod(id, ref mod))
+                if (TryGetWeaponMod(id, out WeaponModSheet mod))
                 {
                     mods.Add(mod);
                 }

@@ -33,6 +33,8 @@ namespace Rentetor.ValleLia.Weapons
             modifiers.Add(_modifiers);
         }
 
+        public bool HasAbility(Ability ability) => ability != null && _abilities.Contains(ability);
+
         public void FillAbilities(List<Ability> abilities) => abilities.AddRange(_abilities.FindAll(a => a != null));
 
         public override string ToString() => UniqueId;

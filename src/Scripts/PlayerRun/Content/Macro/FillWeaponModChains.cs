@@ -53,7 +53,7 @@ namespace Rentetor.ValleLia.PlayerRun
             foreach (var mod in mods)
             {
                 if (_aoeMods.IsAoe(mod)) continue;
-                if (_aoeMods.TryGetLevel(system, mod, out _))
+                if (_aoeMods.TryGetLevel(system, mod, out var _))
                 {
                     aoes.Add(mod);
                     continue;

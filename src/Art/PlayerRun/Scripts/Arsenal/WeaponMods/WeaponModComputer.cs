@@ -126,9 +126,9 @@ namespace Rentetor.ValleLia.PlayerRun.ArsenalMod
             WeaponModSheet modTemp = default;
             foreach (var modId in weaponData.mods)
             {
-                if (_modsTable.TryGetWeaponMod(modId, ref modTemp) && //Fetch all mods on weapon
+                if (_modsTable.TryGetWeaponMod(modId, out modTemp) && //Fetch all mods on weapon
                     _aoeOverrideTable.TryGet(modTemp, out var _, out var _) && //Try get aoe
-                    _modsTable.TryGetWeaponMod(modId, ref modToReplace)) //Check if we can replace
+                    _modsTable.TryGetWeaponMod(modId, out modToReplace)) //Check if we can replace
                     return true;
             }
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using TMPro;
 using Rentetor.ValleLia.Characteristics;
-using Rentetor.ValleLia.Pooling;
 using Rentetor.Tools;
 using Rentetor.Tools.ValueTarget;
 using Rentetor.Tools.Localization;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Rentetor.ValleLia.Characteristics;
 using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.Characters.UI;
-using Rentetor.ValleLia.Pooling;
 using Rentetor.ValleLia.PlayerRun.UI;
 using Rentetor.ValleLia.WeaponMods;
 using UnityEngine;

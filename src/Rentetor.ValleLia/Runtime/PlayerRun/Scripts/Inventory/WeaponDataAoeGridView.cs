@@ -29,7 +29,7 @@ namespace Rentetor.ValleLia.PlayerRun.UI
             using(sheet.PoolAbilities(_weaponModComputer, out var abilities))
                 foreach(var ability in abilities)
                 {
-                    if(_aoeOverrideTable.TryGetAoe(ability, ref aoePatron))
+                    if(_aoeOverrideTable.TryGetAoe(ability, out aoePatron))
                         return aoePatron;
                 }
         

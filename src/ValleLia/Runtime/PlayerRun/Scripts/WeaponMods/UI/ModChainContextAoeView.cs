@@ -7,7 +7,7 @@ using Rentetor.ValleLia.Weapons.UI;
 
 namespace Rentetor.ValleLia.PlayerRun.UI
 {
-	using MetalSlug.Abilities;
+	using Rentetor.ValleLia.Abilities;
 	using UnityEngine;
 	
 	[AddComponentMenu("MetalSlug/WeaponMods/ModChainContextAoeView")]
@@ -40,7 +40,7 @@ namespace Rentetor.ValleLia.PlayerRun.UI
 			{
 				foreach (Ability ability in abilities)
 				{
-					if (_aoeTable.TryGetAoe(ability, ref patron))
+					if (_aoeTable.TryGetAoe(ability, out patron))
 					{
 						return patron;
 					}

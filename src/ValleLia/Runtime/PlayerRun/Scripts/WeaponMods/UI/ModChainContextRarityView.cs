@@ -3,7 +3,7 @@ using Rentetor.Tools.ValueTarget;
 
 namespace Rentetor.ValleLia.PlayerRun.UI
 {
-	using MetalSlug.WeaponMods;
+	using Rentetor.ValleLia.WeaponMods;
 	using UnityEngine;
 		
 	[AddComponentMenu("MetalSlug/WeaponMods/ModChainContextRarityView")]

@@ -3,7 +3,6 @@ using Rentetor.Tools.GUI;
 
 namespace Rentetor.ValleLia.PlayerRun.UI
 {
-	using MetalSlug;
 	using UnityEngine;
 
 	[AddComponentMenu("MetalSlug/WeaponMods/WeaponModContextIsNullView")]

@@ -4,7 +4,7 @@ using Rentetor.Tools.GUI;
 
 namespace Rentetor.ValleLia.PlayerRun.UI
 {
-	using MetalSlug.WeaponMods;
+	using Rentetor.ValleLia.WeaponMods;
 	using UnityEngine;
 	
 	[AddComponentMenu("MetalSlug/WeaponMods/WeaponModContextSpriteView")]
