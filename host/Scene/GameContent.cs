@@ -85,6 +85,7 @@ namespace PlayerRun.Host
             Campaigns();
             Abilities(assets);
             Rewards(assets);
+            Mods();
         }
 
         private WeaponSheet Weapon(string name, WeaponSystem system, int maxAmmo, int ammoPerAttack)

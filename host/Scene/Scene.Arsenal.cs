@@ -9,6 +9,7 @@ using Rentetor.ValleLia.Missions.UI;
 using Rentetor.ValleLia.PlayerRun;
 using Rentetor.ValleLia.PlayerRun.Ammo;
 using Rentetor.ValleLia.PlayerRun.Arsenal;
+using Rentetor.ValleLia.PlayerRun.ArsenalMod;
 using Rentetor.ValleLia.PlayerRun.UI;
 using Rentetor.ValleLia.Weapons.UI;
 using UnityEngine;
@@ -18,8 +19,8 @@ using static PlayerRun.Host.Wiring;
 namespace PlayerRun.Host
 {
     /// <summary>
-    /// Job 13: the arsenal reward (a weapon offered, put in a character's slot or in the inventory; weapons dragged between
-    /// slots and inventory) and the ammo reward (a magazine for the weapons of the character picked).
+    /// Jobs 13 and 14: the arsenal reward (a weapon offered, put in a character's slot or in the inventory; weapons dragged
+    /// between slots and inventory), the weapon-mod reward and the ammo reward (a magazine for the weapons of the character picked).
     /// </summary>
     internal partial class Scene
     {
@@ -59,6 +60,52 @@ namespace PlayerRun.Host
                 .Set("_canUse", Flag(Text("CanUse", a, "The character can use it")))
                 .Set("_isSlotValid", Flag(Text("SlotValid", a, "The slot takes it")));
             Branch(arsenal, next, new TransitionView[] { Transition<ApplyArsenalRewardTransition>("ApplyArsenalReward") });
+        }
+
+        /// <summary>
+        /// Job 14: the weapon-mod reward, reached from <paramref name="from"/> when the mission earned it: the mods offered for the
+        /// party's weapons (owner, weapon before and after, what changes); Validate puts the one picked on its weapon (in place of
+        /// its chain's lower grade), Refuse gives coins. Both lead to <paramref name="next"/>.
+        /// </summary>
+        private void BuildModReward(StateController from, StateController next)
+        {
+            var mods = AddState<ArsenalModRewardController>("ModReward");
+            Branch(from, mods, new TransitionView[] { Transition<InitArsenalModTransition>("InitArsenalMod").Set("_arsenalType", Content.ArsenalMod.RewardType) },
+                new FsmCondition[] { Earned(Content.ArsenalMod) });
+            Transform m = mods.transform;
+            Text("Title", m, "Weapon-mod reward");
+            Coins(m);
+            GameObject offers = Node("Offers", m);
+            GameObject entry = Entry();
+            var view = Node("View", entry.transform).Add<ArsenalModRewardUI>().Unwired("_reference");
+            Transform v = view.transform;
+            var owner = Node("Owner", v).Add<CharacterSheetUI>().Unwired("_reference");
+            CharacterName(Node("Name", owner.transform));
+            v.gameObject.Add<ArsenalModRewardOwnerView>().Set("_owner", owner);
+            v.gameObject.Add<ArsenalModRewardIsLevelUpView>().Set("_target", Flag(Text("Upgrade", v, "(replaces its lower grade)")));
+            WeaponDataView Weapon(string name, string label)
+            {
+                Text(name + "Label", v, label);
+                return WeaponView(Node(name, v)).Unwired("_reference");
+            }
+            v.gameObject.Add<ArsenalModRewardWeaponsView>().Set("_baseWeapon", Weapon("Before", "before:")).Set("_moddedWeapon", Weapon("After", "after:"));
+            foreach ((Rentetor.ValleLia.Characteristics.Characteristic characteristic, string format) in new[]
+                         { (Content.MaxAmmo, "max ammo {0:+0;-0}"), (Content.Damage, "damage {0:+0;-0}"), (Content.AmmoPerAttack, "ammo a shot {0:+0;-0}") })
+            {
+                var delta = Count(v, characteristic.name, format);
+                v.gameObject.Add<ArsenalModRewardIsCharacteristicUpgradedView>().Set("_characteristic", characteristic).Set("_delta", delta)
+                    .Set("_isModified", Flag(delta.Get<TMPro.TMP_Text>("_text")));
+            }
+            var item = entry.Add<ArsenalModRewardSelectorItem>().Set("_label", entry.transform.GetComponentInChildren<TMPro.TMP_Text>(true)).Set("_view", view);
+            offers.Add<ArsenalModRewardSelector>().Pooled("_pooler", item, offers.transform);
+            var picked = Node("Picked", m).Add<ArsenalModRewardUI>().Set("_reference", Shared<ArsenalModRewardReference>());
+            var rarity = Node("Mod", picked.transform).Add<WeaponModContextUI>().Unwired("_reference");
+            rarity.gameObject.Add<WeaponModContextRarityView>().Set("_rarityLevel", Count(rarity.transform, "Grade", "Picked: grade {0}"));
+            picked.gameObject.Add<ArsenalModRewardToContextView>().Set("_view", rarity);
+            mods.Set("_refuseButton", Button("Refuse", m)).Set("_validateButton", Button("Validate", m))
+                .Set("_selectedCharacterReference", Asset<CharacterReference>("ModRewardCharacter"));
+            Branch(mods, next, new TransitionView[] { Transition<ApplyArsenalModRewardTransition>("ApplyArsenalModReward") });
+            Node("ModRewardAdmin", m).Add<ArsenalModRewardAdminInterface>().Set("_arsenalModType", Content.ArsenalMod.RewardType);
         }
 
         /// <summary>The ammo reward, reached from <paramref name="from"/> when the mission earned it; it goes on by itself when it covers the party.</summary>

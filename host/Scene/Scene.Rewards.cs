@@ -26,7 +26,7 @@ namespace PlayerRun.Host
     {
         /// <summary>
         /// The reward screens after <paramref name="from"/> (a decision node), each reached when the mission earned its reward, in
-        /// turn: the medal, the arsenal, the ammo, the strategic assets; then the map.
+        /// turn: the medal, the arsenal, the weapon mods, the ammo, the strategic assets; then the map.
         /// </summary>
         private void BuildRewards(StateController from, StateController map, TransitionView saveRun)
         {
@@ -40,7 +40,8 @@ namespace PlayerRun.Host
             }
             var afterMedal = Step(from, "AfterMedalReward", (f, n) => BuildMedalReward(f, n, new TransitionView[0]));
             var afterArsenal = Step(afterMedal, "AfterArsenalReward", BuildArsenalReward);
-            var afterAmmo = Step(afterArsenal, "AfterAmmoReward", BuildAmmoReward);
+            var afterMods = Step(afterArsenal, "AfterModReward", BuildModReward);
+            var afterAmmo = Step(afterMods, "AfterAmmoReward", BuildAmmoReward);
             TransitionView[] toMap = new[] { saveRun }.Concat(_enterMap).ToArray();
             BuildStrategicAssetReward(afterAmmo, map, toMap);
             Branch(afterAmmo, map, toMap);

@@ -6,11 +6,14 @@ namespace Rentetor.Tools.Extensions
     /// <summary>Queries on sequences.</summary>
     public static class EnumerableExtensions
     {
-        /// <summary>The first item (an error for an empty sequence).</summary>
+        /// <summary>The first item; default when there is none.</summary>
         public static T First<T>(this IEnumerable<T> items)
         {
-            foreach (T item in items) return item;
-            throw new InvalidOperationException("The sequence is empty.");
+            if (items != null)
+            {
+                foreach (T item in items) return item;
+            }
+            return default;
         }
 
         public static IEnumerable<TResult> Select<T, TResult>(this IEnumerable<T> items, Func<T, TResult> selector)
