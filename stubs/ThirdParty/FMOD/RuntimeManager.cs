@@ -6,5 +6,9 @@ namespace FMODUnity
         public static void PlayOneShot(string path)
         {
         }
+
+        public static FMOD.Studio.EventInstance CreateInstance(string path) => new FMOD.Studio.EventInstance(path);
+
+        public static FMOD.Studio.Bus GetBus(string path) => new FMOD.Studio.Bus();
     }
 }

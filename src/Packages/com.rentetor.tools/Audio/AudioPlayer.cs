@@ -9,7 +9,21 @@ namespace Rentetor.Tools.Audio
     {
         public void Play(AudioEvent audioEvent) => FMODUnity.RuntimeManager.PlayOneShot("event:/" + audioEvent.name);
 
-        /// <summary>Plays the event at an object's place, with the event's parameters set (the middleware places and mixes it).</summary>
-        public void Play(AudioEvent audioEvent, Transform at, Dictionary<string, float> parameters = null) => Play(audioEvent);
+        /// <summary>Plays the event at an object's place, with the event's parameters set (the middleware places and mixes it); stop it through the player given.</summary>
+        public IAudioEventPlayer Play(AudioEvent audioEvent, Transform at, Dictionary<string, float> parameters = null)
+        {
+            var instance = FMODUnity.RuntimeManager.CreateInstance("event:/" + audioEvent.name);
+            instance.start();
+            return new EventPlayer(instance);
+        }
+
+        private class EventPlayer : IAudioEventPlayer
+        {
+            private readonly FMOD.Studio.EventInstance _instance;
+
+            public EventPlayer(FMOD.Studio.EventInstance instance) => _instance = instance;
+
+            public void Stop() => _instance.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+        }
     }
 }

@@ -12,7 +12,7 @@ namespace Rentetor.Helpers.Coroutines
         public static int CurrentFrame { get; private set; }
 
         /// <summary>Adds (toggle true) or removes (toggle false) a callback called once a frame.</summary>
-        public static void Register(Action callback, bool toggle)
+        public static void Register(this Action callback, bool toggle)
         {
             _callbacks -= callback;
             if (!toggle) return;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Rentetor
 {
@@ -30,6 +31,24 @@ namespace Rentetor
         public static void SafeSetGameobjectActive(this Component component, bool active)
         {
             if (component != null) component.gameObject.SafeSetActive(active);
+        }
+
+        public static void SafeSetEnabled(this Behaviour behaviour, bool enabled)
+        {
+            if (behaviour != null) behaviour.enabled = enabled;
+        }
+
+        public static void SafeSetAlpha(this Graphic graphic, float alpha)
+        {
+            if (graphic == null) return;
+            Color color = graphic.color;
+            color.a = alpha;
+            graphic.color = color;
+        }
+
+        public static void SafeSetSprite(this Image image, Sprite sprite)
+        {
+            if (image != null) image.sprite = sprite;
         }
     }
 }

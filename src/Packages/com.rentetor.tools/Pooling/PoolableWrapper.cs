@@ -12,6 +12,8 @@ namespace Rentetor.Tools
 
         public static PoolableWrapper<T> Pool() => Free.Count > 0 ? Free.Pop() : new PoolableWrapper<T>();
 
+        public static implicit operator T(PoolableWrapper<T> wrapper) => wrapper.value;
+
         public void Dispose()
         {
             value = default;

@@ -21,7 +21,7 @@ namespace Rentetor.Tools.References
         public void Reset() => SetObject(default);
 
         /// <summary>Holds <paramref name="value"/> (toggle true), or lets it go when it is the one held (toggle false).</summary>
-        public void RegisterObject(T value, bool toggle)
+        public void RegisterObject(T value, bool toggle = true)
         {
             if (toggle) SetObject(value);
             else if (value != null && Equals(_object, value)) Reset();

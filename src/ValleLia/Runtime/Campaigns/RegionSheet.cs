@@ -37,6 +37,8 @@ namespace Rentetor.ValleLia.Campaigns
         [SerializeField] private int _creditPerMission;
         [SerializeField] private int _creditBossKill;
         [SerializeField] private int _tokenBossKill;
+        [Tooltip("No outpost opens after the region's boss")]
+        [SerializeField] private bool _skipOutpost;
         [SerializeField] private List<SLayout> _layouts = new List<SLayout>();
         [Tooltip("The configurations of the nodes that every layout shares")]
         [SerializeField] private List<SRegionNodeConfig> _sharedNodes = new List<SRegionNodeConfig>();
@@ -50,6 +52,7 @@ namespace Rentetor.ValleLia.Campaigns
         public int CreditPerMission => _creditPerMission;
         public int CreditBossKill => _creditBossKill;
         public int TokenBossKill => _tokenBossKill;
+        public bool SkipOutpost => _skipOutpost;
 
         public void FillLayout(List<SLayout> layouts) => layouts.AddRange(_layouts);
 

@@ -43,6 +43,9 @@ namespace Rentetor.ValleLia.StrategicMap
 
         public bool LatestNodeIsBoss => SaveData.latestIsBoss;
 
+        /// <summary>The outpost after the boss's node is left: that node no longer opens it.</summary>
+        public void AfterOutpost() => SaveData.latestIsBoss = false;
+
         public bool IsVisited(StrategicMapNode node) => SaveData.visitedNodes.Contains(node.UniqueId);
 
         /// <summary>Goes to a node the player may pick now (selectable, or freed by a tester); false for another.</summary>

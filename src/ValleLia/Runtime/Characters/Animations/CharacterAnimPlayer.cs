@@ -1,19 +1,24 @@
 using System.Collections;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Rentetor.ValleLia.Characters
 {
     /// <summary>
     /// Plays a character's frame animations, a frame a tick: once (then none is current) or in a loop. Stand-in for the
-    /// game's sprite player: no sprite is drawn (nor flipped), only the frames are counted.
+    /// game's sprite player: no sprite is drawn (nor flipped), only the frames are counted; the renderer only keeps a sprite and an alpha.
     /// </summary>
     public class CharacterAnimPlayer : MonoBehaviour
     {
+        [SerializeField] private Image _renderer;
+
         private OrientedMsAnimation _current;
         private bool _loop;
         private bool _ticking;
         private int _frame;
         private int _frameLimit;
+
+        public Image Renderer => _renderer;
 
         public void InitTick() => _ticking = true;
 

@@ -8,10 +8,12 @@ namespace Rentetor.ValleLia.Characters
     public class MsAnimation
     {
         public string id;
+        public string AnimName => id;
+
         public List<OrientedMsAnimation> orientations = new List<OrientedMsAnimation>();
 
         /// <summary>The animation for <paramref name="orientation"/>; with <paramref name="fallback"/>, the first one when it has none for it.</summary>
-        public OrientedMsAnimation GetOrientedAnim(string orientation, bool fallback)
+        public OrientedMsAnimation GetOrientedAnim(string orientation, bool fallback = false)
         {
             OrientedMsAnimation found = orientations.Find(o => o.orientation == orientation);
             return found ?? (fallback && orientations.Count > 0 ? orientations[0] : null);

@@ -56,7 +56,7 @@ internal class LoadOutpostSaleEntriesTransition : TransitionView
                         _weaponModComputer.Remove(moddedWeaponData, weaponMod);
                         var outpostSaleEntry =
                             new OutpostSaleEntry(
-                                new ArsenalModReward(character, weapon, weaponMod, null, weaponData, moddedWeaponData),
+                                new ArsenalModReward(character, weapon, weaponMod, null, weaponData, moddedWeaponData, false),
                                 price);
 
                         entries.Add(outpostSaleEntry);

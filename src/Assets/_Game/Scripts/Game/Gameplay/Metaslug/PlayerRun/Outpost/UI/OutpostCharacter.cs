@@ -5,19 +5,17 @@ using UnityEngine.AddressableAssets;
 using UnityEngine.ResourceManagement.AsyncOperations;
 using UnityEngine.Serialization;
 
-using ListExtensions = Rentetor.Tools.Data.ListExtensions;
-using ScriptableObjectExtensions = Rentetor.Tools.Data.Config.ScriptableObjectExtensions;
-using EnumerableExtensions = Rentetor.Tools.Extensions.ExtensionsEnumerable;
+using ScriptableObjectExtensions = Rentetor.ScriptableObjectExtensions;
+using EnumerableExtensions = Rentetor.Tools.Extensions.EnumerableExtensions;
 using Random = UnityEngine.Random;
-using EventExtensions = Rentetor.Events.Events.Extensions;
+using EventExtensions = Rentetor.LButtonExtensions;
 using Action = System.Action;
 
 namespace Rentetor.ValleLia.PlayerRun.Outpost
 {
     using Characters;
     using Tools.GUI;
-    using Tools.Tick;
-    using Tools.Data;
+    using Rentetor.Helpers.Coroutines;
     using Tools.ValueTarget;
 
     public class OutpostCharacter : MonoBehaviour

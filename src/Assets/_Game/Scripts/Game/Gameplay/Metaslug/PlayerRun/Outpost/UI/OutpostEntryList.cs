@@ -1,5 +1,4 @@
-using Rentetor.Tools.Data.Config;
-using Rentetor.Tools.Values;
+using Values;
 using UnityEngine;
 
 namespace Rentetor.ValleLia.PlayerRun.Outpost

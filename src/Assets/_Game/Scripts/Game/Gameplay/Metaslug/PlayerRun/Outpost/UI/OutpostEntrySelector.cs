@@ -1,8 +1,7 @@
 using System;
 using Rentetor.Tools;
 using Rentetor.Tools.GUI;
-using Rentetor.Tools.Pooling;
-using Rentetor.Tools.Values;
+using Values;
 using UnityEngine;
 
 namespace Rentetor.ValleLia.PlayerRun.Outpost

@@ -1,6 +1,6 @@
 using Rentetor.Tools.GUI;
 using UnityEngine;
-using EventExtensions = Rentetor.Events.Events.Extensions;
+using EventExtensions = Rentetor.LButtonExtensions;
 
 namespace Rentetor.ValleLia.PlayerRun.Outpost
 {

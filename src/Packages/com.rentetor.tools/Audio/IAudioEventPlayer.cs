@@ -1,0 +1,8 @@
+namespace Rentetor.Tools.Audio
+{
+    /// <summary>A sound event playing, that can be stopped.</summary>
+    public interface IAudioEventPlayer
+    {
+        void Stop();
+    }
+}
