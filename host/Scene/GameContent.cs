@@ -86,6 +86,7 @@ namespace PlayerRun.Host
             Abilities(assets);
             Rewards(assets);
             Mods();
+            Outpost();
         }
 
         private WeaponSheet Weapon(string name, WeaponSystem system, int maxAmmo, int ammoPerAttack)

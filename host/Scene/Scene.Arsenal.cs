@@ -77,18 +77,9 @@ namespace PlayerRun.Host
             Coins(m);
             GameObject offers = Node("Offers", m);
             GameObject entry = Entry();
-            var view = Node("View", entry.transform).Add<ArsenalModRewardUI>().Unwired("_reference");
+            var view = ModRewardView(entry.transform);
             Transform v = view.transform;
-            var owner = Node("Owner", v).Add<CharacterSheetUI>().Unwired("_reference");
-            CharacterName(Node("Name", owner.transform));
-            v.gameObject.Add<ArsenalModRewardOwnerView>().Set("_owner", owner);
             v.gameObject.Add<ArsenalModRewardIsLevelUpView>().Set("_target", Flag(Text("Upgrade", v, "(replaces its lower grade)")));
-            WeaponDataView Weapon(string name, string label)
-            {
-                Text(name + "Label", v, label);
-                return WeaponView(Node(name, v)).Unwired("_reference");
-            }
-            v.gameObject.Add<ArsenalModRewardWeaponsView>().Set("_baseWeapon", Weapon("Before", "before:")).Set("_moddedWeapon", Weapon("After", "after:"));
             foreach ((Rentetor.ValleLia.Characteristics.Characteristic characteristic, string format) in new[]
                          { (Content.MaxAmmo, "max ammo {0:+0;-0}"), (Content.Damage, "damage {0:+0;-0}"), (Content.AmmoPerAttack, "ammo a shot {0:+0;-0}") })
             {
@@ -102,10 +93,28 @@ namespace PlayerRun.Host
             var rarity = Node("Mod", picked.transform).Add<WeaponModContextUI>().Unwired("_reference");
             rarity.gameObject.Add<WeaponModContextRarityView>().Set("_rarityLevel", Count(rarity.transform, "Grade", "Picked: grade {0}"));
             picked.gameObject.Add<ArsenalModRewardToContextView>().Set("_view", rarity);
+            RerollView(m, Content.ArsenalReroll);
             mods.Set("_refuseButton", Button("Refuse", m)).Set("_validateButton", Button("Validate", m))
                 .Set("_selectedCharacterReference", Asset<CharacterReference>("ModRewardCharacter"));
             Branch(mods, next, new TransitionView[] { Transition<ApplyArsenalModRewardTransition>("ApplyArsenalModReward") });
             Node("ModRewardAdmin", m).Add<ArsenalModRewardAdminInterface>().Set("_arsenalModType", Content.ArsenalMod.RewardType);
+        }
+
+        /// <summary>A mod offer's view (handed its offer): its owner, the weapon before and after.</summary>
+        private ArsenalModRewardUI ModRewardView(Transform parent)
+        {
+            var view = Node("View", parent).Add<ArsenalModRewardUI>().Unwired("_reference");
+            Transform v = view.transform;
+            var owner = Node("Owner", v).Add<CharacterSheetUI>().Unwired("_reference");
+            CharacterName(Node("Name", owner.transform));
+            v.gameObject.Add<ArsenalModRewardOwnerView>().Set("_owner", owner);
+            WeaponDataView Weapon(string name, string label)
+            {
+                Text(name + "Label", v, label);
+                return WeaponView(Node(name, v)).Unwired("_reference");
+            }
+            v.gameObject.Add<ArsenalModRewardWeaponsView>().Set("_baseWeapon", Weapon("Before", "before:")).Set("_moddedWeapon", Weapon("After", "after:"));
+            return view;
         }
 
         /// <summary>The ammo reward, reached from <paramref name="from"/> when the mission earned it; it goes on by itself when it covers the party.</summary>

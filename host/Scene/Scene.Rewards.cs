@@ -8,6 +8,7 @@ using Rentetor.ValleLia.Missions;
 using Rentetor.ValleLia.Missions.UI;
 using Rentetor.ValleLia.PlayerRun;
 using Rentetor.ValleLia.PlayerRun.Ammo;
+using Rentetor.ValleLia.PlayerRun.Outpost;
 using Rentetor.ValleLia.TacticMap;
 using Rentetor.ValleLia.TacticMap.UI;
 using TMPro;
@@ -42,9 +43,9 @@ namespace PlayerRun.Host
             var afterArsenal = Step(afterMedal, "AfterArsenalReward", BuildArsenalReward);
             var afterMods = Step(afterArsenal, "AfterModReward", BuildModReward);
             var afterAmmo = Step(afterMods, "AfterAmmoReward", BuildAmmoReward);
-            TransitionView[] toMap = new[] { saveRun }.Concat(_enterMap).ToArray();
-            BuildStrategicAssetReward(afterAmmo, map, toMap);
-            Branch(afterAmmo, map, toMap);
+            var afterAssets = Step(afterAmmo, "AfterAssetReward", (f, n) => BuildStrategicAssetReward(f, n, new TransitionView[0]));
+            Branch(afterAssets, _outpost, new[] { saveRun }.Concat(_enterOutpost), new FsmCondition[] { Shared<OpenOutpostCondition>() });
+            Branch(afterAssets, map, new[] { saveRun }.Concat(_enterMap));
         }
 
         /// <summary>A condition that holds when the mission earned a reward of <paramref name="reward"/>'s type.</summary>
@@ -81,7 +82,6 @@ namespace PlayerRun.Host
         private void BuildStrategicAssetReward(StateController from, StateController next, TransitionView[] toNext)
         {
             var reward = AddState<StrategicAssetRewardController>("StrategicAssetReward");
-            var replace = AddState<ScreenState>("ReplaceStrategicAsset");
             Branch(from, reward, conditions: new FsmCondition[] { Earned(Content.StrategicAsset) });
             var offers = Asset<SpecialActionProxyList>("StrategicAssetOffers");
             var picked = Shared<SpecialActionProxyReference>();
@@ -99,12 +99,16 @@ namespace PlayerRun.Host
             reward.Set("_assetType", Content.StrategicAsset.RewardType).Set("_ammoType", Content.AmmoCrate.RewardType)
                 .Set("_rewardReference", Asset<MissionRewardReference>("StrategicAssetReward")).Set("_candidateStrategicAssets", offers)
                 .Set("_refuseButton", Button("Refuse", r)).Set("_validateButton", Button("Validate", r));
-            Branch(reward, replace, new TransitionView[] { Transition<FillPlayerStrategicAsset>("FillPlayerStrategicAsset") },
+            Branch(reward, BuildReplaceAsset("ReplaceStrategicAsset", next, apply), new TransitionView[] { Transition<FillPlayerStrategicAsset>("FillPlayerStrategicAsset") },
                 new FsmCondition[] { Shared<StrategicAssetRewardNeedReplaceCondition>() });
             Branch(reward, next, apply);
             Node("StrategicAssetRewardAdmin", r).Add<StrategicAssetRewardAdminInterface>().Set("_ammoType", Content.StrategicAsset.RewardType);
+        }
 
-            // The party's assets, with their uses left: the one picked loses a use for the new one.
+        /// <summary>The party's assets, with their uses left: the one picked loses a use for the new one (<paramref name="apply"/>), then <paramref name="next"/>.</summary>
+        private StateController BuildReplaceAsset(string name, StateController next, IEnumerable<TransitionView> apply)
+        {
+            var replace = AddState<ScreenState>(name);
             Transform p = replace.transform;
             Text("Title", p, "All slots are full: pick an asset to replace");
             GameObject owned = Node("Owned", p);
@@ -115,6 +119,7 @@ namespace PlayerRun.Host
             owned.Add<SpecialActionUiContextSelector>().Pooled("_pooler", ownedItem, owned.transform);
             Activator<LButtonStateActivator>(Button("Validate", p), next, apply,
                 Asset<ReferenceSetCondition>("ReplacedAssetPicked").Set("_reference", Shared<SpecialActionUiContextReference>()));
+            return replace;
         }
 
         /// <summary>The medal's upgrades offered: one entry each (owner, grade had, next grade); picking one sets the reward picked.</summary>

@@ -70,7 +70,7 @@ namespace PlayerRun.Host
             StrategicMapAdminInterface MapAdmin(Transform parent, PublicStateActivator toEndRun) => Node("MapAdmin", parent).Add<StrategicMapAdminInterface>()
                 .Set("_controller", controller).Set("_mission", c.Missions["Desert Patrol"]).Set("_playerParty", Assets.PlayerUnits)
                 .Set("_campaignSelected", c.CurrentCampaign).Set("_missionPreview", toPreview).Set("_endRunActivator", toEndRun)
-                .Set("_missionResult", Public("ToResult", result)).Set("_outpostActivator", Public("ToOutpost", outpost))
+                .Set("_missionResult", Public("ToResult", result)).Set("_outpostActivator", Public("ToOutpost", outpost, _enterOutpost))
                 .Set("_levelUp", Public("ToLevelUp", levelUp, new[] { pickAbilities })).Set("_skipMissionActivator", skip)
                 .Set("_triggerBoss", Public("TriggerBoss", map, _enterMap, Shared<IsRegionBossTriggeredCondition>()))
                 .Set("_roomDifficulties", c.RoomProfiles).Set("_desertTown", c.DesertWay).Set("_desertRuins", c.DesertWay)

@@ -142,12 +142,12 @@ namespace PlayerRun.Host
             node.Add<CharacterSheetLocalizedTextView>().Set("_table", Content.CharacterNames).Set("_target", text);
         }
 
-        /// <summary>Makes <paramref name="label"/> a text shown only while its flag is true.</summary>
-        private static BoolTarget Flag(TMP_Text label)
+        /// <summary>Makes <paramref name="shown"/> (a text, a button...) shown only while its flag is true.</summary>
+        private static BoolTarget Flag(Component shown)
         {
-            label.gameObject.SetActive(false);
-            var flag = label.gameObject.Add<BoolTarget>();
-            flag.Get<List<GameObject>>("_targets").Add(label.gameObject);
+            shown.gameObject.SetActive(false);
+            var flag = shown.gameObject.Add<BoolTarget>();
+            flag.Get<List<GameObject>>("_targets").Add(shown.gameObject);
             return flag;
         }
 

@@ -189,7 +189,7 @@ namespace PlayerRun.Tests
             Session player = MissionTests.ToMap();
             Shared<Purse>().AddMedals(1);
             Shared<Purse>().AddCoins(150);
-            player.Do("press Outpost", "press Medal", "pick Party 0");
+            player.Do("press Outpost", "press Marco");
             player.AssertState("MedalPreview");
             Assert.Contains("Level 0\n  -> level 1\n  Medals left: 1\n  next level offers Steady Aim\n", player.Screen);
             player.Do("press Confirm");
@@ -200,10 +200,10 @@ namespace PlayerRun.Tests
 
             Party.AddMedal(Party.GetCharacter(0), 2);
             Shared<Purse>().AddMedals(1);
-            player.Do("press Medal", "pick Party 0");
-            player.AssertState("GiveMedal");
+            player.Do("press Marco");
+            player.AssertState("Outpost");
 
-            player.Do("press Back", "press Margaret");
+            player.Do("press Margaret");
             player.AssertState("MargaretMedal");
             player.Do("pick Choices 0", "press Validate");
             player.AssertState("Outpost");

@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using Rentetor.ValleLia.Difficulty;
+using Rentetor.ValleLia.PlayerRun;
+using Rentetor.ValleLia.PlayerRun.ArsenalMod;
+using Rentetor.ValleLia.PlayerRun.Outpost;
+using Rentetor.ValleLia.PlayerRun.Rerolls;
+using Rentetor.ValleLia.TacticMap;
+using Rentetor.ValleLia.WeaponMods;
+using UnityEngine;
+using static PlayerRun.Host.Wiring;
+
+namespace PlayerRun.Host
+{
+    /// <summary>
+    /// Jobs 18 and 17: the outpost's prices (the strategic assets, the ammo crate, the mods bought and sold), dearer at the
+    /// harder difficulties; the rerolls of the shop (Rumi), Margaret's medals and the mod reward, with the credits each
+    /// further use costs.
+    /// </summary>
+    internal partial class GameContent
+    {
+        public Reroll RumiReroll, MargaretReroll, ArsenalReroll;
+
+        private void Outpost()
+        {
+            // Hard prices are half as dear again, Insane ones twice as dear.
+            var difficulties = AllDifficulties.GetValue;
+            Shared<PricesDifficultyTable>().Get<List<PricesDifficultyTable.Settings>>("_settings").AddRange(new[]
+            {
+                new PricesDifficultyTable.Settings { difficulty = difficulties[1], multiplier = 1.5f },
+                new PricesDifficultyTable.Settings { difficulty = difficulties[2], multiplier = 2f },
+            });
+
+            // A strategic asset costs 100 to 150 coins; the ammo crate 60; a mod 120 to 180, or 50 sold.
+            foreach (SpecialActionProxy asset in AllStrategicAssets.GetValue)
+                AddEntry(Shared<SpecialActionPriceTable>(), "_entries", asset, new SPriceRange(new Vector2Int(100, 150)));
+            Array prices = Array.CreateInstance(typeof(OutpostItemPricesTable).GetNestedType("RewardPrice", System.Reflection.BindingFlags.NonPublic), 1);
+            prices.SetValue(Entry("RewardPrice", typeof(OutpostItemPricesTable), ("reward", AmmoCrate), ("price", 60)), 0);
+            Shared<OutpostItemPricesTable>().Set("_rewardPrices", prices);
+            var modPrices = Shared<WeaponModPricesTable>().Get<List<WeaponModPricesTable.Entry>>("_entries");
+            foreach (WeaponModSheet mod in Shared<WeaponModsTable>().Get<List<WeaponModSheet>>("_mods"))
+                modPrices.Add(new WeaponModPricesTable.Entry { mod = mod, buyingPrice = new Vector2Int(120, 180), sellingPrice = 50 });
+
+            // Each reroll: no use until bought with credits (100, then 200 for Rumi's second).
+            Reroll Reroll(string name, RerollImplementation implementation, params int[] credits)
+            {
+                var prices = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(typeof(Reroll).GetNestedType("SPrice", System.Reflection.BindingFlags.NonPublic)));
+                foreach (int credit in credits) prices.Add(Entry("SPrice", typeof(Reroll), ("price", credit)));
+                return Asset<Reroll>(name).Set("_implementation", implementation).Set("_prices", prices);
+            }
+            RumiReroll = Reroll("Rumi", Asset<RerollRumi>("RerollRumi"), 100, 200);
+            MargaretReroll = Reroll("Margaret", Asset<RerollMargaret>("RerollMargaret").Set("_rewardsCount", 2)
+                .Set("_fillMedal", new List<FillMedalRewardsEntries> { Shared<FillMedalRewardsEntries>() }), 100);
+            ArsenalReroll = Reroll("Arsenal", Asset<RerollArsenal>("RerollArsenal")
+                .Set("_fillMod", new List<FillArsenalModEntries> { Shared<FillArsenalModEntries>() }), 100);
+        }
+    }
+}

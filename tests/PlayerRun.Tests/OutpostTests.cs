@@ -1,0 +1,129 @@
+using System.Collections.Generic;
+using System.Linq;
+using PlayerRun.Host;
+using Rentetor.ValleLia.Difficulty;
+using Rentetor.ValleLia.PlayerRun;
+using Rentetor.ValleLia.PlayerRun.ArsenalMod;
+using Rentetor.ValleLia.PlayerRun.Outpost;
+using Rentetor.ValleLia.StrategicMap;
+using Rentetor.ValleLia.TacticMap;
+using Rentetor.ValleLia.WeaponMods;
+using Xunit;
+using static Rentetor.Tools.Extensions.EnumeratorForeachExtensions;
+
+namespace PlayerRun.Tests
+{
+    /// <summary>Jobs 18 and 17: the outpost after a region's boss, its shop (prices, buying, selling, the mod offers rechecked) and rerolls.</summary>
+    public class OutpostTests
+    {
+        private static T Shared<T>() where T : UnityEngine.ScriptableObject => Wiring.Shared<T>();
+
+        private static PartySaveData Party => Shared<PartySaveData>();
+
+        private static T Scene<T>(Session player) where T : UnityEngine.Component => player.Host.Scene.Root.GetComponentsInChildren<T>(true).First();
+
+        private static List<OutpostEntry> Offers(Session player, string list) => Scene<InitOutpostTransition>(player).Get<OutpostEntryList>(list).GetValue.ToList();
+
+        private static List<string> Mods(ArsenalModReward offer) => Party.GetWeaponData(Party.GetCharacterIndex(offer.Owner), offer.BaseWeaponData.slotId).mods;
+
+        private static Session ToShop()
+        {
+            Session player = MissionTests.ToMap();
+            player.Do("press Win Region", "press Shop");
+            player.AssertState("Shop");
+            return player;
+        }
+
+        [Fact]
+        public void Job18_TheShopSellsWhatTheCoinsCoverAndBuysBackTheModsItSells()
+        {
+            Session player = ToShop();
+            List<OutpostEntry> assets = Offers(player, "_assetEntries"), mods = Offers(player, "_modEntries");
+            Assert.Equal((2, 3), (assets.Count, mods.Count));
+            Assert.All(assets, a => Assert.InRange(a.Price, 100, 150));
+            Assert.All(mods, m => Assert.InRange(m.Price, 120, 180));
+            Assert.Contains("  Ammo Crate\n60 Coins\n", player.Screen);
+
+            OutpostEntry offer = mods[0];
+            int coins = Shared<Purse>().Coins;
+            player.Do("pick Mods 0");
+            Assert.Equal("button Confirm can't be pressed now\n", player.Do("press Confirm"));
+            player.Do("press +1000", "press Confirm");
+            player.AssertState("Shop");
+            Assert.Equal(coins + 1000 - offer.Price, Shared<Purse>().Coins);
+            Assert.True(offer.Purchased);
+            Assert.Contains(offer.ModReward.WeaponMod.name, Mods(offer.ModReward));
+
+            player.Do("press Back", "press Sell", "pick Sales 0", "press Sell");
+            player.AssertState("Outpost");
+            Assert.Equal(coins + 1000 - offer.Price + 50, Shared<Purse>().Coins);
+            Assert.DoesNotContain(offer.ModReward.WeaponMod.name, Mods(offer.ModReward));
+            OutpostEntry rebuy = Offers(player, "_modEntries").Last();
+            Assert.Equal((offer.ModReward.WeaponMod, 50, true), (rebuy.ModReward.WeaponMod, rebuy.Price, rebuy.CanPurchase));
+        }
+
+        [Fact]
+        public void Job17_RerollUsesBoughtWithCreditsRedrawTheShopAndComeBackEachRun()
+        {
+            Session player = ToShop();
+            Shared<MacroData>().AddCredits(300);
+            Assert.Equal("no button Use on screen\n", player.Do("press Use"));
+            List<OutpostEntry> before = Offers(player, "_assetEntries").Concat(Offers(player, "_modEntries")).ToList();
+            player.Do("press Buy");
+            Assert.Contains("Rumi's rerolls left: 1\n", player.Screen);
+            player.Do("press Use");
+            Assert.Contains("Rumi's rerolls left: 0\n", player.Screen);
+            Assert.NotEqual(before.Select(e => e.DisplayName), Offers(player, "_assetEntries").Concat(Offers(player, "_modEntries")).Select(e => e.DisplayName));
+            player.Do("press Buy");
+            Assert.Contains("(no more to buy)", player.Screen);
+            Assert.Equal(0, Shared<MacroData>().Credits);
+
+            player.Do("press Back", "press Continue", "press Back", "press NewGame", "press Erase");
+            FrontEndJobTests.StartRunWithOneCharacter(player);
+            player.Do("pick Ways 0", "press Go", "press Win Region", "press Shop");
+            Assert.Contains("Rumi's rerolls left: 2\n", player.Screen);
+        }
+
+        [Fact]
+        public void PricesGrowWithTheDifficultyAndAnUpgradeCostsLessByWhatItsLowerGradeSellsFor()
+        {
+            Session player = ToShop();
+            WeaponModSheet magI = Shared<WeaponModsTable>().Get<List<WeaponModSheet>>("_mods")[0], magII = Shared<WeaponModsTable>().Get<List<WeaponModSheet>>("_mods")[1];
+            var prices = Shared<WeaponModPricesTable>();
+            Shared<DifficultySettingReference>().SetObject(player.Host.Scene.Content.AllDifficulties.GetValue[1]);
+            Assert.True(prices.TryGetBuyingPrice(magI, null, out var range));
+            Assert.Equal((180, 270), (range.x, range.y));
+            Assert.True(Shared<SpecialActionPriceTable>().TryGetValue(player.Host.Scene.Content.AllStrategicAssets.GetValue[0], out range));
+            Assert.Equal((150, 225), (range.x, range.y));
+            Assert.Equal(90, Shared<OutpostItemPricesTable>().GetPrice(player.Host.Scene.Content.AmmoCrate, EOutpostPurchaseMode.Purchase));
+
+            ArsenalModReward offer = Offers(player, "_modEntries")[0].ModReward;
+            var upgrade = new ArsenalModReward(offer.Owner, offer.WeaponSheet, magI, magII, offer.BaseWeaponData, offer.ModdedWeaponData, true);
+            Assert.True(ShopRecomputeModsTransition.TryGetSoldPrice(prices, upgrade, 150, out int sold));
+            Assert.Equal(100, sold);
+            Assert.False(ShopRecomputeModsTransition.TryGetSoldPrice(prices, new ArsenalModReward(offer.Owner, offer.WeaponSheet, null, magII,
+                offer.BaseWeaponData, offer.ModdedWeaponData, false), 150, out sold));
+            Assert.Equal(150, sold);
+        }
+
+        [Fact]
+        public void TheOutpostOpensAfterABossUnlessItWasLeftAndAModOfferForAWeaponFilledMeanwhileIsNoLongerForSale()
+        {
+            Session player = ToShop();
+            var open = Shared<OpenOutpostCondition>();
+            Assert.True(open.IsValid());
+
+            // The offer's weapon filled meanwhile with a mod of each other chain: the offer no longer fits.
+            ArsenalModReward offer = Offers(player, "_modEntries")[0].ModReward;
+            string Chain(WeaponModSheet mod) => mod.name.Split(' ')[0];
+            foreach (var chain in Shared<WeaponModsTable>().Get<List<WeaponModSheet>>("_mods").Where(m => Chain(m) != Chain(offer.WeaponMod)).GroupBy(Chain))
+                Party.AddWeaponMod(offer.Owner, offer.BaseWeaponData.slotId, chain.First());
+            Scene<ShopRecomputeModsTransition>(player).Run().Foreach();
+            Assert.False(Offers(player, "_modEntries")[0].CanPurchase);
+
+            player.Do("press Back", "press Continue");
+            player.AssertState("StrategicMap");
+            Assert.False(open.IsValid());
+        }
+    }
+}
