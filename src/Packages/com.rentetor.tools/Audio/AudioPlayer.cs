@@ -7,6 +7,9 @@ namespace Rentetor.Tools.Audio
     [CreateAssetMenu(fileName = "AudioPlayer", menuName = "Rentetor/Audio/AudioPlayer")]
     public class AudioPlayer : RentetorScriptableObject
     {
+        [System.NonSerialized] private AudioEvent _music;
+        [System.NonSerialized] private FMOD.Studio.EventInstance _musicInstance;
+
         public void Play(AudioEvent audioEvent) => FMODUnity.RuntimeManager.PlayOneShot("event:/" + audioEvent.name);
 
         /// <summary>Plays the event at an object's place, with the event's parameters set (the middleware places and mixes it); stop it through the player given.</summary>
@@ -15,6 +18,16 @@ namespace Rentetor.Tools.Audio
             var instance = FMODUnity.RuntimeManager.CreateInstance("event:/" + audioEvent.name);
             instance.start();
             return new EventPlayer(instance);
+        }
+
+        /// <summary>Plays <paramref name="music"/> as the music, in place of the one playing; the same music goes on unless <paramref name="restart"/>.</summary>
+        public void PlayMusic(AudioEvent music, bool restart)
+        {
+            if (music == _music && !restart) return;
+            if (_music != null) _musicInstance.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+            _music = music;
+            _musicInstance = FMODUnity.RuntimeManager.CreateInstance("event:/" + music.name);
+            _musicInstance.start();
         }
 
         private class EventPlayer : IAudioEventPlayer

@@ -46,6 +46,11 @@ namespace Rentetor
             graphic.color = color;
         }
 
+        public static void SafeSetAlpha(this CanvasGroup group, float alpha)
+        {
+            if (group != null) group.alpha = alpha;
+        }
+
         public static void SafeSetSprite(this Image image, Sprite sprite)
         {
             if (image != null) image.sprite = sprite;

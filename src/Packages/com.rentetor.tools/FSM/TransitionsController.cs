@@ -20,6 +20,9 @@ namespace Rentetor.Tools.FSM
 
         public bool IsTransitionRunning { get; private set; }
 
+        /// <summary>The state the change under way leads to (the current one once it has ended).</summary>
+        public StateController Next { get; private set; }
+
         private void Start()
         {
             Request(_initialState, null);
@@ -38,6 +41,7 @@ namespace Rentetor.Tools.FSM
         {
             if (IsTransitionRunning || target == null) return false;
             IsTransitionRunning = true;
+            Next = target;
             StartCoroutine(RunTransition(target, new List<TransitionView>(transitions ?? new TransitionView[0])));
             return true;
         }

@@ -13,9 +13,10 @@ namespace Rentetor.Tools.Localization
 
         /// <summary>
         /// Formats a smart string with named values: "{Name}" gives the value, "{Name:0.0}" formats it, and for a flag
-        /// "{Name:yes|no}" gives the first choice when it is true, the second else (choices may hold placeholders).
+        /// "{Name:yes|no}" gives the first choice when it is true, the second else (choices may hold placeholders), and for a
+        /// count "{Name:p:{} item|{} items}" gives the first choice for one, the second else, "{}" standing for the count.
         /// </summary>
-        public static string LFormatSmart(this string format, IDictionary<string, object> values)
+        public static string LFormatSmart<T>(this string format, IDictionary<string, T> values)
         {
             if (string.IsNullOrEmpty(format)) return format;
             var result = new StringBuilder();
@@ -31,13 +32,18 @@ namespace Rentetor.Tools.Localization
                 int colon = placeholder.IndexOf(':');
                 string name = colon < 0 ? placeholder : placeholder.Substring(0, colon);
                 string options = colon < 0 ? null : placeholder.Substring(colon + 1);
-                if (!values.TryGetValue(name, out object value)) result.Append('{').Append(placeholder).Append('}');
-                else if (value is bool flag && options != null && options.Contains('|'))
+                if (!values.TryGetValue(name, out T found)) result.Append('{').Append(placeholder).Append('}');
+                else if (found is bool flag && options != null && options.Contains('|'))
                 {
                     string[] choices = options.Split('|');
                     result.Append(LFormatSmart(flag ? choices[0] : choices[1], values));
                 }
-                else result.Append(options != null && value is IFormattable formattable ? formattable.ToString(options, CultureInfo.CurrentCulture) : value?.ToString());
+                else if (options != null && options.StartsWith("p:") && options.Contains('|'))
+                {
+                    string[] choices = options.Substring(2).Split('|');
+                    result.Append((Convert.ToDecimal(found) == 1 ? choices[0] : choices[1]).Replace("{}", found.ToString()));
+                }
+                else result.Append(options != null && found is IFormattable formattable ? formattable.ToString(options, CultureInfo.CurrentCulture) : found?.ToString());
                 i = end;
             }
             return result.ToString();

@@ -37,6 +37,9 @@ namespace Rentetor.Tools.Localization
             return _string.GetLocalizedString();
         }
 
+        /// <summary>True when a table holds the entry.</summary>
+        public bool IsValid() => TryGetSharedEntry(out _, out _);
+
         /// <summary>The shared keys of the entry's table and the entry among them.</summary>
         public bool TryGetSharedEntry(out SharedTableData table, out SharedTableData.SharedTableEntry entry)
         {

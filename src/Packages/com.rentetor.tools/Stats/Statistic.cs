@@ -6,5 +6,6 @@ namespace Rentetor.Tools.Stats
     [CreateAssetMenu(fileName = "Statistic", menuName = "Rentetor/Stats/Statistic")]
     public class Statistic : RentetorScriptableObject
     {
+        public string UniqueId => name;
     }
 }

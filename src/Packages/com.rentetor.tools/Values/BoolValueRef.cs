@@ -1,4 +1,5 @@
 using System;
+using Rentetor;
 
 namespace Values
 {
@@ -8,5 +9,7 @@ namespace Values
         public BoolValueRef(bool value) : base(value)
         {
         }
+
+        public static implicit operator bool(BoolValueRef value) => value.SafeGetOrDefault();
     }
 }

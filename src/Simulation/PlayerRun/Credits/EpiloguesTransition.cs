@@ -11,7 +11,6 @@ using Rentetor.Tools.FSM;
 using Rentetor.Tools.GUI;
 using Rentetor.Tools.Inputs;
 using Rentetor.Tools.Localization;
-using Rentetor.Tools.Pooling;
 using Rentetor.Tools.References;
 using Rentetor.Tools.ValueTarget;
 using UnityEngine;

@@ -27,6 +27,7 @@ namespace Rentetor.ValleLia.Alert
 
         public int Level => SaveData.level;
         public int Points => SaveData.points;
+        public bool IsMaxLevel => Level >= _pointsPerLevel.Count;
         public int PointsToNextLevel => _pointsPerLevel.Count > 0 ? _pointsPerLevel[Mathf.Min(Level, _pointsPerLevel.Count - 1)] : int.MaxValue;
 
         public void Add(int points) => SaveData.points += points;

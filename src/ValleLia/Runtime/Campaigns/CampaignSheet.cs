@@ -12,6 +12,8 @@ namespace Rentetor.ValleLia.Campaigns
         [SerializeField] private string _displayName;
         [SerializeField] private List<RegionSheet> _regions = new List<RegionSheet>();
         [SerializeField] private MissionSheet _bossMission;
+        [Tooltip("The credits a coin left at the end of the campaign gives")]
+        [SerializeField] private float _coinToCreditConvertRatio = 0.5f;
 
         public string UniqueId => name;
         public string DisplayName => _displayName.IsNullOrEmpty() ? name : _displayName;
@@ -19,6 +21,9 @@ namespace Rentetor.ValleLia.Campaigns
 
         /// <summary>The campaign's boss.</summary>
         public MissionSheet BossMission() => _bossMission;
+
+        /// <summary>The credits <paramref name="coin"/> coins give (rounded down).</summary>
+        public int ConvertCoinToCredit(int coin) => Mathf.FloorToInt(_coinToCreditConvertRatio * coin);
 
         public bool ContainsMission(MissionSheet mission) => _regions.Exists(r => r.IsNotNull() && r.ContainsMission(mission));
 

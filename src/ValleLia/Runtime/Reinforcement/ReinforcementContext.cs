@@ -21,6 +21,7 @@ namespace Rentetor.ValleLia.Reinforcement
 
         public int Points => SaveData.points;
         public int MaxPoints => _maxPoints;
+        public bool IsMaxLevel => Points >= _maxPoints;
 
         public void Add(int points) => SaveData.points = Mathf.Min(_maxPoints, SaveData.points + points);
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Rentetor.Tools;
-using Rentetor.Tools.Annotations;
 using Rentetor.Tools.FSM;
 using Rentetor.Tools.ValueTarget;
 

@@ -1,5 +1,5 @@
 using Rentetor.Tools.FSM;
-using Elmetra;
+using Seaven;
 using UnityEngine;
 
 public class ProgressEndRunToNewRunController : TransitionsController
