@@ -67,6 +67,7 @@ namespace PlayerRun.Host
                 "defeat" when words.Length == 1 => Scene.Defeat(),
                 "rescue" when words.Length == 2 => Scene.Rescue(words[1]),
                 "asset" when words.Length == 3 => Scene.UseAsset(words[1], words[2]),
+                "input" when words.Length == 2 => Scene.Input(words[1]),
                 _ => "unknown input: " + line.Trim(),
             };
             if (error != null) return error + "\n";

@@ -29,6 +29,7 @@ namespace PlayerRun.Host
         public readonly Statistic RunWon = Asset<Statistic>("RunWon");
         public readonly EnemySheetsTable Enemies = Asset<EnemySheetsTable>("Enemies");
         public readonly CharacterLocalizedTextTable CharacterNames = Asset<CharacterLocalizedTextTable>("CharacterNames");
+        public readonly CharacterLocalizedTextTable UnlockTexts = Asset<CharacterLocalizedTextTable>("UnlockTexts");
         public readonly StartingKitTextTable KitTexts = Asset<StartingKitTextTable>("StartingKitTexts");
 
         public GameContent(GameAssets assets)
@@ -65,6 +66,8 @@ namespace PlayerRun.Host
             KitPrice(marco, 2, new CharacterMacroPrice { Credit = 1000 });
             var fioUnlock = Asset<TeamStartRunCondition>("FioUnlock").Set("_sheets", new List<CharacterSheet> { marco, eri });
             AddEntry(Shared<CharacterUnlockConditionsTable>(), "_entries", fio, fioUnlock);
+            // The dialog conditions the end of a run evaluates (and keeps once met): Fio's unlock.
+            Shared<SavableDialogConditionsTable>().Set("_conditions", new List<SavableDialogCondition> { fioUnlock });
 
             // Difficulties: each one opens once the one before is won; Normal gives the team thick armor.
             DifficultySetting normal = Asset<DifficultySetting>("Normal"), hard = Asset<DifficultySetting>("Hard"),
@@ -87,6 +90,7 @@ namespace PlayerRun.Host
             Rewards(assets);
             Mods();
             Outpost();
+            EndRun(assets);
         }
 
         private WeaponSheet Weapon(string name, WeaponSystem system, int maxAmmo, int ammoPerAttack)
@@ -105,6 +109,7 @@ namespace PlayerRun.Host
                 .Add(new CharacteristicValues.Entry { characteristic = Health, value = 10 });
             assets.Characters.Add(sheet);
             AddEntry(CharacterNames, "_entries", sheet, new LocalizedStringHandler("Characters", name));
+            AddEntry(UnlockTexts, "_entries", sheet, new LocalizedStringHandler("Characters", name + " is unlocked!"));
             return sheet;
         }
 

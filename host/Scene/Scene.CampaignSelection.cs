@@ -42,7 +42,6 @@ namespace PlayerRun.Host
             _waySelection = AddState<ScreenState>("WaySelection");
             _continueRun = AddState<ProgressRunController>("ProgressRun");
             var continueDecision = AddState<ScreenState>("ContinueRun").Set("_passThrough", true);
-            StateController map = BuildStrategicMap(menu, saveRun, saveMeta, out TransitionView setUpCampaign);
             Transform w = _waySelection.transform;
 
             // The car: the leader drives, the team rides; it drives in with the intro and out with the outro.
@@ -60,6 +59,7 @@ namespace PlayerRun.Host
             var wayInit = Transition<WaySelectionInitTransition>("WaySelectionInit").Set("_selectedWay", selected).Set("_allWays", ways)
                 .Set("_availableWays", available).Set("_staticAllWays", c.AllCampaigns);
             _enterWaySelection = new TransitionView[] { campaignInit, wayInit, intro };
+            StateController map = BuildStrategicMap(menu, saveRun, saveMeta, out TransitionView setUpCampaign);
             var selectCampaign = Transition<SelectCampaignTransition>("SelectCampaign").Set("_selectedCampaign", selected).Set("_save", a.Save);
 
             // 5. The ways, each with its flags; picking one shows it; Go once it is one of the ways open.

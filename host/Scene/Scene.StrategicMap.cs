@@ -15,7 +15,7 @@ namespace PlayerRun.Host
 {
     /// <summary>
     /// Jobs 8 and 9: the strategic map of the selected campaign, its nodes built by the region computers; a node picked
-    /// previews its mission; the map's admin menu (with job 12's level up); the screens that later issues bring (end of run).
+    /// previews its mission; the map's admin menu (with job 12's level up); the end of the run (Scene.EndRun).
     /// </summary>
     internal partial class Scene
     {
@@ -54,12 +54,12 @@ namespace PlayerRun.Host
             Node("Nodes", m).Add<MapNodesView>().Set("_controller", controller);
             Activator<LButtonStateActivator>(Button("Back", m), menu, new TransitionView[] { saveRun, saveMeta });
 
-            // 12. The admin's level up, back to the map; the screens later issues bring: each says so and leads back.
+            // 12. The admin's level up, back to the map; the outpost and the end of the run.
             var afterLevelUp = AddState<ScreenState>("AfterAdminLevelUp").Set("_passThrough", true);
             StateController levelUp = BuildLevelUp("AdminLevelUp", afterLevelUp, out TransitionView pickAbilities);
             Branch(afterLevelUp, map, _enterMap);
             StateController outpost = BuildOutpost(map, saveRun);
-            StateController endRun = Placeholder("EndRun", "End of the run (comes with the end-of-run issue)", menu, new[] { saveRun, saveMeta });
+            StateController endRun = BuildEndRun();
 
             StateController result = BuildMission(map, preview, endRun, saveRun, out StateController mission, out PublicStateActivator skip, out PublicStateActivator defeat);
 
@@ -75,18 +75,10 @@ namespace PlayerRun.Host
                 .Set("_triggerBoss", Public("TriggerBoss", map, _enterMap, Shared<IsRegionBossTriggeredCondition>()))
                 .Set("_roomDifficulties", c.RoomProfiles).Set("_desertTown", c.DesertWay).Set("_desertRuins", c.DesertWay)
                 .Set("_jungle", c.JungleWay).Set("_city", c.FinalWay);
-            MapAdmin(m, Public("ToEndRun", endRun));
+            MapAdmin(m, Public("ToEndRun", endRun, _enterEndRun));
+            defeat.Get<List<TransitionView>>("_transitions").AddRange(_enterEndRun);
             MapAdmin(mission.transform, defeat);
             return map;
-        }
-
-        /// <summary>A screen a later issue brings: its name, and Continue to <paramref name="back"/>.</summary>
-        private StateController Placeholder(string name, string text, StateController back, IEnumerable<TransitionView> transitions)
-        {
-            var state = AddState<ScreenState>(name);
-            Text("Title", state.transform, text);
-            Activator<LButtonStateActivator>(Button("Continue", state.transform), back, transitions);
-            return state;
         }
 
         /// <summary>The run's coins.</summary>

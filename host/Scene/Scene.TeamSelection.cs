@@ -58,7 +58,10 @@ namespace PlayerRun.Host
                 .Set("_reference", shown).Set("_list", new CharacterListValueRef(null).Set("_value", available));
             var ensureDifficulty = Transition<EnsureDifficultyFromListTransition>("EnsureDifficultyFromList")
                 .Set("_list", new DifficultySettingsListValueRef(null).Set("_value", unlocked));
-            _enterTeamSelection = new TransitionView[] { fillCharacters, fillDifficulties, ensureCharacter, ensureDifficulty };
+            var announced = Asset<CharacterReference>("AnnouncedCharacter");
+            var announce = Transition<AnnounceUnlockedCharacterTransition>("AnnounceUnlockedCharacter").Set("_unlocked", announced)
+                .Set("_unlockedCharacters", fillCharacters.Get<CharacterList>("_unlockedCharacters"));
+            _enterTeamSelection = new TransitionView[] { fillCharacters, fillDifficulties, ensureCharacter, ensureDifficulty, announce };
             var selectTeam = Transition<SelectTeamTransition>("SelectTeam").Set("_players", team).Set("_playerParty", a.Party)
                 .Set("_save", a.Save).Set("_slots", c.Slots).Set("_maxAmmo", c.MaxAmmo).Set("_playersCampaignSelector", Asset<TeamConfig>("CampaignTeam"));
             var loadCharacters = Transition<LoadPlayerCharacters>("LoadPlayerCharacters").Set("_data", a.Party)
@@ -81,6 +84,10 @@ namespace PlayerRun.Host
                 .Set("_unlocked", unlocked).Set("_isLocked", Flag(Text("Locked", difficultyEntry.transform, "(locked)")))
                 .Set("_isPicked", Flag(Text("Picked", difficultyEntry.transform, "(picked)")));
             difficulties.Add<DifficultySelector>().Set("_entries", visible).Pooled("_pooler", difficultyItem, difficulties.transform);
+
+            // 22. A character the last run unlocked, announced.
+            var unlockedText = LocalizedText(Node("Announced", t).Add<CharacterSheetUI>().Set("_reference", announced).gameObject);
+            unlockedText.gameObject.Add<CharacterSheetLocalizedTextView>().Set("_table", c.UnlockTexts).Set("_target", unlockedText);
 
             // 7. The characters, and the panel of the one picked: name, kit (name, text, weapons with ammo, abilities).
             CharacterList(t, "Characters", available, shown);

@@ -48,6 +48,7 @@ namespace UnityEngine
             Transform t = root.m_Transform;
             if ((object)parent != null)
             {
+                parent = parent.Main;
                 t.m_Parent = parent;
                 parent.m_Children.Add(t);
             }

@@ -1,4 +1,5 @@
-// Stand-in for Unity's Transform (not the engine): the hierarchy (parent, ordered children) and plain position/scale values.
+// Stand-in for Unity's Transform (not the engine): the hierarchy (parent, ordered children) and plain position/scale values;
+// a RectTransform added to a GameObject stands for its transform in the hierarchy, as Unity's replaces it.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -22,12 +23,15 @@ namespace UnityEngine
 
         #region Hierarchy
         public Transform parent { get => m_Parent; set => SetParent(value, true); }
-        public IEnumerator GetEnumerator() => new List<Transform>(m_Children).GetEnumerator();
+        public IEnumerator GetEnumerator() => new List<Transform>(Main.m_Children).GetEnumerator();
+
+        internal Transform Main => (object)m_GameObject != null ? m_GameObject.m_Transform : this;
 
         public void SetParent(Transform p) => SetParent(p, true);
 
         public void SetParent(Transform p, bool worldPositionStays)
         {
+            p = p?.Main;
             if ((object)p == m_Parent) return;
             for (Transform t = p; (object)t != null; t = t.m_Parent)
                 if (t == this) { Debug.LogError("SetParent: a transform can't be parented under itself."); return; }

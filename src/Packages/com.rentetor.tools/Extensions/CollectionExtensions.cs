@@ -55,18 +55,5 @@ namespace Rentetor
         {
             return list != null && index >= 0 && index < list.Count ? list[index] : defaultValue;
         }
-
-        /// <summary>Cuts the list to <paramref name="count"/> items, or fills it up to that many with <paramref name="fill"/>.</summary>
-        public static void Resize<T>(this List<T> list, int count, T fill = default)
-        {
-            if (list.Count > count) list.RemoveRange(count, list.Count - count);
-            while (list.Count < count) list.Add(fill);
-        }
-
-        /// <summary>Removes each of <paramref name="items"/> from the list.</summary>
-        public static void RemoveRange<T>(this List<T> list, IEnumerable<T> items)
-        {
-            foreach (T item in items) list.Remove(item);
-        }
     }
 }

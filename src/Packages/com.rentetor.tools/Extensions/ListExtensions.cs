@@ -24,11 +24,19 @@ namespace Rentetor
         public static T Last<T>(this List<T> list) => list.Count > 0 ? list[list.Count - 1] : default;
 
         /// <summary>Removes each of <paramref name="items"/> from the list.</summary>
-        public static void RemoveRange<T>(this List<T> list, List<T> items) => list.RemoveAll(items.Contains);
+        public static void RemoveRange<T>(this List<T> list, IEnumerable<T> items) => list.RemoveAll(System.Linq.Enumerable.ToList(items).Contains);
 
-        /// <summary>Removes the item at index and gives it.</summary>
+        /// <summary>Cuts the list to <paramref name="count"/> items, or fills it up to that many with <paramref name="fill"/>.</summary>
+        public static void Resize<T>(this List<T> list, int count, T fill = default)
+        {
+            if (list.Count > count) list.RemoveRange(count, list.Count - count);
+            while (list.Count < count) list.Add(fill);
+        }
+
+        /// <summary>Removes the item at index and gives it; default when the list has none there.</summary>
         public static T RemoveAtAndGet<T>(this List<T> list, int index)
         {
+            if (list == null || index < 0 || index >= list.Count) return default;
             T item = list[index];
             list.RemoveAt(index);
             return item;

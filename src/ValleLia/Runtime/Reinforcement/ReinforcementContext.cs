@@ -17,7 +17,7 @@ namespace Rentetor.ValleLia.Reinforcement
         [SerializeField] private int _maxPoints = 3;
 
         [NonSerialized] private Data _data;
-        private Data SaveData => _data ??= new Data();
+        private Data SaveData => _data ??= new Data { points = _maxPoints };
 
         public int Points => SaveData.points;
         public int MaxPoints => _maxPoints;
@@ -27,7 +27,8 @@ namespace Rentetor.ValleLia.Reinforcement
 
         public void Remove(int points) => SaveData.points = Mathf.Max(0, SaveData.points - points);
 
-        public void Clear() => _data = new Data();
+        /// <summary>A new run's reinforcements: all of them.</summary>
+        public void Clear() => _data = new Data { points = _maxPoints };
         public string Serialize() => JsonUtility.ToJson(SaveData);
         public void Deserialize(string json) => _data = JsonUtility.FromJson<Data>(json) ?? new Data();
     }

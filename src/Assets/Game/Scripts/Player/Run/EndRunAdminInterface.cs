@@ -86,7 +86,7 @@ namespace Rentetor.ValleLia.PlayerRun {
                                     way.FillRegions(reference);
                                 }
 
-                                var finalCampaign = _runStructure.GetFinal(wayIndex);
+                                var finalCampaign = _runStructure.GetFinal(wayIndex + 1);
                                 finalCampaign.FillRegions(reference);
                                 validValues.AddRange(reference);
                                 // remove already placed regions from the valid values
@@ -112,7 +112,7 @@ namespace Rentetor.ValleLia.PlayerRun {
             }
         }
 
-        private bool _characterFoldout = true;
+        private bool _characterFoldout = false;
         private void TeamCharacters() {
             using (_team.GetValue.Pool(out var team)) {
                 if (_characterFoldout = GUILayout.Toggle(_characterFoldout, "Characters", GUI.skin.button)) {
