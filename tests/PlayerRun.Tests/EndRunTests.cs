@@ -1,0 +1,104 @@
+using System.IO;
+using PlayerRun.Host;
+using Rentetor.ValleLia.Alert;
+using Rentetor.ValleLia.Characters;
+using Rentetor.ValleLia.PlayerRun;
+using Rentetor.ValleLia.PlayerRun.Campaign;
+using Rentetor.ValleLia.PlayerRun.Narration;
+using Rentetor.ValleLia.Reinforcement;
+using Xunit;
+
+namespace PlayerRun.Tests
+{
+    /// <summary>Jobs 22 and 23: the end of a run, won or lost, its rewards into the meta progression and its reset; the epilogues and credits.</summary>
+    public class EndRunTests
+    {
+        private static T Shared<T>() where T : UnityEngine.ScriptableObject => Wiring.Shared<T>();
+
+        private static string Progress(Session player) => File.ReadAllText(Path.Combine(player.Folder, "progress.log"));
+
+        /// <summary>A new run with Marco and Eri on the way picked (the last, the final way, once all are unblocked).</summary>
+        private static Session ToMap(bool finalWay)
+        {
+            var player = new Session();
+            player.Do("press NewGame", "press Join", "pick Characters 1", "press Join", "press Start");
+            player.Do(finalWay ? "press Unblock all" : "pick Ways 0", "press Go");
+            player.AssertState("StrategicMap");
+            return player;
+        }
+
+        [Fact]
+        public void Job22_ALostRunPaysItsCoinsCountsTheLossAndStartsTheNextRunWithWhatItUnlocked()
+        {
+            Session player = ToMap(finalWay: false);
+            player.Do("press +1000 Coins", "press Lose Run");
+            player.AssertState("EndRun");
+            Assert.DoesNotContain("Victory:", player.Screen);
+            Assert.Contains("Coins left: 1000\n    +100 credits\n", player.Screen);
+            Assert.Contains("Eri\n  medals: 0\n", player.Screen);
+            var macro = Shared<MacroData>();
+            Assert.Equal((100, 1), (macro.Credits, macro.GetCampaignLosses("Desert Way")));
+            Assert.EndsWith("RunFailed\n", Progress(player));
+
+            player.Do("press Continue");
+            player.AssertState("TeamSelection");
+            Assert.Contains("Fio is unlocked!", player.Screen);
+            player.Do("press Back");
+            Assert.Contains("[Continue] (disabled)", player.Screen);
+            Assert.Equal(100, macro.Credits);
+        }
+
+        [Fact]
+        public void Job23_AWonRunPlaysTheEpiloguesLineByLineThenTheCredits()
+        {
+            Session player = ToMap(finalWay: true);
+            player.Do("press Win Run");
+            Assert.Contains("Victory: the run is won!\n", player.Screen);
+            Assert.Equal(1, Shared<MacroData>().GetCampaignWins("Final Way"));
+            Assert.EndsWith("RunCompleted\n", Progress(player));
+
+            Assert.Contains("Marco goes back to the Regular Army.", player.Do("press Continue"));
+            Assert.Contains("He keeps the medals in a shoebox.", player.Do("input Validate"));
+            player.Do("input Validate");
+            Assert.Contains("Eri opens a bar by the sea.", player.Do("input Validate"));
+            player.Do("input Validate", "input Validate", "input Validate");
+            player.AssertState("Credits");
+            Assert.Contains("Metal Slug Tactics\n  Rentetor\n  Programming\n  The player-run team\n  Art\n  The pixel crew\n  Thanks for playing\n", player.Screen);
+            player.Do("press Continue");
+            player.AssertState("TeamSelection");
+        }
+
+        [Fact]
+        public void ARunIsWonOnlyOnTheFinalWayAndLostAtTheHighestAlertOrWithNoReinforcementLeft()
+        {
+            Session player = ToMap(finalWay: false);
+            var campaign = Shared<CampaignRunData>();
+            campaign.DebugForceVictory();
+            Assert.False(Shared<VictoryEndRunCondition>().IsValid()); // the Desert Way won: the run goes on
+
+            var defeat = Shared<DefeatEndRunCondition>();
+            Assert.False(defeat.IsValid());
+            var reinforcements = Shared<ReinforcementContext>();
+            reinforcements.Remove(reinforcements.MaxPoints);
+            Assert.True(defeat.IsValid());
+            reinforcements.Clear();
+            var alert = Shared<AlertLevelContext>();
+            for (int i = 0; i < 3; i++) alert.DebugForceLevel(true);
+            Assert.True(defeat.IsValid());
+        }
+
+        [Fact]
+        public void CoinsConvertToCreditsRoundedDownAndUnplayedEpiloguesComeFirst()
+        {
+            Session player = ToMap(finalWay: false);
+            Assert.Equal((1, 0), (Shared<FullRunStructure>().ConvertCoinToCredit(19), Shared<FullRunStructure>().ConvertCoinToCredit(9)));
+
+            var arcs = Shared<CharacterStoryArcsTable>();
+            CharacterSheet marco = Shared<PartySaveData>().GetCharacter(0), eri = Shared<PartySaveData>().GetCharacter(1);
+            arcs.TryGet(marco, out var marcoArc);
+            marcoArc.Epilogue.SetPlayed(true);
+            using (arcs.PoolPlayableEpilogues(new System.Collections.Generic.List<CharacterSheet> { marco, eri }, out var epilogues))
+                Assert.Equal(new[] { "Eri epilogue", "Marco epilogue" }, epilogues.ConvertAll(e => e.name));
+        }
+    }
+}
