@@ -28,6 +28,9 @@ namespace PlayerRun.Host
                 Shared<WeaponMasteryTable>().Get<List<WeaponMasteryTable.CharacterEntry>>("_characters")
                     .Add(new WeaponMasteryTable.CharacterEntry { character = character, systems = { pistol, heavy } });
 
+            // The arsenal offers the weapons the profile has unlocked.
+            Shared<Rentetor.ValleLia.PlayerRun.Arsenal.FillArsenalEntries>().Set("_weaponUnlockedPredicate", Shared<WeaponIsUnlockedPredicate>());
+
             // The strategic assets, each given by an ability (the party holds one at a time: Scene.Rewards).
             foreach (string name in new[] { "Air Strike", "Supply Drop", "Radio Jammer" })
             {

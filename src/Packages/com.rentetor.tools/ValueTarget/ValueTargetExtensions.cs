@@ -12,9 +12,9 @@ namespace Rentetor
         }
 
         /// <summary>The value shown, or <paramref name="defaultValue"/> without a target.</summary>
-        public static T SafeGetValue<T>(this ValueTarget<T> target, T defaultValue) => target != null ? target.Value : defaultValue;
+        public static T SafeGetValue<T>(this ValueTarget<T> target, T defaultValue = default) => target != null ? target.Value : defaultValue;
 
-        public static void SafeRegister(this IntTargetGetter getter, object owner, Action<int> callback, bool toggle) => getter?.Register(owner, callback, toggle);
+        public static void SafeRegister<T>(this ValueTargetGetter<T> getter, object owner, Action<T> callback, bool toggle) => getter?.Register(owner, callback, toggle);
 
         /// <summary>Sets the value only when it differs from the shown one.</summary>
         public static void SafeSetValueIfChange<T>(this ValueTarget<T> target, T value)

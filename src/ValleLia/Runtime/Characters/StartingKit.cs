@@ -12,6 +12,7 @@ namespace Rentetor.ValleLia.Characters
     public class StartingKit
     {
         public string kitName;
+        public string DisplayName => kitName;
         public List<Ability> abilities = new List<Ability>();
         public List<WeaponSheet> weapons = new List<WeaponSheet>();
     }

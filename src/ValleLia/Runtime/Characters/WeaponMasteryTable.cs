@@ -29,6 +29,17 @@ namespace Rentetor.ValleLia.Characters
         [SerializeField] private List<CharacterEntry> _characters = new List<CharacterEntry>();
         [SerializeField] private List<AbilityEntry> _abilities = new List<AbilityEntry>();
 
+        /// <summary>True for a system every character masters from the start.</summary>
+        public bool IsCommonWeapon(WeaponSystem system) => _characters.Count > 0 && _characters.TrueForAll(e => e.systems.Contains(system));
+
+        /// <summary>Adds the systems every character masters from the start.</summary>
+        public void FillCommonWeapons(List<WeaponSystem> systems)
+        {
+            foreach (CharacterEntry entry in _characters)
+                foreach (WeaponSystem system in entry.systems)
+                    if (IsCommonWeapon(system) && !systems.Contains(system)) systems.Add(system);
+        }
+
         public bool CanUse(WeaponSheet weapon, CharacterSheet character, List<Ability> abilities)
         {
             return CanUse(weapon == null ? null : weapon.System, character, abilities);

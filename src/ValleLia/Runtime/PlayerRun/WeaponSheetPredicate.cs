@@ -1,14 +1,12 @@
 using Rentetor.ValleLia.Weapons;
-using UnityEngine;
 
 namespace Rentetor.ValleLia.PlayerRun
 {
-    /// <summary>Tells the weapons the profile has unlocked (the starters and those unlocked in the armory).</summary>
-    [CreateAssetMenu(fileName = "WeaponSheetPredicate", menuName = "ValleLia/PlayerRun/WeaponSheetPredicate")]
-    internal class WeaponSheetPredicate : RentetorScriptableObject
+    /// <summary>A rule a weapon passes or not (unlocked for the profile...): the arsenal offers only the weapons that pass it.</summary>
+    internal abstract class WeaponSheetPredicate : RentetorScriptableObject
     {
-        [SerializeField] private MacroData _macro;
+        public bool Predicate(WeaponSheet weapon) => IsValid(weapon);
 
-        public bool Predicate(WeaponSheet weapon) => weapon != null && _macro.GetIsUnlockedWeapon(weapon.UniqueId);
+        protected abstract bool IsValid(WeaponSheet sheet);
     }
 }

@@ -8,7 +8,7 @@ namespace Rentetor.ValleLia.PlayerRun.UI
 	{
 		[SerializeField] private NotificationsContext _context;
 		[SerializeField] private BoolTarget _show;
-		[SerializeField] private Rentetor.Tools.Localization.LocalizeStringValueTarget _title;
+		[SerializeField] private Rentetor.Tools.ValueTarget.LocalizeStringValueTarget _title;
 		[SerializeField] private BoolTarget _prestige;
 		[SerializeField] private BoolTarget _ability;
 		[SerializeField] private BoolTarget _package;
