@@ -88,6 +88,7 @@ namespace PlayerRun.Host
             Campaigns();
             Abilities(assets);
             Rewards(assets);
+            Meta(assets);
             Mods();
             Outpost();
             EndRun(assets);

@@ -62,6 +62,7 @@ namespace PlayerRun.Host
             // 4. The admin save menu (a tester's window on the main menu); after loading a save it reloads the menu.
             var reload = Node("ReloadMenu", m).Add<PublicStateActivator>().Set("_target", menu);
             Node("SaveAdmin", m).Add<SaveAdminInterface>().Set("_save", save).Set("_reloadStateActivator", reload);
+            BuildMeta(menu, saveRun);
 
             Branch(newGameCheck, confirmErase, conditions: new FsmCondition[] { hasRun });
             TransitionView[] newRun = new TransitionView[] { newGame, saveRun, saveMeta }.Concat(_enterTeamSelection).ToArray();
