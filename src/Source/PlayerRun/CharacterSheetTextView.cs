@@ -1,4 +1,3 @@
-using DTTools;
 using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.Characters.UI;
 using Rentetor.Tools.ValueTarget;

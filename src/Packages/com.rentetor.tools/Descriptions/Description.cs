@@ -1,19 +1,12 @@
 namespace Rentetor
 {
     /// <summary>
-    /// The text that describes an object (an ability, an achievement...), as a tooltip or a screen shows it.
+    /// The description of an object (an ability, an achievement, a weapon...), as a tooltip or a screen shows it, with the object.
     /// </summary>
-    public class Description<T>
+    public class Description<T> : Description
     {
-        public T Context { get; }
-        public string Text { get; }
+        public readonly T context;
 
-        public Description(T context, string text)
-        {
-            Context = context;
-            Text = text;
-        }
-
-        public override string ToString() => Text;
+        public Description(T context, string text) : base(text) => this.context = context;
     }
 }

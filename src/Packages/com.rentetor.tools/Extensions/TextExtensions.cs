@@ -17,6 +17,10 @@ namespace Rentetor
             if (text != null) text.SetText(value ?? string.Empty);
         }
 
+        /// <summary>Sets the text as a hover link to <paramref name="linked"/>, whose description shows over it.</summary>
+        public static void SafeSetLink(this TMP_Text text, string value, UnityEngine.Object linked)
+            => text.SafeSetText(linked == null ? value : $"<link=\"{(linked as Tools.IUniqueId)?.UniqueId ?? linked.name}\">{value}</link>");
+
         /// <summary>The number written as the player's culture writes it.</summary>
         public static string ToCulture(this int value) => value.ToString(System.Globalization.CultureInfo.CurrentCulture);
 

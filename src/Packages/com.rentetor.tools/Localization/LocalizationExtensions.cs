@@ -1,11 +1,12 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine.Localization.Metadata;
+using UnityEngine.Localization.SmartFormat.PersistentVariables;
 using UnityEngine.Localization.Tables;
 
 namespace Rentetor.Tools.Localization
 {
-    /// <summary>Helpers over the shared localization keys: the keys of one text (sharing its id as prefix) and their id tags.</summary>
+    /// <summary>Helpers over the shared localization keys (the keys of one text, sharing its id as prefix, and their id tags) and text variables.</summary>
     public static class LocalizationExtensions
     {
         /// <summary>Adds the entries whose key starts with <paramref name="key"/> (the lines of one dialog...).</summary>
@@ -38,6 +39,14 @@ namespace Rentetor.Tools.Localization
         {
             tag = new T { id = id };
             entry.Metadata.AddMetadata(tag);
+        }
+
+        /// <summary>The variable's value when it is a <typeparamref name="T"/> (null else, or without a variable).</summary>
+        public static T SafeGetVariable<T>(this LocalizeStringVariable variable) where T : class, IVariable => variable != null ? variable.Variable as T : null;
+
+        public static void SafeSetPersistentVariable(this LocalizeStringVariable variable, IVariable value)
+        {
+            if (variable != null) variable.Variable = value;
         }
     }
 }

@@ -1,8 +1,9 @@
 using UnityEngine;
+using UnityEngine.Localization.SmartFormat.PersistentVariables;
 
 namespace Rentetor.Tools.Localization
 {
-    /// <summary>A variable that a localized text formats in: the text style it is written with (an upgrade's, a downgrade's...).</summary>
+    /// <summary>A variable that a localized text formats in: its value (a weapon...) and the text style it is written with (an upgrade's, a downgrade's...).</summary>
     public class LocalizeStringVariable : MonoBehaviour
     {
         [SerializeField] private string _style;
@@ -10,5 +11,7 @@ namespace Rentetor.Tools.Localization
         public string Style => _style;
 
         public void SetStyle(string style) => _style = style;
+
+        public IVariable Variable { get; set; }
     }
 }

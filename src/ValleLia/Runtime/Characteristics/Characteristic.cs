@@ -8,5 +8,6 @@ namespace Rentetor.ValleLia.Characteristics
     [CreateAssetMenu(fileName = "Characteristic", menuName = "ValleLia/Characteristics/Characteristic")]
     public class Characteristic : RentetorScriptableObject
     {
+        public string DisplayName => name;
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Rentetor.ValleLia.Characteristics;
 using Rentetor.ValleLia.WeaponMods;
 using Rentetor.ValleLia.Weapons;
 
@@ -28,6 +29,16 @@ namespace Rentetor.ValleLia.TacticMap
             if (mods != null)
             {
                 _mods.AddRange(mods);
+            }
+        }
+
+        /// <summary>The weapon's value of <paramref name="characteristic"/>, with the weapon's own modifiers.</summary>
+        public int GetValueWithModifiers(Characteristic characteristic)
+        {
+            using (Modifiers modifiers = Modifiers.Pool())
+            {
+                Sheet.SetupModifiers(modifiers, false);
+                return Sheet.GetValue(characteristic, modifiers);
             }
         }
 

@@ -6,7 +6,7 @@ using UnityEngine;
 namespace Rentetor.ValleLia.Weapons
 {
     /// <summary>
-    /// A weapon's asset: its id, name, system, own abilities and the base values of its characteristics (ammo, damage...).
+    /// A weapon's asset: its id, name, system, own abilities, area of effect and the base values of its characteristics (ammo, damage...).
     /// </summary>
     [CreateAssetMenu(fileName = "WeaponSheet", menuName = "ValleLia/Weapons/WeaponSheet")]
     public class WeaponSheet : RentetorScriptableObject
@@ -16,10 +16,12 @@ namespace Rentetor.ValleLia.Weapons
         [SerializeField] private CharacteristicValues _characteristics = new CharacteristicValues();
         [SerializeField] private List<Ability> _abilities = new List<Ability>();
         [SerializeField] private Modifiers _modifiers = new Modifiers();
+        [SerializeField] private AoEPatron _aoe;
 
         public string UniqueId => name;
         public string DisplayName => string.IsNullOrEmpty(_displayName) ? name : _displayName;
         public WeaponSystem System => _system;
+        public AoEPatron Aoe => _aoe;
 
         public int GetValue(Characteristic characteristic, Modifiers modifiers = null)
         {

@@ -2,7 +2,6 @@ using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.Characters.UI;
 using Rentetor.ValleLia.Weapons;
 using Rentetor.ValleLia.Weapons.UI;
-using Rentetor.ValleLia.Weapons.UI.Animation;
 using UnityEngine;
 
 using Rentetor.Tools.ValueTarget;

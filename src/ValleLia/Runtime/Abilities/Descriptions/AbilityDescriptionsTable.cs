@@ -27,6 +27,10 @@ namespace Rentetor.ValleLia.Abilities.Descriptions
             return description != null;
         }
 
+        /// <summary>The abilities' descriptions (their names when the table doesn't describe them), one after the other.</summary>
+        public string Contextualize(List<Ability> abilities, string separator)
+            => string.Join(separator, abilities.ConvertAll(a => TryGetDescription(a, out Description<Ability> d) ? d.Text : a?.DisplayName));
+
         /// <summary>The ability's kind (passive when the table doesn't describe it).</summary>
         public AbilityType GetTypeDescription(Ability ability)
         {

@@ -1,7 +1,5 @@
 using System;
 using Rentetor.Tools.GUI;
-using Rentetor.Tools.GUI.List;
-using Rentetor.Tools.GUI.List.RentetorTools.UI.List;
 using Rentetor.Tools;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using Rentetor.ValleLia.Weapons;
 using Rentetor.Tools.ValueTarget;
-using Rentetor.Tools.GUI.List.RentetorTools.UI.List;
 using Rentetor.Tools.GUI;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Rentetor.Tools.GUI.List.RentetorTools.UI.List;
 using Rentetor.Tools.GUI.Popups;
 using Rentetor.Tools.Localization;
 using Rentetor.Tools.Tables;

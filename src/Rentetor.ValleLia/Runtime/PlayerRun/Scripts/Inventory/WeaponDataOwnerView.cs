@@ -1,6 +1,5 @@
 using Rentetor.ValleLia.Characters.UI;
 using Rentetor.ValleLia.Weapons.UI;
-using Rentetor.Tools.GUI.List.RentetorTools.UI.List;
 using Rentetor.Tools.GUI;
 using UnityEngine;
 using Rentetor.ValleLia.Characters;

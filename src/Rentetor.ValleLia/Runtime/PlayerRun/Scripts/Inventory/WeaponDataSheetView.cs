@@ -1,6 +1,5 @@
 using Rentetor.ValleLia.Weapons.UI;
 using Rentetor.ValleLia.Weapons;
-using Rentetor.Tools.GUI.List.RentetorTools.UI.List;
 using Rentetor.Tools.GUI;
 using UnityEngine;
 

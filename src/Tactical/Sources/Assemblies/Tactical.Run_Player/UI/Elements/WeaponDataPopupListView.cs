@@ -4,6 +4,7 @@ using Rentetor.Tools;
 using Rentetor.Tools.GUI.Popups;
 using System.Collections.Generic;
 using UnityEngine;
+using PopupDescriptionListController = Rentetor.ValleLia.Abilities.AbilityListContextView;
 
 namespace Rentetor.ValleLia.PlayerRun.UI
 {

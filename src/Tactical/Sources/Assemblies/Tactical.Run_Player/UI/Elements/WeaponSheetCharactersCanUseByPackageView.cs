@@ -4,6 +4,8 @@ using Rentetor.ValleLia.Weapons;
 using Rentetor.ValleLia.Weapons.UI;
 using Rentetor.Tools;
 using UnityEngine;
+using PoolableExtensions = Rentetor.PoolExtensions;
+using CharacterListUIController = Rentetor.ValleLia.Characters.UI.CharacterSelector;
 using Values;
 
 namespace Rentetor.ValleLia.PlayerRun.UI

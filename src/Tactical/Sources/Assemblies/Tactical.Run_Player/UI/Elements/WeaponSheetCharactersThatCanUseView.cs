@@ -5,6 +5,7 @@ using Rentetor.ValleLia.Weapons;
 using Rentetor.ValleLia.Weapons.UI;
 using Rentetor.Tools;
 using UnityEngine;
+using CharacterListUIController = Rentetor.ValleLia.Characters.UI.CharacterSelector;
 
 namespace Rentetor.ValleLia.PlayerRun.UI
 {
