@@ -80,7 +80,7 @@ namespace PlayerRun.Host
             var system = Asset<WeaponSystemReference>("ArmorySystem");
             var systems = Node("Systems", r);
             GameObject systemEntry = Entry();
-            systems.Add<WeaponSystemSelector>().Set("_entries", systemList).Set("_selected", system)
+            systems.Add<WeaponSystemUIController>().Set("_entries", systemList).Set("_selected", system)
                 .Pooled("_pooler", systemEntry.Add<SelectorItem<WeaponSystem>>().Set("_label", systemEntry.transform.GetComponentInChildren<TMP_Text>(true)), systems.transform);
             Transform s = Node("System", r).Add<WeaponSystemUI>().Set("_reference", system).transform;
             var weaponList = Asset<WeaponSheetList>("ArmoryWeapons");
