@@ -48,7 +48,7 @@ namespace Rentetor.ValleLia.PlayerRun.Narration
                 
                 if (_structure.CheckUnlockTrueEndingCondition())
                 {
-                    if (!_structure.TryGetTrueEndingSequence(regions, missions, null, out var sequence, out var region))
+                    if (!_structure.TryGetTrueEndingSequence(regions, missions, null, out var sequence, out RegionSheet region))
                     {
                         Clear();
                         return false;

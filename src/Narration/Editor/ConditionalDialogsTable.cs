@@ -3,7 +3,6 @@ using System.Linq;
 using Rentetor.Tools;
 using UnityEngine;
 using UnityEngine.Localization.SmartFormat.PersistentVariables;
-using static Rentetor.Tools.IMGUI.GUIHelper;
 
 namespace Rentetor.ValleLia.PlayerRun.Narration
 {

@@ -6,7 +6,7 @@ using Rentetor.Tools;
 using Rentetor.Tools.Audio;
 using Rentetor.Tools.GUI;
 using Rentetor.Tools.Localization;
-using Rentetor.Tools.Localization.Adapters;
+using Rentetor.Tools.ValueTarget;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Localization;

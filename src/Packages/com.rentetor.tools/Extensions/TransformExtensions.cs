@@ -62,6 +62,28 @@ namespace Rentetor
             rect.anchoredPosition = target;
         }
 
+        /// <summary>The children's components of type <typeparamref name="T"/>.</summary>
+        public static List<T> GetChildren<T>(this Transform transform) where T : Component
+        {
+            var children = new List<T>();
+            foreach (Transform child in transform)
+                if (child.gameObject.GetComponent<T>() is T component) children.Add(component);
+            return children;
+        }
+
+        /// <summary>Sizes the rect to <paramref name="target"/> over <paramref name="duration"/> seconds.</summary>
+        public static IEnumerator LerpSizeDelta(this RectTransform rect, float duration, Vector2 target)
+        {
+            Vector2 start = rect.sizeDelta;
+            for (float time = 0f; time < duration; time += Time.deltaTime)
+            {
+                float t = time / duration;
+                rect.sizeDelta = new Vector2(Mathf.Lerp(start.x, target.x, t), Mathf.Lerp(start.y, target.y, t));
+                yield return null;
+            }
+            rect.sizeDelta = target;
+        }
+
         /// <summary>Scales the transform to <paramref name="target"/> over <paramref name="duration"/> seconds.</summary>
         public static IEnumerator LerpScale(this Transform transform, float duration, Vector3 target)
         {

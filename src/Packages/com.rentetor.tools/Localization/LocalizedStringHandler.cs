@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 using UnityEngine.Localization;
 using UnityEngine.Localization.Settings;
@@ -12,6 +13,10 @@ namespace Rentetor.Tools.Localization
     public class LocalizedStringHandler
     {
         [SerializeField] private LocalizedString _string = new LocalizedString();
+
+        public LocalizedStringHandler()
+        {
+        }
 
         public LocalizedStringHandler(TableReference table, string key) => _string = new LocalizedString(table, key);
 
@@ -35,6 +40,13 @@ namespace Rentetor.Tools.Localization
                 Debug.LogWarning($"No localized entry for {_string}");
             }
             return _string.GetLocalizedString();
+        }
+
+        /// <summary>Gives the text in the language in use to <paramref name="text"/> once its table is loaded.</summary>
+        public IEnumerator GetLocalizedStringAsync(PoolableWrapper<string> text)
+        {
+            text.value = GetLocalizedString();
+            yield break;
         }
 
         /// <summary>True when a table holds the entry.</summary>

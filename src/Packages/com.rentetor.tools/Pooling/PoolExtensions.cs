@@ -11,6 +11,22 @@ namespace Rentetor
 
         public static PoolableList<T> Pool<T>(this IEnumerable<T> items) => PoolableList<T>.Pool(items, out _);
 
+        /// <summary>A pooled set of the items.</summary>
+        public static PoolableHashSet<T> PoolHash<T>(this IEnumerable<T> items, out HashSet<T> set)
+        {
+            PoolableHashSet<T> pool = PoolableHashSet<T>.Pool(out set);
+            set.UnionWith(items);
+            return pool;
+        }
+
+        /// <summary>A pooled list of the items' ids.</summary>
+        public static PoolableList<string> PoolIds<T>(this IEnumerable<T> items, out List<string> ids) where T : IUniqueId
+        {
+            PoolableList<string> pool = PoolableList<string>.Pool(out ids);
+            foreach (T item in items) ids.Add(item.UniqueId);
+            return pool;
+        }
+
         /// <summary>Gives each item back to its pool, then empties the list.</summary>
         public static void FreeAndClear<T>(this List<T> items) where T : IDisposable
         {

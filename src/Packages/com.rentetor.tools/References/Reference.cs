@@ -20,6 +20,9 @@ namespace Rentetor.Tools.References
 
         public void Reset() => SetObject(default);
 
+        /// <summary>Calls the listeners: the object held changed within.</summary>
+        protected void InvokeOnChanged() => _listeners?.Invoke();
+
         /// <summary>Holds <paramref name="value"/> (toggle true), or lets it go when it is the one held (toggle false).</summary>
         public void RegisterObject(T value, bool toggle = true)
         {

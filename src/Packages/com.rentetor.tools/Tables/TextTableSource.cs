@@ -1,3 +1,4 @@
+using Rentetor.Tools.Tables;
 using System;
 
 namespace Rentetor.Tools.Tables.Generic

@@ -10,6 +10,13 @@ namespace Rentetor.ValleLia.Campaigns
     {
         [SerializeField] private List<CampaignSheet> _campaigns = new List<CampaignSheet>();
 
+        /// <summary>The campaign <paramref name="region"/> is part of.</summary>
+        public bool TryGetCampaign(RegionSheet region, out CampaignSheet campaign)
+        {
+            campaign = _campaigns.Find(c => c.IsNotNull() && c.TryGetRegionIndex(region, out _));
+            return campaign.IsNotNull();
+        }
+
         public CampaignSheet GetSheet(string uniqueId) => _campaigns.Find(c => c.IsNotNull() && c.UniqueId == uniqueId);
 
         /// <summary>Adds every campaign.</summary>

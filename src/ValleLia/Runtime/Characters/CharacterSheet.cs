@@ -2,7 +2,7 @@ using System;
 using Rentetor.Tools.GUI;
 using Rentetor.ValleLia.Characteristics;
 using UnityEngine;
-using UnityEngine.Localization;
+using Rentetor.Tools.Localization;
 
 namespace Rentetor.ValleLia.Characters
 {
@@ -14,14 +14,14 @@ namespace Rentetor.ValleLia.Characters
     public class CharacterSheet : RentetorScriptableObject, ILockableUpdateable
     {
         [SerializeField] private string _displayName;
-        [SerializeField] private LocalizedString _localizedDisplayName = new LocalizedString();
+        [SerializeField] private LocalizedStringHandler _localizedDisplayName = new LocalizedStringHandler();
         [SerializeField] private CharacteristicValues _characteristics = new CharacteristicValues();
         [Tooltip("The prefix of its animations' ids and tables")]
         [SerializeField] private string _prefix;
         [NonSerialized] private Action _onUpdate;
 
         public string UniqueId => name;
-        public LocalizedString LocalizedDisplayName => _localizedDisplayName;
+        public LocalizedStringHandler LocalizedDisplayName => _localizedDisplayName;
         public string DisplayName => string.IsNullOrEmpty(_displayName) ? name : _displayName;
 
         /// <summary>No portrait: the art is not in this project.</summary>

@@ -9,10 +9,11 @@ namespace Rentetor.ValleLia.Missions
     /// objectives, the XP it gives each unit when won, and the rewards it may give by category (main, secondary, negative).
     /// </summary>
     [CreateAssetMenu(fileName = "MissionSheet", menuName = "ValleLia/Missions/MissionSheet")]
-    public class MissionSheet : RentetorScriptableObject
+    public class MissionSheet : RentetorScriptableObject, Rentetor.Tools.IUniqueId
     {
         [SerializeField] private string _displayName;
         [SerializeField] private bool _isBossMission;
+        [SerializeField] private bool _isMiniboss;
         [Tooltip("The biome of a mission no campaign holds")]
         [SerializeField] private bool _hasBiome;
         [SerializeField] private EBiome _biome;
@@ -28,6 +29,7 @@ namespace Rentetor.ValleLia.Missions
         public string UniqueId => name;
         public string DisplayName => string.IsNullOrEmpty(_displayName) ? name : _displayName;
         public bool IsBossMission => _isBossMission;
+        public bool IsMiniboss => _isMiniboss;
         public EBiome? Biome => _hasBiome ? _biome : (EBiome?)null;
         public MissionObjective MainObjective => _mainObjective;
         public List<MissionObjective> SecondaryObjectives => _secondaryObjectives;

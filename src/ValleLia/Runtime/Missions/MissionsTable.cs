@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Rentetor.Tools;
 using UnityEngine;
 
 namespace Rentetor.ValleLia.Missions
@@ -11,6 +12,14 @@ namespace Rentetor.ValleLia.Missions
         [SerializeField] private List<MissionSheet> _sheets = new List<MissionSheet>();
 
         public List<MissionSheet> GetAllSheets() => _sheets;
+
+        /// <summary>The missions led by a miniboss, in a pooled list.</summary>
+        internal PoolableList<MissionSheet> PoolMiniboss(out List<MissionSheet> minibosses)
+        {
+            PoolableList<MissionSheet> pool = PoolableList<MissionSheet>.Pool(out minibosses);
+            minibosses.AddRange(_sheets.FindAll(s => s != null && s.IsMiniboss));
+            return pool;
+        }
 
         public MissionSheet GetSheet(string id) => _sheets.Find(s => s != null && s.UniqueId == id);
 

@@ -28,6 +28,8 @@ namespace Rentetor.ValleLia.StrategicMap
             public List<string> visitedNodes = new List<string>();
             public int latestRegionIndex = -1;
             public bool latestIsBoss;
+            public bool latestIsMiniboss;
+            public bool latestIsNarrative;
         }
 
         [Tooltip("The run's map random, which seeds each campaign's map")]
@@ -42,6 +44,12 @@ namespace Rentetor.ValleLia.StrategicMap
         public int LatestNodeRegionIndex => SaveData.latestRegionIndex;
 
         public bool LatestNodeIsBoss => SaveData.latestIsBoss;
+        public bool LatestNodeIsMiniBoss => SaveData.latestIsMiniboss;
+        public bool LatestNodeIsNarrative => SaveData.latestIsNarrative;
+        public int VisitedCount => SaveData.visitedNodes.Count;
+
+        /// <summary>True when a node built holds one of <paramref name="missions"/>.</summary>
+        public bool HasAnyMission(List<MissionSheet> missions) => SaveData.nodes.Exists(n => missions.Exists(m => m != null && m.UniqueId == n.missionId));
 
         /// <summary>The outpost after the boss's node is left: that node no longer opens it.</summary>
         public void AfterOutpost() => SaveData.latestIsBoss = false;
@@ -62,6 +70,8 @@ namespace Rentetor.ValleLia.StrategicMap
             MapRegion region = node.GetComponentInParent<MapRegion>(true);
             SaveData.latestRegionIndex = region != null && region.campaign != null && region.campaign.TryGetRegionIndex(region.sheet, out int index) ? index : -1;
             SaveData.latestIsBoss = node.Type == EStrategicNodeType.Boss;
+            SaveData.latestIsMiniboss = node.GetMission().Safe()?.IsMiniboss ?? false;
+            SaveData.latestIsNarrative = node.IsNarrative;
             SaveData.visitedNodes.Add(node.UniqueId);
             node.SetState(EStrategicNodeState.Visited, true);
         }
