@@ -14,12 +14,17 @@ namespace UnityEngine.InputSystem
         [SerializeField] private string m_Name;
 
         [field: NonSerialized] public event Action<CallbackContext> performed;
+        [NonSerialized] private int m_PerformedFrame = -1;
 
         public string name => m_Name;
 
         /// <summary>Stand-in, called by the host: the control bound to this action is actuated; the action is recorded and performed.</summary>
+        /// <summary>True during the frame that processes the input the host gave last (the next frame run after it).</summary>
+        public bool WasPerformedThisFrame() => m_PerformedFrame == Time.frameCount;
+
         public void Trigger()
         {
+            m_PerformedFrame = Time.frameCount + 1;
             InputActionTraceRecorder.Record(this);
             performed?.Invoke(new CallbackContext { action = this });
         }

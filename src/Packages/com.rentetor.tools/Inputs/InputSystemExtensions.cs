@@ -23,6 +23,9 @@ namespace Rentetor.Tools.Inputs
             RegisterPerform(registered, callback, true);
         }
 
+        /// <summary>True during the frame the action is performed.</summary>
+        public static bool SafeIsTriggerred(this InputActionValueRef input) => input?.GetValue?.WasPerformedThisFrame() ?? false;
+
         private static void RegisterPerform(InputAction action, Action<InputAction> callback, bool toggle)
         {
             if (action == null || callback == null) return;

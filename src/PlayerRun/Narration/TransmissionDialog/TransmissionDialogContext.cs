@@ -3,7 +3,7 @@ using Rentetor.ValleLia.Characters.UI;
 using Rentetor.Tools;
 using Rentetor.Tools.GUI;
 using Rentetor.Tools.Localization;
-using Rentetor.Tools.Localization.Adapters;
+using Rentetor.Tools.ValueTarget;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

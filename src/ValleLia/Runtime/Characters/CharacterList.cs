@@ -36,6 +36,13 @@ namespace Rentetor.ValleLia.Characters
             _animationTables = null;
         }
 
+        /// <summary>The character an interlocutor id names, maybe with more (<see cref="CharacterSheet.TryMatchWeak"/>).</summary>
+        public bool TryGetSheetWeakId(string id, out CharacterSheet sheet)
+        {
+            sheet = GetValue.Find(s => s != null && s.TryMatchWeak(id, StringComparison.OrdinalIgnoreCase));
+            return sheet != null;
+        }
+
         public bool TryGetSheet(string uniqueId, out CharacterSheet sheet)
         {
             sheet = GetValue.Find(s => s != null && s.UniqueId == uniqueId);

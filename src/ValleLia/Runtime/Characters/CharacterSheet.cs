@@ -21,6 +21,9 @@ namespace Rentetor.ValleLia.Characters
         [NonSerialized] private Action _onUpdate;
 
         public string UniqueId => name;
+
+        /// <summary>True when <paramref name="id"/> names the character, maybe with more (a mood, a variant: "Marco_Angry").</summary>
+        public bool TryMatchWeak(string id, StringComparison comparison) => !string.IsNullOrEmpty(id) && id.IndexOf(UniqueId, comparison) >= 0;
         public LocalizedStringHandler LocalizedDisplayName => _localizedDisplayName;
         public string DisplayName => string.IsNullOrEmpty(_displayName) ? name : _displayName;
 
