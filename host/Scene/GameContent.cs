@@ -64,7 +64,7 @@ namespace PlayerRun.Host
             Kits(tarma, Kit("Mechanic", "Keeps the tanks rolling", new[] { handgun, hmg }, repair));
             Kits(fio, Kit("Supply", "Never runs dry", new[] { handgun, hmg }, ammoPack));
             KitPrice(marco, 2, new CharacterMacroPrice { Credit = 1000 });
-            var fioUnlock = Asset<TeamStartRunCondition>("FioUnlock").Set("_sheets", new List<CharacterSheet> { marco, eri });
+            var fioUnlock = Asset<TeamStartRunCondition>("FioUnlock").Set("_sheets", new List<CharacterSheet> { marco, eri }).Unwired("_achievementData");
             AddEntry(Shared<CharacterUnlockConditionsTable>(), "_entries", fio, fioUnlock);
             // The dialog conditions the end of a run evaluates (and keeps once met): Fio's unlock.
             Shared<SavableDialogConditionsTable>().Set("_conditions", new List<SavableDialogCondition> { fioUnlock });
@@ -92,6 +92,7 @@ namespace PlayerRun.Host
             Mods();
             Outpost();
             EndRun(assets);
+            Narration(assets);
         }
 
         private WeaponSheet Weapon(string name, WeaponSystem system, int maxAmmo, int ammoPerAttack)

@@ -112,7 +112,9 @@ namespace PlayerRun.Host
             skip = Node("SkipMission", t).Add<PublicStateActivator>().Set("_target", result).Set("_transitions", new List<TransitionView>
             {
                 victory, Transition<MissionVictorySaveDataTransition>("MissionVictorySaveData").Set("_enemyParty", a.EnemyUnits)
-                    .Set("_tacticMapContextRewind", a.Save.Get<TacticMapContext>("_tacticMapContextRewind")), saveRun, clear, unload,
+                    .Set("_tacticMapContextRewind", a.Save.Get<TacticMapContext>("_tacticMapContextRewind")),
+                Transition<PostProcessTransition>("EvaluateDialogConditions").Set("_postProcessors", new List<FlowPostProcessor>
+                    { Shared<Rentetor.ValleLia.PlayerRun.Narration.EvaluateDialogConditionsTransition>() }), saveRun, clear, unload,
             });
             defeat = _defeat = Node("Defeat", t).Add<PublicStateActivator>().Set("_target", endRun).Set("_transitions", new List<TransitionView>
                 { Transition<MissionEnd>("MissionDefeat"), Transition<MissionDefeatSaveDataTransition>("MissionDefeatSaveData"), clear, unload });

@@ -44,13 +44,17 @@ namespace PlayerRun.Host
             var afterMods = Step(afterArsenal, "AfterModReward", BuildModReward);
             var afterAmmo = Step(afterMods, "AfterAmmoReward", BuildAmmoReward);
             var afterAssets = Step(afterAmmo, "AfterAssetReward", (f, n) => BuildStrategicAssetReward(f, n, new TransitionView[0]));
+            // The radio, when a transmission is set up for the node (the intermission after a boss).
+            var afterRadio = AddState<ScreenState>("AfterRadio").Set("_passThrough", true);
+            Branch(afterAssets, BuildRadio(afterRadio), new TransitionView[] { Transition<PostProcessTransition>("SetUpRadio")
+                .Set("_postProcessors", new List<FlowPostProcessor> { Shared<Rentetor.ValleLia.PlayerRun.Narration.SetUpRadioTransmissionDialogPostProcessor>() }) });
             // The run ends won (the final campaign's last boss) or lost (the alert at its highest, no reinforcement left); a way won leads to the next.
-            Branch(afterAssets, _endRun, new[] { saveRun }.Concat(_enterEndRun), new FsmCondition[] { Shared<VictoryEndRunCondition>() });
-            Branch(afterAssets, _endRun, new[] { saveRun }.Concat(_enterEndRun), new FsmCondition[] { Shared<DefeatEndRunCondition>() });
-            Branch(afterAssets, _waySelection, new[] { Transition<Rentetor.ValleLia.PlayerRun.Campaign.CompleteWayTransition>("CompleteWay"), saveRun }
+            Branch(afterRadio, _endRun, new[] { saveRun }.Concat(_enterEndRun), new FsmCondition[] { Shared<VictoryEndRunCondition>() });
+            Branch(afterRadio, _endRun, new[] { saveRun }.Concat(_enterEndRun), new FsmCondition[] { Shared<DefeatEndRunCondition>() });
+            Branch(afterRadio, _waySelection, new[] { Transition<Rentetor.ValleLia.PlayerRun.Campaign.CompleteWayTransition>("CompleteWay"), saveRun }
                 .Concat(_enterWaySelection), new FsmCondition[] { Shared<VictoryCampaignRunCondition>() });
-            Branch(afterAssets, _outpost, new[] { saveRun }.Concat(_enterOutpost), new FsmCondition[] { Shared<OpenOutpostCondition>() });
-            Branch(afterAssets, map, new[] { saveRun }.Concat(_enterMap));
+            Branch(afterRadio, _outpost, new[] { saveRun }.Concat(_enterOutpost), new FsmCondition[] { Shared<OpenOutpostCondition>() });
+            Branch(afterRadio, map, new[] { saveRun }.Concat(_enterMap));
         }
 
         /// <summary>A condition that holds when the mission earned a reward of <paramref name="reward"/>'s type.</summary>

@@ -39,12 +39,13 @@ namespace PlayerRun.Host
                     nodes.Add(Node(r + id, region.transform).Add<StrategicMapNode>().Set("_type", type).Set("_rect", new Rect(100 * nodes.Count, 100 * r, 80, 40)));
                 regions.Add(region);
             }
-            var toPreview = Node("ToPreview", m).Add<PublicStateActivator>().Set("_target", preview);
+            var toPreview = Node("ToPreview", m).Add<PublicStateActivator>().Set("_target", preview)
+                .Set("_transitions", new List<TransitionView> { MissionLine(preview.transform) });
             var controller = Node("MissionSelection", m).Add<MissionSelectionController>().Set("_regions", regions)
                 .Set("_regionComputers", c.RegionComputers).Set("_computers", c.MapComputers).Set("_selectedSecondaryReward", Assets.SecondaryReward)
                 .Set("_preview", toPreview);
             setUpCampaign = Transition<SetUpCampaignTransition>("SetUpCampaign").Set("_currentCampaign", c.CurrentCampaign).Set("_controller", controller);
-            _enterMap = new TransitionView[] { Transition<LoadTacticMapDependencies>("LoadTacticMapDependencies").Set("_controller", controller) };
+            _enterMap = new TransitionView[] { Transition<LoadTacticMapDependencies>("LoadTacticMapDependencies").Set("_controller", controller), StoryStep(m) };
 
             // 9. The campaign, the coins, the nodes (pick one to preview its mission).
             Text("Title", m, "Strategic map");
@@ -74,7 +75,8 @@ namespace PlayerRun.Host
                 .Set("_levelUp", Public("ToLevelUp", levelUp, new[] { pickAbilities })).Set("_skipMissionActivator", skip)
                 .Set("_triggerBoss", Public("TriggerBoss", map, _enterMap, Shared<IsRegionBossTriggeredCondition>()))
                 .Set("_roomDifficulties", c.RoomProfiles).Set("_desertTown", c.DesertWay).Set("_desertRuins", c.DesertWay)
-                .Set("_jungle", c.JungleWay).Set("_city", c.FinalWay);
+                .Set("_jungle", c.JungleWay).Set("_city", c.FinalWay)
+                .Set("_dialogs", new List<Rentetor.ValleLia.PlayerRun.Narration.EvaluateDialogConditionsTransition> { Shared<Rentetor.ValleLia.PlayerRun.Narration.EvaluateDialogConditionsTransition>() });
             MapAdmin(m, Public("ToEndRun", endRun, _enterEndRun));
             defeat.Get<List<TransitionView>>("_transitions").AddRange(_enterEndRun);
             MapAdmin(mission.transform, defeat);

@@ -24,7 +24,7 @@ namespace PlayerRun.Tests
         private static WeaponModSheet Mod(string name) => Shared<WeaponModsTable>().TryGetWeaponMod(name, out var mod) ? mod : null;
 
         /// <summary>Marco alone wins two missions of the outskirts, then its boss: the mod reward.</summary>
-        private static Session ToModReward(Action beforeBoss = null)
+        internal static Session ToModReward(Action beforeBoss = null)
         {
             Session player = MissionTests.ToMap();
             MissionTests.Play(player, "Oasis Raid");
@@ -57,7 +57,7 @@ namespace PlayerRun.Tests
 
             ArsenalModReward picked = Shared<ArsenalModRewardList>().GetValue[1];
             player.Do("pick Offers 1", "press Validate");
-            player.AssertState("Outpost");
+            player.AssertState("Radio"); // the outskirts' intermission
             int index = Party.GetCharacterIndex(picked.Owner);
             Assert.Equal(new List<string> { picked.WeaponMod.name }, Party.GetWeaponData(index, picked.BaseWeaponData.slotId).mods);
         }
@@ -75,7 +75,7 @@ namespace PlayerRun.Tests
             Assert.Equal("button Validate can't be pressed now\n", player.Do("press Validate"));
             int coins = Shared<Purse>().Coins;
             player.Do("press Refuse");
-            player.AssertState("Outpost");
+            player.AssertState("Radio");
             Assert.Equal(coins + 15, Shared<Purse>().Coins);
             Assert.Equal(4, Party.GetWeaponData(0, "Primary").mods.Concat(Party.GetWeaponData(0, "Secondary").mods).Count());
         }

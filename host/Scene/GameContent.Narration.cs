@@ -1,0 +1,56 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Rentetor.Tools.Localization;
+using Rentetor.ValleLia.Missions;
+using Rentetor.ValleLia.PlayerRun;
+using Rentetor.ValleLia.PlayerRun.Narration;
+using Seaven;
+using static PlayerRun.Host.Wiring;
+
+namespace PlayerRun.Host
+{
+    /// <summary>
+    /// Jobs 24 and 25: the desert missions' lines (a node plays one, picked by its seed); the intermission after the
+    /// outskirts' boss (a radio transmission, played once); beating a boss, kept in the profile's narration with its
+    /// achievement.
+    /// </summary>
+    internal partial class GameContent
+    {
+        public ConditionalDialogsTable Intermissions;
+
+        private void Narration(GameAssets assets)
+        {
+            Dialog Said(string id, params (string speaker, string line)[] lines) => new Dialog
+            {
+                uniqueId = id,
+                entries = lines.Select(l => new DialogEntry { interlocutorId = l.speaker, localized = new LocalizedStringHandler("Dialogs", l.line) }).ToList(),
+            };
+
+            // The desert's mission lines: any desert mission of the outskirts plays one of two.
+            var desert = Asset<MissionNarrationTag>("Desert");
+            var tags = Shared<MissionNarrationTagsTable>().Get<List<MissionNarrationTagsTable.Entry>>("_entries");
+            foreach (string mission in new[] { "Desert Patrol", "Oasis Raid", "Rescue the Scientist", "Tani Oh" })
+                tags.Add(new MissionNarrationTagsTable.Entry { mission = Missions[mission], tags = { desert } });
+            var lines = Activator.CreateInstance(typeof(MissionDialogByTagTable).GetNestedType("MissionDialog", System.Reflection.BindingFlags.NonPublic));
+            lines.Get<List<Dialog>>("Dialogs").AddRange(new[] { Said("desert_1", ("Marco", "Sand everywhere. Stay sharp.")),
+                Said("desert_2", ("Eri", "The rebels left tracks in the dunes.")) });
+            AddEntry(Shared<MissionDialogByTagTable>(), "_table", desert, lines);
+
+            // The intermission after the outskirts' boss, played once (its read count in the profile's narration).
+            NarrationSaveData profile = assets.Save.Get<NarrationSaveData>("_narration"), run = assets.Save.Get<NarrationSaveData>("_fullRunNarration");
+            Shared<TransmissionDialogContext>().Set("_saves", new List<NarrationSaveData> { profile, run });
+            var intermission = Asset<ConditionalDialog>("Outskirts intermission").Set("_dialog", Said("intermission_1",
+                ("Leader", "The outskirts are ours."), ("Margaret", "Good work. The town is next."), ("Leader", "On our way.")))
+                .Set("_conditions", new List<DialogCondition> { Asset<IntermissionDialogCondition>("AfterOutskirtsBoss"),
+                    Asset<UniqueDialogCondition>("PlayedOnce").Set("_save", profile) });
+            Intermissions = Asset<ConditionalDialogsTable>("Intermissions").Set("_dialogs", new List<ConditionalDialog> { intermission });
+            Shared<SetUpRadioTransmissionDialogPostProcessor>().Set("_tables", new List<ConditionalDialogsTable> { Intermissions });
+
+            // A boss beaten: kept once met, with its achievement.
+            var bossBeaten = Asset<DefeatBossCondition>("Boss Slayer").Set("_achievementData", Asset<SeavenAchievement>("BOSS_SLAYER"));
+            Shared<SavableDialogConditionsTable>().Get<List<SavableDialogCondition>>("_conditions").Add(bossBeaten);
+            profile.Set("_allConditionTables", new List<SavableDialogConditionsTable> { Shared<SavableDialogConditionsTable>() });
+        }
+    }
+}

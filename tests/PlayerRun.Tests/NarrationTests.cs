@@ -1,0 +1,89 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using PlayerRun.Host;
+using Rentetor.ValleLia.Missions;
+using Rentetor.ValleLia.PlayerRun;
+using Rentetor.ValleLia.PlayerRun.Narration;
+using Xunit;
+using static Rentetor.Tools.Extensions.EnumeratorForeachExtensions;
+
+namespace PlayerRun.Tests
+{
+    /// <summary>Jobs 24 and 25: dialog conditions kept and restored, the mission lines, the intermission radio and its reads, the story's steps.</summary>
+    public class NarrationTests
+    {
+        private static T Shared<T>() where T : UnityEngine.ScriptableObject => Wiring.Shared<T>();
+
+        private static SavableDialogCondition Condition(string name) => Shared<SavableDialogConditionsTable>().Get<List<SavableDialogCondition>>("_conditions").Single(c => c.name == name);
+
+        private static NarrationSaveData Profile(Session player) => player.Host.Scene.Assets.Save.Get<NarrationSaveData>("_narration");
+
+        [Fact]
+        public void Job24_ABeatenBossIsKeptWithItsAchievementOverARestart()
+        {
+            Session player = MissionTests.ToMap();
+            Assert.False(Condition("Boss Slayer").Valid);
+            player.Do("press Win Region", "press Continue");
+            Assert.True(Condition("Boss Slayer").Valid);
+            Assert.Contains("{\"conditionId\":\"Boss Slayer\"}", File.ReadAllText(Directory.GetFiles(player.Folder, "Narration.json", SearchOption.AllDirectories)[0]));
+            Assert.Equal("BOSS_SLAYER\n", File.ReadAllText(Path.Combine(player.Folder, "achievements.txt")));
+
+            player.Restart();
+            Assert.True(Condition("Boss Slayer").Valid);
+        }
+
+        [Fact]
+        public void Job25_TheIntermissionPlaysALinePerPassIsReadOnceCountedAndNotOfferedAgain()
+        {
+            Session player = ModRewardTests.ToModReward();
+            player.Do("press Refuse");
+            player.AssertState("Radio");
+            Assert.Contains("  Marco\n  The outskirts are ours.\n", player.Screen);
+            Assert.Contains("  Margaret\n  Good work. The town is next.\n", player.Do("input Pass"));
+            player.Do("input Pass", "input Pass");
+            player.AssertState("Outpost");
+            Assert.True(Profile(player).IsDialogReaded("intermission_1", out int reads));
+            Assert.Equal(1, reads);
+            Assert.Equal(1, Shared<MacroData>().GetDialogIntermissionViewCount("Desert Way", 0));
+            Assert.False(player.Host.Scene.Content.Intermissions.TryGetValidDialog(out _));
+        }
+
+        [Fact]
+        public void SkippingTheRadioClosesItUnreadAndAMissionsLineIsTheSameForItsNodeAndNoneUntagged()
+        {
+            Session player = ModRewardTests.ToModReward();
+            player.Do("press Refuse", "press Skip");
+            player.AssertState("Outpost");
+            Assert.False(Profile(player).IsDialogReaded("intermission_1", out _));
+
+            player = MissionTests.ToMap();
+            string node = player.Screen.Split('\n').First(l => l.Contains(": Oasis Raid ")).Split(':')[0].Split(' ').Last();
+            string line = player.Do("press " + node).Split('\n')[1];
+            Assert.Matches("^  (Marco|Eri): ", line);
+            player.Restart();
+            Assert.Equal(line, player.Do("press Continue", "press " + node).Split('\n')[1]);
+
+            var lineTransition = player.Host.Scene.Root.GetComponentsInChildren<MissionDialogTransition>(true).Single();
+            Shared<MissionSheetReference>().SetObject(player.Host.Scene.Content.Missions["Town Sweep"]);
+            lineTransition.Run().Foreach();
+            player.Do("wait 20");
+            Assert.False(lineTransition.Get<DialogLineCharacterController>("_controller").gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void TheStoryStepShowsOnlyForRegionsWonInTheSequencesOrder()
+        {
+            Session player = MissionTests.ToMap();
+            MissionTests.Play(player, "Rescue the Scientist");
+            player.Do("pick Choices 0", "press Validate", "pick Choices 0", "press Validate");
+            player.Do("press Win Region", "press Continue");
+            Assert.Contains("Story step 0 of 2", player.Screen);
+
+            player = MissionTests.ToMap();
+            player.Do("press Win Region", "press Continue");
+            player.AssertState("StrategicMap");
+            Assert.DoesNotContain("Story step", player.Screen);
+        }
+    }
+}
