@@ -9,5 +9,11 @@ namespace Rentetor
         {
             if (player != null && audioEvent != null) player.Play(audioEvent);
         }
+
+        /// <summary>Plays the event at an object's place.</summary>
+        public static void SafePlay(this AudioPlayer player, AudioEvent audioEvent, UnityEngine.Transform at)
+        {
+            if (player != null && audioEvent != null) player.Play(audioEvent, at);
+        }
     }
 }

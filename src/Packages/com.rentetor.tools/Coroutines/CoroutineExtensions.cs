@@ -13,5 +13,8 @@ namespace Rentetor
         /// <summary>Starts <paramref name="routine"/> and keeps it with <paramref name="routines"/>, to wait for them all.</summary>
         public static WaitForRentetorCoroutine StartAndAddRoutine(this List<WaitForRentetorCoroutine> routines, IEnumerator routine)
             => CoroutineHelper.StartAndAddRoutine(routine, routines);
+
+        public static WaitForRentetorCoroutine StartAndAddRoutine(this IEnumerator routine, List<WaitForRentetorCoroutine> routines)
+            => CoroutineHelper.StartAndAddRoutine(routine, routines);
     }
 }

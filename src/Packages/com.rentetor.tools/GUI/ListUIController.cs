@@ -9,7 +9,7 @@ namespace Rentetor.Tools.GUI
     /// Shows the items of its data source (or the items it is given instead), one pooled item view each, with optional
     /// separators between them, while it is enabled. Rebuilt when the data source changes.
     /// </summary>
-    public abstract class ListUIController<TItem, TController> : MonoBehaviour where TController : Component, IUIControllerItem<TItem>
+    public abstract class ListUIController<TItem, TController> : MonoBehaviour, IItemsOverride<TItem> where TController : Component, IUIControllerItem<TItem>
     {
         private readonly List<TController> _views = new List<TController>();
         private readonly List<PoolableTransform> _separators = new List<PoolableTransform>();

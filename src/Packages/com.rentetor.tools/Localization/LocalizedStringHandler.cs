@@ -49,6 +49,13 @@ namespace Rentetor.Tools.Localization
             yield break;
         }
 
+        /// <summary>The id of the entry's tag of type <typeparamref name="T"/> (its speaker's animation...), when it has one.</summary>
+        public bool TryGetTag<T>(out string id) where T : IdTag
+        {
+            id = null;
+            return TryGetSharedEntry(out _, out SharedTableData.SharedTableEntry entry) && entry.TryGetIdTag(out id, out T _);
+        }
+
         /// <summary>True when a table holds the entry.</summary>
         public bool IsValid() => TryGetSharedEntry(out _, out _);
 

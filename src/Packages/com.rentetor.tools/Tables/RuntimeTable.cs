@@ -25,6 +25,8 @@ namespace Rentetor.Tools.Tables
             return _entries.TryGetValue(key, out value);
         }
 
+        public IEnumerable<TValue> Values => _entries.Values;
+
         public bool Remove(TKey key) => key != null && _entries.Remove(key);
 
         public void Clear() => _entries.Clear();
