@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using Rentetor.Tools.Audio;
 using Rentetor.Tools.FSM;
+using Rentetor.Tools.IMGUI;
 using Seaven;
 using TMPro;
 using UnityEngine;
@@ -68,6 +70,7 @@ namespace PlayerRun.Host
                 "rescue" when words.Length == 2 => Scene.Rescue(words[1]),
                 "asset" when words.Length == 3 => Scene.UseAsset(words[1], words[2]),
                 "input" when words.Length == 2 => Scene.Input(words[1]),
+                "admin" when words.Length >= 2 => Admin(string.Join(' ', words.Skip(1))),
                 _ => "unknown input: " + line.Trim(),
             };
             if (error != null) return error + "\n";
@@ -98,6 +101,15 @@ namespace PlayerRun.Host
                 return null;
             }
             return $"no button {name} on screen";
+        }
+
+        /// <summary>Opens or closes the admin window TITLE shown on screen (its tester's key).</summary>
+        private string Admin(string title)
+        {
+            BaseAdminInterface window = Scene.Root.GetComponentsInChildren<BaseAdminInterface>(false).FirstOrDefault(w => w.Title == title);
+            if (window == null) return $"no admin window {title} on screen";
+            window.Toggle();
+            return null;
         }
 
         private string Type(string name, string text)
@@ -161,10 +173,16 @@ namespace PlayerRun.Host
         private IEnumerable<Button> ActiveButtons() => Scene.Root.GetComponentsInChildren<Button>(false);
 
         /// <summary>The active state and what the screen shows: texts, buttons, input fields, admin-menu labels.</summary>
+        private AudioEvent _music, _ambiance;
+
         public string Screen()
         {
             var screen = new StringBuilder();
             screen.Append("state: ").Append(Flow.Current != null ? Flow.Current.name : "(none)").Append('\n');
+            // The music and the ambiance playing, when they changed.
+            AudioPlayer audio = Wiring.Shared<AudioPlayer>();
+            if (audio.Music != _music) screen.Append("  music: ").Append((_music = audio.Music)?.name ?? "(none)").Append('\n');
+            if (audio.Ambiance != _ambiance) screen.Append("  ambiance: ").Append((_ambiance = audio.Ambiance)?.name ?? "(none)").Append('\n');
             foreach (Component element in Scene.Root.GetComponentsInChildren<Component>(false))
             {
                 switch (element)

@@ -93,6 +93,7 @@ namespace PlayerRun.Host
             Outpost();
             EndRun(assets);
             Narration(assets);
+            Audio(assets);
         }
 
         private WeaponSheet Weapon(string name, WeaponSystem system, int maxAmmo, int ammoPerAttack)

@@ -7,6 +7,7 @@ using Rentetor.Tools.ValueTarget;
 using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.Characters.UI;
 using Rentetor.ValleLia.PlayerRun;
+using Rentetor.ValleLia.PlayerRun.Narration;
 using Rentetor.ValleLia.PlayerRun.UI;
 using Rentetor.ValleLia.Weapons;
 using Rentetor.ValleLia.Weapons.UI;
@@ -68,6 +69,19 @@ namespace PlayerRun.Host
             Node("BuyKit", b).Add<BarracksBuyPackageActivator>().Set("_character", picked).Set("_startingKit", kit).Set("_target", route)
                 .Set("_transitions", new List<TransitionView>(Bought<BarracksBuyPackageTransition>("BarracksBuyPackage", ("_character", picked), ("_startingKit", kit))));
 
+            // 26. The character's story arc: its dialogs' titles; an open one picked plays (`input Skip` then leaves), Tarma's with its music.
+            var entries = Asset<Rentetor.ValleLia.PlayerRun.Narration.StoryArcDialogList>("StoryArcEntries");
+            Node("StoryArc", b).Add<CharacterStoryArcsListView>().Set("_list", new StoryArcDialogListControllerWrapper().Set("_list", entries));
+            GameObject arcs = Node("Arc", b), arcEntry = Entry();
+            var arcView = arcEntry.Add<StoryArcDialogUI>().Unwired("_reference");
+            arcEntry.Add<StoryArcDialogTextView>().Set("_target", LocalizedText(Node("ArcTitle", arcEntry.transform)));
+            arcs.Add<StoryArcDialogSelector>().Set("_entries", entries).Set("_selected", Shared<StoryArcDialogReference>()).Set("_separatorPooler", null)
+                .Pooled("_pooler", arcEntry.Add<StoryArcDialogSelectorItem>().Set("_view", arcView), arcs.transform);
+            StateController storyArc = BuildStoryArc(route, save, out TransitionView[] playArc);
+            Node("PlayArc", b).Add<BarracksPlayDialogActivator>().Set("_target", storyArc).Set("_transitions", new List<TransitionView>(playArc));
+            Node("StoryArcAdmin", b).Add<StoryArcAdminInterface>().Set("_activator", Node("ToStoryArc", b).Add<StateActivator>().Set("_target", storyArc)
+                .Set("_transitions", new List<TransitionView>(playArc)));
+
             // 20. The armory: the systems the characters can use, the weapons of the one picked (picking a locked one buys it).
             Transform r = armory.transform;
             var systemList = Asset<WeaponSystemList>("ArmorySystems");
@@ -97,6 +111,31 @@ namespace PlayerRun.Host
             armory.Set("_weaponSheet", weapon);
             Branch(armory, armory, new TransitionView[] { Transition<ArmoryBuyWeaponTransition>("ArmoryBuyWeapon").Set("_weaponSheet", weapon) });
             Activator<LButtonStateActivator>(Button("Back", r), menu, new[] { save });
+        }
+
+        /// <summary>A story-arc dialog's screen: a speaker each (name, line); its lines play as it opens; `input Skip` leaves it, read and saved.</summary>
+        private StateController BuildStoryArc(StateController back, TransitionView save, out TransitionView[] play)
+        {
+            var storyArc = AddState<SkipDialogController>("StoryArcDialog");
+            Transform s = storyArc.transform;
+            var context = Shared<StoryArcDialogContext>();
+            var bubbles = Type.GetType("Rentetor.ValleLia.PlayerRun.Narration.StoryArcDialogCharacterController+BubbleOverride, PlayerRun");
+            StoryArcDialogCharacterController Speaker(int index)
+            {
+                CanvasFade panel = Panel("Speaker" + index, s);
+                CharacterName(Node("Name", panel.transform));
+                return panel.gameObject.Add<StoryArcDialogCharacterController>().Set("_ui", panel.gameObject.Add<CharacterSheetUI>().Unwired("_reference"))
+                    .Set("_animPlayer", panel.gameObject.Add<Rentetor.ValleLia.Characters.CharacterAnimPlayer>()).Set("_dialogText", Text("Line", panel.transform))
+                    .Set("_fade", panel).Set("_charSpeed", new FloatValueRef(50f)).Set("_bubbles", System.Activator.CreateInstance(typeof(List<>).MakeGenericType(bubbles)));
+            }
+            var skip = new UnityEngine.InputSystem.InputAction().Set("m_Name", "Skip");
+            _inputs["Skip"] = skip;
+            storyArc.Set("_context", context).Set("_skipInput", new Rentetor.Tools.Inputs.InputActionValueRef().Set("_action", skip));
+            play = new TransitionView[] { Transition<OpenStoryArcTransition>("OpenStoryArc").Set("_sheets", Assets.Characters)
+                    .Set("_characterController", new List<StoryArcDialogCharacterController> { Speaker(0), Speaker(1) }),
+                Transition<PlayAudioTransition>("StoryArcMusic").Set("_music", Shared<StoryArcMusicProvider>()), Transition<StoryArcDialogTransition>("StoryArcLines") };
+            Branch(storyArc, back, new[] { Transition<MarkDialogAsReadTransition>("MarkStoryArcRead").Set("_context", context), save });
+            return storyArc;
         }
 
         /// <summary>A barracks screen: the credits, the roster (each with its badge), the character picked (name, tokens); Back.</summary>

@@ -88,7 +88,8 @@ namespace PlayerRun.Host
                 .Set("_detailsText", Node("AlertDetails", alert.transform).Add<RentetorText>());
             var biome = Transition<SetMissionBiomeTransition>("SetMissionBiome").Set("_desertTown", c.DesertWay).Set("_desertRuins", c.DesertWay)
                 .Set("_jungle", c.JungleWay).Set("_city", c.FinalWay);
-            Activator<LButtonStateActivator>(Button("Start", p), mission, new TransitionView[] { biome, initParty, Transition<PrepareTacticMap>("PrepareTacticMap") });
+            Activator<LButtonStateActivator>(Button("Start", p), mission, new TransitionView[] { biome, initParty, Transition<PrepareTacticMap>("PrepareTacticMap"),
+                Transition<PlayAudioTransition>("MissionAudio").Set("_music", Shared<MissionMusicProvider>()).Set("_ambiance", Shared<MissionAmbianceProvider>()) });
 
             // 9, 30. The mission: its summary, its units; the tester's tactic-map menu; a rescue as the tactic map runs it.
             Transform t = mission.transform;

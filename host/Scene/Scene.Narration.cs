@@ -18,6 +18,8 @@ namespace PlayerRun.Host
     /// </summary>
     internal partial class Scene
     {
+        private StateController _radioCheck;
+
         /// <summary>The preview's mission line: a node picked plays one of its mission's lines (none for a mission with none).</summary>
         private TransitionView MissionLine(Transform parent)
         {
@@ -30,7 +32,7 @@ namespace PlayerRun.Host
         /// <summary>The radio, reached after a boss's rewards when a transmission is set up for the node; it leads to <paramref name="next"/>.</summary>
         private StateController BuildRadio(StateController next)
         {
-            var check = AddState<ScreenState>("RadioCheck").Set("_passThrough", true);
+            var check = _radioCheck = AddState<ScreenState>("RadioCheck").Set("_passThrough", true);
             var radio = AddState<TransmissionController>("Radio");
             var context = Shared<TransmissionDialogContext>();
             Transform r = radio.transform;

@@ -78,6 +78,9 @@ namespace PlayerRun.Host
                 .Set("_jungle", c.JungleWay).Set("_city", c.FinalWay)
                 .Set("_dialogs", new List<Rentetor.ValleLia.PlayerRun.Narration.EvaluateDialogConditionsTransition> { Shared<Rentetor.ValleLia.PlayerRun.Narration.EvaluateDialogConditionsTransition>() });
             MapAdmin(m, Public("ToEndRun", endRun, _enterEndRun));
+            // 27. The tester's radio window (opened with `admin RadioAdminInterface`): a dialog pressed plays.
+            Node("RadioAdmin", m).Add<Rentetor.ValleLia.PlayerRun.Narration.RadioAdminInterface>().Set("_openOnEnable", false)
+                .Set("_activator", Node("ToRadio", m).Add<StateActivator>().Set("_target", _radioCheck));
             defeat.Get<List<TransitionView>>("_transitions").AddRange(_enterEndRun);
             MapAdmin(mission.transform, defeat);
             return map;

@@ -9,6 +9,12 @@ namespace Rentetor.Tools.Audio
     {
         [System.NonSerialized] private AudioEvent _music;
         [System.NonSerialized] private FMOD.Studio.EventInstance _musicInstance;
+        [System.NonSerialized] private AudioEvent _ambiance;
+        [System.NonSerialized] private FMOD.Studio.EventInstance _ambianceInstance;
+
+        /// <summary>The music playing, and the ambiance (none: null).</summary>
+        public AudioEvent Music => _music;
+        public AudioEvent Ambiance => _ambiance;
 
         public void Play(AudioEvent audioEvent) => FMODUnity.RuntimeManager.PlayOneShot("event:/" + audioEvent.name);
 
@@ -28,6 +34,16 @@ namespace Rentetor.Tools.Audio
             _music = music;
             _musicInstance = FMODUnity.RuntimeManager.CreateInstance("event:/" + music.name);
             _musicInstance.start();
+        }
+
+        /// <summary>Plays <paramref name="ambiance"/> as the ambiance, in place of the one playing (the same goes on).</summary>
+        public void PlayAmbiance(AudioEvent ambiance)
+        {
+            if (ambiance == _ambiance) return;
+            if (_ambiance != null) _ambianceInstance.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+            _ambiance = ambiance;
+            _ambianceInstance = FMODUnity.RuntimeManager.CreateInstance("event:/" + ambiance.name);
+            _ambianceInstance.start();
         }
 
         private class EventPlayer : IAudioEventPlayer

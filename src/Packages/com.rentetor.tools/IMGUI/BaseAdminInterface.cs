@@ -5,14 +5,15 @@ using UnityEngine;
 namespace Rentetor.Tools.IMGUI
 {
     /// <summary>
-    /// An admin (tester) window drawn with IMGUI. It opens when its component is enabled (if it can be activated),
-    /// closes when disabled; <see cref="Toggle"/> opens or closes it. While open, each OnGUI pass calls
+    /// An admin (tester) window drawn with IMGUI. It opens when its component is enabled (if it can be activated and is
+    /// not one a tester opens himself), closes when disabled; <see cref="Toggle"/> opens or closes it (a tester's key). While open, each OnGUI pass calls
     /// <see cref="BeforeOnGUI"/> then draws the window's content through <see cref="DrawTool"/>.
     /// </summary>
     public abstract class BaseAdminInterface : MonoBehaviour
     {
         [SerializeField] private string _title;
         [SerializeField] private Rect _windowRect = new Rect(10f, 10f, 320f, 480f);
+        [SerializeField] private bool _openOnEnable = true;
 
         private bool _active;
 
@@ -36,7 +37,7 @@ namespace Rentetor.Tools.IMGUI
         /// <summary>Where the window is drawn.</summary>
         protected Rect WindowRect => _windowRect;
 
-        private string Title => string.IsNullOrEmpty(_title) ? GetType().Name : _title;
+        public string Title => string.IsNullOrEmpty(_title) ? GetType().Name : _title;
 
         public virtual void Toggle() => Active = !Active;
 
@@ -72,7 +73,7 @@ namespace Rentetor.Tools.IMGUI
         private void OnEnable()
         {
             Register(true);
-            Active = true;
+            Active = _openOnEnable;
         }
 
         private void OnDisable()

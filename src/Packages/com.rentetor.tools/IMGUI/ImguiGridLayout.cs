@@ -9,7 +9,7 @@ namespace Rentetor.Tools.IMGUI
     {
         /// <summary>
         /// One toggle button per item, the current one on; true when the user pressed one, with the item picked in
-        /// <paramref name="result"/> (pressing the current one again picks none).
+        /// <paramref name="result"/> (pressing the current one again picks none). Without a label, an asset shows its name.
         /// </summary>
         public static bool SelectGrid<T>(float width, IList<T> items, T current, Func<T, string> label, out T result) where T : class
         {
@@ -20,7 +20,7 @@ namespace Rentetor.Tools.IMGUI
                 foreach (T item in items)
                 {
                     bool on = item == current;
-                    if (GUILayout.Toggle(on, label(item), RentetorGUIStyles.ButtonToggle, GUILayout.ExpandWidth(false)) == on) continue;
+                    if (GUILayout.Toggle(on, label != null ? label(item) : (item as UnityEngine.Object)?.name ?? item.ToString(), RentetorGUIStyles.ButtonToggle, GUILayout.ExpandWidth(false)) == on) continue;
                     result = on ? null : item;
                     changed = true;
                 }
