@@ -59,7 +59,7 @@ namespace PlayerRun.Host
                 .Set("_hasFormerToInventory", Flag(Text("FormerToInventory", a, "The weapon it replaces goes to the inventory")))
                 .Set("_canUse", Flag(Text("CanUse", a, "The character can use it")))
                 .Set("_isSlotValid", Flag(Text("SlotValid", a, "The slot takes it")));
-            Branch(arsenal, next, new TransitionView[] { Transition<ApplyArsenalRewardTransition>("ApplyArsenalReward") });
+            Branch(arsenal, next, new TransitionView[] { Transition<ApplyArsenalRewardTransition>("ApplyArsenalReward").Set("_maxAmmo", Content.MaxAmmo) });
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.TacticMap;
-using Rentetor.ValleLia.TacticMap.Display;
 using Rentetor.ValleLia.TacticMap.Flow;
 using Rentetor.Tools;
 using UnityEngine;

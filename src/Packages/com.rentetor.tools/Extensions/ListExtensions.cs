@@ -34,6 +34,8 @@ namespace Rentetor
         }
 
         /// <summary>Removes the item at index and gives it; default when the list has none there.</summary>
+        public static bool TryRemove<T>(this List<T> list, T item) => list != null && list.Remove(item);
+
         public static T RemoveAtAndGet<T>(this List<T> list, int index)
         {
             if (list == null || index < 0 || index >= list.Count) return default;

@@ -4,6 +4,7 @@ using Rentetor.ValleLia.TacticMap.Narration;
 using Rentetor.Tools;
 using Rentetor.Tools.Localization;
 using UnityEngine;
+using PoolableExtensions = Rentetor.PoolExtensions;
 
 namespace Rentetor.ValleLia.TacticMap.Attack
 {
@@ -108,7 +109,7 @@ namespace Rentetor.ValleLia.TacticMap.Attack
                 {
                     if(pair.condition == null) continue;
 
-                    if(pair.condition.EvaluateAttack(attack, context) && pair.texts.TryGetLine(ref line))
+                    if(pair.condition.EvaluateAttack(attack, context) && pair.texts.TryGetLine(out line))
                     {
                         linesDict[pair] = line;
                         speakerDict[pair] = context.speaker;

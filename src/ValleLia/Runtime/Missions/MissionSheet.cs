@@ -34,6 +34,9 @@ namespace Rentetor.ValleLia.Missions
         public MissionObjective MainObjective => _mainObjective;
         public List<MissionObjective> SecondaryObjectives => _secondaryObjectives;
 
+        public bool HasObjectiveOfType(MissionObjectiveType type) =>
+            _mainObjective.Safe()?.ObjectiveType == type || _secondaryObjectives.Exists(o => o != null && o.ObjectiveType == type);
+
         /// <summary>The XP each unit gains when the mission is won.</summary>
         public int Xp => _xp;
 

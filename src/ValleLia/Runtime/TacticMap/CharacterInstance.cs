@@ -19,6 +19,7 @@ namespace Rentetor.ValleLia.TacticMap
     {
         private readonly List<WeaponInstance> _weapons = new List<WeaponInstance>();
         private readonly Modifiers _modifiers = new Modifiers();
+        private readonly List<Status> _statuses = new List<Status>();
         private Characteristic _health;
         private bool _enemy;
 
@@ -54,6 +55,41 @@ namespace Rentetor.ValleLia.TacticMap
 
         /// <summary>Whether the unit fights on the enemy side.</summary>
         public bool IsEnemy() => _enemy;
+
+        public bool IsPlayer() => !_enemy;
+
+        /// <summary>The unit rises as <paramref name="sheet"/> (a boss's next phase), at full HP.</summary>
+        public void SetNextPhase(CharacterSheet sheet)
+        {
+            Sheet = sheet;
+            HP = MaxHP;
+            Alive = true;
+        }
+
+        /// <summary>Its id on the map: its character's.</summary>
+        public string UniqueId => ToString();
+
+        /// <summary>Adds <paramref name="delta"/> HP (within 0 and its max HP); at 0 it falls. True when its HP changed.</summary>
+        public bool ChangeHP(int delta)
+        {
+            int hp = HP;
+            HP = Mathf.Clamp(HP + delta, 0, MaxHP);
+            if (HP == 0) Alive = false;
+            return HP != hp;
+        }
+
+        public bool TryGetWeaponOnSlot(string slot, out WeaponInstance weapon) => _weapons.TryFind(w => w.SlotId == slot, out weapon);
+
+        /// <summary>Puts <paramref name="status"/> on the unit, or takes it off.</summary>
+        public void SetStatus(Status status, bool applied)
+        {
+            _statuses.Remove(status);
+            if (applied) _statuses.Add(status);
+        }
+
+        public int CountStatuses() => _statuses.Count;
+
+        public PoolableList<Status> PoolStatuses(out List<Status> statuses) => PoolableList<Status>.Pool(_statuses, out statuses);
 
         public PoolableList<WeaponInstance> PoolWeapons(EWeaponInstanceFilter filter, out List<WeaponInstance> weapons)
         {

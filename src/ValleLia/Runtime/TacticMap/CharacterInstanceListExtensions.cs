@@ -1,3 +1,4 @@
+using Rentetor.Tools;
 using System.Collections.Generic;
 using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.Pathfinding;
@@ -11,6 +12,10 @@ namespace Rentetor.ValleLia.TacticMap
             unit = units.Find(u => u != null && u.Sheet == sheet);
             return unit != null;
         }
+
+        /// <summary>The units whose sheet is among <paramref name="sheets"/>.</summary>
+        public static PoolableList<CharacterInstance> PoolPlayersWithSheets(this List<CharacterInstance> units, List<CharacterSheet> sheets, ref List<CharacterInstance> found) =>
+            PoolableList<CharacterInstance>.Pool(units.FindAll(u => u != null && sheets.Contains(u.Sheet)), out found);
 
         /// <summary>The nodes the units stand on.</summary>
         public static void FillNodes(this List<CharacterInstance> units, List<Node> nodes)

@@ -1,14 +1,7 @@
-using System.Collections;
-
 namespace Rentetor.ValleLia.TacticMap
 {
-    /// <summary>A step the tactic map runs after a special action is used; it may hand back a routine to run before the flow goes on.</summary>
-    public abstract class SpecialActionPostProcessor : RentetorScriptableObject
+    /// <summary>A step the tactic map runs after a special action is used.</summary>
+    public abstract class SpecialActionPostProcessor : ContextPostProcessor<SAContext>
     {
-        /// <summary>True when there is a routine to run, given in <paramref name="postProcess"/>.</summary>
-        protected abstract bool PostProcess(SAContext context, out IEnumerator postProcess);
-
-        /// <summary>Runs the step for <paramref name="context"/>: true when it hands back a routine to run.</summary>
-        public bool GetPostProcess(SAContext context, out IEnumerator postProcess) => PostProcess(context, out postProcess);
     }
 }

@@ -154,6 +154,21 @@ namespace Rentetor.ValleLia.TacticMap
 
         public bool HasBoss() => GetComponentInChildren<BossInstance>() != null;
 
+        public bool HasBoss(BossSheet sheet) => TryGetBoss(out BossInstance boss) && boss.Sheet == sheet;
+
+        public bool TryGetBoss(out BossInstance boss) => (boss = GetComponentInChildren<BossInstance>()) != null;
+
+        /// <summary>The boss of the map when it is one of <paramref name="sheets"/> (kept in <paramref name="boss"/>).</summary>
+        public bool TryGetBossFromSheets(List<BossSheet> sheets, ref BossInstance boss) => TryGetBoss(out boss) && sheets.Contains(boss.Sheet);
+
+        /// <summary>The player's units standing on the map.</summary>
+        public PoolableList<CharacterInstance> PoolPlayersAlive(out List<CharacterInstance> units) =>
+            PoolableList<CharacterInstance>.Pool(Array.FindAll(GetComponentsInChildren<CharacterInstance>(), u => u.IsPlayer() && u.Alive), out units);
+
+        public int CountPropModules<T>() where T : Component => GetComponentsInChildren<T>(true).Length;
+
+        public bool TryFindVehicleOnNode(Node node, out VehicleInstance vehicle) => (vehicle = GetVehicle(node)) != null;
+
         public int CountPrisoners(PrisonerSheet sheet)
         {
             int count = 0;

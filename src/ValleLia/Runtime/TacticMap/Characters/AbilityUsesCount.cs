@@ -15,7 +15,9 @@ namespace Rentetor.ValleLia.TacticMap.Characters
         [Tooltip("The abilities that give the strategic assets: an asset is saved by its ability's id")]
         [SerializeField] private AbilitySpecialActionsTable _specialActions;
 
+        [SerializeField] private Flow.TacticMapFlowManager _flow;
         private readonly List<SpecialActionProxy> _usedAssets = new List<SpecialActionProxy>();
+        private readonly List<(string unit, Ability ability, SpecialActionProxy action, int turn)> _uses = new List<(string, Ability, SpecialActionProxy, int)>();
         [NonSerialized] private Action _onUpdate;
 
         /// <summary>One entry per use.</summary>
@@ -30,6 +32,14 @@ namespace Rentetor.ValleLia.TacticMap.Characters
             }
         }
 
+        /// <summary>Counts a use of <paramref name="ability"/> (through its special action, if any) by <paramref name="unit"/> this turn.</summary>
+        public void UseAbility(CharacterInstance unit, Ability ability, SpecialActionProxy action) => _uses.Add((unit.UniqueId, ability, action, _flow.Turns));
+
+        public int UsesThisTurn(CharacterInstance unit, Ability ability) => _uses.FindAll(u => u.unit == unit.UniqueId && u.ability == ability && u.turn == _flow.Turns).Count;
+
+        public int SpecialActionsUsesThisTurn(CharacterInstance unit, List<SpecialActionProxy> actions) =>
+            _uses.FindAll(u => u.unit == unit.UniqueId && u.action != null && actions.Contains(u.action) && u.turn == _flow.Turns).Count;
+
         public void RegisterUpdateCallback(Action callback, bool toggle)
         {
             if (toggle) _onUpdate += callback;
@@ -41,7 +51,11 @@ namespace Rentetor.ValleLia.TacticMap.Characters
             return _usedAssets.FindAll(a => a == asset).Count;
         }
 
-        public void Clear() => _usedAssets.Clear();
+        public void Clear()
+        {
+            _usedAssets.Clear();
+            _uses.Clear();
+        }
 
         public void ClearStrategicAssets() => _usedAssets.Clear();
 

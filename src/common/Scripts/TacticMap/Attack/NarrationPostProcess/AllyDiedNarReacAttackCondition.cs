@@ -2,7 +2,6 @@ using System.Linq;
 using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.TacticMap.Narration;
 using Rentetor.Tools;
-using Rentetor.Tools.Pooling;
 using UnityEngine;
 
 namespace Rentetor.ValleLia.TacticMap.Attack

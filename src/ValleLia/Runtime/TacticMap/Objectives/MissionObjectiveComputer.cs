@@ -1,0 +1,22 @@
+using Rentetor.ValleLia.Missions;
+using Rentetor.ValleLia.TacticMap.Flow;
+
+namespace Rentetor.ValleLia.TacticMap.Objectives
+{
+    /// <summary>Decides the status of the objectives of its kind as the mission goes, the entity they point at and their text.</summary>
+    public abstract class MissionObjectiveComputer : RentetorScriptableObject
+    {
+        /// <summary>The status of <paramref name="objective"/>, when this computer decides it.</summary>
+        public bool Evaluate(MissionObjective objective, out EObjectiveStatus status) => TryEvaluate(objective, out status);
+
+        protected abstract bool TryEvaluate(MissionObjective objective, out EObjectiveStatus status);
+
+        public virtual bool TryGetObjectiveEntity(MissionObjective objective, out SEntity entity)
+        {
+            entity = default;
+            return false;
+        }
+
+        public abstract bool TryFormat(MissionObjective objective, ObjectivesFormattingContext context, out string formattedText);
+    }
+}
