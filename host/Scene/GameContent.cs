@@ -39,7 +39,7 @@ namespace PlayerRun.Host
             Slots.Get<List<WeaponSlotsConstraints.Slot>>("_slots").AddRange(new[]
             {
                 new WeaponSlotsConstraints.Slot { slotId = "Primary", systems = { pistol } },
-                new WeaponSlotsConstraints.Slot { slotId = "Secondary", systems = { heavy } },
+                new WeaponSlotsConstraints.Slot { slotId = "special", systems = { heavy } },
             });
             WeaponSheet handgun = Weapon("Handgun", pistol, 0, 0), hmg = Weapon("Heavy Machine Gun", heavy, 200, 1),
                 rockets = Weapon("Rocket Launcher", heavy, 30, 1), shotgun = Weapon("Shotgun", heavy, 20, 1);
@@ -94,6 +94,7 @@ namespace PlayerRun.Host
             EndRun(assets);
             Narration(assets);
             Audio(assets);
+            Combat(assets);
         }
 
         private WeaponSheet Weapon(string name, WeaponSystem system, int maxAmmo, int ammoPerAttack)

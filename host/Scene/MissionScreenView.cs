@@ -7,6 +7,7 @@ using Rentetor.ValleLia.TacticMap;
 using Rentetor.ValleLia.TacticMap.Flow;
 using Rentetor.ValleLia.TacticMap.Inspector;
 using Rentetor.ValleLia.TacticMap.Objectives;
+using Rentetor.ValleLia.TacticMap.Props;
 using Rentetor.ValleLia.TacticMap.UI;
 using TMPro;
 using UnityEngine;
@@ -30,6 +31,7 @@ namespace PlayerRun.Host
         [SerializeField] private ObjectiveFormatter _formatter;
         [SerializeField] private TacticMapFlowManager _flow;
         [SerializeField] private CharacterParty _units;
+        [SerializeField] private CharacterParty _enemies;
 
         private readonly List<TMP_Text> _lines = new List<TMP_Text>();
         private readonly Dictionary<CharacterInstance, GameObject> _unitViews = new Dictionary<CharacterInstance, GameObject>();
@@ -61,10 +63,14 @@ namespace PlayerRun.Host
             if (_playing)
             {
                 lines.Add("Secondary objective: " + Objective(_secondaryObjective.Object));
+                if (_objectives.MainStatus != EObjectiveStatus.None) lines.Add("Objective status: " + _objectives.MainStatus);
                 lines.Add("Turn " + _flow.Turns);
                 foreach (PrisonerInstance prisoner in _flow.TacticMap.GetComponentsInChildren<PrisonerInstance>())
                     lines.Add($"{prisoner.name} {(prisoner.Rescued ? "rescued" : "held")} at {prisoner.CurrentNode}");
                 foreach ((CharacterInstance unit, string text) in CharacterFeedback.Shown) lines.Add($"{unit}: {text}");
+                foreach (CharacterInstance enemy in _enemies.AllInstances)
+                    lines.Add($"{enemy}{(enemy.GetComponent<BossInstance>() != null ? " (boss)" : "")}: HP {enemy.HP}/{enemy.MaxHP}" + (enemy.Alive ? "" : " (down)"));
+                foreach (DestructibleProp prop in _flow.TacticMap.GetComponentsInChildren<DestructibleProp>()) lines.Add($"{prop.name}: HP {prop.CurrentHP}/{prop.MaxHP}");
             }
             Show(lines);
             if (_playing) ShowUnits();

@@ -159,7 +159,7 @@ namespace PlayerRun.Host
         {
             CharacterName(Node("Name", sheet));
             var layout = Node("Weapons", sheet).Add<WeaponSlotLayout>();
-            foreach (string id in new[] { "Primary", "Secondary" })
+            foreach (string id in new[] { "Primary", "special" })
                 layout.Get<List<WeaponSlotLayout.WeaponSlotRoot>>("_roots").Add(new WeaponSlotLayout.WeaponSlotRoot { key = id, value = layout.transform });
             layout.gameObject.Add<CharacterSheetWeaponsView>().Set("_layout", layout).Pooled("_pooler", slot, layout.transform);
         }

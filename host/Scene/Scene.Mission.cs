@@ -58,7 +58,8 @@ namespace PlayerRun.Host
                 .Set("_enemyParty", a.EnemyUnits).Set("_random", a.MapRandom)
                 .Set("_startPostProcessors", new List<FlowPostProcessor> { Shared<BombingsFlowPostProcessor>(), save })
                 .Set("_resumePostProcessors", new List<FlowPostProcessor> { Shared<RestoreBombingsEffectFlowPostProcessor>() })
-                .Set("_turnEndPostProcessors", new List<FlowPostProcessor> { save })
+                .Set("_turnEndPostProcessors", new List<FlowPostProcessor> { save, Shared<CharacterNarrationReactionTurnEndFlowPostProcessor>(),
+                    Shared<Rentetor.ValleLia.PlayerRun.Narration.EvaluateDialogConditionsTransition>() })
                 .Set("_endPostProcessors", new List<FlowPostProcessor> { Shared<ProgressMissionEndFlowPostProcessor>(), Shared<SaveDifficultyStatsPostProcessor>() });
             Shared<CharacterInstanceFactory>().Set("_enemyParty", a.EnemyUnits).Set("_health", c.Health).Set("_characters", a.Characters).Set("_enemies", c.Enemies);
             var unload = Transition<UnloadTacticMapDependenciesTransition>("UnloadTacticMapDependencies").Set("_characterList", a.Characters);
@@ -88,13 +89,13 @@ namespace PlayerRun.Host
                 .Set("_detailsText", Node("AlertDetails", alert.transform).Add<RentetorText>());
             var biome = Transition<SetMissionBiomeTransition>("SetMissionBiome").Set("_desertTown", c.DesertWay).Set("_desertRuins", c.DesertWay)
                 .Set("_jungle", c.JungleWay).Set("_city", c.FinalWay);
-            Activator<LButtonStateActivator>(Button("Start", p), mission, new TransitionView[] { biome, initParty, Transition<PrepareTacticMap>("PrepareTacticMap"),
+            Activator<LButtonStateActivator>(Button("Start", p), mission, new TransitionView[] { biome, initParty, Transition<PrepareTacticMap>("PrepareTacticMap"), BuildCombat(mission),
                 Transition<PlayAudioTransition>("MissionAudio").Set("_music", Shared<MissionMusicProvider>()).Set("_ambiance", Shared<MissionAmbianceProvider>()) });
 
             // 9, 30. The mission: its summary, its units; the tester's tactic-map menu; a rescue as the tactic map runs it.
             Transform t = mission.transform;
             Text("Title", t, "Mission");
-            Summary(t).Set("_playing", true);
+            Summary(t).Set("_playing", true).Set("_enemies", a.EnemyUnits);
             Coins(t);
             Node("TacticMapAdmin", t).Add<PlayerRunTacticMapAdminInterface>().Set("_strategicAssets", c.AllStrategicAssets.GetValue.ToList());
             Text("AssetsTitle", t, "Strategic assets:");

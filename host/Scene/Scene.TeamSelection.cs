@@ -107,7 +107,7 @@ namespace PlayerRun.Host
                 .Set("_text", c.KitTexts).Set("_character", panel).Set("_target", kitText);
             var layout = Node("Weapons", k).Add<WeaponSlotLayout>();
             var roots = layout.Get<List<WeaponSlotLayout.WeaponSlotRoot>>("_roots");
-            foreach (string slot in new[] { "Primary", "Secondary" })
+            foreach (string slot in new[] { "Primary", "special" })
                 roots.Add(new WeaponSlotLayout.WeaponSlotRoot { key = slot, value = Node(slot, layout.transform).transform });
             layout.gameObject.Add<WeaponsStartKitsView>().Set("_maxAmmo", c.MaxAmmo).Set("_slotConstraint", c.Slots).Set("_character", shown)
                 .Set("_slotLayout", layout).Pooled("_pooler", WeaponView(), layout.transform);

@@ -68,7 +68,7 @@ namespace PlayerRun.Tests
             Session player = ToModReward(() =>
             {
                 foreach ((string slot, string mod) in new[] { ("Primary", "Extended Mag II"), ("Primary", "Light Trigger"),
-                             ("Secondary", "Extended Mag II"), ("Secondary", "Hollow Points II") })
+                             ("special", "Extended Mag II"), ("special", "Hollow Points II") })
                     Party.AddWeaponMod(Party.GetCharacter(0), slot, Mod(mod));
             });
             Assert.Equal(0, Shared<ArsenalModRewardList>().Count);
@@ -77,7 +77,7 @@ namespace PlayerRun.Tests
             player.Do("press Refuse");
             player.AssertState("Radio");
             Assert.Equal(coins + 15, Shared<Purse>().Coins);
-            Assert.Equal(4, Party.GetWeaponData(0, "Primary").mods.Concat(Party.GetWeaponData(0, "Secondary").mods).Count());
+            Assert.Equal(4, Party.GetWeaponData(0, "Primary").mods.Concat(Party.GetWeaponData(0, "special").mods).Count());
         }
 
         [Fact]
@@ -86,10 +86,10 @@ namespace PlayerRun.Tests
             MissionTests.ToMap();
             CharacterSheet marco = Party.GetCharacter(0);
             Assert.DoesNotContain(ManyOffers(), o => o.slot == "Primary" && o.mod.StartsWith("Hollow Points"));
-            Assert.Contains(ManyOffers(), o => o.slot == "Secondary" && o.mod == "Hollow Points I");
+            Assert.Contains(ManyOffers(), o => o.slot == "special" && o.mod == "Hollow Points I");
 
-            Party.AddWeaponMod(marco, "Secondary", Mod("Extended Mag II"));
-            Assert.DoesNotContain(ManyOffers(), o => o.slot == "Secondary" && o.mod.StartsWith("Extended Mag"));
+            Party.AddWeaponMod(marco, "special", Mod("Extended Mag II"));
+            Assert.DoesNotContain(ManyOffers(), o => o.slot == "special" && o.mod.StartsWith("Extended Mag"));
 
             Party.AddWeaponMod(marco, "Primary", Mod("Extended Mag I"));
             Party.AddWeaponMod(marco, "Primary", Mod("Light Trigger"));

@@ -51,7 +51,7 @@ namespace PlayerRun.Tests
             Assert.Equal("button Validate can't be pressed now\n", player.Do("press Validate"));
             player.Do($"pick Weapons {fitting} Take", "press Validate", "press Refuse");
             player.AssertState("StrategicMap");
-            string slot = fitting == 0 ? "Primary" : "Secondary", former = fitting == 0 ? "Handgun" : "Heavy Machine Gun";
+            string slot = fitting == 0 ? "Primary" : "special", former = fitting == 0 ? "Handgun" : "Heavy Machine Gun";
             Assert.Equal(weapon.name, Party.GetWeaponId(0, slot));
             Assert.Equal(weapon.GetValue(player.Host.Scene.Content.MaxAmmo), Party.GetWeaponData(0, slot).ammo);
             Assert.Contains($"\"id\":\"{weapon.name}\"", Save(player, "PlayerParty"));
@@ -67,7 +67,7 @@ namespace PlayerRun.Tests
             player.AssertState("AmmoReward");
             player.Do("pick Party 1", "press Validate");
             player.AssertState("StrategicMap");
-            Assert.Equal((0, 1), (Party.GetWeaponData(0, "Secondary").magazines, Party.GetWeaponData(1, "Secondary").magazines));
+            Assert.Equal((0, 1), (Party.GetWeaponData(0, "special").magazines, Party.GetWeaponData(1, "special").magazines));
         }
 
         [Fact]
@@ -76,7 +76,7 @@ namespace PlayerRun.Tests
             Session player = MissionTests.ToMap();
             MissionTests.Play(player, "Oasis Raid");
             player.AssertState("StrategicMap");
-            Assert.Equal(1, Party.GetWeaponData(0, "Secondary").magazines);
+            Assert.Equal(1, Party.GetWeaponData(0, "special").magazines);
         }
 
         [Fact]

@@ -58,8 +58,8 @@ namespace PlayerRun.Tests
             Assert.Contains("Driver:\n  Marco\n", player.Screen); // the leader
             PartySaveData party = player.Host.Scene.Assets.Party;
             Assert.Equal(new[] { "Marco", "Eri" }, new[] { party.GetCharacter(0).name, party.GetCharacter(1).name });
-            Assert.Equal(45, party.GetWeaponData(0, "Secondary").ammo); // 30 rockets, +50% from the kit's ammo pack
-            Assert.Equal(20, party.GetWeaponData(1, "Secondary").ammo);
+            Assert.Equal(45, party.GetWeaponData(0, "special").ammo); // 30 rockets, +50% from the kit's ammo pack
+            Assert.Equal(20, party.GetWeaponData(1, "special").ammo);
             Assert.Equal(new[] { "Grenade", "Ammo Pack", "Thick Armor" }, Abilities(party, 0)); // the kit's, then Normal's
 
             player.Do("press Back");
@@ -90,7 +90,7 @@ namespace PlayerRun.Tests
             PartySaveData party = player.Host.Scene.Assets.Party;
             Assert.Equal(new[] { "Grenade" }, Abilities(party, 0)); // Hard gives nothing
             var enemies = Wiring.Shared<UnlockedEnemiesContext>();
-            Assert.Equal(new[] { "Rebel Soldier", "Mars People" }, enemies.GetValue.Select(e => e.name));
+            Assert.Equal(new[] { "Rebel Soldier", "Mars People" }, enemies.GetValue.Where(e => e is not BossSheet).Select(e => e.name));
 
             Wiring.Shared<MacroData>().AddEnemyKills("Rebel Soldier", 10);
             player.Do("press Back", "press Continue");

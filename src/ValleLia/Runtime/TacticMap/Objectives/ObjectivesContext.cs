@@ -15,6 +15,8 @@ namespace Rentetor.ValleLia.TacticMap.Objectives
     {
         [SerializeField] private MissionRewardReference _mainReward;
         [SerializeField] private MissionRewardReference _secondaryReward;
+        [Tooltip("What decides the status of the objectives of their kind as the mission goes")]
+        [SerializeField] private List<MissionObjectiveComputer> _computers = new List<MissionObjectiveComputer>();
 
         private MissionObjective _mainObjective;
         private MissionObjective _secondaryObjective;
@@ -40,6 +42,21 @@ namespace Rentetor.ValleLia.TacticMap.Objectives
             _mainStatus = main;
             _secondaryStatus = secondary;
             CallUpdateCallback();
+        }
+
+        /// <summary>The objectives' statuses as their computers decide them now (an objective no computer decides keeps its status).</summary>
+        public void Evaluate()
+        {
+            SetStatuses(Evaluate(_mainObjective, _mainStatus), Evaluate(_secondaryObjective, _secondaryStatus));
+        }
+
+        private EObjectiveStatus Evaluate(MissionObjective objective, EObjectiveStatus current)
+        {
+            foreach (MissionObjectiveComputer computer in _computers)
+            {
+                if (objective != null && computer.Evaluate(objective, out EObjectiveStatus status)) return status;
+            }
+            return current;
         }
 
         public EObjectiveStatus GetStatus(MissionObjective objective)

@@ -1,0 +1,166 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Rentetor.Tools.FSM;
+using Rentetor.ValleLia.Abilities;
+using Rentetor.ValleLia.PlayerRun;
+using Rentetor.ValleLia.PlayerRun.Narration;
+using Rentetor.ValleLia.Pathfinding;
+using Rentetor.ValleLia.TacticMap;
+using Rentetor.ValleLia.TacticMap.Attack;
+using Rentetor.ValleLia.TacticMap.Characters;
+using Rentetor.ValleLia.TacticMap.Flow;
+using Rentetor.ValleLia.TacticMap.Heal;
+using Rentetor.ValleLia.TacticMap.Narration;
+using Rentetor.ValleLia.TacticMap.Objectives;
+using Rentetor.ValleLia.TacticMap.Path;
+using Rentetor.ValleLia.TacticMap.Props;
+using Rentetor.ValleLia.TacticMap.SpecialActions;
+using UnityEngine;
+using static PlayerRun.Host.Wiring;
+
+namespace PlayerRun.Host
+{
+    /// <summary>
+    /// Jobs 28, 29 and job 24's combat conditions: the combat events the tactic map (not in this project) would raise, from
+    /// the host's lines: each is recorded in the game's tactic-map classes, its post-processors run (the units' reactions,
+    /// spoken in a bubble), then the dialog conditions are evaluated; the Jupiter King's next phase when Morden falls.
+    /// </summary>
+    internal partial class Scene
+    {
+        private const int MedicHeal = 3;
+
+        /// <summary>The speech bubble, Margaret's portrait, the enemies' spawn and the boss's next phase on the mission screen.</summary>
+        private TransitionView BuildCombat(StateController mission)
+        {
+            Transform t = mission.transform;
+            GameObject portrait = Text("MargaretPortrait", t, "(Margaret on the radio)").gameObject;
+            portrait.SetActive(false);
+            Shared<CharacterNarrationFactory>().Set("_playerParty", Assets.PlayerUnits).Set("_bubble", Text("Speech", t)).Set("_margaretPortrait", portrait);
+            Shared<CharacterNarrationReactionTurnEndFlowPostProcessor>().Set("_playerParty", Assets.PlayerUnits);
+
+            // Morden falls while a next phase is due: the Jupiter King rises, and the mission goes on.
+            var nextPhase = AddState<ScreenState>("JupiterKingNextPhase").Set("_passThrough", true);
+            Branch(nextPhase, mission);
+            Node("NextPhase", t).Add<JupiterKingNextPhaseActivator>().Set("_target", nextPhase)
+                .Set("_transitions", new List<TransitionView> { Transition<JupiterKingNextPhaseTransition>("JupiterKingNextPhase") })
+                .Set("_conditions", new List<FsmCondition> { Shared<JupiterKingNextPhaseCondition>() });
+            return Transition<SpawnEnemies>("SpawnEnemies").Set("_enemyParty", Assets.EnemyUnits).Set("_enemies", Content.MissionEnemies).Set("_tentMission", Content.MordenMission);
+        }
+
+        private IEnumerable<CharacterInstance> Units => Assets.PlayerUnits.AllInstances.Concat(Assets.EnemyUnits.AllInstances);
+
+        private CharacterInstance FindUnit(string id, ICollection<CharacterInstance> skipped = null) =>
+            Units.FirstOrDefault(u => u.UniqueId == id && u.Alive && (skipped == null || !skipped.Contains(u)));
+
+        /// <summary>Runs the post-processors' routines in turn, then evaluates the dialog conditions.</summary>
+        private IEnumerator AfterAction(IEnumerable<IEnumerator> routines)
+        {
+            foreach (IEnumerator routine in routines)
+            {
+                if (routine != null) yield return routine;
+            }
+            if (Shared<EvaluateDialogConditionsTransition>().GetPostProcess(out IEnumerator evaluate) && evaluate != null) yield return evaluate;
+        }
+
+        private static IEnumerable<IEnumerator> Run<T>(IEnumerable<ContextPostProcessor<T>> postProcessors, T context)
+        {
+            foreach (ContextPostProcessor<T> postProcessor in postProcessors)
+            {
+                if (postProcessor.GetPostProcess(context, out IEnumerator routine)) yield return routine;
+            }
+        }
+
+        /// <summary>`attack UNIT [SLOT] > TARGET DAMAGE[, TARGET [dodges] DAMAGE...][ + PARTNER [SLOT] > ...]`.</summary>
+        public string Attack(string text)
+        {
+            if (!InMission(out string error)) return error;
+            var attacks = new List<(CharacterInstance unit, WeaponInstance weapon, List<(string target, int damage, bool dodged)> targets)>();
+            foreach (string part in text.Split(" + "))
+            {
+                string[] sides = part.Split('>', 2);
+                if (sides.Length != 2) return "an attack reads: attack UNIT [SLOT] > TARGET DAMAGE";
+                string[] words = sides[0].Trim().Split(' ');
+                string attackerId = sides[0].Trim();
+                CharacterInstance attacker = FindUnit(attackerId);
+                WeaponInstance weapon = null;
+                if (attacker == null && words.Length > 1 && (attacker = FindUnit(string.Join(' ', words.SkipLast(1)))) != null
+                    && !attacker.TryGetWeaponOnSlot(words.Last(), out weapon)) return $"{attacker} has no weapon on a slot {words.Last()}";
+                if (attacker == null) return $"no unit {attackerId} standing in the mission";
+                using (attacker.PoolWeapons(EWeaponInstanceFilter.All, out List<WeaponInstance> weapons)) weapon ??= weapons.FirstOrDefault();
+                if (weapon != null && weapon.CurrentAmmo < weapon.GetValueWithModifiers(Content.AmmoPerAttack)) return $"{attacker}'s {weapon.Sheet.name} has no ammo left";
+                var targets = new List<(string, int, bool)>();
+                foreach (string target in sides[1].Split(','))
+                {
+                    string[] parts = target.Trim().Split(' ');
+                    bool dodged = parts.Length > 2 && parts[^2] == "dodges";
+                    string id = string.Join(' ', parts.SkipLast(dodged ? 2 : 1));
+                    if (!int.TryParse(parts.Last(), out int damage) || damage < 0) return $"no damage in \"{target.Trim()}\"";
+                    if (FindUnit(id) == null && Prop(id) == null) return $"no target {id} standing in the mission";
+                    targets.Add((id, damage, dodged));
+                }
+                attacks.Add((attacker, weapon, targets));
+            }
+
+            AttackContext main = null;
+            foreach ((CharacterInstance unit, WeaponInstance weapon, List<(string target, int damage, bool dodged)> targets) in attacks)
+            {
+                if (weapon != null) weapon.CurrentAmmo -= weapon.GetValueWithModifiers(Content.AmmoPerAttack);
+                CharacterInstance first = FindUnit(targets[0].target);
+                Node pivot = first != null ? first.CurrentNode : MissionFlow.TacticMap.GetNode(Prop(targets[0].target));
+                var attack = new AttackContext(MissionFlow.TacticMap, unit, weapon, pivot, false);
+                var hit = new List<CharacterInstance>();
+                foreach ((string id, int damage, bool dodged) in targets)
+                {
+                    CharacterInstance target = FindUnit(id, hit);
+                    hit.Add(target);
+                    attack.Hit(target, target == null ? Prop(id) : null, damage, dodged);
+                }
+                if (main == null) main = attack;
+                else main.ComplementaryAttacks.Add(attack);
+            }
+            Shared<UnitsTrackedData>().RecordAttack(main);
+            Shared<ObjectivesContext>().Evaluate();
+            Flow.StartCoroutine(AfterAction(Run(Content.AttackPostProcessors, main)));
+            return null;
+        }
+
+        private DestructibleProp Prop(string name) => MissionFlow.TacticMap.GetComponentsInChildren<DestructibleProp>().FirstOrDefault(p => p.name == name && p.CurrentHP > 0);
+
+        /// <summary>`special UNIT ABILITY [> TARGET]`: the unit uses one of its abilities (a medic heals its target, or itself).</summary>
+        public string Special(string text)
+        {
+            if (!InMission(out string error)) return error;
+            string[] sides = text.Split('>', 2);
+            string[] words = sides[0].Trim().Split(' ', 2);
+            CharacterInstance user = FindUnit(words[0]), target = sides.Length > 1 ? FindUnit(sides[1].Trim()) : null;
+            if (user == null) return $"no unit {words[0]} standing in the mission";
+            Ability ability = words.Length > 1 ? Shared<AbilitiesTable>().GetAbilityImmediate(words[1]) : null;
+            CharacterMissionConfig config = Enumerable.Range(0, Assets.PlayerUnits.Count).Select(i => Assets.PlayerUnits[i]).FirstOrDefault(c => c.character == user.Sheet);
+            if (ability == null || config == null || !config.abilities.Contains(ability)) return $"{user} has no ability {(words.Length > 1 ? words[1] : "")}";
+            if (sides.Length > 1 && target == null) return $"no unit {sides[1].Trim()} standing in the mission";
+            target ??= user;
+            if (ability.name.StartsWith("Medic")) Shared<HealManager>().Heal(target, MedicHeal);
+            Shared<AbilitySpecialActionsTable>().TryGetValue(ability, out SpecialActionProxy action);
+            Shared<AbilityUsesCount>().UseAbility(user, ability, action);
+            var context = new SAContext { ability = ability, user = user, tacticMap = MissionFlow.TacticMap, targetNode = target.CurrentNode, selectedSpecialAction = action };
+            Flow.StartCoroutine(AfterAction(Run(new SpecialActionPostProcessor[] { Shared<CharacterNarrationReactionSAPostProcessor>() }, context)));
+            return null;
+        }
+
+        /// <summary>`move UNIT X Y`: the unit goes to the tile (X, Y).</summary>
+        public string Move(string unitId, string x, string y)
+        {
+            if (!InMission(out string error)) return error;
+            CharacterInstance unit = FindUnit(unitId);
+            if (unit == null) return $"no unit {unitId} standing in the mission";
+            Node node = int.TryParse(x, out int column) && int.TryParse(y, out int row) ? MissionFlow.TacticMap.GetNodeByCoordinates(new Vector3Int(column, row, 0)) : null;
+            if (node == null) return $"no tile {x} {y} on the map";
+            if (Units.Any(u => u.Alive && u.CurrentNode == node)) return $"the tile {x} {y} is taken";
+            unit.transform.position = node.Position;
+            unit.CurrentNode = node;
+            Flow.StartCoroutine(AfterAction(Run(Content.PathPostProcessors, new PathContext(MissionFlow.TacticMap, unit, node))));
+            return null;
+        }
+    }
+}
