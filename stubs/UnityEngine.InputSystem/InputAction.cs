@@ -18,6 +18,18 @@ namespace UnityEngine.InputSystem
 
         public string name => m_Name;
 
+        /// <summary>Stand-in: actions start enabled; a disabled one is still triggered by the host.</summary>
+        [field: NonSerialized] public bool enabled { get; private set; } = true;
+
+        public void Enable() => enabled = true;
+        public void Disable() => enabled = false;
+
+        /// <summary>Stand-in: the control is held during the frame it is actuated.</summary>
+        public bool IsPressed() => WasPerformedThisFrame();
+
+        /// <summary>Stand-in: no pointer or stick moves here; the control's value is its rest value.</summary>
+        public TValue ReadValue<TValue>() where TValue : struct => default;
+
         /// <summary>Stand-in, called by the host: the control bound to this action is actuated; the action is recorded and performed.</summary>
         /// <summary>True during the frame that processes the input the host gave last (the next frame run after it).</summary>
         public bool WasPerformedThisFrame() => m_PerformedFrame == Time.frameCount;

@@ -1,7 +1,7 @@
 using Rentetor.ValleLia.Missions;
 using Rentetor.Tools;
 using Rentetor.Tools.IMGUI;
-using Elmetra;
+using Seaven;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;

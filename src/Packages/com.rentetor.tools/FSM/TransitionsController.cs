@@ -12,6 +12,7 @@ namespace Rentetor.Tools.FSM
     public class TransitionsController : MonoBehaviour
     {
         [SerializeField] private StateController _initialState;
+        [SerializeField] private FsmPause _pause;
 
         public StateController Current { get; private set; }
 
@@ -30,16 +31,18 @@ namespace Rentetor.Tools.FSM
 
         private void Update()
         {
-            if (!IsTransitionRunning && Current != null)
+            if (!IsTransitionRunning && Current != null && !Paused)
             {
                 Current.UpdateState();
             }
         }
 
+        private bool Paused => _pause != null && _pause.Paused;
+
         /// <summary>Moves the flow to <paramref name="target"/> through <paramref name="transitions"/>; refused while a change runs.</summary>
         public bool Request(StateController target, IList<TransitionView> transitions)
         {
-            if (IsTransitionRunning || target == null) return false;
+            if (IsTransitionRunning || target == null || Paused) return false;
             IsTransitionRunning = true;
             Next = target;
             StartCoroutine(RunTransition(target, new List<TransitionView>(transitions ?? new TransitionView[0])));

@@ -84,7 +84,7 @@ namespace Rentetor.Tools.IMGUI
 
         private void OnGUI()
         {
-            if (!_active) return;
+            if (!_active || DeactivateAdminInterfacesScope.Deactivated) return;
             BeforeOnGUI();
             _windowRect = GUILayout.Window(GetInstanceID(), _windowRect, DrawTool, Title);
         }

@@ -26,6 +26,23 @@ namespace Rentetor.Tools.Inputs
         /// <summary>True during the frame the action is performed.</summary>
         public static bool SafeIsTriggerred(this InputActionValueRef input) => input?.GetValue?.WasPerformedThisFrame() ?? false;
 
+        public static bool SafeIsEnabled(this InputActionValueRef input) => input?.GetValue?.enabled ?? false;
+
+        public static void SafeSetEnabled(this InputActionValueRef input, bool enabled)
+        {
+            if (input?.GetValue == null) return;
+            if (enabled) input.GetValue.Enable();
+            else input.GetValue.Disable();
+        }
+
+        /// <summary>The value of an enabled action's control (false and default for no action, or a disabled one).</summary>
+        public static bool SafeTryReadValue<T>(this InputActionValueRef input, out T value) where T : struct
+        {
+            bool enabled = input.SafeIsEnabled();
+            value = enabled ? input.GetValue.ReadValue<T>() : default;
+            return enabled;
+        }
+
         private static void RegisterPerform(InputAction action, Action<InputAction> callback, bool toggle)
         {
             if (action == null || callback == null) return;

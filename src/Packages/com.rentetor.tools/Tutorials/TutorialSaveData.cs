@@ -17,6 +17,13 @@ namespace Rentetor.Tools.Tutorials
         [NonSerialized] private Data _data;
         private Data SaveData => _data ??= new Data();
 
+        public bool IsShown(Tutorial tutorial) => SaveData.shown.Contains(tutorial.UniqueId);
+
+        public void SetShown(Tutorial tutorial)
+        {
+            if (!IsShown(tutorial)) SaveData.shown.Add(tutorial.UniqueId);
+        }
+
         public void Clear() => _data = new Data();
         public string Serialize() => JsonUtility.ToJson(SaveData);
         public void Deserialize(string json) => _data = JsonUtility.FromJson<Data>(json) ?? new Data();

@@ -1,4 +1,3 @@
-using Rentetor.ValleLia.TacticMap.Narration;
 using Rentetor.Tools;
 using Rentetor.Tools.Generic;
 using Rentetor.Tools.Localization;

@@ -16,7 +16,7 @@ namespace Rentetor.ValleLia.TacticMap
     /// grid and maybe a prisoner), the enemies' spawn parameters, and the entities (units, vehicles, props, prisoners,
     /// mines, boss) placed under it.
     /// </summary>
-    public class TacticMapGraph : MonoBehaviour
+    public partial class TacticMapGraph : MonoBehaviour
     {
         [Serializable]
         public struct RoomSeedsData

@@ -2,7 +2,6 @@ using Rentetor.ValleLia.Abilities;
 using Rentetor.Tools;
 using Rentetor.Tools.GUI;
 using Rentetor.Tools.Tables.Generic;
-using Rentetor.Tools.Values;
 using Rentetor.Tools.ValueTarget;
 using UnityEngine;
 using UnityEngine.UI;

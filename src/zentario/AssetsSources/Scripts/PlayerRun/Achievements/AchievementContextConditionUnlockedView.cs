@@ -1,5 +1,4 @@
 using Rentetor.Tools.Tables.Generic;
-using Rentetor.Tools.Values;
 using Rentetor.Tools.ValueTarget;
 
 namespace Rentetor.ValleLia.PlayerRun.Achievements

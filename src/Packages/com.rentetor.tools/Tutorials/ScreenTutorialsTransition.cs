@@ -1,0 +1,31 @@
+using System.Collections;
+using System.Collections.Generic;
+using Rentetor.Tools.FSM;
+using UnityEngine;
+
+namespace Rentetor.Tools.Tutorials
+{
+    /// <summary>
+    /// A screen's tutorials, evaluated as it opens: each one not shown yet whose conditions hold is recorded as shown in
+    /// the profile's tutorials and its popup shown, one after the other.
+    /// </summary>
+    public class ScreenTutorialsTransition : TransitionView
+    {
+        [SerializeField] private List<Tutorial> _tutorials = new List<Tutorial>();
+        [SerializeField] private TutorialSaveData _save;
+        [SerializeField] private TutorialFactory _factory;
+        [SerializeField] private TutorialReference _current;
+
+        protected override IEnumerator GetRun()
+        {
+            foreach (Tutorial tutorial in _tutorials)
+            {
+                if (tutorial == null || _save.IsShown(tutorial) || !tutorial.ConditionsHold()) continue;
+                _save.SetShown(tutorial);
+                _current.SafeSetObject(tutorial);
+                yield return _factory.PopupRoutine(tutorial.Popup);
+                _current.SafePopObject();
+            }
+        }
+    }
+}
