@@ -183,6 +183,8 @@ namespace PlayerRun.Host
             AudioPlayer audio = Wiring.Shared<AudioPlayer>();
             if (audio.Music != _music) screen.Append("  music: ").Append((_music = audio.Music)?.name ?? "(none)").Append('\n');
             if (audio.Ambiance != _ambiance) screen.Append("  ambiance: ").Append((_ambiance = audio.Ambiance)?.name ?? "(none)").Append('\n');
+            foreach (string achievement in Scene.ShownAchievements) screen.Append("  achievement popup: ").Append(achievement).Append('\n');
+            Scene.ShownAchievements.Clear();
             foreach (Component element in Scene.Root.GetComponentsInChildren<Component>(false))
             {
                 switch (element)

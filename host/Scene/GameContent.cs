@@ -94,6 +94,8 @@ namespace PlayerRun.Host
             EndRun(assets);
             Narration(assets);
             Audio(assets);
+            Achievements(assets);
+            Tutorials(assets);
         }
 
         private WeaponSheet Weapon(string name, WeaponSystem system, int maxAmmo, int ammoPerAttack)

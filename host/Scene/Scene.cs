@@ -31,6 +31,7 @@ namespace PlayerRun.Host
             scene.Root = Node("Game", null, false);
             scene.Flow = scene.Root.Add<TransitionsController>();
             scene.BuildFrontEnd();
+            scene.BuildAchievements();
             foreach (ScriptableObject asset in new List<ScriptableObject>(AllAssets())) WireAssets(asset);
             foreach (GameObject root in scene._prefabs.Append(scene.Root))
                 foreach (MonoBehaviour behaviour in root.GetComponentsInChildren<MonoBehaviour>(true)) WireAssets(behaviour);

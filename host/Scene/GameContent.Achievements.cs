@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+using System.Linq;
+using Rentetor.Tools.FSM;
+using Rentetor.Tools.Localization;
+using Rentetor.ValleLia.Characters;
+using Rentetor.ValleLia.PlayerRun;
+using Rentetor.ValleLia.PlayerRun.Achievements;
+using Rentetor.ValleLia.PlayerRun.Narration;
+using Rentetor.ValleLia.Weapons;
+using Seaven;
+using static PlayerRun.Host.Wiring;
+
+namespace PlayerRun.Host
+{
+    /// <summary>
+    /// Job 31: the achievements' names and descriptions; "Marco's Victory" (a run won with Marco, with its achievement)
+    /// unlocks Tarma's Tank Buster kit; Fio's unlock and Tarma's "Town cleared" are listed with theirs.
+    /// </summary>
+    internal partial class GameContent
+    {
+        public NarrationConditionTextTable AchievementNames, AchievementDescriptions;
+
+        private void Achievements(GameAssets assets)
+        {
+            CharacterSheet marco = assets.Characters.GetValue[0];
+            var victory = Shared<VictoryEndRunCondition>();
+            var marcoVictory = Asset<CharacterEndRunCondition>("Marco's Victory").Set("_achievementData", Asset<SeavenAchievement>("MARCO_VICTORY"))
+                .Set("_endRunCondition", (FsmCondition)victory).Set("_victoryCondition", (FsmCondition)victory).Set("_sheets", new List<CharacterSheet> { marco });
+            Shared<SavableDialogConditionsTable>().Get<List<SavableDialogCondition>>("_conditions").Add(marcoVictory);
+            // Tarma's Tank Buster kit is unlocked by it (it has no other price).
+            CharacterSheet tarma = assets.Characters.GetValue[2];
+            CharacterStartingConfiguration tarmaKits = Shared<CharacterStartingConfigurationsTable>().Get<List<CharacterStartingConfiguration>>("_entries")
+                .First(c => c.character == tarma);
+            (StartingKit kit, string text) tankBuster = Kit("Tank Buster", "Rockets for the rebels' tanks", tarmaKits.kits[0].weapons.Take(1)
+                .Append(Shared<WeaponsTable>().Get<List<WeaponSheet>>("_weapons").First(w => w.name == "Rocket Launcher")).ToArray(), tarmaKits.kits[0].abilities.ToArray());
+            tarmaKits.kits.Add(tankBuster.kit);
+            var args = new object[] { tarma, null };
+            KitTexts.Get("_entries").GetType().GetMethod("TryGetValue").Invoke(KitTexts.Get("_entries"), args);
+            ((List<LocalizedStringHandler>)args[1]).Add(new LocalizedStringHandler("Kits", tankBuster.text));
+            KitPrice(tarma, 1, new CharacterMacroPrice { Condition = marcoVictory });
+
+            var names = AchievementNames = Asset<NarrationConditionTextTable>("AchievementNames");
+            var descriptions = AchievementDescriptions = Asset<NarrationConditionTextTable>("AchievementDescriptions");
+            Shared<DisplayAchievement>().Set("_displayName", names).Set("_description", descriptions);
+            void Named(string condition, string name, string description)
+            {
+                SavableDialogCondition sheet = AllAssets().OfType<SavableDialogCondition>().First(c => c.name == condition);
+                AddEntry(names, "_entries", sheet, new LocalizedStringHandler("Achievements", name));
+                AddEntry(descriptions, "_entries", sheet, new LocalizedStringHandler("Achievements", description));
+            }
+            Named("Marco's Victory", "Marco's Victory", "Win a run with Marco");
+            Named("FioUnlock", "Comrades in Arms", "Start a run with Marco and Eri");
+            Named("Town cleared", "Town Cleared", "Beat the boss of the Desert Town");
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace PlayerRun.Host
+{
+    internal partial class GameContent
+    {
+        private void Tutorials(GameAssets assets)
+        {
+        }
+    }
+}
