@@ -32,6 +32,7 @@ namespace PlayerRun.Host
             scene.Flow = scene.Root.Add<TransitionsController>();
             scene.BuildFrontEnd();
             scene.BuildAchievements();
+            scene.BuildTutorials();
             foreach (ScriptableObject asset in new List<ScriptableObject>(AllAssets())) WireAssets(asset);
             foreach (GameObject root in scene._prefabs.Append(scene.Root))
                 foreach (MonoBehaviour behaviour in root.GetComponentsInChildren<MonoBehaviour>(true)) WireAssets(behaviour);

@@ -4,7 +4,7 @@ using Values;
 
 namespace Rentetor.Tools.Tutorials
 {
-    /// <summary>Opens tutorial popups over the screen (under the popups' root) and waits until the player closes them.</summary>
+    /// <summary>Opens tutorial popups over the screen (under the popups' root), where they stay until the player closes them.</summary>
     [CreateAssetMenu(fileName = "TutorialFactory", menuName = "Rentetor/Tutorials/TutorialFactory")]
     public class TutorialFactory : RentetorScriptableObject
     {
@@ -16,8 +16,7 @@ namespace Rentetor.Tools.Tutorials
             if (popup == null || _prefab == null) yield break;
             TutorialPopup view = Instantiate(_prefab, _root != null ? _root.GetValue : null);
             view.Show(popup);
-            while (view.IsOpen) yield return null;
-            Destroy(view.gameObject);
+            yield return null;
         }
     }
 }

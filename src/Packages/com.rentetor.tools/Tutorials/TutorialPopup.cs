@@ -4,14 +4,12 @@ using UnityEngine.UI;
 
 namespace Rentetor.Tools.Tutorials
 {
-    /// <summary>A tutorial popup on screen: its title and text, open until its close button is pressed.</summary>
+    /// <summary>A tutorial popup on screen: its title and text, until its close button is pressed.</summary>
     public class TutorialPopup : MonoBehaviour
     {
         [SerializeField] private TMP_Text _title;
         [SerializeField] private TMP_Text _text;
         [SerializeField] private Button _close;
-
-        public bool IsOpen { get; private set; }
 
         private void Awake() => _close.onClick.AddListener(Close);
 
@@ -19,14 +17,9 @@ namespace Rentetor.Tools.Tutorials
         {
             _title.SafeSetText(popup.Title);
             _text.SafeSetText(popup.Text);
-            IsOpen = true;
             gameObject.SetActive(true);
         }
 
-        private void Close()
-        {
-            IsOpen = false;
-            gameObject.SetActive(false);
-        }
+        private void Close() => Destroy(gameObject);
     }
 }

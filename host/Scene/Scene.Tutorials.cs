@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using System.Linq;
+using Rentetor.Tools.FSM;
+using Rentetor.Tools.Tutorials;
+using Rentetor.ValleLia.Characters;
+using Rentetor.ValleLia.PlayerRun;
+using UnityEngine;
+using UnityEngine.UI;
+using Values;
+using static PlayerRun.Host.Wiring;
+
+namespace PlayerRun.Host
+{
+    /// <summary>
+    /// Job 32: tutorial popups over the screen (`press Close`): a mission won shows its tutorials not shown yet (recorded in
+    /// the profile's Tutorials.json, saved with the victory); a run's start shows its leader's popup, when it has one.
+    /// </summary>
+    internal partial class Scene
+    {
+        private void BuildTutorials()
+        {
+            GameObject popup = Prefab("TutorialPopup");
+            popup.Add<TutorialPopup>().Set("_title", Text("TutorialTitle", popup.transform)).Set("_text", Text("TutorialText", popup.transform))
+                .Set("_close", Node("Close", popup.transform).Add<Button>());
+            var root = Asset<TransformValue>("PopupsRoot").Set("_value", Node("Popups", Root.transform).transform);
+            Shared<TutorialFactory>().Set("_prefab", popup.GetComponent<TutorialPopup>()).Set("_root", root);
+
+            // A mission won: its tutorials, before the victory's save.
+            var skip = Root.GetComponentsInChildren<PublicStateActivator>(true).First(a => a.name == "SkipMission").Get<List<TransitionView>>("_transitions");
+            skip.Insert(skip.FindIndex(t => t is SaveTransition), Transition<ScreenTutorialsTransition>("MissionWonTutorials")
+                .Set("_tutorials", new List<Tutorial> { Content.FirstVictory }));
+
+            // A run's start: its leader's popup.
+            var start = Child(Root.transform, "TeamSelection/Start").GetComponent<LButtonStateActivator>().Get<List<TransitionView>>("_transitions");
+            start.Add(Transition<PostProcessTransition>("LeaderPopup").Set("_postProcessors", new List<FlowPostProcessor> { Shared<CharacterTutorialPopupFlow>()
+                .Set("_character", AllAssets().OfType<CharacterReference>().First(r => r.name == "TeamLeader")) }));
+        }
+    }
+}
