@@ -178,7 +178,7 @@ namespace PlayerRun.Host
         public string Screen()
         {
             var screen = new StringBuilder();
-            screen.Append("state: ").Append(Flow.Current != null ? Flow.Current.name : "(none)").Append('\n');
+            screen.Append("state: ").Append(Flow.Current != null ? Flow.Current.name : "(none)").Append(Time.timeScale <= 0 ? " (paused)" : "").Append('\n');
             // The music and the ambiance playing, when they changed.
             AudioPlayer audio = Wiring.Shared<AudioPlayer>();
             if (audio.Music != _music) screen.Append("  music: ").Append((_music = audio.Music)?.name ?? "(none)").Append('\n');

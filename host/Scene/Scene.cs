@@ -33,6 +33,7 @@ namespace PlayerRun.Host
             scene.BuildFrontEnd();
             scene.BuildAchievements();
             scene.BuildTutorials();
+            scene.BuildBugReporter();
             foreach (ScriptableObject asset in new List<ScriptableObject>(AllAssets())) WireAssets(asset);
             foreach (GameObject root in scene._prefabs.Append(scene.Root))
                 foreach (MonoBehaviour behaviour in root.GetComponentsInChildren<MonoBehaviour>(true)) WireAssets(behaviour);
