@@ -1,0 +1,97 @@
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using PlayerRun.Host;
+using Rentetor.Tools.Tutorials;
+using Rentetor.ValleLia.PlayerRun.Narration;
+using UnityEngine;
+using Xunit;
+
+namespace PlayerRun.Tests
+{
+    /// <summary>Jobs 31, 32 and 33: achievements reported once with their popup and listed in the barracks; tutorials shown once; the bug report.</summary>
+    public class AchievementTutorialBugTests
+    {
+        private static void WinFinalRun(Session player)
+        {
+            player.Do("press NewGame", "press Join", "pick Characters 1", "press Join", "press Start", "press Close", "press Unblock all", "press Go");
+        }
+
+        [Fact]
+        public void Job31_AWonRunReportsItsAchievementOnceWithItsPopupAndTheBarracksListsIt()
+        {
+            var player = new Session();
+            string tarma = player.Do("press Barracks", "pick Characters 2");
+            Assert.Contains("Achievements:\n  [Entry(Clone)]\n  Marco's Victory\n  Win a run with Marco\n  (locked)\n", tarma);
+            Assert.Contains("  Town Cleared\n  Beat the boss of the Desert Town\n  (locked)\n", tarma);
+            Assert.Contains("Unlocked by:\n  (locked)\n  Comrades in Arms", player.Do("pick Characters 3"));
+            player.Do("press Back");
+            WinFinalRun(player);
+            Assert.Contains("  achievement popup: Marco's Victory: Win a run with Marco\n", player.Do("press Win Run"));
+            string achievements = Path.Combine(player.Folder, "achievements.txt");
+            Assert.Equal(new[] { "MARCO_VICTORY" }, File.ReadAllLines(achievements));
+            var condition = Wiring.AllAssets().OfType<SavableDialogCondition>().First(c => c.name == "Marco's Victory");
+            Assert.Contains("Marco's Victory", player.Host.Scene.Assets.Save.Get<NarrationSaveData>("_narration").Serialize());
+
+            // Evaluated again (a second win): already valid, neither reported nor shown again.
+            Wiring.Shared<EvaluateDialogConditionsTransition>().GetPostProcess(out var again);
+            Run(again);
+            Assert.True(condition.Valid);
+            Assert.Single(File.ReadAllLines(achievements));
+            Assert.DoesNotContain("achievement popup", player.Do("wait 1"));
+        }
+
+        private static void Run(System.Collections.IEnumerator routine)
+        {
+            while (routine.MoveNext()) if (routine.Current is System.Collections.IEnumerator inner) Run(inner);
+        }
+
+        [Fact]
+        public void Job32_TheFirstMissionWonShowsItsTutorialOnceOverARestart()
+        {
+            var player = new Session();
+            Assert.DoesNotContain("Marco leads", player.Do("press NewGame", "pick Characters 1", "press Join", "press Start")); // Eri leads: no popup
+            player.Do("pick Ways 0", "press Go", "pick Nodes 1", "press Start");
+            Assert.Contains("Tutorial - a mission won\n", player.Do("press Skip Mission"));
+            Assert.DoesNotContain("Tutorial - a mission won", player.Do("press Close"));
+            Assert.Contains("FirstVictory", File.ReadAllText(Directory.GetFiles(player.Folder, "Tutorials.json", SearchOption.AllDirectories).Single()));
+
+            player.Restart();
+            Assert.True(Wiring.Shared<TutorialSaveData>().IsShown(player.Host.Scene.Content.FirstVictory));
+        }
+
+        [Fact]
+        public void TutorialsNeedTheirConditionsAndShowOnce()
+        {
+            var player = new Session();
+            Tutorial tutorial = player.Host.Scene.Content.FirstVictory;
+            Assert.False(tutorial.ConditionsHold()); // no mission won yet
+            var save = Wiring.Shared<TutorialSaveData>();
+            save.SetShown(tutorial);
+            save.SetShown(tutorial);
+            Assert.Equal("{\"shown\":[\"FirstVictory\"]}", save.Serialize());
+        }
+
+        [Fact]
+        public void Job33_TheBugReporterPausesTheGameAndZipsTheSaveLogsScreenshotAndInfos()
+        {
+            var player = new Session();
+            player.Do("press NewGame", "press Join", "press Start", "press Close", "pick Ways 0", "press Go", "pick Nodes 1", "press Start");
+            string screen = player.Do("admin BugReporter");
+            Assert.StartsWith("state: Mission (paused)\n", screen);
+            Assert.Contains("  admin: Brush color:\n  admin: Red\n  admin: Green\n", screen);
+            player.Do("press Green", "press Save Bug Report");
+            string zip = Path.Combine(Path.GetDirectoryName(player.Folder.TrimEnd(Path.DirectorySeparatorChar)), "BugReport.zip");
+            using (ZipArchive archive = ZipFile.OpenRead(zip))
+            {
+                Assert.Subset(archive.Entries.Select(e => e.Name).ToHashSet(), new[] { "Infos.txt", "Logs.txt", "Save.zip", "screenshot.jpg" }.ToHashSet());
+                string infos = new StreamReader(archive.GetEntry("Infos.txt").Open()).ReadToEnd();
+                Assert.Contains("Current mission: ", infos);
+                Assert.Contains("- Marco: CharacterInstance", infos);
+                Assert.Contains("Turn 1: room Room of Desert Outskirts revealed", infos);
+            }
+            Assert.StartsWith("state: Mission\n", player.Do("admin BugReporter"));
+            Assert.Equal(1f, Time.timeScale);
+        }
+    }
+}
