@@ -181,11 +181,13 @@ namespace PlayerRun.Host
         public string Screen()
         {
             var screen = new StringBuilder();
-            screen.Append("state: ").Append(Flow.Current != null ? Flow.Current.name : "(none)").Append('\n');
+            screen.Append("state: ").Append(Flow.Current != null ? Flow.Current.name : "(none)").Append(Time.timeScale <= 0 ? " (paused)" : "").Append('\n');
             // The music and the ambiance playing, when they changed.
             AudioPlayer audio = Wiring.Shared<AudioPlayer>();
             if (audio.Music != _music) screen.Append("  music: ").Append((_music = audio.Music)?.name ?? "(none)").Append('\n');
             if (audio.Ambiance != _ambiance) screen.Append("  ambiance: ").Append((_ambiance = audio.Ambiance)?.name ?? "(none)").Append('\n');
+            foreach (string achievement in Scene.ShownAchievements) screen.Append("  achievement popup: ").Append(achievement).Append('\n');
+            Scene.ShownAchievements.Clear();
             foreach (Component element in Scene.Root.GetComponentsInChildren<Component>(false))
             {
                 switch (element)

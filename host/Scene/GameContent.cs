@@ -95,6 +95,8 @@ namespace PlayerRun.Host
             Narration(assets);
             Audio(assets);
             Combat(assets);
+            Achievements(assets);
+            Tutorials(assets);
         }
 
         private WeaponSheet Weapon(string name, WeaponSystem system, int maxAmmo, int ammoPerAttack)
