@@ -67,7 +67,7 @@ namespace PlayerRun.Host
             {
                 var table = Asset<CharacterInstanceTextTable>(name);
                 foreach (CharacterSheet sheet in team)
-                    AddEntry(table, "_entries", sheet, new List<LocalizedStringHandler> { new LocalizedStringHandler("Reactions", line.Replace("{name}", sheet.name)) });
+                    AddEntry(table, "_entries", sheet, new List<LocalizedStringHandler> { new LocalizedStringHandler("Reactions", line) });
                 return table;
             }
             MargaretReaction Margaret(string name, string line) =>
@@ -85,7 +85,7 @@ namespace PlayerRun.Host
             System.Type attack = typeof(CharacterNarrationReactionAttackPostProcessor);
             Shared<CharacterNarrationReactionAttackPostProcessor>().Set("_healManager", heal)
                 .Set("_deathReactions", Pairs(attack, "ConditionnalReactionPair", (Shared<AllyDiedNarReacAttackCondition>(), Lines("Death lines", "No! We lost one of ours!"))))
-                .Set("_specificSyncReactions", Pairs(attack, "ConditionnalReactionPair", (Shared<SynchroCountNarReacAttackCondition>().Set("_synchroCount", 2), Lines("Sync lines", "{name}: together!"))))
+                .Set("_specificSyncReactions", Pairs(attack, "ConditionnalReactionPair", (Shared<SynchroCountNarReacAttackCondition>().Set("_synchroCount", 2), Lines("Sync lines", "Together, now!"))))
                 .Set("_specificReactions", Pairs(attack, "ConditionnalReactionPair",
                     (Shared<KillCountNarReacAttackCondition>().Set("_killCount", 2), Lines("Kill lines", "Two with one shot!")),
                     (Shared<EmptySpecialWeaponNarReacAttackCondition>(), Lines("Empty lines", "I'm out of ammo!"))))

@@ -1,0 +1,160 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using PlayerRun.Host;
+using Rentetor.ValleLia.Abilities;
+using Rentetor.ValleLia.Characters;
+using Rentetor.ValleLia.PlayerRun.Narration;
+using Rentetor.ValleLia.TacticMap;
+using Rentetor.ValleLia.TacticMap.Attack;
+using Rentetor.ValleLia.TacticMap.Characters;
+using Rentetor.ValleLia.TacticMap.Flow;
+using Rentetor.ValleLia.TacticMap.Narration;
+using Xunit;
+
+namespace PlayerRun.Tests
+{
+    /// <summary>Jobs 28, 29 and job 24's combat conditions: the units' reactions to attacks and turn ends, Morden's phases and Margaret's tent, the conditions on the combat records.</summary>
+    public class CombatTests
+    {
+        private static T Shared<T>() where T : UnityEngine.ScriptableObject => Wiring.Shared<T>();
+
+        /// <summary>Marco and Eri in the Oasis Raid, facing two rebels.</summary>
+        private static Session ToMission()
+        {
+            var player = new Session();
+            player.Do("press NewGame", "press Join", "pick Characters 1", "press Join", "press Start", "pick Ways 0", "press Go");
+            string node = player.Screen.Split('\n').First(l => l.Contains(": Oasis Raid ")).Split(':')[0].Split(' ').Last();
+            player.Do("press " + node, "press Start");
+            player.AssertState("Mission");
+            return player;
+        }
+
+        /// <summary>Marco and Eri on the final way, past its two missions, in General Morden's.</summary>
+        private static Session ToMorden(bool forceTrueEnding)
+        {
+            var player = new Session();
+            player.Do("press NewGame", "press Join", "pick Characters 1", "press Join", "press Start", "press Unblock all", "press Go", "press Unblock all");
+            foreach (string node in new[] { "1A", "1B" })
+            {
+                player.Do("press " + node, "press Start", "press Skip Mission", "press Continue");
+                while (player.State != "StrategicMap") player.Do(player.State == "LevelUp" ? "pick Choices 0" : "wait 1", "press Validate");
+            }
+            if (forceTrueEnding) player.Do("press Force True Ending");
+            player.Do("press 1Boss", "press Start");
+            Assert.Contains("General Morden (boss): HP 20/20\n", player.Screen);
+            return player;
+        }
+
+        /// <summary>Plays the lines; gives what the units said last (the speech bubble), if anything.</summary>
+        private static string Said(Session player, params string[] lines)
+        {
+            player.Do(lines);
+            return Shared<CharacterNarrationFactory>().Get<TMPro.TMP_Text>("_bubble").text;
+        }
+
+        [Fact]
+        public void Job28_AnAllysDeathIsMournedAndTwoKillsAtOnceAreCheered()
+        {
+            Session player = ToMission();
+            Assert.Equal("Marco: No! We lost one of ours!", Said(player, "attack Rebel Soldier > Eri 10"));
+            Assert.Contains("Eri: HP 0/10 (down)\n", player.Screen);
+            Assert.Equal("Marco: Two with one shot!", Said(player, "attack Marco > Rebel Soldier 4, Rebel Soldier 4"));
+            Assert.Equal("no unit Rebel Soldier standing in the mission\n", player.Do("attack Rebel Soldier > Marco 1"));
+        }
+
+        [Fact]
+        public void Job29_MordenRisesAsTheJupiterKingAndTheTrueEndingAddsAPhase_MargaretSpeaksForHerTent()
+        {
+            Session player = ToMorden(forceTrueEnding: false);
+            Assert.Contains("Objective status: Locked\n", player.Do("attack Marco special > General Morden 20"));
+            Assert.Contains("Jupiter King (boss): HP 20/20\n", player.Screen);
+            Assert.Contains("Objective status: Completed\n", player.Do("attack Eri special > Jupiter King 20"));
+
+            player = ToMorden(forceTrueEnding: true);
+            player.Do("attack Marco special > General Morden 20", "attack Eri special > Jupiter King 20");
+            Assert.Contains("Objective status: Locked\n", player.Screen);
+            Assert.Contains("Jupiter King Unleashed (boss): HP 30/30\n", player.Screen);
+            Assert.Contains("Objective status: Completed\n", player.Do("attack Marco special > Jupiter King Unleashed 30"));
+            Assert.Equal("Margaret, through Eri: They're hitting my tent! Do something!", Said(player, "attack Rebel Soldier > Tent 3"));
+        }
+
+        [Fact]
+        public void Job24_AHeavyHitIsKeptOnceWithItsAchievement()
+        {
+            Session player = ToMission();
+            player.Do("attack Marco special > Rebel Soldier 7");
+            Assert.False(File.Exists(Path.Combine(player.Folder, "achievements.txt")));
+            player.Do("attack Marco special > Rebel Soldier 8", "attack Marco special > Rebel Soldier 8", "turn");
+            Assert.Equal("HEAVY_HITTER\n", File.ReadAllText(Path.Combine(player.Folder, "achievements.txt")));
+            Assert.Contains("{\"conditionId\":\"Heavy Hitter\"}", File.ReadAllText(Directory.GetFiles(player.Folder, "Narration.json", SearchOption.AllDirectories)[0]));
+        }
+
+        [Fact]
+        public void ReactionsGoByTier_DeathAndSyncBeforeTheGeneralOne()
+        {
+            Session player = ToMission();
+            Assert.Equal("Marco: Ouch, that hurt!", Said(player, "attack Rebel Soldier > Marco 3"));
+            Assert.Matches("^(Marco|Eri): Together, now!$", Said(player, "attack Marco special > Rebel Soldier 4 + Eri > Rebel Soldier 1"));
+            Assert.Equal("Marco: No! We lost one of ours!", Said(player, "attack Rebel Soldier > Eri 10, Marco 3"));
+            Assert.DoesNotContain("Ouch", player.Do("attack Rebel Soldier > Marco 2"));
+            Assert.Contains("Marco: HP 2/10\n", player.Screen);
+        }
+
+        [Fact]
+        public void TheSpecialWeaponEmptiedAndADodgeSurgeAtTheTurnsEndAreSpokenOf()
+        {
+            Session player = ToMission();
+            for (int i = 0; i < 19; i++) player.Do("attack Eri special > Rebel Soldier 0");
+            Assert.DoesNotContain("out of ammo", player.Screen);
+            Assert.Equal("Eri: I'm out of ammo!", Said(player, "attack Eri special > Rebel Soldier 0"));
+            Assert.Equal("Eri's Shotgun has no ammo left\n", player.Do("attack Eri special > Rebel Soldier 0"));
+
+            Assert.DoesNotContain("Can't touch this!", player.Do("attack Rebel Soldier > Marco dodges 4", "turn"));
+            Assert.Equal("Marco: Can't touch this!", Said(player, "attack Rebel Soldier > Marco dodges 1", "turn"));
+        }
+
+        [Fact]
+        public void CombatConditionsReadTheRecords_KillsByAllies_AbilityUsesByTurn_Statuses_AndWrappersKeepTheSavedState()
+        {
+            Session player = ToMission();
+            List<CharacterInstance> units = player.Host.Scene.Assets.PlayerUnits.AllInstances, rebels = player.Host.Scene.Assets.EnemyUnits.AllInstances;
+            CharacterInstance marco = units[0], eri = units[1];
+            TacticMapGraph map = Shared<TacticMapFlowManager>().TacticMap;
+            var enemyKills = new AttackContext(map, rebels[0], null, null, false);
+            enemyKills.Hit(rebels[1], null, 4, false);
+            enemyKills.Hit(rebels[0], null, 4, false);
+            Assert.False(Shared<KillCountNarReacAttackCondition>().EvaluateAttack(enemyKills, new CharacterNarrationContext()));
+
+            var grenades = UnityEngine.ScriptableObject.CreateInstance<DynamizeEnergizeCountDialogCondition>().Set("_abilitiesToCount", new List<Ability> { Shared<AbilitiesTable>().GetAbilityImmediate("Grenade") })
+                .Set("_requiredAmount", 2).Set("_abilityUsesCount", Shared<AbilityUsesCount>()).Set("_flow", Shared<TacticMapFlowManager>())
+                .Set("_nadia", marco.Sheet).Set("_playerParty", player.Host.Scene.Assets.PlayerUnits);
+            player.Do("special Marco Grenade", "turn", "special Marco Grenade");
+            Assert.False(grenades.Evaluate());
+            player.Do("special Marco Grenade");
+            Assert.True(grenades.Evaluate());
+            Assert.Equal("Marco has no ability Medic\n", player.Do("special Marco Medic > Eri"));
+
+            var stunned = UnityEngine.ScriptableObject.CreateInstance<Status>();
+            var statuses = UnityEngine.ScriptableObject.CreateInstance<StatusCondition>().Set("_playerParty", player.Host.Scene.Assets.PlayerUnits)
+                .Set("_enemyParty", player.Host.Scene.Assets.EnemyUnits).Set("_players", new List<CharacterSheet>()).Set("_validStatuses", new List<Status> { stunned })
+                .Set("_invalidStatuses", new List<Status>()).Set("_requiredUnitsWithStatus", 1).Set("_unitsData", Shared<UnitsTrackedData>())
+                .Set("_invoker", marco.Sheet).Set("_checkTurn", true).Set("_flow", Shared<TacticMapFlowManager>());
+            eri.SetStatus(stunned, true);
+            Assert.False(statuses.Evaluate());
+            Shared<UnitsTrackedData>().RecordStatus(marco, eri, stunned, EStatusTransaction.Applied);
+            Assert.True(statuses.Evaluate());
+
+            var bigHit = UnityEngine.ScriptableObject.CreateInstance<AttackDialogCondition>().Set("_playerParty", player.Host.Scene.Assets.PlayerUnits)
+                .Set("_user", marco.Sheet).Set("_additionalUsers", new List<CharacterSheet>()).Set("_requiredPlayers", new List<CharacterSheet>()).Set("_unitsData", Shared<UnitsTrackedData>()).Set("_value", 12);
+            var wrapper = UnityEngine.ScriptableObject.CreateInstance<NarrationReactionDialogAttackCondition>().Set("_condition", bigHit);
+            var context = new CharacterNarrationContext();
+            var attack = new AttackContext(map, marco, null, null, false);
+            Assert.False(wrapper.EvaluateAttack(attack, context));
+            player.Do("attack Marco special > Eri 6", "attack Marco special > Eri 6");
+            Assert.True(wrapper.EvaluateAttack(attack, context));
+            Assert.Equal(marco, context.speaker);
+            Assert.False(bigHit.Valid);
+        }
+    }
+}
