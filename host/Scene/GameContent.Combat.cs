@@ -26,8 +26,8 @@ namespace PlayerRun.Host
     /// <summary>
     /// Jobs 28, 29 and job 24's combat conditions: the enemies each mission starts with (two rebels, and its boss; General
     /// Morden's phases), Margaret's tent in Morden's mission, the units' reactions (a death, a synchronised attack, two kills
-    /// at once, the special weapon emptied, a heal, a turn ended with a dodge surge, Margaret's on her tent and in a boss
-    /// fight) and the "Heavy Hitter" condition (8 damage in one attack) with its achievement.
+    /// at once, the special weapon emptied, a heal, a turn ended with a dodge surge, Margaret's on her tent, in a boss fight
+    /// and her dodge tip once two of the party were hit within two turns) and the "Heavy Hitter" condition (8 damage in one attack) with its achievement.
     /// </summary>
     internal partial class GameContent
     {
@@ -91,7 +91,8 @@ namespace PlayerRun.Host
                     (Shared<EmptySpecialWeaponNarReacAttackCondition>(), Lines("Empty lines", "I'm out of ammo!"))))
                 .Set("_reactions", Pairs(attack, "ConditionnalReactionPair", (Shared<SufferDamageNarReacAttackCondition>().Set("_damageThreshold", 3), Lines("Hurt lines", "Ouch, that hurt!"))))
                 .Set("_margaretReactions", Pairs(attack, "ConditionnalMargaretReactionPair",
-                    (Shared<MargaretTentAttackedCondition>().Set("_hpRatio", new UnityEngine.Vector2(0f, 0.99f)), Margaret("Tent attacked", "They're hitting my tent! Do something!"))));
+                    (Shared<MargaretTentAttackedCondition>().Set("_hpRatio", new UnityEngine.Vector2(0f, 0.99f)), Margaret("Tent attacked", "They're hitting my tent! Do something!")),
+                    (Shared<DodgeTutorialAttackCondition>().Set("_enemyParty", assets.EnemyUnits), Margaret("Dodge tip", "Two of you hit already? Stay in cover: a dodge builds up surge!"))));
             AttackPostProcessors.AddRange(new AttackPostProcessor[] { Shared<ApplyAdrenaline>(), Shared<CharacterNarrationReactionAttackPostProcessor>() });
 
             // Special actions: a heal; paths: Margaret in a boss fight; the turn's end: a dodge surge of 5 or more.

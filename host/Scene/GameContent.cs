@@ -110,7 +110,7 @@ namespace PlayerRun.Host
 
         private CharacterSheet Character(GameAssets assets, string name)
         {
-            var sheet = Asset<CharacterSheet>(name);
+            var sheet = Asset<CharacterSheet>(name).Set("_localizedDisplayName", new LocalizedStringHandler("Characters", name));
             sheet.Get<CharacteristicValues>("_characteristics").Get<List<CharacteristicValues.Entry>>("_entries")
                 .Add(new CharacteristicValues.Entry { characteristic = Health, value = 10 });
             assets.Characters.Add(sheet);

@@ -182,7 +182,7 @@ namespace PlayerRun.Host
 
         private bool InMission(out string error)
         {
-            error = Flow.Current == _mission && !Flow.IsTransitionRunning ? null : "no mission under way";
+            error = Flow.Current != _mission || Flow.IsTransitionRunning ? "no mission under way" : Shared<FsmPause>().Paused ? "the game is paused" : null;
             return error == null;
         }
 

@@ -4,6 +4,7 @@ using Rentetor.Tools.FSM;
 using Rentetor.Tools.Tutorials;
 using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.PlayerRun;
+using Rentetor.ValleLia.PlayerRun.Tutorials;
 using UnityEngine;
 using UnityEngine.UI;
 using Values;
@@ -12,8 +13,9 @@ using static PlayerRun.Host.Wiring;
 namespace PlayerRun.Host
 {
     /// <summary>
-    /// Job 32: tutorial popups over the screen (`press Close`): a mission won shows its tutorials not shown yet (recorded in
-    /// the profile's Tutorials.json, saved with the victory); a run's start shows its leader's popup, when it has one.
+    /// Job 32: tutorial popups over the screen (`press Close`): a mission's start and a mission won show their tutorials not
+    /// shown yet (recorded in the profile's Tutorials.json, saved with the victory), the start's with Margaret's word on the
+    /// radio (the flow paused while she speaks); a run's start shows its leader's popup, when it has one.
     /// </summary>
     internal partial class Scene
     {
@@ -30,6 +32,10 @@ namespace PlayerRun.Host
             skip.Insert(skip.FindIndex(t => t is SaveTransition), Transition<ScreenTutorialsTransition>("MissionWonTutorials")
                 .Set("_tutorials", new List<Tutorial> { Content.FirstVictory }));
 
+            // A mission's start: its tutorials, Margaret's word on the radio with them.
+            Child(Root.transform, "MissionPreview/Start").GetComponent<LButtonStateActivator>().Get<List<TransitionView>>("_transitions")
+                .Add(Transition<ScreenTutorialsTransition>("MissionTutorials").Set("_tutorials", new List<Tutorial> { Content.FirstMissions })
+                    .Set("_whileShown", new List<TransitionView> { Transition<TutorialNarrationTransition>("TutorialNarration").Set("_playerParty", Assets.PlayerUnits) }));
             // A run's start: its leader's popup.
             var start = Child(Root.transform, "TeamSelection/Start").GetComponent<LButtonStateActivator>().Get<List<TransitionView>>("_transitions");
             start.Add(Transition<PostProcessTransition>("LeaderPopup").Set("_postProcessors", new List<FlowPostProcessor> { Shared<CharacterTutorialPopupFlow>()

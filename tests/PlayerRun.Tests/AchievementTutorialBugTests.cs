@@ -52,8 +52,10 @@ namespace PlayerRun.Tests
             var player = new Session();
             Assert.DoesNotContain("Marco leads", player.Do("press NewGame", "pick Characters 1", "press Join", "press Start")); // Eri leads: no popup
             player.Do("pick Ways 0", "press Go", "pick Nodes 1", "press Start");
+            Assert.Contains("  Margaret, through Eri: Welcome to the field. I'll be on the radio.\n", player.Screen); // the first missions' tutorial
+            Assert.Contains("Tutorial - a mission\n", player.Screen);
             Assert.Contains("Tutorial - a mission won\n", player.Do("press Skip Mission"));
-            Assert.DoesNotContain("Tutorial - a mission won", player.Do("press Close"));
+            Assert.DoesNotContain("Tutorial - a mission won", player.Do("press Close", "press Close"));
             Assert.Contains("FirstVictory", File.ReadAllText(Directory.GetFiles(player.Folder, "Tutorials.json", SearchOption.AllDirectories).Single()));
 
             player.Restart();

@@ -91,14 +91,16 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
-        public void ReactionsGoByTier_DeathAndSyncBeforeTheGeneralOne()
+        public void ReactionsGoByTier_DeathAndSyncBeforeTheGeneralOne_MargaretLast()
         {
             Session player = ToMission();
             Assert.Equal("Marco: Ouch, that hurt!", Said(player, "attack Rebel Soldier > Marco 3"));
             Assert.Matches("^(Marco|Eri): Together, now!$", Said(player, "attack Marco special > Rebel Soldier 4 + Eri > Rebel Soldier 1"));
             Assert.Equal("Marco: No! We lost one of ours!", Said(player, "attack Rebel Soldier > Eri 10, Marco 3"));
-            Assert.DoesNotContain("Ouch", player.Do("attack Rebel Soldier > Marco 2"));
-            Assert.Contains("Marco: HP 2/10\n", player.Screen);
+            // No one's reaction below 3 damage: Margaret's dodge tip, two of the party having been hit, then not again so soon.
+            Assert.Equal("Margaret, through Marco: Two of you hit already? Stay in cover: a dodge builds up surge!", Said(player, "attack Rebel Soldier > Marco 2"));
+            Assert.True(string.IsNullOrEmpty(Said(player, "attack Rebel Soldier > Marco 1")));
+            Assert.Contains("Marco: HP 1/10\n", player.Screen);
         }
 
         [Fact]

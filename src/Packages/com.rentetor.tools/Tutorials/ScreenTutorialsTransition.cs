@@ -7,7 +7,7 @@ namespace Rentetor.Tools.Tutorials
 {
     /// <summary>
     /// A screen's tutorials, evaluated as it opens: each one not shown yet whose conditions hold is recorded as shown in
-    /// the profile's tutorials and its popup shown, one after the other.
+    /// the profile's tutorials and its popup shown (and what plays with it), one after the other.
     /// </summary>
     public class ScreenTutorialsTransition : TransitionView
     {
@@ -15,6 +15,8 @@ namespace Rentetor.Tools.Tutorials
         [SerializeField] private TutorialSaveData _save;
         [SerializeField] private TutorialFactory _factory;
         [SerializeField] private TutorialReference _current;
+        [Tooltip("What plays while a tutorial shows (its narration...)")]
+        [SerializeField] private List<TransitionView> _whileShown = new List<TransitionView>();
 
         protected override IEnumerator GetRun()
         {
@@ -24,6 +26,7 @@ namespace Rentetor.Tools.Tutorials
                 _save.SetShown(tutorial);
                 _current.SafeSetObject(tutorial);
                 yield return _factory.PopupRoutine(tutorial.Popup);
+                foreach (TransitionView transition in _whileShown) yield return transition.Run();
                 _current.SafePopObject();
             }
         }
