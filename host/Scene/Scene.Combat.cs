@@ -127,7 +127,7 @@ namespace PlayerRun.Host
 
         private DestructibleProp Prop(string name) => MissionFlow.TacticMap.GetComponentsInChildren<DestructibleProp>().FirstOrDefault(p => p.name == name && p.CurrentHP > 0);
 
-        /// <summary>`special UNIT ABILITY [> TARGET]`: the unit uses one of its abilities (a medic heals its target, or itself).</summary>
+        /// <summary>`special UNIT ABILITY [> TARGET | > X Y]`: the unit uses one of its abilities on a unit or a tile (a medic heals its target, or itself).</summary>
         public string Special(string text)
         {
             if (!InMission(out string error)) return error;
@@ -135,15 +135,18 @@ namespace PlayerRun.Host
             string[] words = sides[0].Trim().Split(' ', 2);
             CharacterInstance user = FindUnit(words[0]), target = sides.Length > 1 ? FindUnit(sides[1].Trim()) : null;
             if (user == null) return $"no unit {words[0]} standing in the mission";
+            string[] tile = sides.Length > 1 ? sides[1].Trim().Split(' ') : new string[0];
+            Node node = target == null && tile.Length == 2 && int.TryParse(tile[0], out int x) && int.TryParse(tile[1], out int y)
+                ? MissionFlow.TacticMap.GetNodeByCoordinates(new Vector3Int(x, y, 0)) : null;
             Ability ability = words.Length > 1 ? Shared<AbilitiesTable>().GetAbilityImmediate(words[1]) : null;
             CharacterMissionConfig config = Enumerable.Range(0, Assets.PlayerUnits.Count).Select(i => Assets.PlayerUnits[i]).FirstOrDefault(c => c.character == user.Sheet);
             if (ability == null || config == null || !config.abilities.Contains(ability)) return $"{user} has no ability {(words.Length > 1 ? words[1] : "")}";
-            if (sides.Length > 1 && target == null) return $"no unit {sides[1].Trim()} standing in the mission";
-            target ??= user;
-            if (ability.name.StartsWith("Medic")) Shared<HealManager>().Heal(target, MedicHeal);
+            if (sides.Length > 1 && target == null && node == null) return $"no unit or tile {sides[1].Trim()} in the mission";
+            if (node == null) target ??= user;
+            if (ability.name.StartsWith("Medic") && target != null) Shared<HealManager>().Heal(target, MedicHeal);
             Shared<AbilitySpecialActionsTable>().TryGetValue(ability, out SpecialActionProxy action);
             Shared<AbilityUsesCount>().UseAbility(user, ability, action);
-            var context = new SAContext { ability = ability, user = user, tacticMap = MissionFlow.TacticMap, targetNode = target.CurrentNode, selectedSpecialAction = action };
+            var context = new SAContext { ability = ability, user = user, tacticMap = MissionFlow.TacticMap, targetNode = node ?? target.CurrentNode, selectedSpecialAction = action };
             Flow.StartCoroutine(AfterAction(Run(new SpecialActionPostProcessor[] { Shared<CharacterNarrationReactionSAPostProcessor>() }, context)));
             return null;
         }
