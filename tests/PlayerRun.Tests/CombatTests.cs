@@ -113,7 +113,8 @@ namespace PlayerRun.Tests
             Assert.Equal("Eri's Shotgun has no ammo left\n", player.Do("attack Eri special > Rebel Soldier 0"));
 
             Assert.DoesNotContain("Can't touch this!", player.Do("attack Rebel Soldier > Marco dodges 4", "turn"));
-            Assert.Equal("Marco: Can't touch this!", Said(player, "attack Rebel Soldier > Marco dodges 1", "turn"));
+            Assert.Equal("Marco: Can't touch this!", Said(player, "attack Rebel Soldier > Marco dodges 4", "attack Rebel Soldier > Marco dodges 1", "turn"));
+            Assert.DoesNotContain("Can't touch this!", player.Do("turn")); // the surge was the last turn's
         }
 
         [Fact]
