@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Rentetor.Tools.Localization;
+using Rentetor.ValleLia.Abilities;
 using Rentetor.ValleLia.Bosses.JupiterKing;
 using Rentetor.ValleLia.Characteristics;
 using Rentetor.ValleLia.Characters;
@@ -35,6 +36,8 @@ namespace PlayerRun.Host
         public readonly Dictionary<MissionSheet, List<EnemySheet>> MissionEnemies = new Dictionary<MissionSheet, List<EnemySheet>>();
         public readonly List<AttackPostProcessor> AttackPostProcessors = new List<AttackPostProcessor>();
         public readonly List<PathPostProcessor> PathPostProcessors = new List<PathPostProcessor>();
+        /// <summary>The status an ability puts on its target (a grenade stuns).</summary>
+        public readonly Dictionary<Ability, Status> AbilityStatuses = new Dictionary<Ability, Status>();
         public MissionSheet MordenMission;
 
         private void Combat(GameAssets assets)
@@ -94,6 +97,8 @@ namespace PlayerRun.Host
                     (Shared<MargaretTentAttackedCondition>().Set("_hpRatio", new UnityEngine.Vector2(0f, 0.99f)), Margaret("Tent attacked", "They're hitting my tent! Do something!")),
                     (Shared<DodgeTutorialAttackCondition>().Set("_enemyParty", assets.EnemyUnits), Margaret("Dodge tip", "Two of you hit already? Stay in cover: a dodge builds up surge!"))));
             AttackPostProcessors.AddRange(new AttackPostProcessor[] { Shared<ApplyAdrenaline>(), Shared<CharacterNarrationReactionAttackPostProcessor>() });
+
+            AbilityStatuses[Shared<AbilitiesTable>().GetAbilityImmediate("Grenade")] = Asset<Status>("Stunned");
 
             // Special actions: a heal; paths: Margaret in a boss fight; the turn's end: a dodge surge of 5 or more.
             Shared<HealAttackCondition>().Set("_healManager", heal);

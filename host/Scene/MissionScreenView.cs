@@ -69,11 +69,18 @@ namespace PlayerRun.Host
                     lines.Add($"{prisoner.name} {(prisoner.Rescued ? "rescued" : "held")} at {prisoner.CurrentNode}");
                 foreach ((CharacterInstance unit, string text) in CharacterFeedback.Shown) lines.Add($"{unit}: {text}");
                 foreach (CharacterInstance enemy in _enemies.AllInstances)
-                    lines.Add($"{enemy}{(enemy.GetComponent<BossInstance>() != null ? " (boss)" : "")}: HP {enemy.HP}/{enemy.MaxHP}" + (enemy.Alive ? "" : " (down)"));
+                    lines.Add(UnitLine(enemy, enemy.GetComponent<BossInstance>() != null ? " (boss)" : ""));
                 foreach (DestructibleProp prop in _flow.TacticMap.GetComponentsInChildren<DestructibleProp>()) lines.Add($"{prop.name}: HP {prop.CurrentHP}/{prop.MaxHP}");
             }
             Show(lines);
             if (_playing) ShowUnits();
+        }
+
+        /// <summary>A unit's HP, whether it is down, and its statuses.</summary>
+        private static string UnitLine(CharacterInstance unit, string mark)
+        {
+            using (unit.PoolStatuses(out List<Status> statuses))
+                return $"{unit}{mark}: HP {unit.HP}/{unit.MaxHP}" + (unit.Alive ? "" : " (down)") + string.Concat(statuses.Select(s => $" ({s.name})"));
         }
 
         private string Objective(MissionObjective objective) => objective == null ? "none" : _formatter.Format(objective);
@@ -110,7 +117,7 @@ namespace PlayerRun.Host
                     view.AddComponent<CharacterInstanceUI>().SetInstance(unit);
                     view.SetActive(true);
                 }
-                view.GetComponent<TMP_Text>().text = $"{unit}: HP {unit.HP}/{unit.MaxHP}" + (unit.Alive ? "" : " (down)");
+                view.GetComponent<TMP_Text>().text = UnitLine(unit, "");
             }
         }
     }

@@ -127,7 +127,7 @@ namespace PlayerRun.Host
 
         private DestructibleProp Prop(string name) => MissionFlow.TacticMap.GetComponentsInChildren<DestructibleProp>().FirstOrDefault(p => p.name == name && p.CurrentHP > 0);
 
-        /// <summary>`special UNIT ABILITY [> TARGET | > X Y]`: the unit uses one of its abilities on a unit or a tile (a medic heals its target, or itself).</summary>
+        /// <summary>`special UNIT ABILITY [> TARGET | > X Y]`: the unit uses one of its abilities on a unit or a tile (a medic heals its target, or itself; a grenade stuns it).</summary>
         public string Special(string text)
         {
             if (!InMission(out string error)) return error;
@@ -144,6 +144,11 @@ namespace PlayerRun.Host
             if (sides.Length > 1 && target == null && node == null) return $"no unit or tile {sides[1].Trim()} in the mission";
             if (node == null) target ??= user;
             if (ability.name.StartsWith("Medic") && target != null) Shared<HealManager>().Heal(target, MedicHeal);
+            if (target != null && Content.AbilityStatuses.TryGetValue(ability, out Status status))
+            {
+                target.SetStatus(status, true);
+                Shared<UnitsTrackedData>().RecordStatus(user, target, status, EStatusTransaction.Applied);
+            }
             Shared<AbilitySpecialActionsTable>().TryGetValue(ability, out SpecialActionProxy action);
             Shared<AbilityUsesCount>().UseAbility(user, ability, action);
             var context = new SAContext { ability = ability, user = user, tacticMap = MissionFlow.TacticMap, targetNode = node ?? target.CurrentNode, selectedSpecialAction = action };

@@ -47,6 +47,8 @@ namespace PlayerRun.Tests
         }
 
         /// <summary>Plays the lines; gives what the units said last (the speech bubble), if anything.</summary>
+        private static Status Status(string name) => (Status)Wiring.AllAssets().First(a => a is Status && a.name == name);
+
         private static string Said(Session player, params string[] lines)
         {
             player.Do(lines);
@@ -138,14 +140,14 @@ namespace PlayerRun.Tests
             Assert.True(grenades.Evaluate());
             Assert.Equal("Marco has no ability Medic\n", player.Do("special Marco Medic > Eri"));
 
-            var stunned = UnityEngine.ScriptableObject.CreateInstance<Status>();
+            // A stun by Marco this turn: the condition on statuses by their source and turn.
             var statuses = UnityEngine.ScriptableObject.CreateInstance<StatusCondition>().Set("_playerParty", player.Host.Scene.Assets.PlayerUnits)
-                .Set("_enemyParty", player.Host.Scene.Assets.EnemyUnits).Set("_players", new List<CharacterSheet>()).Set("_validStatuses", new List<Status> { stunned })
+                .Set("_enemyParty", player.Host.Scene.Assets.EnemyUnits).Set("_players", new List<CharacterSheet>()).Set("_validStatuses", new List<Status> { Status("Stunned") })
                 .Set("_invalidStatuses", new List<Status>()).Set("_requiredUnitsWithStatus", 1).Set("_unitsData", Shared<UnitsTrackedData>())
-                .Set("_invoker", marco.Sheet).Set("_checkTurn", true).Set("_flow", Shared<TacticMapFlowManager>());
-            eri.SetStatus(stunned, true);
-            Assert.False(statuses.Evaluate());
-            Shared<UnitsTrackedData>().RecordStatus(marco, eri, stunned, EStatusTransaction.Applied);
+                .Set("_invoker", eri.Sheet).Set("_checkTurn", true).Set("_flow", Shared<TacticMapFlowManager>());
+            Assert.Contains("Eri: HP 10/10 (Stunned)\n", player.Do("special Marco Grenade > Eri"));
+            Assert.False(statuses.Evaluate()); // Marco's, not Eri's
+            statuses.Set("_invoker", marco.Sheet);
             Assert.True(statuses.Evaluate());
 
             var bigHit = UnityEngine.ScriptableObject.CreateInstance<AttackDialogCondition>().Set("_playerParty", player.Host.Scene.Assets.PlayerUnits)
