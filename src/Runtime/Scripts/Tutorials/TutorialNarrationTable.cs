@@ -1,3 +1,4 @@
+using Rentetor.ValleLia.TacticMap.Narration;
 using Rentetor.Tools;
 using Rentetor.Tools.Generic;
 using Rentetor.Tools.Localization;
