@@ -3,6 +3,7 @@ using System.IO.Compression;
 using System.Linq;
 using PlayerRun.Host;
 using Rentetor.Tools.Tutorials;
+using Rentetor.ValleLia.PlayerRun;
 using Rentetor.ValleLia.PlayerRun.Narration;
 using UnityEngine;
 using Xunit;
@@ -82,7 +83,10 @@ namespace PlayerRun.Tests
             string screen = player.Do("admin BugReporter");
             Assert.StartsWith("state: Mission (paused)\n", screen);
             Assert.Contains("  admin: Brush color:\n  admin: Red\n  admin: Green\n", screen);
-            player.Do("press Green", "press Save Bug Report");
+            Assert.Equal("the game is paused\n", player.Do("turn"));
+            player.Do("press Green");
+            Assert.Equal(Color.green, player.Host.Scene.Root.transform.GetComponentInChildren<BugReporter>(true).Get("<BrushColor>k__BackingField"));
+            player.Do("press Save Bug Report");
             string zip = Path.Combine(Path.GetDirectoryName(player.Folder.TrimEnd(Path.DirectorySeparatorChar)), "BugReport.zip");
             using (ZipArchive archive = ZipFile.OpenRead(zip))
             {
