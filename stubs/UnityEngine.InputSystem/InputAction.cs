@@ -30,10 +30,10 @@ namespace UnityEngine.InputSystem
         /// <summary>Stand-in: no pointer or stick moves here; the control's value is its rest value.</summary>
         public TValue ReadValue<TValue>() where TValue : struct => default;
 
-        /// <summary>Stand-in, called by the host: the control bound to this action is actuated; the action is recorded and performed.</summary>
         /// <summary>True during the frame that processes the input the host gave last (the next frame run after it).</summary>
         public bool WasPerformedThisFrame() => m_PerformedFrame == Time.frameCount;
 
+        /// <summary>Stand-in, called by the host: the control bound to this action is actuated; the action is recorded and performed.</summary>
         public void Trigger()
         {
             m_PerformedFrame = Time.frameCount + 1;

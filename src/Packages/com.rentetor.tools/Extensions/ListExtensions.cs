@@ -74,24 +74,8 @@ namespace Rentetor
         }
 
         /// <summary>An element picked with UnityEngine.Random, as likely as its weight; false when none weighs more than 0.</summary>
-        public static bool TryRandom<T>(this List<T> list, Func<T, int> weight, out T item, out int index)
-        {
-            int total = 0;
-            list?.ForEach(i => total += Math.Max(0, weight(i)));
-            int draw = total > 0 ? UnityEngine.Random.Range(0, total) : -1;
-            for (index = 0; draw >= 0 && index < list.Count; index++)
-            {
-                draw -= Math.Max(0, weight(list[index]));
-                if (draw < 0)
-                {
-                    item = list[index];
-                    return true;
-                }
-            }
-            item = default;
-            index = -1;
-            return false;
-        }
+        public static bool TryRandom<T>(this List<T> list, Func<T, int> weight, out T item, out int index) =>
+            SystemRandomExtensions.TryPickWeighted(list, weight, total => UnityEngine.Random.Range(0, total), out item, out index);
 
         /// <summary>Removes and gives an element picked with UnityEngine.Random (default when empty).</summary>
         public static T PopRandom<T>(this List<T> list) => list.TryRandomPop(out T item) ? item : default;

@@ -15,11 +15,15 @@ namespace Rentetor
         }
 
         /// <summary>An item of the list, as likely as its weight; false when no item weighs more than 0.</summary>
-        public static bool TryRandom<T>(this System.Random random, IReadOnlyList<T> list, Func<T, int> weight, out T item, out int index)
+        public static bool TryRandom<T>(this System.Random random, IReadOnlyList<T> list, Func<T, int> weight, out T item, out int index) =>
+            TryPickWeighted(list, weight, random.Next, out item, out index);
+
+        /// <summary>An item of the list, as likely as its weight, <paramref name="next"/> giving a draw below the total weight.</summary>
+        internal static bool TryPickWeighted<T>(IReadOnlyList<T> list, Func<T, int> weight, Func<int, int> next, out T item, out int index)
         {
             int total = 0;
             for (int i = 0; list != null && i < list.Count; i++) total += Math.Max(0, weight(list[i]));
-            int draw = total > 0 ? random.Next(total) : -1;
+            int draw = total > 0 ? next(total) : -1;
             for (index = 0; draw >= 0 && index < list.Count; index++)
             {
                 draw -= Math.Max(0, weight(list[index]));
