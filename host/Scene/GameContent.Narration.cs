@@ -18,6 +18,9 @@ namespace PlayerRun.Host
     internal partial class GameContent
     {
         public ConditionalDialogsTable Intermissions;
+        /// <summary>The dialog conditions a mission won meets (a boss beaten): the table of their own evaluator.</summary>
+        public SavableDialogConditionsTable MissionWonConditions;
+        public SavableDialogCondition BossSlayer;
 
         private void Narration(GameAssets assets)
         {
@@ -47,10 +50,10 @@ namespace PlayerRun.Host
             Intermissions = Asset<ConditionalDialogsTable>("Intermissions").Set("_dialogs", new List<ConditionalDialog> { intermission });
             Shared<SetUpRadioTransmissionDialogPostProcessor>().Set("_tables", new List<ConditionalDialogsTable> { Intermissions });
 
-            // A boss beaten: kept once met, with its achievement.
-            var bossBeaten = Asset<DefeatBossCondition>("Boss Slayer").Set("_achievementData", Asset<SeavenAchievement>("BOSS_SLAYER"));
-            Shared<SavableDialogConditionsTable>().Get<List<SavableDialogCondition>>("_conditions").Add(bossBeaten);
-            profile.Set("_allConditionTables", new List<SavableDialogConditionsTable> { Shared<SavableDialogConditionsTable>() });
+            // A boss beaten: kept once met, with its achievement; evaluated when a mission is won (Scene.Mission).
+            BossSlayer = Asset<DefeatBossCondition>("Boss Slayer").Set("_achievementData", Asset<SeavenAchievement>("BOSS_SLAYER"));
+            MissionWonConditions = Asset<SavableDialogConditionsTable>("MissionWonDialogConditions").Set("_conditions", new List<SavableDialogCondition> { BossSlayer });
+            profile.Set("_allConditionTables", new List<SavableDialogConditionsTable> { Shared<SavableDialogConditionsTable>(), MissionWonConditions });
         }
     }
 }

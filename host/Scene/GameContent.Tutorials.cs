@@ -26,7 +26,7 @@ namespace PlayerRun.Host
                 .Set("_popup", Popup("FirstVictoryPopup", "Tutorial - a mission won", "Continue to share out the XP and pick your rewards."));
             // Until a boss falls, a mission's start: its tutorial, and Margaret's word on the radio.
             FirstMissions = Asset<Tutorial>("FirstMissions").Set("_conditions", new List<TutorialCondition>
-                    { Asset<NarrationTutorialCondition>("NoBossBeaten").Set("_condition", Shared<SavableDialogConditionsTable>().Get<List<SavableDialogCondition>>("_conditions").Find(c => c.name == "Boss Slayer")).Set("_requiredValue", false) })
+                    { Asset<NarrationTutorialCondition>("NoBossBeaten").Set("_condition", BossSlayer).Set("_requiredValue", false) })
                 .Set("_popup", Popup("FirstMissionsPopup", "Tutorial - a mission", "Reach the objective before the turns run out."));
             AddEntry(Shared<TutorialNarrationTable>(), "_entries", FirstMissions, new LocalizedStringHandler("Tutorials", "Welcome to the field. I'll be on the radio."));
             AddEntry(Shared<CharacterTutorialPopupTable>(), "_entries", assets.Characters.GetValue[0],

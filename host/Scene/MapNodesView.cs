@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using Rentetor.ValleLia.StrategicMap;
 using TMPro;
@@ -9,20 +10,38 @@ namespace PlayerRun.Host
 {
     /// <summary>
     /// The host's stand-in for the map's node views (art in the game): a line per node built, with its mission, variant,
-    /// rewards, flags and state, written when the map shows; clicking a node the player may pick selects it.
+    /// rewards, flags and state, written each frame; clicking a node the player may pick selects it.
     /// </summary>
     public class MapNodesView : MonoBehaviour
     {
         [SerializeField] private MissionSelectionController _controller;
 
-        private void OnEnable()
+        private readonly List<StrategicMapNode> _nodes = new List<StrategicMapNode>();
+        private readonly List<(Button button, TMP_Text text)> _entries = new List<(Button, TMP_Text)>();
+
+        private void LateUpdate()
         {
-            foreach (Transform child in transform) Destroy(child.gameObject);
             var nodes = new List<StrategicMapNode>();
             _controller.FillNodes(nodes);
-            var picked = new SPickedMission();
-            foreach (StrategicMapNode node in nodes)
+            if (!nodes.SequenceEqual(_nodes))
             {
+                foreach ((Button button, TMP_Text _) in _entries) Destroy(button.gameObject);
+                _entries.Clear();
+                foreach (StrategicMapNode node in nodes)
+                {
+                    var entry = new GameObject(node.UniqueId);
+                    entry.transform.SetParent(transform, false);
+                    var button = entry.AddComponent<Button>();
+                    button.onClick.AddListener(() => _controller.Select(node));
+                    _entries.Add((button, entry.AddComponent<TextMeshProUGUI>()));
+                }
+                _nodes.Clear();
+                _nodes.AddRange(nodes);
+            }
+            var picked = new SPickedMission();
+            for (int i = 0; i < nodes.Count; i++)
+            {
+                StrategicMapNode node = nodes[i];
                 node.GetMission(ref picked);
                 var line = new StringBuilder(node.GetComponentInParent<MapRegion>().GetName()).Append(' ').Append(node.UniqueId).Append(": ");
                 if (picked.IsEmpty) line.Append("(no mission)");
@@ -31,13 +50,8 @@ namespace PlayerRun.Host
                 if (node.IsEntry) line.Append(" [entry]");
                 if (node.IsNarrative) line.Append(" [narrative]");
                 line.Append(node.HasState(EStrategicNodeState.Visited) ? " [visited]" : node.HasState(EStrategicNodeState.Selectable) ? " [open]" : "");
-                var entry = new GameObject(node.UniqueId);
-                entry.transform.SetParent(transform, false);
-                var button = entry.AddComponent<Button>();
-                button.interactable = node.HasState(EStrategicNodeState.Selectable) || node.HasState(EStrategicNodeState.Free);
-                button.onClick.AddListener(() => _controller.Select(node));
-                var text = entry.AddComponent<TextMeshProUGUI>();
-                text.text = line.ToString();
+                _entries[i].button.interactable = node.HasState(EStrategicNodeState.Selectable) || node.HasState(EStrategicNodeState.Free);
+                _entries[i].text.text = line.ToString();
             }
         }
     }

@@ -37,6 +37,7 @@ namespace PlayerRun.Host
         private StateController _mission;
         private PublicStateActivator _defeat;
         private PerformRescuePrisoner _rescue;
+        private Rentetor.ValleLia.PlayerRun.Narration.EvaluateDialogConditionsTransition _missionWonDialogs;
 
         private TacticMapFlowManager MissionFlow => Shared<TacticMapFlowManager>();
 
@@ -109,14 +110,18 @@ namespace PlayerRun.Host
                 .Set("_xpFeedback", new LocalizedStringHandler("Feedback", "+{count} XP")).Set("_coinsFeedback", new LocalizedStringHandler("Feedback", "+{count} coins"))
                 .Set("_countDescription", Asset<LocalizeVariableDescription>("count")).Set("_nadia", a.Characters.GetValue[3]);
 
-            // 11. Skip Mission: won; the victory's save data and a save, the map cleared. A defeat (or Lose Run): the defeat's save data.
+            // 11. Skip Mission: won; the victory's save data, the dialog conditions (a mission won's own, with their evaluator) and a save, the map cleared.
+            // A defeat (or Lose Run): the defeat's save data.
+            _missionWonDialogs = Asset<Rentetor.ValleLia.PlayerRun.Narration.EvaluateDialogConditionsTransition>("EvaluateMissionWonDialogConditions")
+                .Set("_conditionsTable", c.MissionWonConditions);
+            WireAssets(_missionWonDialogs);
             var victory = Transition<MissionEnd>("MissionVictory").Set("_victory", true);
             skip = Node("SkipMission", t).Add<PublicStateActivator>().Set("_target", result).Set("_transitions", new List<TransitionView>
             {
                 victory, Transition<MissionVictorySaveDataTransition>("MissionVictorySaveData").Set("_enemyParty", a.EnemyUnits)
                     .Set("_tacticMapContextRewind", a.Save.Get<TacticMapContext>("_tacticMapContextRewind")),
                 Transition<PostProcessTransition>("EvaluateDialogConditions").Set("_postProcessors", new List<FlowPostProcessor>
-                    { Shared<Rentetor.ValleLia.PlayerRun.Narration.EvaluateDialogConditionsTransition>() }), saveRun, clear, unload,
+                    { Shared<Rentetor.ValleLia.PlayerRun.Narration.EvaluateDialogConditionsTransition>(), _missionWonDialogs }), saveRun, clear, unload,
             });
             defeat = _defeat = Node("Defeat", t).Add<PublicStateActivator>().Set("_target", endRun).Set("_transitions", new List<TransitionView>
                 { Transition<MissionEnd>("MissionDefeat"), Transition<MissionDefeatSaveDataTransition>("MissionDefeatSaveData"), clear, unload });

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Linq;
 using Rentetor.Tools.FSM;
+using Rentetor.Tools.Inputs;
 using Rentetor.ValleLia.Bosses.JupiterKing;
 using Rentetor.ValleLia.Campaigns;
 using Rentetor.ValleLia.Difficulty;
@@ -9,6 +11,7 @@ using Rentetor.ValleLia.StrategicMap;
 using Rentetor.ValleLia.TacticMap;
 using TMPro;
 using UnityEngine;
+using UnityEngine.InputSystem;
 using static PlayerRun.Host.Wiring;
 
 namespace PlayerRun.Host
@@ -68,7 +71,11 @@ namespace PlayerRun.Host
             PublicStateActivator Public(string name, StateController to, IEnumerable<TransitionView> transitions = null, params FsmCondition[] conditions) =>
                 Node(name, m).Add<PublicStateActivator>().Set("_target", to).Set("_transitions", new List<TransitionView>(transitions ?? new TransitionView[0]))
                     .Set("_conditions", new List<FsmCondition>(conditions));
-            StrategicMapAdminInterface MapAdmin(Transform parent, PublicStateActivator toEndRun) => Node("MapAdmin", parent).Add<StrategicMapAdminInterface>()
+            // The admin's input actions (`input NAME`): MissionSelector opens or closes its mission list, the others do what its buttons do.
+            Dictionary<string, InputAction> actions = new[] { "UnblockAll", "TriggerBoss", "RandomSeed", "LevelUp1", "LevelUp2", "LevelUp3", "GoToLevelUp", "MissionSelector" }
+                .ToDictionary(name => name, name => _inputs[name] = new InputAction().Set("m_Name", name));
+            StrategicMapAdminInterface MapAdmin(Transform parent, PublicStateActivator toEndRun) => actions.Aggregate(Node("MapAdmin", parent).Add<StrategicMapAdminInterface>(),
+                    (admin, action) => admin.Set("_" + char.ToLower(action.Key[0]) + action.Key.Substring(1) + "Action", new InputActionValueRef().Set("_action", action.Value)))
                 .Set("_controller", controller).Set("_mission", c.Missions["Desert Patrol"]).Set("_playerParty", Assets.PlayerUnits)
                 .Set("_campaignSelected", c.CurrentCampaign).Set("_missionPreview", toPreview).Set("_endRunActivator", toEndRun)
                 .Set("_missionResult", Public("ToResult", result)).Set("_outpostActivator", Public("ToOutpost", outpost, _enterOutpost))
@@ -76,7 +83,7 @@ namespace PlayerRun.Host
                 .Set("_triggerBoss", Public("TriggerBoss", map, _enterMap, Shared<IsRegionBossTriggeredCondition>()))
                 .Set("_roomDifficulties", c.RoomProfiles).Set("_desertTown", c.DesertWay).Set("_desertRuins", c.DesertWay)
                 .Set("_jungle", c.JungleWay).Set("_city", c.FinalWay)
-                .Set("_dialogs", new List<Rentetor.ValleLia.PlayerRun.Narration.EvaluateDialogConditionsTransition> { Shared<Rentetor.ValleLia.PlayerRun.Narration.EvaluateDialogConditionsTransition>() });
+                .Set("_dialogs", new List<Rentetor.ValleLia.PlayerRun.Narration.EvaluateDialogConditionsTransition> { Shared<Rentetor.ValleLia.PlayerRun.Narration.EvaluateDialogConditionsTransition>(), _missionWonDialogs });
             MapAdmin(m, Public("ToEndRun", endRun, _enterEndRun));
             // 27. The tester's radio window (opened with `admin RadioAdminInterface`): a dialog pressed plays.
             Node("RadioAdmin", m).Add<Rentetor.ValleLia.PlayerRun.Narration.RadioAdminInterface>().Set("_openOnEnable", false)

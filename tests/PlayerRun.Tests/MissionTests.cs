@@ -149,6 +149,28 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void TheMapShowsWhatItsAdminDoes_RandomSeedUnblockAllAndTheMissionSelectorsInput()
+        {
+            Session player = ToMap();
+            UnityEngine.Random.InitState(7);
+            player.Do("press Random Seed");
+            var picked = new SPickedMission();
+            foreach (StrategicMapNode node in player.Host.Scene.Root.transform.GetComponentsInChildren<StrategicMapNode>())
+            {
+                node.GetMission(ref picked);
+                Assert.Contains($" {node.UniqueId}: {picked.mission.UniqueId}", player.Screen);
+            }
+            Assert.Contains("  [1Boss] (disabled)\n", player.Screen);
+            player.Do("press Unblock all", "press 1Boss");
+            player.AssertState("MissionPreview");
+
+            player = ToMap();
+            Assert.Contains("  admin: 1. DesertTown (page 1/1)\n", player.Do("input MissionSelector"));
+            Assert.Contains("Mission: Tani Oh\n", player.Do("press Tani Oh"));
+            player.AssertState("MissionPreview");
+        }
+
+        [Fact]
         public void ObjectiveRewardsAreGivenByTheirStatus()
         {
             ToMap();

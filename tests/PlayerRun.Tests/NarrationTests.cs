@@ -15,7 +15,7 @@ namespace PlayerRun.Tests
     {
         private static T Shared<T>() where T : UnityEngine.ScriptableObject => Wiring.Shared<T>();
 
-        private static SavableDialogCondition Condition(string name) => Shared<SavableDialogConditionsTable>().Get<List<SavableDialogCondition>>("_conditions").Single(c => c.name == name);
+        private static SavableDialogCondition Condition(string name) => Wiring.AllAssets().OfType<SavableDialogCondition>().Single(c => c.name == name);
 
         private static NarrationSaveData Profile(Session player) => player.Host.Scene.Assets.Save.Get<NarrationSaveData>("_narration");
 
@@ -31,6 +31,18 @@ namespace PlayerRun.Tests
 
             player.Restart();
             Assert.True(Condition("Boss Slayer").Valid);
+        }
+
+        [Fact]
+        public void ABossFightCountsForBossSlayerOnceWon()
+        {
+            Session player = MissionTests.ToMap();
+            MissionTests.Play(player, "Oasis Raid");
+            player.Do("press Unblock all", "press 1Boss", "press Start", "attack Marco > Tani Oh 3", "turn");
+            Assert.False(Condition("Boss Slayer").Valid);
+            player.Do("press Skip Mission");
+            Assert.True(Condition("Boss Slayer").Valid);
+            Assert.Equal("BOSS_SLAYER\n", File.ReadAllText(Path.Combine(player.Folder, "achievements.txt")));
         }
 
         [Fact]
