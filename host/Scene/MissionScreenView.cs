@@ -16,8 +16,8 @@ namespace PlayerRun.Host
 {
     /// <summary>
     /// The host's stand-in for the mission's HUD and the preview's and result's art: a line each for the mission, its rewards,
-    /// its objectives (with their status on the result), and while it is played the turn, each unit (HP, level, XP), the
-    /// prisoners and the feedback popping over the units. Written each frame.
+    /// its objectives (with their status on the result, and the game's reward view for each reward earned), and while it is
+    /// played the turn, each unit (HP, level, XP and its bar), the prisoners and the feedback popping over the units. Written each frame.
     /// </summary>
     public class MissionScreenView : MonoBehaviour
     {
@@ -32,20 +32,24 @@ namespace PlayerRun.Host
         [SerializeField] private TacticMapFlowManager _flow;
         [SerializeField] private CharacterParty _units;
         [SerializeField] private CharacterParty _enemies;
+        [SerializeField] private MissionResultRewardUiController _reward;
 
         private readonly List<TMP_Text> _lines = new List<TMP_Text>();
         private readonly Dictionary<CharacterInstance, GameObject> _unitViews = new Dictionary<CharacterInstance, GameObject>();
-        private Transform _linesRoot, _unitsRoot;
+        private readonly List<MissionResultRewardUiController> _rewards = new List<MissionResultRewardUiController>();
+        private Transform _linesRoot, _rewardsRoot, _unitsRoot;
 
         private void Awake()
         {
             _linesRoot = Wiring.Node("Lines", transform).transform;
+            _rewardsRoot = Wiring.Node("Rewards", transform).transform;
             _unitsRoot = Wiring.Node("Units", transform).transform;
         }
 
         private void LateUpdate()
         {
             var lines = new List<string>();
+            var earned = new List<MissionReward>();
             MissionSheet mission = _mission.Object;
             if (mission == null) return;
             lines.Add("Mission: " + mission.UniqueId);
@@ -55,9 +59,8 @@ namespace PlayerRun.Host
                 lines.Add($"Objective: {Objective(_objectives.MainObjective)} - {_objectives.MainStatus}");
                 if (_objectives.SecondaryObjective != null)
                     lines.Add($"Secondary objective: {Objective(_objectives.SecondaryObjective)} - {_objectives.SecondaryStatus}");
-                var earned = new List<MissionReward>();
                 _objectives.FillRewards(earned);
-                lines.Add("Rewards earned: " + (earned.Count == 0 ? "none" : string.Join(", ", earned.Select(Reward))));
+                lines.Add("Rewards earned:" + (earned.Count == 0 ? " none" : ""));
             }
             else lines.Add("Objective: " + Objective(mission.MainObjective));
             if (_playing)
@@ -73,6 +76,7 @@ namespace PlayerRun.Host
                 foreach (DestructibleProp prop in _flow.TacticMap.GetComponentsInChildren<DestructibleProp>()) lines.Add($"{prop.name}: HP {prop.CurrentHP}/{prop.MaxHP}");
             }
             Show(lines);
+            ShowRewards(earned);
             if (_playing) ShowUnits();
         }
 
@@ -85,7 +89,7 @@ namespace PlayerRun.Host
 
         private string Objective(MissionObjective objective) => objective == null ? "none" : _formatter.Format(objective);
 
-        private static string Reward(MissionReward reward) => reward == null ? "no reward" : $"{reward.name} x{reward.RewardAmount}";
+        internal static string Reward(MissionReward reward) => reward == null ? "no reward" : $"{reward.name} x{reward.RewardAmount}";
 
         private void Show(List<string> lines)
         {
@@ -98,7 +102,18 @@ namespace PlayerRun.Host
             for (int i = 0; i < _lines.Count; i++) _lines[i].text = i < lines.Count ? lines[i] : null;
         }
 
-        /// <summary>A view per unit: its HP (here), its level and XP (the game's unit views).</summary>
+        /// <summary>The game's reward view per reward earned, handed its reward by its controller.</summary>
+        private void ShowRewards(List<MissionReward> earned)
+        {
+            while (_rewards.Count < earned.Count) _rewards.Add(Instantiate(_reward, _rewardsRoot));
+            for (int i = 0; i < _rewards.Count; i++)
+            {
+                _rewards[i].gameObject.SetActive(i < earned.Count);
+                if (i < earned.Count) _rewards[i].SetItem(earned[i]);
+            }
+        }
+
+        /// <summary>A view per unit: its HP (here), its level, XP and XP bar (the game's unit views; the bar's fill printed here).</summary>
         private void ShowUnits()
         {
             foreach (CharacterInstance gone in _unitViews.Keys.Where(u => u == null || !_units.AllInstances.Contains(u)).ToList())
@@ -114,10 +129,15 @@ namespace PlayerRun.Host
                     view.AddComponent<TextMeshProUGUI>();
                     Wiring.WireAssets(Wiring.Node("Level", view.transform).AddComponent<CharacterInstanceLevelView>().Set("_text", Wiring.Node("LevelText", view.transform).AddComponent<TextMeshProUGUI>()));
                     Wiring.WireAssets(Wiring.Node("Xp", view.transform).AddComponent<CharacterInstanceXpTextView>().Set("_text", Wiring.Node("XpText", view.transform).AddComponent<TextMeshProUGUI>()));
+                    GameObject bar = Wiring.Node("XpBar", view.transform);
+                    bar.AddComponent<TextMeshProUGUI>();
+                    Wiring.WireAssets(bar.AddComponent<CharacterInstanceXpBarView>().Set("_ratioBar", Wiring.Node("Fill", bar.transform).AddComponent<RectTransform>()));
                     view.AddComponent<CharacterInstanceUI>().SetInstance(unit);
                     view.SetActive(true);
                 }
                 view.GetComponent<TMP_Text>().text = UnitLine(unit, "");
+                var xpBar = view.transform.GetComponentInChildren<CharacterInstanceXpBarView>(true);
+                xpBar.GetComponent<TMP_Text>().text = $"XP bar {Mathf.RoundToInt(xpBar.Get<RectTransform>("_ratioBar").anchorMax.x * 100)}%";
             }
         }
     }

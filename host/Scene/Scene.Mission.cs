@@ -129,7 +129,9 @@ namespace PlayerRun.Host
             // 11. The result: the objectives done or failed, the XP each character gains; Continue gives the rewards, XP and alert.
             Transform r = result.transform;
             Text("Title", r, "Mission result");
-            Summary(r).Set("_result", true);
+            GameObject reward = Prefab("Reward");
+            reward.Add<MissionRewardNameView>().Set("_text", Text("Name", reward.transform));
+            Summary(r).Set("_result", true).Set("_reward", reward.Add<MissionResultRewardUiController>().Set("_ui", reward.Add<MissionRewardUiView>().Unwired("_reference")));
             MissionResultObjectiveTransition Objective(string name) => Node(name, r).Add<MissionResultObjectiveTransition>()
                 .Set("_completedTransition", Show(r, name + "Completed", name + " completed")).Set("_failedTransition", Show(r, name + "Failed", name + " failed"));
             var characters = BuildXpList(r);

@@ -42,7 +42,12 @@ namespace PlayerRun.Host
             var afterMedal = Step(from, "AfterMedalReward", (f, n) => BuildMedalReward(f, n, new TransitionView[0]));
             var afterArsenal = Step(afterMedal, "AfterArsenalReward", BuildArsenalReward);
             var afterMods = Step(afterArsenal, "AfterModReward", BuildModReward);
-            var afterAmmo = Step(afterMods, "AfterAmmoReward", BuildAmmoReward);
+            // The ammo crate is the secondary objectives' reward: with no secondary reward earned, its step is passed.
+            var afterAmmo = Step(afterMods, "AfterAmmoReward", (f, n) =>
+            {
+                Branch(f, n, conditions: new FsmCondition[] { Shared<NoSecondaryRewardCondition>() });
+                BuildAmmoReward(f, n);
+            });
             var afterAssets = Step(afterAmmo, "AfterAssetReward", (f, n) => BuildStrategicAssetReward(f, n, new TransitionView[0]));
             // The radio, when a transmission is set up for the node (the intermission after a boss).
             var afterRadio = AddState<ScreenState>("AfterRadio").Set("_passThrough", true);

@@ -79,7 +79,7 @@ namespace PlayerRun.Tests
             player.Do("pick Nodes 1", "press Start", "press Skip Mission");
             player.AssertState("MissionResult");
             Assert.Contains("Objective: Reach the exit (8 turns left) - Completed\n", player.Screen);
-            Assert.Contains("Rewards earned: Coins x150, Ammo Crate x1\n", player.Screen);
+            Assert.Contains("Rewards earned:\n  Coins x150\n  Ammo Crate x1\n", player.Screen);
 
             player.Do("press Continue");
             player.AssertState("StrategicMap");
@@ -105,7 +105,7 @@ namespace PlayerRun.Tests
             Assert.Contains("Bombings are under way!\n", player.Screen);
             Assert.Contains("Max HP malus: -2\n", player.Screen);
             player.Do("press Start");
-            Assert.Contains("Marco: HP 8/8\n", player.Screen);
+            Assert.Contains("Marco: HP 8/8\n  LVL: 0\n  15/20 EXP\n  XP bar 75%\n", player.Screen);
             player.Do("turn");
             player.Restart();
             Assert.Contains("Marco: HP 8/8\n", player.Do("press Continue"));
