@@ -19,7 +19,10 @@ using Rentetor.ValleLia.TacticMap.Narration;
 using Rentetor.ValleLia.TacticMap.Objectives;
 using Rentetor.ValleLia.TacticMap.Path;
 using Rentetor.ValleLia.TacticMap.SpecialActions;
+using Rentetor.ValleLia.TacticMap.Props;
 using Seaven;
+using UnityEngine;
+using UnityEngine.AddressableAssets;
 using static PlayerRun.Host.Wiring;
 
 namespace PlayerRun.Host
@@ -58,10 +61,20 @@ namespace PlayerRun.Host
             enemies.AddRange(MissionEnemies.Values.Select(e => e[0]).OfType<BossSheet>().Append(king).Append(unleashed));
             var defeatMorden = Asset<MissionObjectiveType>("DefeatMorden");
             MordenMission.Set("_mainObjective", Objective("Defeat Morden", defeatMorden, "Defeat Morden", 0));
+            // Morden's mission starts in his camp: the room with Margaret's communications tent, which the room brings back on a resume.
+            GameObject camp = Object.Instantiate(Addressables.Prefabs[RoomId]), tent = Node("Tent", camp.transform);
+            tent.transform.localPosition = new Vector3(3.5f, 2.5f, 0f);
+            tent.AddComponent<Prop>();
+            tent.Add<DestructibleProp>().Set("_maxHP", 10).Set("_currentHP", 10);
+            tent.AddComponent<CommunicationsTent>();
+            Addressables.Prefabs[camp.name = "Morden's camp"] = camp;
+            MordenMission.Set("_rooms", new List<string> { camp.name });
             Shared<JupiterKingController>().Set("_phases", new List<BossSheet> { morden, king, unleashed });
             Shared<DefeatMordenObjective>().Set("_defeatMorden", defeatMorden).Set("_phase1", morden).Set("_phase2", king)
                 .Set("_phase3Condition", Shared<UnlockTrueEndingCondition>())
                 .Set("_localizedDescription", new LocalizedStringHandler("Objectives", "Defeat Morden"));
+            // The mission's save keeps its boss through the game's boss table.
+            assets.Save.Get<TacticMapContext>("_tacticMapContext").Set("_bossTable", Shared<BossTable>());
             Shared<ObjectivesContext>().Set("_computers", new List<MissionObjectiveComputer> { Shared<DefeatMordenObjective>() });
 
             // The reactions' lines, by character.

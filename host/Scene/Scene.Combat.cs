@@ -31,7 +31,7 @@ namespace PlayerRun.Host
         private const int MedicHeal = 3;
 
         /// <summary>The speech bubble, Margaret's portrait, the enemies' spawn and the boss's next phase on the mission screen.</summary>
-        private TransitionView BuildCombat(StateController mission)
+        private FlowPostProcessor BuildCombat(StateController mission)
         {
             Transform t = mission.transform;
             GameObject portrait = Text("MargaretPortrait", t, "(Margaret on the radio)").gameObject;
@@ -45,7 +45,7 @@ namespace PlayerRun.Host
             Node("NextPhase", t).Add<JupiterKingNextPhaseActivator>().Set("_target", nextPhase)
                 .Set("_transitions", new List<TransitionView> { Transition<JupiterKingNextPhaseTransition>("JupiterKingNextPhase") })
                 .Set("_conditions", new List<FsmCondition> { Shared<JupiterKingNextPhaseCondition>() });
-            return Transition<SpawnEnemies>("SpawnEnemies").Set("_enemyParty", Assets.EnemyUnits).Set("_enemies", Content.MissionEnemies).Set("_tentMission", Content.MordenMission);
+            return Shared<SpawnEnemies>().Set("_enemyParty", Assets.EnemyUnits).Set("_enemies", Content.MissionEnemies);
         }
 
         private IEnumerable<CharacterInstance> Units => Assets.PlayerUnits.AllInstances.Concat(Assets.EnemyUnits.AllInstances);

@@ -5,27 +5,31 @@ using Rentetor.ValleLia.LevelBuilding;
 using Rentetor.ValleLia.Missions;
 using Rentetor.ValleLia.TacticMap;
 using Rentetor.ValleLia.TacticMap.Flow;
-using Rentetor.ValleLia.TacticMap.Props;
 using UnityEngine;
 
 namespace PlayerRun.Host
 {
     /// <summary>
-    /// The host's stand-in for the tactic map's enemy spawns (not in this project): the mission's enemies come in on the
-    /// room's last row (a boss sheet as the map's boss), Margaret's tent stands in the mission that has it.
+    /// The host's stand-in for the tactic map's enemy spawns (not in this project): once the mission's first room is
+    /// revealed, before the start's other post-processors (the bombings, the save), the mission's enemies come in on the
+    /// room's last row (a boss sheet as the map's boss).
     /// </summary>
-    public class SpawnEnemies : TransitionView
+    public class SpawnEnemies : FlowPostProcessor
     {
         [SerializeField] private TacticMapFlowManager _flow;
         [SerializeField] private MissionSheetReference _mission;
         [SerializeField] private CharacterParty _enemyParty;
         [SerializeField] private CharacterInstanceFactory _factory;
-        [SerializeField] private MissionSheet _tentMission;
-        [SerializeField] private int _tentHP = 10;
 
         private Dictionary<MissionSheet, List<EnemySheet>> _enemies;
 
-        protected override IEnumerator GetRun()
+        protected override bool PostProcess(out IEnumerator postProcess)
+        {
+            postProcess = Spawn();
+            return true;
+        }
+
+        private IEnumerator Spawn()
         {
             TacticMapGraph map = _flow.TacticMap;
             var configs = new List<CharacterMissionConfig>();
@@ -38,12 +42,6 @@ namespace PlayerRun.Host
                 CharacterInstance enemy = _enemyParty.AllInstances[i];
                 enemy.transform.position = map.GetNodeByCoordinates(new Vector3Int(i, 3, 0)).Position;
                 if (enemy.Sheet is BossSheet) enemy.gameObject.AddComponent<BossInstance>();
-            }
-            if (_mission.Object == _tentMission)
-            {
-                GameObject tent = map.Spawn<Prop>("Tent", map.GetNodeByCoordinates(new Vector3Int(3, 2, 0)).Position).gameObject;
-                Wiring.Add<DestructibleProp>(tent).Set("_maxHP", _tentHP).Set("_currentHP", _tentHP);
-                tent.AddComponent<CommunicationsTent>();
             }
             yield return _flow.RestoreCharacters();
         }

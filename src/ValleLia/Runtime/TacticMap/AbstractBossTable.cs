@@ -5,6 +5,6 @@ namespace Rentetor.ValleLia.TacticMap
     /// <summary>Base of the tables of a boss's phases; saves the boss of the map.</summary>
     public abstract class AbstractBossTable : RentetorScriptableObject
     {
-        public BossData Save(TacticMapGraph tacticMap, BossInstance boss) => new BossData(boss);
+        public abstract BossData Save(TacticMapGraph tacticMap, BossInstance boss);
     }
 }

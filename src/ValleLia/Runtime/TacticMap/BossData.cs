@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Rentetor.ValleLia.TacticMap
 {
-    /// <summary>The saved form of the mission's boss, if it has one: its id and where it stands.</summary>
+    /// <summary>The saved form of the mission's boss, if it has one: its id (its current phase's) and where it stands.</summary>
     [Serializable]
     public struct BossData
     {
@@ -14,7 +14,7 @@ namespace Rentetor.ValleLia.TacticMap
         public BossData(BossInstance boss)
         {
             hasBoss = boss != null;
-            id = hasBoss ? boss.name : null;
+            id = hasBoss ? boss.UniqueId : null;
             position = hasBoss ? boss.transform.position : Vector3.zero;
         }
     }

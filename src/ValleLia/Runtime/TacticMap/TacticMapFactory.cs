@@ -40,10 +40,13 @@ namespace Rentetor.ValleLia.TacticMap
             if (!Find(map, data.id, out Prop _)) map.Spawn<Prop>(data.id, data.position);
         }
 
+        /// <summary>Puts the prop back where it stood; a destructible one takes again the damage it had taken.</summary>
         public IEnumerator RestoreProp(TacticMapGraph map, PropData data)
         {
-            if (Find(map, data.id, out Prop prop)) prop.transform.position = data.position;
-            yield break;
+            if (!Find(map, data.id, out Prop prop)) yield break;
+            prop.transform.position = data.position;
+            Props.DestructibleProp destructible = prop.GetComponent<Props.DestructibleProp>();
+            if (destructible != null) destructible.TakeDamage(destructible.CurrentHP - data.hp);
         }
 
         public IEnumerator RestoreVehicle(TacticMapGraph map, VehicleInstanceData data)
@@ -70,9 +73,10 @@ namespace Rentetor.ValleLia.TacticMap
             yield break;
         }
 
+        /// <summary>The boss's unit, restored with the enemies as the phase it fought as, is the map's boss again.</summary>
         public IEnumerator RespawnBoss(TacticMapGraph map, BossData data)
         {
-            map.Spawn<BossInstance>(data.id, data.position);
+            if (Find(map, data.id, out CharacterInstance unit)) unit.gameObject.AddComponent<BossInstance>();
             yield break;
         }
 
