@@ -10,6 +10,7 @@ namespace Rentetor.ValleLia.PlayerRun
         [SerializeField] private ProfileReference _profile;
         [SerializeField] private CampaignRunData _campaign;
         [SerializeField] private PlayerSave _save;
+        [SerializeField] private TacticMapContext _tacticMapContext;
 
         protected override IEnumerator GetRun()
         {
@@ -19,6 +20,7 @@ namespace Rentetor.ValleLia.PlayerRun
             }
             
             _campaign.OnMissionDefeatEnd();
+            _tacticMapContext.Clear();
             yield return _save.Save();
         }
     }
