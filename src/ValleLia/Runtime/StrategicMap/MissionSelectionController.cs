@@ -12,7 +12,8 @@ namespace Rentetor.ValleLia.StrategicMap
     /// <summary>
     /// Builds the strategic map of the campaign: each map region shows a region of the campaign, in order; its computers
     /// run in turn (layout, mission pool, narrative mission...), then its free nodes get missions; the map's computers run
-    /// last (reward overrides). Drawn from the map's saved seed, so that the same seed builds the same nodes.
+    /// last (reward overrides). Drawn from the map's saved seed, so that the same seed builds the same nodes; a map kept in
+    /// the save comes back as it was.
     /// </summary>
     public class MissionSelectionController : MonoBehaviour
     {
@@ -61,7 +62,7 @@ namespace Rentetor.ValleLia.StrategicMap
             using (PoolableList<StrategicMapNode>.Pool(out List<StrategicMapNode> nodes))
             {
                 FillNodes(nodes);
-                _context.SetNodes(nodes);
+                if (!_context.RestoreNodes(nodes)) _context.SetNodes(nodes);
             }
             RefreshStates();
         }

@@ -16,7 +16,9 @@ namespace Rentetor.ValleLia.StrategicMap
             public string nodeId;
             public string missionId;
             public SMissionRewardsData rewards;
+            public string variantTag;
             public bool narrative;
+            public bool entry;
         }
 
         [Serializable]
@@ -34,6 +36,7 @@ namespace Rentetor.ValleLia.StrategicMap
 
         [Tooltip("The run's map random, which seeds each campaign's map")]
         [SerializeField] private RandomThreadAsset _random;
+        [SerializeField] private MissionsTable _missions;
 
         [NonSerialized] private Data _data;
         private Data SaveData => _data ??= new Data();
@@ -124,9 +127,26 @@ namespace Rentetor.ValleLia.StrategicMap
                 SaveData.nodes.Add(new NodeData
                 {
                     nodeId = node.UniqueId, missionId = picked.mission.Safe()?.UniqueId, narrative = node.IsNarrative,
-                    rewards = new SMissionRewardsData(picked.mainReward, picked.secondaryReward),
+                    rewards = new SMissionRewardsData(picked.mainReward, picked.secondaryReward), variantTag = picked.variantTag, entry = node.IsEntry,
                 });
             }
+        }
+
+        /// <summary>Gives the nodes back the missions, rewards and flags kept for them; false when none are kept (the nodes are to be drawn).</summary>
+        public bool RestoreNodes(List<StrategicMapNode> nodes)
+        {
+            if (SaveData.nodes.Count == 0) return false;
+            foreach (StrategicMapNode node in nodes)
+            {
+                NodeData data = SaveData.nodes.Find(n => n.nodeId == node.UniqueId) ?? new NodeData();
+                var picked = new SPickedMission { mission = _missions.GetSheet(data.missionId), variantTag = data.variantTag };
+                data.rewards.TryGetReward(picked.mission, out picked.mainReward);
+                data.rewards.TryGetReward(picked.mission, out picked.secondaryReward, EMissionRewardCategory.Secondary);
+                node.SetPickedMission(picked);
+                node.SetIsNarrative(data.narrative);
+                node.SetIsEntry(data.entry);
+            }
+            return true;
         }
 
         public void Clear() => _data = new Data();
