@@ -82,6 +82,17 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void AMordenFightSavedAtATurnsEndResumesWithItsBossPhaseRebelsAndTent()
+        {
+            Session player = ToMorden(forceTrueEnding: false);
+            player.Do("attack Marco special > General Morden 20", "attack Rebel Soldier > Tent 3", "attack Marco > Rebel Soldier 1", "turn");
+            player.Restart();
+            player.Do("press Continue");
+            Assert.Contains("Turn 2\n  Jupiter King (boss): HP 20/20\n  Rebel Soldier: HP 3/4\n  Rebel Soldier: HP 4/4\n  Tent: HP 7/10\n", player.Screen);
+            Assert.Contains("Objective status: Completed\n", player.Do("attack Eri special > Jupiter King 20"));
+        }
+
+        [Fact]
         public void Job24_AHeavyHitIsKeptOnceWithItsAchievement()
         {
             Session player = ToMission();

@@ -112,6 +112,43 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void TheEnemiesComeBeforeTheStartsSave_ABossMapHasNoBombings()
+        {
+            Session player = ToMap();
+            Play(player, "Oasis Raid");
+            Play(player, "Rescue the Scientist");
+            player.Do("pick Choices 0", "press Validate", "pick Choices 0", "press Validate", "pick Nodes 3", "press Start");
+            Assert.Contains("Marco: HP 10/10\n", player.Screen);
+            player.Restart();
+            Assert.Contains("Turn 1\n  Tani Oh (boss): HP 20/20\n  Rebel Soldier: HP 4/4\n  Rebel Soldier: HP 4/4\n", player.Do("press Continue"));
+        }
+
+        [Fact]
+        public void AMissionLostDoesNotComeBackOnContinue()
+        {
+            Session player = ToMap();
+            player.Do("pick Nodes 1", "press Start", "turn", "defeat");
+            player.AssertState("EndRun");
+            player.Restart();
+            player.Do("press Continue");
+            player.AssertState("StrategicMap");
+        }
+
+        [Fact]
+        public void TheSavedMapComesBackAsItWasAfterARestart()
+        {
+            Session player = ModRewardTests.ToModReward();
+            player.Do("pick Offers 1", "press Validate", "press Skip", "press Continue");
+            player.AssertState("StrategicMap");
+            string Nodes() => string.Join("\n", player.Screen.Split('\n').Where(l => l.StartsWith("  Desert ")));
+            string before = Nodes();
+            Assert.Contains("Desert Town 2A: ", before);
+            player.Restart();
+            player.Do("press Continue");
+            Assert.Equal(before, Nodes());
+        }
+
+        [Fact]
         public void TheMapOpensTheCurrentRegionsNodesThenOnlyItsBoss()
         {
             Session player = ToMap();
