@@ -39,6 +39,13 @@ namespace PlayerRun.Host
         /// <summary>The status an ability puts on its target (a grenade stuns).</summary>
         public readonly Dictionary<Ability, Status> AbilityStatuses = new Dictionary<Ability, Status>();
         public MissionSheet MordenMission;
+        /// <summary>The map with a rebel tower (its unit), a tank, a trampoline and a vehicle; the general of Morden's escape.</summary>
+        public MissionSheet TowerMission;
+        public EnemySheet TowerUnit;
+        public MordenEscapeGeneralProvider MordenEscape;
+        /// <summary>The extra coin brings a fallen ally back; the ally it was given to.</summary>
+        public Ability ExtraCoin;
+        public readonly CharacterInstanceReference ExtraCoinTarget = Asset<CharacterInstanceReference>("ExtraCoinTarget");
 
         private void Combat(GameAssets assets)
         {
@@ -118,6 +125,69 @@ namespace PlayerRun.Host
             var heavyHitter = Asset<AttackDialogCondition>("Heavy Hitter").Set("_user", team[0]).Set("_condition", Enum<AttackDialogCondition>("EConditionType", "SingleAttack"))
                 .Set("_achievementData", Asset<SeavenAchievement>("HEAVY_HITTER")).Unwired("_requiredWeapon").Unwired("_owner");
             Shared<SavableDialogConditionsTable>().Get<List<SavableDialogCondition>>("_conditions").Add(heavyHitter);
+
+            // The rebel tower on the fortress walls (its unit fires), a rebel tank, a trampoline and a vehicle there.
+            TowerMission = Missions["Fortress Walls"];
+            TowerUnit = WithHealth(Asset<EnemySheet>("Rebel Tower"), 4);
+            EnemySheet tank = WithHealth(Asset<EnemySheet>("Rebel Tank"), 8);
+            enemies.AddRange(new[] { TowerUnit, tank });
+            MissionEnemies[TowerMission].AddRange(new[] { TowerUnit, tank });
+            // Attacks: a sync of a pair, the tower firing, the tower destroyed, three hit at once by Marco (this turn).
+            void Add(object processor, string list, System.Type owner, string type, object condition, object texts) =>
+                processor.Get<System.Collections.IList>(list).Add(Pair(owner, type, condition, texts));
+            var attacks = Shared<CharacterNarrationReactionAttackPostProcessor>();
+            CharacterSheet marco = team[0], eri = team[1], tarma = team[2];
+            var syncPair = Entry("CharacterTeam", typeof(SynchroPairsNarReacAttackCondition), ("owner", tarma), ("eligiblePartners", new List<CharacterSheet> { marco }));
+            Add(attacks, "_specificSyncReactions", attack, "ConditionnalReactionPair", Shared<SynchroPairsNarReacAttackCondition>()
+                .Set("_eligibleTeams", List(syncPair)), Lines("Pair lines", "Just like old times, partner!"));
+            Add(attacks, "_specificReactions", attack, "ConditionnalReactionPair", Shared<RebelTowerAttackCondition>(), Lines("Tower lines", "That tower has us in its sights!"));
+            Add(attacks, "_specificReactions", attack, "ConditionnalReactionPair", Shared<RebelTowerDestroyedCondition>(), Lines("Tower down lines", "Tower down!"));
+            var threeHit = Asset<AttackDialogCondition>("Three hit").Set("_user", marco).Set("_condition", Enum<AttackDialogCondition>("EConditionType", "SingleAttack"))
+                .Set("_valueType", Enum<AttackDialogCondition>("EValueType", "TargetsHitCount")).Set("_value", 3).Set("_attackType", Enum<AttackDialogCondition>("EAttackType", "Any"))
+                .Unwired("_requiredWeapon").Unwired("_owner").Unwired("_achievementData");
+            Add(attacks, "_reactions", attack, "ConditionnalReactionPair", Asset<NarrationReactionDialogAttackCondition>("Three at once").Set("_condition", threeHit),
+                Lines("Three hit lines", "Three in one burst!"));
+            // Special actions: the extra coin (any ally, or Marco for Eri), the tank grenaded, a vehicle repaired, a stun by Marco.
+            var specials = Shared<CharacterNarrationReactionSAPostProcessor>();
+            System.Type sa = typeof(CharacterNarrationReactionSAPostProcessor);
+            ExtraCoin = Asset<Ability>("Extra Coin");
+            Shared<AbilitiesTable>().Get<List<Ability>>("_abilities").Add(ExtraCoin);
+            Shared<CharacterStartingConfigurationsTable>().Get<List<CharacterStartingConfiguration>>("_entries").Find(c => c.character == tarma).kits[0].abilities.Add(ExtraCoin);
+            var coinPair = Entry("CharacterPair", typeof(ExtraCoinPairsNarReactSaCondition), ("reactingCharacter", marco), ("revivedCharacter", eri));
+            Add(specials, "_extraCoinReactions", sa, "ConditionnalReactionPair", Shared<ExtraCoinAnyNarReactSaCondition>().Set("_extraCoin", ExtraCoin)
+                .Set("_extraCoinTargetReference", ExtraCoinTarget), Lines("Coin lines", "Welcome back to the fight!"));
+            Add(specials, "_extraCoinReactions", sa, "ConditionnalReactionPair", Shared<ExtraCoinPairsNarReactSaCondition>().Set("_extraCoin", ExtraCoin)
+                .Set("_extraCoinTargetReference", ExtraCoinTarget).Set("_reactionPairs", List(coinPair)), Lines("Coin pair lines", "Eri! Don't scare me like that!"));
+            Ability grenade = Shared<AbilitiesTable>().GetAbilityImmediate("Grenade"), repair = Shared<AbilitiesTable>().GetAbilityImmediate("Repair");
+            Add(specials, "_reactions", sa, "ConditionnalReactionPair", Shared<ClarkMoveTanksNarReactSaCondition>().Set("_eligibleAbilities", new List<Ability> { grenade })
+                .Set("_tanks", new List<CharacterSheet> { tank }).Set("_clark", tarma), Lines("Tank lines", "Easy on the tanks, they're precious!"));
+            Add(specials, "_reactions", sa, "ConditionnalReactionPair", Shared<MarcoSummonAliceNarReactSaCondition>().Set("_eligibleAbilities", new List<Ability> { repair })
+                .Set("_marco", marco), Lines("Vehicle lines", "Our ride's ready, hop in!"));
+            var stunned = Asset<StatusCondition>("Stunned by Marco").Set("_players", new List<CharacterSheet> { marco }).Set("_requiredUnitsWithStatus", 1)
+                .Set("_validStatuses", new List<Status> { AbilityStatuses[grenade] }).Set("_invoker", marco).Set("_checkTurn", true)
+                .Set("_source", Enum<StatusCondition>("ESource", "All")).Set("_enemyParty", assets.EnemyUnits).Unwired("_achievementData");
+            Add(specials, "_reactions", sa, "ConditionnalReactionPair", Asset<NarrationReactionDialogSpecialActionCondition>("Stun").Set("_condition", stunned),
+                Lines("Stun lines", "Stay down!"));
+            // The turn's end: a trampoline jump seen by Eri, then a unit that dodged nothing.
+            var turnEnd = Shared<CharacterNarrationReactionTurnEndFlowPostProcessor>();
+            System.Type flow = typeof(CharacterNarrationReactionTurnEndFlowPostProcessor);
+            Add(turnEnd, "_reactions", flow, "ConditionnalReactionPair", Shared<EriTrampolineNarReacFlowCondition>().Set("_eri", eri).Set("_oncePerTurn", true),
+                Lines("Trampoline lines", "Boing! My turn next!"));
+            Add(turnEnd, "_reactions", flow, "ConditionnalReactionPair", Shared<EndTurnWithoutDodgeNarReacFlowCondition>(), Lines("No dodge lines", "Not a single dodge this turn..."));
+            // Margaret in a boss fight, once Marco's heavy hit was met; Morden's escape takes a general whose region's true ending is not done.
+            Shared<CharacterNarrationReactionPathPostProcessor>().Get<System.Collections.IList>("_margaretReactions").Add(Pair(typeof(CharacterNarrationReactionPathPostProcessor),
+                "ConditionnalMargaretReactionPair", Shared<NarrationReactionDialogPathCondition>(), Asset<ConditionalMargaretReaction>("Heavy hitter's boss fight")
+                    .Set("_condition", heavyHitter).Set("_lines", new List<LocalizedStringHandler> { new LocalizedStringHandler("Reactions", "Hit the boss the way you hit before!") })));
+            var general = Entry("Entry", typeof(MordenEscapeGeneralProvider), ("boss", MissionEnemies[Missions["Tani Oh"]][0]), ("region", DesertWay.Get<System.Collections.IList>("_regions")[0]));
+            MordenEscape = Shared<MordenEscapeGeneralProvider>().Set("_trueEnding", Shared<MacroNarrationStructure>().GetTrueEndingSequence()).Set("_entries", List(general));
+        }
+
+        /// <summary>A list of an entry's own (private) type.</summary>
+        private static System.Collections.IList List(object entry)
+        {
+            var list = (System.Collections.IList)System.Activator.CreateInstance(typeof(List<>).MakeGenericType(entry.GetType()));
+            list.Add(entry);
+            return list;
         }
 
         private T WithHealth<T>(T sheet, int health) where T : CharacterSheet

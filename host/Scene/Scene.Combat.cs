@@ -9,6 +9,7 @@ using Rentetor.ValleLia.Pathfinding;
 using Rentetor.ValleLia.TacticMap;
 using Rentetor.ValleLia.TacticMap.Attack;
 using Rentetor.ValleLia.TacticMap.Characters;
+using Rentetor.ValleLia.TacticMap.Damage;
 using Rentetor.ValleLia.TacticMap.Flow;
 using Rentetor.ValleLia.TacticMap.Heal;
 using Rentetor.ValleLia.TacticMap.Narration;
@@ -45,7 +46,8 @@ namespace PlayerRun.Host
             Node("NextPhase", t).Add<JupiterKingNextPhaseActivator>().Set("_target", nextPhase)
                 .Set("_transitions", new List<TransitionView> { Transition<JupiterKingNextPhaseTransition>("JupiterKingNextPhase") })
                 .Set("_conditions", new List<FsmCondition> { Shared<JupiterKingNextPhaseCondition>() });
-            return Transition<SpawnEnemies>("SpawnEnemies").Set("_enemyParty", Assets.EnemyUnits).Set("_enemies", Content.MissionEnemies).Set("_tentMission", Content.MordenMission);
+            return Transition<SpawnEnemies>("SpawnEnemies").Set("_enemyParty", Assets.EnemyUnits).Set("_enemies", Content.MissionEnemies).Set("_tentMission", Content.MordenMission)
+                .Set("_general", Content.MordenEscape).Set("_towerMission", Content.TowerMission).Set("_towerUnit", Content.TowerUnit);
         }
 
         private IEnumerable<CharacterInstance> Units => Assets.PlayerUnits.AllInstances.Concat(Assets.EnemyUnits.AllInstances);
@@ -141,6 +143,15 @@ namespace PlayerRun.Host
             Ability ability = words.Length > 1 ? Shared<AbilitiesTable>().GetAbilityImmediate(words[1]) : null;
             CharacterMissionConfig config = Enumerable.Range(0, Assets.PlayerUnits.Count).Select(i => Assets.PlayerUnits[i]).FirstOrDefault(c => c.character == user.Sheet);
             if (ability == null || config == null || !config.abilities.Contains(ability)) return $"{user} has no ability {(words.Length > 1 ? words[1] : "")}";
+            if (ability == Content.ExtraCoin)
+            {
+                // The extra coin brings a fallen ally back, at full HP.
+                target = Assets.PlayerUnits.AllInstances.FirstOrDefault(u => sides.Length > 1 && u.UniqueId == sides[1].Trim() && Shared<CanReviveComputer>().CanRevive(u));
+                if (target == null) return $"no fallen ally {(sides.Length > 1 ? sides[1].Trim() : "")} to bring back";
+                target.Alive = true;
+                target.ChangeHP(target.MaxHP);
+                Content.ExtraCoinTarget.SetObject(target);
+            }
             if (sides.Length > 1 && target == null && node == null) return $"no unit or tile {sides[1].Trim()} in the mission";
             if (node == null) target ??= user;
             if (ability.name.StartsWith("Medic") && target != null) Shared<HealManager>().Heal(target, MedicHeal);

@@ -46,6 +46,20 @@ namespace PlayerRun.Tests
             return player;
         }
 
+        /// <summary>Marco, Eri and Tarma on the fortress walls: two rebels, the rebel tower (its unit and the prop), a tank, a trampoline at (2, 1), the vehicle Alice at (3, 1).</summary>
+        private static Session ToFortress()
+        {
+            var player = new Session();
+            player.Do("press NewGame", "press Join", "pick Characters 1", "press Join", "pick Characters 2", "press Join", "press Start", "press Unblock all", "press Go", "press Unblock all");
+            string node = player.Screen.Split('\n').First(l => l.Contains(": Fortress Walls ")).Split(':')[0].Split(' ').Last();
+            player.Do("press " + node, "press Start");
+            Assert.Contains("Rebel Tower: HP 4/4\n  Rebel Tank: HP 8/8\n  Tower: HP 10/10\n", player.Screen);
+            return player;
+        }
+
+        /// <summary>Whether the lines, played again and again (a reaction drawn among others that hold), once give <paramref name="line"/>.</summary>
+        private static bool SaidOnce(Session player, string line, params string[] lines) => Enumerable.Range(0, 20).Any(_ => Said(player, lines) == line);
+
         /// <summary>Plays the lines; gives what the units said last (the speech bubble), if anything.</summary>
         private static Status Status(string name) => (Status)Wiring.AllAssets().First(a => a is Status && a.name == name);
 
@@ -79,6 +93,46 @@ namespace PlayerRun.Tests
             Assert.Contains("Jupiter King Unleashed (boss): HP 30/30\n", player.Screen);
             Assert.Contains("Objective status: Completed\n", player.Do("attack Marco special > Jupiter King Unleashed 30"));
             Assert.Equal("Margaret, through Eri: They're hitting my tent! Do something!", Said(player, "attack Rebel Soldier > Tent 3"));
+        }
+
+        [Fact]
+        public void Job28_29_TheTowerFiresAndFalls_APairSyncs_ThreeHitAtOnce()
+        {
+            Session player = ToFortress();
+            Assert.Equal("Marco: That tower has us in its sights!", Said(player, "attack Rebel Tower > Marco 2"));
+            Assert.True(string.IsNullOrEmpty(Said(player, "attack Marco > Tower 5")));
+            Assert.Equal("Tarma: Tower down!", Said(player, "attack Tarma special > Tower 5"));
+            Assert.Contains("Tower: HP 0/10\n", player.Screen);
+            Assert.Equal("no target Tower standing in the mission\n", player.Do("attack Marco > Tower 1"));
+            Assert.True(SaidOnce(player, "Tarma: Just like old times, partner!", "attack Marco > Rebel Soldier 0 + Tarma > Rebel Soldier 0"));
+            Assert.False(SaidOnce(player, "Tarma: Just like old times, partner!", "attack Marco > Rebel Soldier 0 + Eri > Rebel Soldier 0"));
+            Assert.Equal("Marco: Three in one burst!", Said(player, "attack Marco > Rebel Soldier 1, Rebel Tank 1, Rebel Tower 1"));
+        }
+
+        [Fact]
+        public void Job28_SpecialActionsAndTurnEnds_TheExtraCoin_TheTank_TheVehicle_AStun_TheTrampoline_NoDodge()
+        {
+            Session player = ToFortress();
+            Assert.Equal("Tarma: Easy on the tanks, they're precious!", Said(player, "special Marco Grenade > Rebel Tank"));
+            Assert.Equal("Marco: Stay down!", Said(player, "special Marco Grenade > Rebel Tank")); // once a turn; then Marco's stun
+            Assert.Equal("Marco: Our ride's ready, hop in!", Said(player, "special Tarma Repair > 3 1"));
+            Assert.Equal("no fallen ally Eri to bring back\n", player.Do("special Tarma Extra Coin > Eri"));
+            Assert.Matches("^(Eri|Tarma): Welcome back to the fight!$", Said(player, "attack Rebel Soldier > Marco 10", "special Tarma Extra Coin > Marco"));
+            Assert.Contains("Marco: HP 10/10\n", player.Screen);
+            Assert.True(SaidOnce(player, "Marco: Eri! Don't scare me like that!", "attack Rebel Soldier > Eri 10", "special Tarma Extra Coin > Eri"));
+
+            Assert.Equal("Eri: Boing! My turn next!", Said(player, "move Marco 2 1", "turn"));
+            Assert.Matches("^(Marco|Eri|Tarma): Not a single dodge this turn...$", Said(player, "turn"));
+        }
+
+        [Fact]
+        public void Job29_MordensEscapeBringsTheProvidersGeneral_MargaretRecallsAHeavyHitInTheBossFight()
+        {
+            Session player = ToMorden(forceTrueEnding: false);
+            Assert.Contains("Tani Oh: HP 20/20\n", player.Screen);
+            Assert.False(SaidOnce(player, "Margaret, through Marco: Hit the boss the way you hit before!", "move Marco 0 1", "move Marco 1 1"));
+            player.Do("attack Marco special > Tani Oh 8");
+            Assert.True(SaidOnce(player, "Margaret, through Marco: Hit the boss the way you hit before!", "move Marco 0 1", "move Marco 1 1"));
         }
 
         [Fact]

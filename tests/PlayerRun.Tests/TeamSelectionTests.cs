@@ -90,7 +90,7 @@ namespace PlayerRun.Tests
             PartySaveData party = player.Host.Scene.Assets.Party;
             Assert.Equal(new[] { "Grenade" }, Abilities(party, 0)); // Hard gives nothing
             var enemies = Wiring.Shared<UnlockedEnemiesContext>();
-            Assert.Equal(new[] { "Rebel Soldier", "Mars People" }, enemies.GetValue.Where(e => e is not BossSheet).Select(e => e.name));
+            Assert.Equal(new[] { "Rebel Soldier", "Mars People", "Rebel Tower", "Rebel Tank" }, enemies.GetValue.Where(e => e is not BossSheet).Select(e => e.name));
 
             Wiring.Shared<MacroData>().AddEnemyKills("Rebel Soldier", 10);
             player.Do("press Back", "press Continue");

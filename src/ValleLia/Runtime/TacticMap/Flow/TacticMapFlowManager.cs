@@ -7,6 +7,7 @@ using Rentetor.ValleLia.LevelBuilding;
 using Rentetor.ValleLia.Missions;
 using Rentetor.ValleLia.Pathfinding;
 using Rentetor.ValleLia.TacticMap.Objectives;
+using Rentetor.ValleLia.TacticMap.Props;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using Values;
@@ -16,7 +17,7 @@ namespace Rentetor.ValleLia.TacticMap.Flow
     /// <summary>
     /// Runs a mission's turns: prepares the map of the selected mission (its first room, its objectives, the party
     /// spawned), restores a saved one, ends turns and the mission; the units taking part (assists are units lent for
-    /// the mission). Its post-processors run at the mission's start, on a resume, at each turn's end, on a reveal and at its end.
+    /// the mission); the last use of a prop, cleared at each turn's end. Its post-processors run at the mission's start, on a resume, at each turn's end, on a reveal and at its end.
     /// </summary>
     [CreateAssetMenu(fileName = "TacticMapFlowManager", menuName = "ValleLia/TacticMap/TacticMapFlowManager")]
     public class TacticMapFlowManager : RentetorScriptableObject
@@ -30,6 +31,7 @@ namespace Rentetor.ValleLia.TacticMap.Flow
         [SerializeField] private CharacterParty _playerParty;
         [SerializeField] private CharacterParty _enemyParty;
         [SerializeField] private CharacterInstanceFactory _characterFactory;
+        [SerializeField] private InteractibleContextReference _interaction;
         [Header("Enemies' spawn")]
         [SerializeField] private RandomThreadAsset _random;
         [SerializeField] private IntValue _campaignCompletionCount;
@@ -70,6 +72,7 @@ namespace Rentetor.ValleLia.TacticMap.Flow
         {
             MissionSheet mission = _mission.Object;
             _tacticMap.SetUp(mission, tilemap);
+            ClearInteraction();
             _tacticMap.SetUpSpawnParameters(_random.GetRandomSeed(), _campaignCompletionCount.SafeGetValue(), _regionsWonInRunCount.SafeGetValue(), _difficultyTable);
             _turns = 1;
             _objectives.SetUp(mission, _secondaryObjective.SafeGetObject());
@@ -84,6 +87,7 @@ namespace Rentetor.ValleLia.TacticMap.Flow
         public IEnumerator RestoreGraph(TilemapGraph graph, List<MissionPathEntry> path)
         {
             _tacticMap.SetUp(_mission.Object, graph);
+            ClearInteraction();
             _objectives.SetUp(_mission.Object, _secondaryObjective.SafeGetObject());
             foreach (MissionPathEntry entry in path)
             {
@@ -124,7 +128,11 @@ namespace Rentetor.ValleLia.TacticMap.Flow
             foreach (CharacterInstance unit in _agents) unit.ResetPoints();
             _turns++;
             yield return RunPostProcessors(_turnEndPostProcessors);
+            ClearInteraction();
         }
+
+        /// <summary>No unit has used a prop of the map yet (in this mission, or since the turn's end).</summary>
+        private void ClearInteraction() => _interaction.SetObject(new InteractibleContext(_tacticMap, null, null));
 
         /// <summary>
         /// The mission ends: won, its main objective and its secondary one (unless failed) are completed and each of the
