@@ -28,7 +28,9 @@ namespace PlayerRun.Host
     /// Jobs 28, 29 and job 24's combat conditions: the enemies each mission starts with (two rebels, and its boss; General
     /// Morden's phases), Margaret's tent in Morden's mission, the units' reactions (a death, a synchronised attack, two kills
     /// at once, the special weapon emptied, a heal, a turn ended with a dodge surge, Margaret's on her tent, in a boss fight
-    /// and her dodge tip once two of the party were hit within two turns) and the "Heavy Hitter" condition (8 damage in one attack) with its achievement.
+    /// and her dodge tip once two of the party were hit within two turns) and the "Heavy Hitter" condition (8 damage in one attack) with its achievement;
+    /// the fortress walls' rebel tower, tank, trampoline and vehicle, with the reactions to them, to a pair's sync, three
+    /// hit at once, the extra coin, a stun and a turn without a dodge; Margaret's word once a heavy hit was met, Morden's general.
     /// </summary>
     internal partial class GameContent
     {

@@ -17,7 +17,7 @@ namespace PlayerRun.Host
     /// <summary>
     /// The host's stand-in for the mission's HUD and the preview's and result's art: a line each for the mission, its rewards,
     /// its objectives (with their status on the result), and while it is played the turn, each unit (HP, level, XP), the
-    /// prisoners and the feedback popping over the units. Written each frame.
+    /// prisoners, the props (HP; a trampoline's and a vehicle's tile) and the feedback popping over the units. Written each frame.
     /// </summary>
     public class MissionScreenView : MonoBehaviour
     {
@@ -71,6 +71,8 @@ namespace PlayerRun.Host
                 foreach (CharacterInstance enemy in _enemies.AllInstances)
                     lines.Add(UnitLine(enemy, enemy.GetComponent<BossInstance>() != null ? " (boss)" : ""));
                 foreach (DestructibleProp prop in _flow.TacticMap.GetComponentsInChildren<DestructibleProp>()) lines.Add($"{prop.name}: HP {prop.CurrentHP}/{prop.MaxHP}");
+                foreach (Trampoline trampoline in _flow.TacticMap.GetComponentsInChildren<Trampoline>()) lines.Add($"{trampoline.name} at {_flow.TacticMap.GetNode(trampoline)}");
+                foreach (VehicleInstance vehicle in _flow.TacticMap.GetComponentsInChildren<VehicleInstance>()) lines.Add($"{vehicle.name} (vehicle) at {_flow.TacticMap.GetNode(vehicle)}");
             }
             Show(lines);
             if (_playing) ShowUnits();

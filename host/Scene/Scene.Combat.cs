@@ -129,7 +129,7 @@ namespace PlayerRun.Host
 
         private DestructibleProp Prop(string name) => MissionFlow.TacticMap.GetComponentsInChildren<DestructibleProp>().FirstOrDefault(p => p.name == name && p.CurrentHP > 0);
 
-        /// <summary>`special UNIT ABILITY [> TARGET | > X Y]`: the unit uses one of its abilities on a unit or a tile (a medic heals its target, or itself; a grenade stuns it).</summary>
+        /// <summary>`special UNIT ABILITY [> TARGET | > X Y]`: the unit uses one of its abilities on a unit or a tile (a medic heals its target, or itself; a grenade stuns it; the extra coin brings a fallen ally back).</summary>
         public string Special(string text)
         {
             if (!InMission(out string error)) return error;

@@ -53,7 +53,7 @@ namespace PlayerRun.Tests
             player.Do("press NewGame", "press Join", "pick Characters 1", "press Join", "pick Characters 2", "press Join", "press Start", "press Unblock all", "press Go", "press Unblock all");
             string node = player.Screen.Split('\n').First(l => l.Contains(": Fortress Walls ")).Split(':')[0].Split(' ').Last();
             player.Do("press " + node, "press Start");
-            Assert.Contains("Rebel Tower: HP 4/4\n  Rebel Tank: HP 8/8\n  Tower: HP 10/10\n", player.Screen);
+            Assert.Contains("Rebel Tower: HP 4/4\n  Rebel Tank: HP 8/8\n  Tower: HP 10/10\n  Trampoline at (2, 1, 0)\n  Alice (vehicle) at (3, 1, 0)\n", player.Screen);
             return player;
         }
 

@@ -17,7 +17,8 @@ namespace Rentetor.ValleLia.TacticMap.Flow
     /// <summary>
     /// Runs a mission's turns: prepares the map of the selected mission (its first room, its objectives, the party
     /// spawned), restores a saved one, ends turns and the mission; the units taking part (assists are units lent for
-    /// the mission); the last use of a prop, cleared at each turn's end. Its post-processors run at the mission's start, on a resume, at each turn's end, on a reveal and at its end.
+    /// the mission); the last use of a prop, cleared at each turn's end. Its post-processors run at the mission's start,
+    /// on a resume, at each turn's end, on a reveal and at its end.
     /// </summary>
     [CreateAssetMenu(fileName = "TacticMapFlowManager", menuName = "ValleLia/TacticMap/TacticMapFlowManager")]
     public class TacticMapFlowManager : RentetorScriptableObject
