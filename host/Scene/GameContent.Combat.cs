@@ -41,9 +41,8 @@ namespace PlayerRun.Host
         /// <summary>The status an ability puts on its target (a grenade stuns).</summary>
         public readonly Dictionary<Ability, Status> AbilityStatuses = new Dictionary<Ability, Status>();
         public MissionSheet MordenMission;
-        /// <summary>The map with a rebel tower (its unit), a tank, a trampoline and a vehicle; the general of Morden's escape.</summary>
+        /// <summary>The map with a rebel tower, a tank, a trampoline and a vehicle; the general of Morden's escape.</summary>
         public MissionSheet TowerMission;
-        public EnemySheet TowerUnit;
         public MordenEscapeGeneralProvider MordenEscape;
         /// <summary>The extra coin brings a fallen ally back; the ally it was given to.</summary>
         public Ability ExtraCoin;
@@ -128,12 +127,12 @@ namespace PlayerRun.Host
                 .Set("_achievementData", Asset<SeavenAchievement>("HEAVY_HITTER")).Unwired("_requiredWeapon").Unwired("_owner");
             Shared<SavableDialogConditionsTable>().Get<List<SavableDialogCondition>>("_conditions").Add(heavyHitter);
 
-            // The rebel tower on the fortress walls (its unit fires), a rebel tank, a trampoline and a vehicle there.
-            TowerMission = Missions["Fortress Walls"];
-            TowerUnit = WithHealth(Asset<EnemySheet>("Rebel Tower"), 4);
-            EnemySheet tank = WithHealth(Asset<EnemySheet>("Rebel Tank"), 8);
-            enemies.AddRange(new[] { TowerUnit, tank });
-            MissionEnemies[TowerMission].AddRange(new[] { TowerUnit, tank });
+            // The fortress walls: their room's rebel tower (its unit, the mission's third enemy, fires from its tile) and trampoline,
+            // a rebel tank, the vehicle Alice.
+            TowerMission = Missions["Fortress Walls"].Set("_rooms", new List<string> { FortressWalls() });
+            EnemySheet towerUnit = WithHealth(Asset<EnemySheet>("Rebel Tower"), 4), tank = WithHealth(Asset<EnemySheet>("Rebel Tank"), 8);
+            enemies.AddRange(new[] { towerUnit, tank });
+            MissionEnemies[TowerMission].AddRange(new[] { towerUnit, tank });
             // Attacks: a sync of a pair, the tower firing, the tower destroyed, three hit at once by Marco (this turn).
             void Add(object processor, string list, System.Type owner, string type, object condition, object texts) =>
                 processor.Get<System.Collections.IList>(list).Add(Pair(owner, type, condition, texts));
@@ -182,6 +181,22 @@ namespace PlayerRun.Host
                     .Set("_condition", heavyHitter).Set("_lines", new List<LocalizedStringHandler> { new LocalizedStringHandler("Reactions", "Hit the boss the way you hit before!") })));
             var general = Entry("Entry", typeof(MordenEscapeGeneralProvider), ("boss", MissionEnemies[Missions["Tani Oh"]][0]), ("region", DesertWay.Get<System.Collections.IList>("_regions")[0]));
             MordenEscape = Shared<MordenEscapeGeneralProvider>().Set("_trueEnding", Shared<MacroNarrationStructure>().GetTrueEndingSequence()).Set("_entries", List(general));
+        }
+
+        /// <summary>The fortress walls' room: the mission's room with the rebel tower on (2, 3) and a trampoline on (2, 1); gives its id.</summary>
+        private static string FortressWalls()
+        {
+            UnityEngine.GameObject walls = UnityEngine.Object.Instantiate(UnityEngine.AddressableAssets.Addressables.Prefabs[RoomId]);
+            UnityEngine.GameObject tower = Node("Tower", walls.transform), trampoline = Node("Trampoline", walls.transform);
+            tower.transform.localPosition = new UnityEngine.Vector3(2.5f, 3.5f, 0f);
+            tower.AddComponent<Rentetor.ValleLia.TacticMap.Prop>();
+            tower.Add<Rentetor.ValleLia.TacticMap.Props.DestructibleProp>().Set("_maxHP", 10).Set("_currentHP", 10);
+            tower.AddComponent<Rentetor.ValleLia.TacticMap.Props.Tower>();
+            trampoline.transform.localPosition = new UnityEngine.Vector3(2.5f, 1.5f, 0f);
+            trampoline.AddComponent<Rentetor.ValleLia.TacticMap.Prop>();
+            trampoline.AddComponent<Rentetor.ValleLia.TacticMap.Props.Trampoline>();
+            UnityEngine.AddressableAssets.Addressables.Prefabs[walls.name = "Fortress walls"] = walls;
+            return walls.name;
         }
 
         /// <summary>A list of an entry's own (private) type.</summary>

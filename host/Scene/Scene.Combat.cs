@@ -47,7 +47,7 @@ namespace PlayerRun.Host
                 .Set("_transitions", new List<TransitionView> { Transition<JupiterKingNextPhaseTransition>("JupiterKingNextPhase") })
                 .Set("_conditions", new List<FsmCondition> { Shared<JupiterKingNextPhaseCondition>() });
             return Transition<SpawnEnemies>("SpawnEnemies").Set("_enemyParty", Assets.EnemyUnits).Set("_enemies", Content.MissionEnemies).Set("_tentMission", Content.MordenMission)
-                .Set("_general", Content.MordenEscape).Set("_towerMission", Content.TowerMission).Set("_towerUnit", Content.TowerUnit);
+                .Set("_generalMission", Content.MordenMission).Set("_general", Content.MordenEscape).Set("_vehicleMission", Content.TowerMission);
         }
 
         private IEnumerable<CharacterInstance> Units => Assets.PlayerUnits.AllInstances.Concat(Assets.EnemyUnits.AllInstances);
