@@ -9,6 +9,7 @@ using Rentetor.ValleLia.Pathfinding;
 using Rentetor.ValleLia.TacticMap;
 using Rentetor.ValleLia.TacticMap.Attack;
 using Rentetor.ValleLia.TacticMap.Characters;
+using Rentetor.ValleLia.TacticMap.Damage;
 using Rentetor.ValleLia.TacticMap.Flow;
 using Rentetor.ValleLia.TacticMap.Heal;
 using Rentetor.ValleLia.TacticMap.Narration;
@@ -45,7 +46,8 @@ namespace PlayerRun.Host
             Node("NextPhase", t).Add<JupiterKingNextPhaseActivator>().Set("_target", nextPhase)
                 .Set("_transitions", new List<TransitionView> { Transition<JupiterKingNextPhaseTransition>("JupiterKingNextPhase") })
                 .Set("_conditions", new List<FsmCondition> { Shared<JupiterKingNextPhaseCondition>() });
-            return Shared<SpawnEnemies>().Set("_enemyParty", Assets.EnemyUnits).Set("_enemies", Content.MissionEnemies);
+            return Shared<SpawnEnemies>().Set("_enemyParty", Assets.EnemyUnits).Set("_enemies", Content.MissionEnemies)
+                .Set("_generalMission", Content.MordenMission).Set("_general", Content.MordenEscape).Set("_vehicleMission", Content.TowerMission);
         }
 
         private IEnumerable<CharacterInstance> Units => Assets.PlayerUnits.AllInstances.Concat(Assets.EnemyUnits.AllInstances);
@@ -127,7 +129,7 @@ namespace PlayerRun.Host
 
         private DestructibleProp Prop(string name) => MissionFlow.TacticMap.GetComponentsInChildren<DestructibleProp>().FirstOrDefault(p => p.name == name && p.CurrentHP > 0);
 
-        /// <summary>`special UNIT ABILITY [> TARGET | > X Y]`: the unit uses one of its abilities on a unit or a tile (a medic heals its target, or itself; a grenade stuns it).</summary>
+        /// <summary>`special UNIT ABILITY [> TARGET | > X Y]`: the unit uses one of its abilities on a unit or a tile (a medic heals its target, or itself; a grenade stuns it; the extra coin brings a fallen ally back).</summary>
         public string Special(string text)
         {
             if (!InMission(out string error)) return error;
@@ -141,6 +143,15 @@ namespace PlayerRun.Host
             Ability ability = words.Length > 1 ? Shared<AbilitiesTable>().GetAbilityImmediate(words[1]) : null;
             CharacterMissionConfig config = Enumerable.Range(0, Assets.PlayerUnits.Count).Select(i => Assets.PlayerUnits[i]).FirstOrDefault(c => c.character == user.Sheet);
             if (ability == null || config == null || !config.abilities.Contains(ability)) return $"{user} has no ability {(words.Length > 1 ? words[1] : "")}";
+            if (ability == Content.ExtraCoin)
+            {
+                // The extra coin brings a fallen ally back, at full HP.
+                target = Assets.PlayerUnits.AllInstances.FirstOrDefault(u => sides.Length > 1 && u.UniqueId == sides[1].Trim() && Shared<CanReviveComputer>().CanRevive(u));
+                if (target == null) return $"no fallen ally {(sides.Length > 1 ? sides[1].Trim() : "")} to bring back";
+                target.Alive = true;
+                target.ChangeHP(target.MaxHP);
+                Content.ExtraCoinTarget.SetObject(target);
+            }
             if (sides.Length > 1 && target == null && node == null) return $"no unit or tile {sides[1].Trim()} in the mission";
             if (node == null) target ??= user;
             if (ability.name.StartsWith("Medic") && target != null) Shared<HealManager>().Heal(target, MedicHeal);

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Rentetor.Tools.FSM;
+using Rentetor.ValleLia.Bosses.JupiterKing;
 using Rentetor.ValleLia.LevelBuilding;
 using Rentetor.ValleLia.Missions;
 using Rentetor.ValleLia.TacticMap;
@@ -12,7 +13,7 @@ namespace PlayerRun.Host
     /// <summary>
     /// The host's stand-in for the tactic map's enemy spawns (not in this project): once the mission's first room is
     /// revealed, before the start's other post-processors (the bombings, the save), the mission's enemies come in on the
-    /// room's last row (a boss sheet as the map's boss).
+    /// room's last row (the first boss sheet as the map's boss); a mission may bring a general its provider picks, or a vehicle.
     /// </summary>
     public class SpawnEnemies : FlowPostProcessor
     {
@@ -20,6 +21,9 @@ namespace PlayerRun.Host
         [SerializeField] private MissionSheetReference _mission;
         [SerializeField] private CharacterParty _enemyParty;
         [SerializeField] private CharacterInstanceFactory _factory;
+        [SerializeField] private MissionSheet _generalMission;
+        [SerializeField] private GeneralProvider _general;
+        [SerializeField] private MissionSheet _vehicleMission;
 
         private Dictionary<MissionSheet, List<EnemySheet>> _enemies;
 
@@ -33,7 +37,9 @@ namespace PlayerRun.Host
         {
             TacticMapGraph map = _flow.TacticMap;
             var configs = new List<CharacterMissionConfig>();
-            foreach (EnemySheet sheet in _enemies.TryGetValue(_mission.Object, out List<EnemySheet> sheets) ? sheets : new List<EnemySheet>())
+            var sheets = new List<EnemySheet>(_enemies.TryGetValue(_mission.Object, out List<EnemySheet> enemies) ? enemies : new List<EnemySheet>());
+            if (_mission.Object == _generalMission) sheets.Add(_general.GetGeneral());
+            foreach (EnemySheet sheet in sheets)
                 configs.Add(new CharacterMissionConfig { character = sheet, instanceData = { characterId = sheet.UniqueId, alive = true, hp = int.MaxValue } });
             _enemyParty.SetParty(configs);
             yield return _factory.RestoreEnemyParty(map);
@@ -41,8 +47,9 @@ namespace PlayerRun.Host
             {
                 CharacterInstance enemy = _enemyParty.AllInstances[i];
                 enemy.transform.position = map.GetNodeByCoordinates(new Vector3Int(i, 3, 0)).Position;
-                if (enemy.Sheet is BossSheet) enemy.gameObject.AddComponent<BossInstance>();
+                if (enemy.Sheet is BossSheet && !map.HasBoss()) enemy.gameObject.AddComponent<BossInstance>();
             }
+            if (_mission.Object == _vehicleMission) map.Spawn<VehicleInstance>("Alice", map.GetNodeByCoordinates(new Vector3Int(3, 1, 0)).Position);
             yield return _flow.RestoreCharacters();
         }
     }
