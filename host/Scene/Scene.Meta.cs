@@ -65,7 +65,7 @@ namespace PlayerRun.Host
             Activator<BarracksPromoteCharacterActivator>(Button("Promote", b), route, Bought<BarracksPromoteCharacterTransition>("BarracksPromoteCharacter", ("_promotededCharacter", picked)))
                 .Set("_promotedCharacter", picked);
             var kit = Asset<StartingKitReference>("BarracksKit");
-            Node("Kits", b).Add<KitListView>().Set("_picked", kit).Set("_prefab", Entry());
+            KitList(b, picked, kit);
             Node("BuyKit", b).Add<BarracksBuyPackageActivator>().Set("_character", picked).Set("_startingKit", kit).Set("_target", route)
                 .Set("_transitions", new List<TransitionView>(Bought<BarracksBuyPackageTransition>("BarracksBuyPackage", ("_character", picked), ("_startingKit", kit))));
 

@@ -66,11 +66,14 @@ namespace PlayerRun.Host
                 .Set("_save", a.Save).Set("_slots", c.Slots).Set("_maxAmmo", c.MaxAmmo).Set("_playersCampaignSelector", Asset<TeamConfig>("CampaignTeam"));
             var loadCharacters = Transition<LoadPlayerCharacters>("LoadPlayerCharacters").Set("_data", a.Party)
                 .Set("_playerCharacters", partyCharacters).Set("_selectedCharacter", Asset<CharacterReference>("SelectedCharacter"));
+            // The party's character picked (LoadPlayerCharacters empties it): its first member.
+            var pickFirst = Transition<Rentetor.ValleLia.PlayerRun.Outpost.InitCharacterReferenceIfNeededTransition>("InitSelectedCharacter").Set("_party", a.Party)
+                .Set("_reference", loadCharacters.Get<CharacterReference>("_selectedCharacter"));
             var setupLeader = Transition<SetupTeamLeader>("SetupTeamLeader").Set("_data", a.Party).Set("_teamLeader", leader);
             var initParty = Transition<InitPlayerParty>("InitPlayerParty").Set("_saveData", a.Party)
                 .Set("_playerParty", a.PlayerUnits).Set("_enemyParty", a.EnemyUnits)
                 .Set("_availableStrategicAssets", Asset<SpecialActionProxyList>("AvailableStrategicAssets")).Set("_enemiesTable", c.Enemies);
-            _setUpParty = new TransitionView[] { loadCharacters, setupLeader, initParty };
+            _setUpParty = new TransitionView[] { loadCharacters, pickFirst, setupLeader, initParty };
 
             // States.
             _teamSelection = AddState<ScreenState>("TeamSelection");
@@ -85,15 +88,21 @@ namespace PlayerRun.Host
                 .Set("_isPicked", Flag(Text("Picked", difficultyEntry.transform, "(picked)")));
             difficulties.Add<DifficultySelector>().Set("_entries", visible).Pooled("_pooler", difficultyItem, difficulties.transform);
 
-            // 22. A character the last run unlocked, announced.
+            // 22. A character the last run unlocked, announced; once available, the weapons of its first kit.
             var unlockedText = LocalizedText(Node("Announced", t).Add<CharacterSheetUI>().Set("_reference", announced).gameObject);
             unlockedText.gameObject.Add<CharacterSheetLocalizedTextView>().Set("_table", c.UnlockTexts).Set("_target", unlockedText);
+            var announcedKit = Node("AnnouncedKit", unlockedText.transform).Add<StartingKitUI>().Unwired("_reference");
+            unlockedText.gameObject.Add<CharacterWeaponKitView>().Set("_startingKitUI", announcedKit).Set("_kit", KitWeapons(announcedKit.transform, announced));
+            unlockedText.gameObject.Add<CharacterIsAvailable>().Set("_target", Flag(announcedKit));
 
-            // 7. The characters, and the panel of the one picked: name, kit (name, text, weapons with ammo, abilities).
-            CharacterList(t, "Characters", available, shown);
+            // 7. The characters (each with the weapons of its kit picked, at their starting ammo), and the panel of the one picked:
+            // name, its kits (index, lock, price), the kit picked (name, text, weapons with ammo, abilities).
+            Transform tile = CharacterList(t, "Characters", available, shown).transform;
+            tile.gameObject.Add<CharacterStartWeaponsListView>().Set("_startingAmmo", c.MaxAmmo).Pooled("_pooler", WeaponView(), Node("StartWeapons", tile).transform);
             var panel = Node("Character", t).Add<CharacterSheetUI>().Set("_reference", shown);
             Transform p = panel.transform;
             CharacterName(Node("Name", p));
+            KitList(p, shown, null);
             var kitName = Node("KitName", p).Add<RentetorText>();
             kitName.gameObject.Add<CharacterSheetKitNameView>().Set("_text", kitName);
             var kit = Node("Kit", p).Add<StartingKitUI>();
@@ -105,12 +114,7 @@ namespace PlayerRun.Host
             var kitText = LocalizedText(Node("KitText", k));
             kitText.gameObject.Add<StartKitTextView>()
                 .Set("_text", c.KitTexts).Set("_character", panel).Set("_target", kitText);
-            var layout = Node("Weapons", k).Add<WeaponSlotLayout>();
-            var roots = layout.Get<List<WeaponSlotLayout.WeaponSlotRoot>>("_roots");
-            foreach (string slot in new[] { "Primary", "special" })
-                roots.Add(new WeaponSlotLayout.WeaponSlotRoot { key = slot, value = Node(slot, layout.transform).transform });
-            layout.gameObject.Add<WeaponsStartKitsView>().Set("_maxAmmo", c.MaxAmmo).Set("_slotConstraint", c.Slots).Set("_character", shown)
-                .Set("_slotLayout", layout).Pooled("_pooler", WeaponView(), layout.transform);
+            KitWeapons(k, shown);
             // The kit's price (shown when it has one), and the character's view of it.
             var credits = Node("Credits", k).Add<RentetorText>();
             var price = Node("Price", k).Add<CharacterPriceView>().Set("_useCredit", Flag(credits)).Set("_creditText", credits);
@@ -125,6 +129,39 @@ namespace PlayerRun.Host
             Activator<LButtonStateActivator>(Button("Start", t), _waySelection, new TransitionView[] { selectTeam }.Concat(_setUpParty).Concat(_enterWaySelection),
                 Asset<HasTeamCondition>("HasTeamCondition").Set("_team", team));
             Activator<LButtonStateActivator>(Button("Back", t), menu);
+        }
+
+        /// <summary>The weapons of the kit of the view above <paramref name="parent"/>, a slot each, with their ammo; <paramref name="character"/> is their owner.</summary>
+        private WeaponsStartKitsView KitWeapons(Transform parent, CharacterReference character)
+        {
+            var layout = Node("Weapons", parent).Add<WeaponSlotLayout>();
+            var roots = layout.Get<List<WeaponSlotLayout.WeaponSlotRoot>>("_roots");
+            foreach (string slot in new[] { "Primary", "special" })
+                roots.Add(new WeaponSlotLayout.WeaponSlotRoot { key = slot, value = Node(slot, layout.transform).transform });
+            return layout.gameObject.Add<WeaponsStartKitsView>().Set("_maxAmmo", Content.MaxAmmo).Set("_slotConstraint", Content.Slots).Set("_character", character)
+                .Set("_slotLayout", layout).Pooled("_pooler", WeaponView(), layout.transform);
+        }
+
+        /// <summary>
+        /// The kits of <paramref name="character"/> (that of the view above <paramref name="parent"/>), each with its name, index,
+        /// lock and price; pressing one picks it into <paramref name="picked"/> (none: the kits are only shown).
+        /// </summary>
+        private void KitList(Transform parent, CharacterReference character, StartingKitReference picked)
+        {
+            var kits = Asset<StartingKitList>(character.name + "Kits");
+            Node("KitList", parent).Add<CharacterStartKitsListView>().Set("_kitList", kits);
+            GameObject list = Node("Kits", parent), entry = Prefab("Kit");
+            if (picked != null) entry.Add<Button>();
+            Transform e = entry.transform;
+            var item = entry.Add<StartingKitSelectorItem>().Set("_name", Text("Name", e)).Set("_ui", entry.Add<StartingKitUI>().Unwired("_reference"));
+            Node("Index", e).Add<StartKitIndexView>().Set("_character", character).Set("_index", Count(e, "Index", "kit {0}"));
+            Node("Unlocked", e).Add<IsUnlockedCharacterStartKitsView>().Set("_character", character).Set("_target", Flag(Text("IsUnlocked", e, "(unlocked)")));
+            var credits = Node("Credits", e).Add<RentetorText>();
+            var price = Node("Price", e).Add<CharacterPriceView>().Set("_useCredit", Flag(credits)).Set("_creditText", credits).Set("_creditFormat", "{Credits} credits");
+            price.gameObject.Add<CharacterStartKitsPriceView>().Set("_character", character).Set("_price", price);
+            var selector = list.Add<StartingKitSelector>().Set("_entries", kits).Pooled("_pooler", item, list.transform);
+            if (picked != null) selector.Set("_selected", picked);
+            else selector.Unwired("_selected");
         }
 
         /// <summary>A list entry: a button with a name.</summary>
@@ -158,13 +195,15 @@ namespace PlayerRun.Host
             return flag;
         }
 
-        /// <summary>A list of characters; picking one sets <paramref name="picked"/>.</summary>
-        private void CharacterList(Transform parent, string name, CharacterList characters, CharacterReference picked)
+        /// <summary>A list of characters; picking one sets <paramref name="picked"/>. Returns the entries' view of their character.</summary>
+        private CharacterSheetUI CharacterList(Transform parent, string name, CharacterList characters, CharacterReference picked)
         {
             GameObject list = Node(name, parent);
             GameObject entry = Entry();
-            var item = entry.Add<CharacterSelectorItem>().Set("_label", entry.transform.GetComponentInChildren<TMP_Text>(true));
+            var ui = entry.Add<CharacterSheetUI>().Unwired("_reference");
+            var item = entry.Add<CharacterSelectorItem>().Set("_label", entry.transform.GetComponentInChildren<TMP_Text>(true)).Set("_ui", ui);
             list.Add<CharacterSelector>().Set("_entries", characters).Set("_selected", picked).Pooled("_pooler", item, list.transform);
+            return ui;
         }
 
         /// <summary>A weapon's view (on <paramref name="node"/>, else a prefab): its name and ammo.</summary>

@@ -25,7 +25,7 @@ namespace PlayerRun.Tests
             player.AssertState("Barracks");
             player.Do("pick Characters 0", "press Promote");
             Assert.Contains("Prestige 1\n", player.Screen);
-            Assert.Contains("Veteran (locked: 1000 credits)", player.Screen);
+            Assert.Contains("Veteran\n  kit 2\n  1000 credits\n", player.Screen); // locked: not "(unlocked)"
             player.Do("pick Kits 2", "press Back");
             Assert.Equal((100, 1), (Macro.Credits, Macro.GetPrestigeLevel("Marco")));
 

@@ -1,6 +1,7 @@
 using System.Linq;
 using PlayerRun.Host;
 using Rentetor.Tools.Stats;
+using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.Difficulty;
 using Rentetor.ValleLia.LevelBuilding;
 using Rentetor.ValleLia.PlayerRun;
@@ -56,6 +57,7 @@ namespace PlayerRun.Tests
 
             player.AssertState("WaySelection");
             Assert.Contains("Driver:\n  Marco\n", player.Screen); // the leader
+            Assert.Equal("Marco", Wiring.AllAssets().OfType<CharacterReference>().First(r => r.name == "SelectedCharacter").Object.name); // the party's first
             PartySaveData party = player.Host.Scene.Assets.Party;
             Assert.Equal(new[] { "Marco", "Eri" }, new[] { party.GetCharacter(0).name, party.GetCharacter(1).name });
             Assert.Equal(45, party.GetWeaponData(0, "special").ammo); // 30 rockets, +50% from the kit's ammo pack
@@ -69,15 +71,18 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
-        public void KitsCycleOverTheUnlockedOnesOnly()
+        public void TheKitsShowTheirIndexLockAndPrice_TheyCycleOverTheUnlockedOnesOnly()
         {
             var player = new Session();
             player.Do("press NewGame");
-            Assert.Contains("  Demolition\n", player.Do("press Next"));
-            Assert.Contains("  Assault\n", player.Do("press Next")); // Veteran is for sale: skipped
-            Assert.Contains("  Demolition\n", player.Do("press Prev"));
+            Assert.Contains("Marco\n  Assault\n  kit 0\n  (unlocked)\n  Demolition\n  kit 1\n  (unlocked)\n  Veteran\n  kit 2\n  1000 credits\n", player.Screen);
+            Assert.Equal("list Kits has 0 entries\n", player.Do("pick Kits 2")); // only shown: a kit is picked with Prev and Next
+            Assert.Contains("  Demolition\n  Heavy ordnance\n", player.Do("press Next"));
+            Assert.Contains("  Assault\n  Balanced firepower\n", player.Do("press Next")); // Veteran is for sale: skipped
+            Assert.Contains("  Demolition\n  Heavy ordnance\n", player.Do("press Prev"));
 
             Wiring.Shared<MacroData>().AdminSetStartingKitIsUnlock("Marco", 2, true);
+            Assert.Contains("  Veteran\n  kit 2\n  (unlocked)\n", player.Do("wait 1"));
             Assert.Contains("  Veteran\n  For the seasoned\n  Handgun\n  ∞\n  Shotgun\n  20/20\n  $1000\n  Medic\n", player.Do("press Next"));
         }
 
