@@ -144,7 +144,8 @@ namespace PlayerRun.Host
 
         /// <summary>
         /// The kits of <paramref name="character"/> (that of the view above <paramref name="parent"/>), each with its name, index,
-        /// lock and price; pressing one picks it into <paramref name="picked"/> (none: the kits are only shown).
+        /// lock and price (or the achievement that unlocks it); pressing one picks it into <paramref name="picked"/> (none: the
+        /// kits are only shown).
         /// </summary>
         private void KitList(Transform parent, CharacterReference character, StartingKitReference picked)
         {
@@ -157,7 +158,8 @@ namespace PlayerRun.Host
             Node("Index", e).Add<StartKitIndexView>().Set("_character", character).Set("_index", Count(e, "Index", "kit {0}"));
             Node("Unlocked", e).Add<IsUnlockedCharacterStartKitsView>().Set("_character", character).Set("_target", Flag(Text("IsUnlocked", e, "(unlocked)")));
             var credits = Node("Credits", e).Add<RentetorText>();
-            var price = Node("Price", e).Add<CharacterPriceView>().Set("_useCredit", Flag(credits)).Set("_creditText", credits).Set("_creditFormat", "{Credits} credits");
+            var price = Node("Price", e).Add<CharacterPriceView>().Set("_useCredit", Flag(credits)).Set("_creditText", credits).Set("_creditFormat", "{Credits} credits")
+                .Set("_hasAchievementCondition", Flag(Text("Achievement", e, "(by an achievement)")));
             price.gameObject.Add<CharacterStartKitsPriceView>().Set("_character", character).Set("_price", price);
             var selector = list.Add<StartingKitSelector>().Set("_entries", kits).Pooled("_pooler", item, list.transform);
             if (picked != null) selector.Set("_selected", picked);
