@@ -55,10 +55,11 @@ namespace Seaven
             return File.Exists(path) ? File.ReadAllText(path) : string.Empty;
         }
 
-        public override void DeleteProfile(string id)
+        /// <summary>Deletes the data saved for <paramref name="profile"/> (the key its data is saved under).</summary>
+        public override void DeleteProfile(string profile)
         {
-            if (string.IsNullOrEmpty(id)) return;
-            string path = Path.Combine(GetSaveFolderPath(), id);
+            if (string.IsNullOrEmpty(profile)) return;
+            string path = Path.Combine(GetSaveFolderPath(), profile);
             if (Directory.Exists(path)) Directory.Delete(path, true);
         }
 

@@ -35,7 +35,7 @@ namespace Seaven
         public abstract bool SaveDataIsInitialized();
         public abstract void SaveJsonData(string key, string json, bool meta, string profile);
         public abstract string LoadJsonData(string key, bool meta, string profile);
-        public abstract void DeleteProfile(string id);
+        public abstract void DeleteProfile(string profile);
         #endregion
     }
 }

@@ -48,6 +48,22 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void DeletingAProfileLeavesTheOthersDataAsItWas_AndAProfileMadeAfterStartsBlank()
+        {
+            var player = new Session();
+            player.Do("press Profiles", "press Create", "type Name Zelda", "press Create", "type Name Ganon", "pick ProfileList 1");
+            player.Do("press NewGame", "press Join", "press Start", "press Back");
+            player.Do("press Profiles", "pick ProfileList 2 Delete", "press Confirm", "pick ProfileList 0 Delete", "press Confirm", "pick ProfileList 0");
+            Assert.Contains("  Zelda\n  [Continue]\n", player.Screen);
+            player.Do("press Continue");
+            Assert.Equal(1, player.Host.Scene.Assets.Party.Count);
+
+            player.Do("press Back", "press Profiles", "press Create", "type Name Link", "press Back");
+            Assert.Contains("  Link\n  [Continue] (disabled)\n", player.Screen);
+            Assert.True(player.Host.Scene.Assets.Party.Count <= 0); // no party read from another profile
+        }
+
+        [Fact]
         public void MistakenInputIsAnsweredAndTheGameGoesOn()
         {
             var player = new Session();

@@ -124,10 +124,24 @@ namespace Rentetor.ValleLia.PlayerRun
         internal IEnumerator DeleteProfile(ProfilesData.ProfileData profile)
         {
             yield return FadeSign(true);
-            ClearProfileData();
-            Seaven.PlatformManager.Instance.DeleteProfile(profile.id);
             ProfilesData.ProfileData backup = _profiles.ActiveProfile;
             _profiles.SetActiveProfile(profile);
+            ClearProfileData();
+            // A profile's data is kept under its index: each profile after it takes the index before, and its data with it.
+            using (PoolableList<ProfileEntry>.Pool(out List<ProfileEntry> entries))
+            {
+                _profiles.FillProfiles(entries);
+                for (int i = _profiles.ActiveProfileIndex + 1; i < entries.Count; i++)
+                {
+                    _profiles.SetActiveProfile(entries[i].profile);
+                    yield return PerformSaveOperation(ESaveOperation.Load);
+                    _profiles.SetActiveProfile(entries[i - 1].profile);
+                    yield return PerformSaveOperation(ESaveOperation.Save);
+                }
+                _profiles.SetActiveProfile(entries[^1].profile);
+            }
+            TryGetActiveProfileKey(out string key);
+            Seaven.PlatformManager.Instance.DeleteProfile(key);
             _profiles.DeleteProfile(profile);
             yield return PerformSaveOperation(ESaveOperation.SaveMeta);
             _profiles.SetActiveProfile(backup);
