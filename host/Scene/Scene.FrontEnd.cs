@@ -2,10 +2,12 @@ using System.Collections.Generic;
 using System.Linq;
 using Rentetor.Tools.FSM;
 using Rentetor.Tools.GUI;
+using Rentetor.Tools.Inputs;
 using Rentetor.ValleLia.PlayerRun;
 using Rentetor.ValleLia.PlayerRun.Profiles;
 using TMPro;
 using UnityEngine;
+using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using static PlayerRun.Host.Wiring;
 
@@ -24,6 +26,8 @@ namespace PlayerRun.Host
             var hasActiveProfile = Asset<HasActiveProfileCondition>("HasActiveProfileCondition").Set("_profiles", a.Profiles);
             var profileLimit = Asset<LimitProfileCount>("LimitProfileCount").Set("_value", a.AllProfiles).Set("_count", 4);
             var autoStart = Asset<AutoStartRequestedCondition>("AutoStartRequestedCondition");
+            var needEngagement = Asset<NeedUserEngagementCondition>("NeedUserEngagementCondition");
+            var hasProfile = Asset<HasProfileCondition>("HasProfileCondition").Set("_profiles", a.Profiles);
 
             // Transitions.
             var loadMeta = Transition<OpenMenuLoadMetaTransition>("OpenMenuLoadMeta").Set("_save", save);
@@ -34,6 +38,7 @@ namespace PlayerRun.Host
             var continueRun = Transition<ContinueTransition>("Continue").Set("_save", save);
 
             // States.
+            var boot = AddState<ScreenState>("Boot").Set("_passThrough", true);
             var start = AddState<EngagementScreenController>("StartScreen");
             var menu = AddState<SwitchUserController>("MainMenu");
             var newGameCheck = AddState<ScreenState>("NewGameCheck").Set("_passThrough", true);
@@ -41,10 +46,13 @@ namespace PlayerRun.Host
             var profiles = AddState<SelectProfileController>("ProfileSelection");
             var create = AddState<CreateProfileController>("CreateProfile");
             var delete = AddState<DeleteProfileController>("DeleteProfile");
-            Flow.Set("_initialState", start);
+            Flow.Set("_initialState", boot);
             BuildTeamSelection(menu, saveRun, saveMeta);
 
-            // 1. Start screen: waits for the user's engagement (the platform's prompt), or auto-starts.
+            // 1. The start screen when the platform needs the user's engagement, else the profiles load at once.
+            Branch(boot, start, conditions: new FsmCondition[] { needEngagement });
+            Branch(boot, menu, new TransitionView[] { loadMeta, load });
+            // The start screen: waits for the user's engagement (the platform's prompt), or auto-starts.
             Text("Title", start.transform, "Press Start");
             Branch(start, menu, new TransitionView[] { loadMeta, load });
             Node("AutoStart", start.transform).Add<StateActivator>()
@@ -53,6 +61,10 @@ namespace PlayerRun.Host
 
             // 3. Main menu.
             Transform m = menu.transform;
+            // Switching the user (its input action, where the platform needs the user's engagement) asks the platform to sign in again.
+            var switchUser = new InputAction().Set("m_Name", "SwitchUser");
+            _inputs["SwitchUser"] = switchUser;
+            menu.Set("_switchUserAction", new InputActionValueRef().Set("_action", switchUser));
             Node("Profile", m).Add<SelectedProfileView>().Set("_selectedProfile", a.ActiveProfile).Set("_text", Text("ProfileName", m));
             Activator<ContinueButtonActivator>(Button("Continue", m), _continueRun, new TransitionView[] { continueRun }.Concat(_setUpParty)).Set("_save", save);
             Activator<LButtonStateActivator>(Button("NewGame", m), newGameCheck);
@@ -96,7 +108,9 @@ namespace PlayerRun.Host
                 .Set("_selectedProfile", a.ProfileToDelete).Set("_text", Text("ToDeleteName", deletePanel.transform));
             delete.Set("_playerSave", save).Set("_toDelete", a.ProfileToDelete).Set("_panel", deletePanel)
                 .Set("_validate", Button("Confirm", deletePanel.transform)).Set("_cancel", Button("Cancel", deletePanel.transform));
-            Branch(delete, profiles);
+            // With no profile left, one is to be created.
+            Branch(delete, profiles, conditions: new FsmCondition[] { hasProfile });
+            Branch(delete, create);
 
             // 4. Save feedback, shown while saving or loading.
             CanvasFade saving = Panel("Saving", Root.transform);

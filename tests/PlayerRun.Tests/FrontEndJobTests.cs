@@ -31,6 +31,7 @@ namespace PlayerRun.Tests
             player.AssertState("MainMenu");
             Assert.Contains("platform: press [Start]", player.Screen);
             Assert.DoesNotContain("platform:", player.Do("press Start"));
+            Assert.Contains("platform: press [Start]", player.Do("input SwitchUser")); // the switch-user action, bound
         }
 
         [Fact]
@@ -60,6 +61,9 @@ namespace PlayerRun.Tests
             player.AssertState("ProfileSelection");
             Assert.DoesNotContain("Alice", player.Screen);
             Assert.DoesNotContain("Alice", File.ReadAllText(Path.Combine(player.Folder, "meta", "Profiles.json")));
+
+            player.Do("pick ProfileList 1 Delete", "press Confirm", "pick ProfileList 0 Delete", "press Confirm");
+            player.AssertState("CreateProfile"); // no profile left: one is to be created
         }
 
         [Fact]
