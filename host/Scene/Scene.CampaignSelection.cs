@@ -107,15 +107,19 @@ namespace PlayerRun.Host
             hasNext.Get<List<GameObject>>("_targets").Add(next.gameObject);
             next.gameObject.Add<CampaignNextUnlock>().Set("_button", next).Set("_reference", selected).Set("_existNextUnlock", hasNext);
 
-            Activator<WaySelectionActivator>(Button("Go", w), _continueRun, new[] { outro, selectCampaign, setUpCampaign, saveRun })
+            var wayPicked = AddState<ScreenState>("WayPicked").Set("_passThrough", true);
+            Activator<WaySelectionActivator>(Button("Go", w), wayPicked, new[] { outro, selectCampaign, setUpCampaign, saveRun })
                 .Set("_selected", selected).Set("_available", available);
             Activator<LButtonStateActivator>(Button("Back", w), menu, new TransitionView[] { saveRun, saveMeta });
             Node("CampaignAdmin", w).Add<CampaignSelectionAdminInterface>().Set("_availableCampaigns", available).Set("_selectedCampaigns", selected)
                 .Set("_intro", intro).Set("_outro", outro).Set("_carConfigurations", new List<CampaignCarConfiguration> { c.IntroCar, c.OutroCar })
                 .Set("_teamConfig", team).Set("_partyData", a.Party);
 
+            // A way picked once the full run has started (a way crossed) goes on with the run; the first one starts it.
+            Branch(wayPicked, map, _enterMap, new FsmCondition[] { Asset<IsFullRunStartedCondition>("IsFullRunStartedCondition") });
+            Branch(wayPicked, _continueRun);
             // The run's entry: a new run (from way selection) goes on to the map, a continued one to Continue's decision.
-            var newRun = Asset<FsmExitStateCondition>("NewRunExit").Set("_exitState", _waySelection);
+            var newRun = Asset<FsmExitStateCondition>("NewRunExit").Set("_exitState", wayPicked);
             var resumedRun = Asset<FsmExitStateCondition>("ContinueExit").Set("_exitState", menu);
             _continueRun.Set("_newGameExitStateCondition", newRun).Set("_continueExitStateCondition", resumedRun);
             Node("ToMap", _continueRun.transform).Add<StateActivator>().Set("_target", map).Set("_transitions", new List<TransitionView>(_enterMap))

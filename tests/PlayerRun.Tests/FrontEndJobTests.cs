@@ -1,4 +1,5 @@
 using System.IO;
+using Rentetor.ValleLia.PlayerRun;
 using Xunit;
 
 namespace PlayerRun.Tests
@@ -102,6 +103,18 @@ namespace PlayerRun.Tests
             player.Do("press Back");
             Assert.Contains("[Continue] (disabled)", player.Screen);
             Assert.Contains("[Continue] (disabled)", player.Restart().Screen);
+        }
+
+        [Fact]
+        public void Job3_AWayPickedOnceTheFullRunHasStartedGoesOnWithTheRunWithoutStartingANewOne()
+        {
+            var player = new Session();
+            player.Do("press NewGame");
+            StartRunWithOneCharacter(player);
+            Host.Wiring.Shared<FullRunData>().PushCompletedCampaignRun(new CampaignRunData.Data { campaignId = "Desert Way" }); // a way crossed
+            player.Do("press Back", "press Continue", "pick Ways 2", "press Go");
+            player.AssertState("StrategicMap");
+            Assert.Equal("RunResumed\n", File.ReadAllText(Path.Combine(player.Folder, "progress.log")));
         }
 
         [Fact]
