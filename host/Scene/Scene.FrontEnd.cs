@@ -28,6 +28,7 @@ namespace PlayerRun.Host
             var autoStart = Asset<AutoStartRequestedCondition>("AutoStartRequestedCondition");
             var needEngagement = Asset<NeedUserEngagementCondition>("NeedUserEngagementCondition");
             var hasProfile = Asset<HasProfileCondition>("HasProfileCondition").Set("_profiles", a.Profiles);
+            var isBlank = Asset<IsBlankProfileCondition>("IsBlankProfileCondition").Set("_profiles", a.Profiles);
 
             // Transitions.
             var loadMeta = Transition<OpenMenuLoadMetaTransition>("OpenMenuLoadMeta").Set("_save", save);
@@ -91,6 +92,8 @@ namespace PlayerRun.Host
                 .Set("_selector", ProfileList(p, delete));
             Activator<LButtonStateActivator>(Button("Create", p), create, null, profileLimit);
             Activator<LButtonStateActivator>(Button("Back", p), menu, new TransitionView[] { saveMeta, load }, hasActiveProfile);
+            // A profile picked that never started a run starts its first one; another one goes to the menu.
+            Branch(profiles, _teamSelection, new[] { saveMeta }.Concat(newRun), new FsmCondition[] { isBlank });
             Branch(profiles, menu, new TransitionView[] { saveMeta, load });
 
             CanvasFade createPanel = Panel("CreatePanel", create.transform);

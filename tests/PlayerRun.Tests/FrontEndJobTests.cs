@@ -52,7 +52,8 @@ namespace PlayerRun.Tests
             player.Do("press Cancel");
             Assert.Matches("Player\n(.*\n)*.*Alice\n(.*\n)*.*Bob\n", player.Screen);
             player.Do("pick ProfileList 2");
-            player.AssertState("MainMenu");
+            player.AssertState("TeamSelection"); // Bob never started a run: picked, he starts his first
+            player.Do("press Back");
             Assert.Contains("  Bob\n", player.Screen);
 
             player.Do("press Profiles", "pick ProfileList 1 Delete");

@@ -44,7 +44,7 @@ namespace PlayerRun.Tests
             player.AssertState("ProfileSelection");
             Assert.Contains("[Back] (disabled)", player.Screen);
             player.Do("pick ProfileList 0");
-            player.AssertState("MainMenu");
+            player.AssertState("TeamSelection"); // Player never started a run: picked, its first one starts
         }
 
         [Fact]
@@ -73,7 +73,7 @@ namespace PlayerRun.Tests
             player.Do("press Profiles");
             Assert.Equal("list ProfileList has 1 entries\n", player.Do("pick ProfileList 3"));
             Assert.Equal("no input field Name on screen\n", player.Do("type Name Alice"));
-            Assert.StartsWith("state: MainMenu", player.Do("pick ProfileList 0"));
+            Assert.StartsWith("state: TeamSelection", player.Do("pick ProfileList 0"));
         }
     }
 }
