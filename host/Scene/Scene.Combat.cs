@@ -141,8 +141,9 @@ namespace PlayerRun.Host
             Node node = target == null && tile.Length == 2 && int.TryParse(tile[0], out int x) && int.TryParse(tile[1], out int y)
                 ? MissionFlow.TacticMap.GetNodeByCoordinates(new Vector3Int(x, y, 0)) : null;
             Ability ability = words.Length > 1 ? Shared<AbilitiesTable>().GetAbilityImmediate(words[1]) : null;
-            CharacterMissionConfig config = Enumerable.Range(0, Assets.PlayerUnits.Count).Select(i => Assets.PlayerUnits[i]).FirstOrDefault(c => c.character == user.Sheet);
-            if (ability == null || config == null || !config.abilities.Contains(ability)) return $"{user} has no ability {(words.Length > 1 ? words[1] : "")}";
+            // The unit's abilities, as the party's save holds them (none for an enemy).
+            using var owned = PartySaveDataExtensions.PoolAbilities(Assets.Party, Shared<AbilitiesTable>(), user.Sheet, out List<Ability> abilities);
+            if (ability == null || !abilities.Contains(ability)) return $"{user} has no ability {(words.Length > 1 ? words[1] : "")}";
             if (ability == Content.ExtraCoin)
             {
                 // The extra coin brings a fallen ally back, at full HP.
