@@ -39,7 +39,7 @@ namespace UnityEngine
             }
         }
 
-        // Destroys every object and clears the engine's static state so a test can start over.
+        // Destroys every object and clears the engine's static state so a test can start over (Random seeded anew, as at each start).
         public static void Reset()
         {
             foreach (GameObject go in s_gameObjects.ToArray())
@@ -52,7 +52,7 @@ namespace UnityEngine
             s_destroyQueue.Clear();
             Coroutine.s_running.Clear();
             Time.Reset();
-            Random.InitState(0);
+            Random.InitState(System.Random.Shared.Next());
             IMGUIStandIn.Reset();
             Application.OpenedUrls.Clear();
         }

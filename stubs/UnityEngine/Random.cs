@@ -1,4 +1,4 @@
-// Stand-in for Unity's Random (not the engine): a seeded xorshift128 generator, like Unity's.
+// Stand-in for Unity's Random (not the engine): a seeded xorshift128 generator, like Unity's, seeded anew at each start as Unity's is.
 using System;
 
 namespace UnityEngine
@@ -10,7 +10,7 @@ namespace UnityEngine
 
         static uint s_x, s_y, s_z, s_w;
 
-        static Random() { InitState(0); }
+        static Random() { InitState(System.Random.Shared.Next()); }
 
         public static void InitState(int seed)
         {

@@ -82,6 +82,20 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void EachStartSeedsItsOwnMap()
+        {
+            string MapSeed()
+            {
+                var player = new Session(seed: null);
+                player.Do("press NewGame");
+                FrontEndJobTests.StartRunWithOneCharacter(player);
+                player.Do("pick Ways 0", "press Go");
+                return player.Host.Scene.Assets.MapRandom.Serialize();
+            }
+            Assert.NotEqual(MapSeed(), MapSeed());
+        }
+
+        [Fact]
         public void ContinueGoesToWaySelectionUntilAWayIsSelected()
         {
             Session player = ToWaySelection();

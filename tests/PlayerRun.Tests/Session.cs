@@ -12,8 +12,12 @@ namespace PlayerRun.Tests
         public string Folder { get; }
         public string Screen { get; private set; }
 
-        public Session(bool console = false, bool autoStart = false)
+        /// <summary>The seed UnityEngine.Random gets at each start, so that the draws are the same from run to run (null: the start's own).</summary>
+        private readonly int? _seed;
+
+        public Session(bool console = false, bool autoStart = false, int? seed = 0)
         {
+            _seed = seed;
             Folder = Path.Combine(Path.GetTempPath(), "playerrun-" + Guid.NewGuid().ToString("N"), "saves");
             Restart(console, autoStart);
         }
@@ -23,6 +27,7 @@ namespace PlayerRun.Tests
         {
             Host = new GameHost(Folder, console, autoStart);
             Screen = Host.Start();
+            if (_seed.HasValue) UnityEngine.Random.InitState(_seed.Value);
             return this;
         }
 
