@@ -8,6 +8,7 @@ using Rentetor.Tools.ValueTarget;
 using Rentetor.ValleLia.Campaigns;
 using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.Characters.UI;
+using Rentetor.ValleLia.Difficulty;
 using Rentetor.ValleLia.EndRun;
 using Rentetor.ValleLia.PlayerRun;
 using Rentetor.ValleLia.PlayerRun.Credits;
@@ -30,7 +31,7 @@ namespace PlayerRun.Host
     /// </summary>
     internal partial class Scene
     {
-        /// <summary>The transitions into the end of the run: its rewards paid, its dialog conditions and progress report.</summary>
+        /// <summary>The transitions into the end of the run: its rewards paid, its dialog conditions, progress report and, won, its difficulty completed.</summary>
         private TransitionView[] _enterEndRun;
         private StateController _endRun;
 
@@ -55,7 +56,8 @@ namespace PlayerRun.Host
                 .Set("_regionCreditsReward", Count(e, "RegionCredits", "Regions: +{0} credits"))
                 .Set("_coinCount", Count(e, "Coins", "Coins left: {0}")).Set("_coinCreditsReward", Count(e, "CoinCredits", "  +{0} credits"));
             _enterEndRun = new TransitionView[] { init, Transition<PostProcessTransition>("EndRunPostProcess")
-                .Set("_postProcessors", new List<FlowPostProcessor> { Shared<EvaluateDialogConditionsTransition>(), Shared<ProgressRunEndFlowPostProcessor>() }) };
+                .Set("_postProcessors", new List<FlowPostProcessor> { Shared<EvaluateDialogConditionsTransition>(), Shared<ProgressRunEndFlowPostProcessor>(),
+                    Shared<SaveDifficultyStatsPostProcessor>() }) };
 
             // Each member: its medals, its tokens (bosses and medals), the region bosses it was alive to see fall.
             GameObject list = Node("Team", e), entry = Entry();

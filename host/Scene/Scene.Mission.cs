@@ -9,7 +9,6 @@ using Rentetor.Tools.ValueTarget;
 using Rentetor.ValleLia.Alert;
 using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.Characters.UI;
-using Rentetor.ValleLia.Difficulty;
 using Rentetor.ValleLia.Missions;
 using Rentetor.ValleLia.Missions.UI;
 using Rentetor.ValleLia.Pathfinding;
@@ -60,7 +59,7 @@ namespace PlayerRun.Host
                 .Set("_resumePostProcessors", new List<FlowPostProcessor> { Shared<RestoreBombingsEffectFlowPostProcessor>() })
                 .Set("_turnEndPostProcessors", new List<FlowPostProcessor> { save, Shared<CharacterNarrationReactionTurnEndFlowPostProcessor>(),
                     Shared<Rentetor.ValleLia.PlayerRun.Narration.EvaluateDialogConditionsTransition>() })
-                .Set("_endPostProcessors", new List<FlowPostProcessor> { Shared<ProgressMissionEndFlowPostProcessor>(), Shared<SaveDifficultyStatsPostProcessor>() });
+                .Set("_endPostProcessors", new List<FlowPostProcessor> { Shared<ProgressMissionEndFlowPostProcessor>() });
             Shared<CharacterInstanceFactory>().Set("_enemyParty", a.EnemyUnits).Set("_health", c.Health).Set("_characters", a.Characters).Set("_enemies", c.Enemies);
             var unload = Transition<UnloadTacticMapDependenciesTransition>("UnloadTacticMapDependencies").Set("_characterList", a.Characters);
             var clear = Transition<ClearTacticMap>("ClearTacticMap");

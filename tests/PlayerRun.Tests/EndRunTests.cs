@@ -49,7 +49,7 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
-        public void Job23_AWonRunPlaysTheEpiloguesLineByLineThenTheCredits()
+        public void Job23_AWonRunPlaysTheEpiloguesLineByLineThenTheCreditsAndOpensTheNextDifficulty()
         {
             Session player = ToMap(finalWay: true);
             player.Do("press Win Run");
@@ -66,6 +66,7 @@ namespace PlayerRun.Tests
             Assert.Contains("Metal Slug Tactics\n  Rentetor\n  Programming\n  The player-run team\n  Art\n  The pixel crew\n  Thanks for playing\n", player.Screen);
             player.Do("press Continue");
             player.AssertState("TeamSelection");
+            Assert.Contains("  Hard\n  [Entry(Clone)] (disabled)\n  Insane\n  (locked)\n", player.Screen); // won at Normal: Hard opens
         }
 
         [Fact]
