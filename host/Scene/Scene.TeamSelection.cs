@@ -56,6 +56,7 @@ namespace PlayerRun.Host
                 .Set("_visibleDifficulties", visible).Set("_unlockedDifficulties", unlocked).Set("_completionStats", new List<Rentetor.Tools.Stats.Statistic> { c.RunWon });
             var ensureCharacter = Transition<EnsureCharacterFromListTransition>("EnsureCharacterFromList")
                 .Set("_reference", shown).Set("_list", new CharacterListValueRef(null).Set("_value", available));
+            Shared<DifficultySettingReference>().Set("_allDifficulties", c.AllDifficulties); // the run's difficulty, saved by name
             var ensureDifficulty = Transition<EnsureDifficultyFromListTransition>("EnsureDifficultyFromList")
                 .Set("_list", new DifficultySettingsListValueRef(null).Set("_value", unlocked));
             var announced = Asset<CharacterReference>("AnnouncedCharacter");

@@ -24,7 +24,7 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
-        public void Job6_OnlyUnlockedDifficultiesCanBePicked_AWinOpensTheNextOne()
+        public void Job6_OnlyUnlockedDifficultiesCanBePicked_AWinOpensTheNextOne_TheRunKeepsItsDifficulty()
         {
             var player = new Session();
             player.Do("press NewGame");
@@ -37,6 +37,11 @@ namespace PlayerRun.Tests
             player.Do("press Back", "press NewGame", "pick Difficulties 1");
             Assert.Contains("Hard\n  (picked)\n  [Entry(Clone)] (disabled)\n  Insane\n  (locked)\n", player.Screen);
             Assert.Equal("Hard", Wiring.Shared<DifficultySettingReference>().Object.name);
+
+            // The run's difficulty is saved with it: Continue after a restart goes on at Hard.
+            player.Do("press Join", "press Start");
+            player.Restart().Do("press Continue");
+            Assert.Equal("Hard", Wiring.Shared<DifficultySettingReference>().Object?.name);
         }
 
         [Fact]

@@ -52,6 +52,7 @@ namespace Rentetor.ValleLia.PlayerRun
             yield return Handle(operation, _campaignCharacterStats, CAMPAIGNCHARACTERSTATSKEY);
             yield return Handle(operation, _tacticmapCharacterStats, TACTICMAPCHARACTERSTATSKEY);
             yield return Handle(operation, _difficultyCompletionStats, DIFFICULTYCOMPLETIONSTATSKEY);
+            yield return Handle(operation, _difficulty, DIFFICULTYKEY);
             yield return Handle(operation, _masterRandom, RANDOMKEY);
             for (int i = 0; i < _randoms.Count; i++)
             {

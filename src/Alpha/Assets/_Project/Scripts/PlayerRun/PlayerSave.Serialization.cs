@@ -16,5 +16,6 @@ namespace Rentetor.ValleLia.PlayerRun
         private const string CAMPAIGNCHARACTERSTATSKEY = "CampaignCharacterStats";
         private const string TACTICMAPCHARACTERSTATSKEY = "TacticMapCharacterStats";
         private const string DIFFICULTYCOMPLETIONSTATSKEY = "DifficultyCompletion";
+        private const string DIFFICULTYKEY = "Difficulty";
     }
 }

@@ -52,6 +52,7 @@ namespace Rentetor.ValleLia.PlayerRun
         [SerializeField] CharacterStatTable _campaignCharacterStats;
         [SerializeField] CharacterStatTable _tacticmapCharacterStats;
         [SerializeField] DifficultyStatTable _difficultyCompletionStats;
+        [SerializeField] DifficultySettingReference _difficulty;
 
         [SerializeField] private OptionSheet _systemOptions;
         [SerializeField] private OptionSheet _profileOptions;
