@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Rentetor.ValleLia.Alert;
 using Rentetor.ValleLia.Characteristics;
 using Rentetor.ValleLia.Difficulty;
@@ -14,7 +15,7 @@ namespace PlayerRun.Host
 {
     /// <summary>
     /// Jobs 9, 10, 11 and 30: the missions' objectives and room, the units' health, the XP levels, the prisoners (POWs)
-    /// and their spawn odds, the bombings, the rooms' difficulty profiles.
+    /// and their spawn odds (by difficulty), the bombings, the rooms' difficulty profiles.
     /// </summary>
     internal partial class GameContent
     {
@@ -63,6 +64,37 @@ namespace PlayerRun.Host
             RoomProfiles.Add(Asset<RoomProfileDifficulty>("Normal.Profile"));
             Shared<RoomProfileDifficultyTable>().Set("_profiles", RoomProfiles);
             Shared<ObjectiveFormatter>().Set("_turnsCount", Turns);
+        }
+
+        /// <summary>
+        /// The prisoners by difficulty: at Normal as by default; at Hard none in a region's first room, the odds then rising by
+        /// 50 with each room without one; at Insane by 25, and only in a mission whose secondary objective is a rescue, or the scientist's.
+        /// </summary>
+        private void PowDifficulties()
+        {
+            List<DifficultySetting> difficulties = AllDifficulties.GetValue;
+            var computer = Shared<PowSpawnComputer>();
+            var maxPows = computer.Get<MaxPowPerMissionTable>("_defaultMaxPow");
+            var rescueOnly = Asset<MaxPowPerMissionTable>("MaxPows.Insane").Set("_entries", Entries(typeof(MaxPowPerMissionTable), "SEntry",
+                ("main", ReachExit.ObjectiveType), ("secondary", SecondaryObjectives[0].ObjectiveType), ("maxPOWs", 1)));
+            var scientist = Asset<OverrideMaxPowPerMissionTable>("MaxPows.Scientist").Set("_entries", Entries(typeof(OverrideMaxPowPerMissionTable), "SEntry",
+                ("mission", Missions["Rescue the Scientist"]), ("maxPOWs", 1)));
+            Shared<MaxPowPerMissionDifficultyTable>().Get<List<MaxPowPerMissionDifficultyTable.Settings>>("_settings").AddRange(new[]
+            {
+                new MaxPowPerMissionDifficultyTable.Settings { difficulty = difficulties[0], table = maxPows },
+                new MaxPowPerMissionDifficultyTable.Settings { difficulty = difficulties[1], table = maxPows },
+                new MaxPowPerMissionDifficultyTable.Settings { difficulty = difficulties[2], table = rescueOnly },
+            });
+            Shared<OverrideMaxPowPerMissionDifficultyTable>().Get<List<OverrideMaxPowPerMissionDifficultyTable.Settings>>("_settings")
+                .AddRange(difficulties.Select(d => new OverrideMaxPowPerMissionDifficultyTable.Settings { difficulty = d, table = scientist }));
+            Shared<PowSpawnProbabilityDifficultyTable>().Get<List<PowSpawnProbabilityDifficultyTable.Settings>>("_settings").AddRange(new[]
+            {
+                new PowSpawnProbabilityDifficultyTable.Settings { difficulty = difficulties[0], probabilities = computer.Get<PowSpawnComputer.SSpawnProbability>("_probability") },
+                new PowSpawnProbabilityDifficultyTable.Settings { difficulty = difficulties[1], probabilities = new PowSpawnComputer.SSpawnProbability
+                    { initialSpawnProbability = 0, decreaseOnSpawn = 50, increaseIfNoSpawn = 50 } },
+                new PowSpawnProbabilityDifficultyTable.Settings { difficulty = difficulties[2], probabilities = new PowSpawnComputer.SSpawnProbability
+                    { initialSpawnProbability = 0, decreaseOnSpawn = 50, increaseIfNoSpawn = 25 } },
+            });
         }
 
         private MissionObjective Objective(string name, MissionObjectiveType type, string text, int turns)

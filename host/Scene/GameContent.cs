@@ -86,6 +86,7 @@ namespace PlayerRun.Host
 
             Objectives();
             Campaigns();
+            PowDifficulties();
             Abilities(assets);
             Rewards(assets);
             Meta(assets);

@@ -38,10 +38,12 @@ namespace PlayerRun.Tests
             Assert.Contains("Hard\n  (picked)\n  [Entry(Clone)] (disabled)\n  Insane\n  (locked)\n", player.Screen);
             Assert.Equal("Hard", Wiring.Shared<DifficultySettingReference>().Object.name);
 
-            // The run's difficulty is saved with it: Continue after a restart goes on at Hard.
+            // The run's difficulty is saved with it: Continue after a restart goes on at Hard, whose first room holds no prisoner.
             player.Do("press Join", "press Start");
             player.Restart().Do("press Continue");
             Assert.Equal("Hard", Wiring.Shared<DifficultySettingReference>().Object?.name);
+            Assert.DoesNotContain("POW", player.Do("pick Ways 0", "press Go", "pick Nodes 0", "press Start"));
+            player.AssertState("Mission");
         }
 
         [Fact]
