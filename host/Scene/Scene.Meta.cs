@@ -6,6 +6,7 @@ using Rentetor.Tools.GUI;
 using Rentetor.Tools.ValueTarget;
 using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.Characters.UI;
+using Rentetor.ValleLia.Difficulty;
 using Rentetor.ValleLia.PlayerRun;
 using Rentetor.ValleLia.PlayerRun.Narration;
 using Rentetor.ValleLia.PlayerRun.UI;
@@ -42,7 +43,9 @@ namespace PlayerRun.Host
             Activator<LButtonStateActivator>(Badge(Button("Barracks", m), 0), route, new TransitionView[] { ensure,
                 Transition<SetupBarracksWeaponSystemsTransition>("SetupBarracksWeaponSystems").Set("_allSystems", allSystems)
                     .Set("_commonSystems", Asset<WeaponSystemList>("CommonSystems")).Set("_otherSystems", Asset<WeaponSystemList>("OtherSystems")) });
-            Node("MacroAdmin", m).Add<MacroAdminInterface>().Set("_characters", a.Characters).Set("_availableCharacters", _enterTeamSelection[0].Get<CharacterList>("_availableCharacters"));
+            Node("MacroAdmin", m).Add<MacroAdminInterface>().Set("_characters", a.Characters).Set("_availableCharacters", _enterTeamSelection[0].Get<CharacterList>("_availableCharacters"))
+                .Set("_allDifficulties", Content.AllDifficulties).Set("_visibleDifficulties", _enterTeamSelection[1].Get<DifficultySettingsList>("_visibleDifficulties"))
+                .Set("_unlockedDifficulties", _enterTeamSelection[1].Get<DifficultySettingsList>("_unlockedDifficulties"));
 
             // 19. The roster, the character picked: a locked one's unlock; an unlocked one's promotion and kits.
             Node("BarracksOverview", Root.transform).Add<BarracksLockedCharacterOverviewActivator>().Set("_selected", picked).Set("_target", route);

@@ -70,6 +70,8 @@ namespace PlayerRun.Tests
             player.Do("press Characters", "press Unlock All", "press Weapons", "press Unlock all Weapons");
             Assert.True(Macro.GetIsUnlockedCharacter("Fio"));
             Assert.True(Macro.GetIsUnlockedWeapon("Enemy Chaser"));
+            Assert.Contains("admin: Unlock all Difficulties\n", player.Do("press Difficulties")); // Hard is locked
+            Assert.DoesNotContain("Unlock all Difficulties", player.Do("press Unlock all Difficulties"));
         }
 
         [Fact]
