@@ -66,7 +66,7 @@ namespace PlayerRun.Host
             entry.Add<EndRunCharacterMedalsView>().Set("_medals", Count(t, "Medals", "medals: {0}"));
             entry.Add<EndFullRunCharacterTokenView>().Set("_regionSheet", regions).Set("_bossTokens", Count(t, "BossTokens", "boss tokens: {0}"))
                 .Set("_medalTokens", Count(t, "MedalTokens", "medal tokens: {0}")).Set("_totalTokens", Count(t, "Tokens", "tokens: {0}"));
-            for (int i = 0; i < 2; i++)
+            for (int i = 0, count = c.AllCampaigns.GetValue.Sum(way => way.RegionCount); i < count; i++) // every region a run can complete
                 Node("Region" + i, t).Add<EndRunRegionCharacterSurviveView>().Set("_regionIndex", Node("RegionIndex" + i, t).Add<IntTargetGetter>().Set("_valueRef", i))
                     .Set("_hasSurvive", Flag(Text("Survived" + i, t, $"alive when region {i + 1}'s boss fell")));
             list.Add<CharacterSelector>().Set("_entries", team)

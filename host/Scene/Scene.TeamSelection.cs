@@ -62,7 +62,10 @@ namespace PlayerRun.Host
             var announced = Asset<CharacterReference>("AnnouncedCharacter");
             var announce = Transition<AnnounceUnlockedCharacterTransition>("AnnounceUnlockedCharacter").Set("_unlocked", announced)
                 .Set("_unlockedCharacters", fillCharacters.Get<CharacterList>("_unlockedCharacters"));
-            _enterTeamSelection = new TransitionView[] { fillCharacters, fillDifficulties, ensureCharacter, ensureDifficulty, announce };
+            // The character announced is one the last run unlocked, none when it unlocked none (not the one announced before).
+            var ensureAnnounced = Transition<EnsureCharacterFromListTransition>("EnsureAnnouncedFromUnlocked").Set("_reference", announced)
+                .Set("_list", new CharacterListValueRef(null).Set("_value", fillCharacters.Get<CharacterList>("_unlockedCharacters")));
+            _enterTeamSelection = new TransitionView[] { fillCharacters, fillDifficulties, ensureCharacter, ensureDifficulty, ensureAnnounced, announce };
             var selectTeam = Transition<SelectTeamTransition>("SelectTeam").Set("_players", team).Set("_playerParty", a.Party)
                 .Set("_save", a.Save).Set("_slots", c.Slots).Set("_maxAmmo", c.MaxAmmo).Set("_playersCampaignSelector", Asset<TeamConfig>("CampaignTeam"));
             var loadCharacters = Transition<LoadPlayerCharacters>("LoadPlayerCharacters").Set("_data", a.Party)

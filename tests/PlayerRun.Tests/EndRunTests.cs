@@ -46,6 +46,25 @@ namespace PlayerRun.Tests
             player.Do("press Back");
             Assert.Contains("[Continue] (disabled)", player.Screen);
             Assert.Equal(100, macro.Credits);
+
+            player.Do("press NewGame", "press Join", "press Start", "pick Ways 0", "press Go", "press Lose Run", "press Continue");
+            Assert.DoesNotContain("Fio is unlocked!", player.Screen); // announced once: the next run unlocked no one
+        }
+
+        [Fact]
+        public void Job22_AWonRunCountsEachRegionsBossAndPaysTheTokensItShows()
+        {
+            var player = new Session();
+            player.Do("press NewGame", "press Join", "pick Characters 1", "press Join", "press Start", "pick Ways 0", "press Go", "press Win Region", "press Continue");
+            void WinBoss(string node) => player.Do("press Unblock all", "press " + node, "press Start", "press Skip Mission", "press Continue",
+                "pick Choices 0", "press Validate", "pick Choices 0", "press Validate", "press Validate", "press Skip");
+            WinBoss("2Boss"); // the Desert Way's last boss: the way is won
+            player.Do("pick Ways 2", "press Go");
+            WinBoss("1Boss"); // the final way's boss: the run is won
+            player.AssertState("EndRun");
+            Assert.Contains("Marco\n  medals: 0\n  boss tokens: 6\n  medal tokens: 0\n  tokens: 6\n", player.Screen); // 3 regions, 2 tokens each
+            Assert.Contains("alive when region 3's boss fell", player.Screen);
+            Assert.Equal((6, 6), (Shared<MacroData>().GetToken("Marco"), Shared<MacroData>().GetToken("Eri")));
         }
 
         [Fact]

@@ -289,6 +289,11 @@ namespace Rentetor.ValleLia.PlayerRun
                     return true;
                 }
             }
+            if (_currentCampaign.TryGetCampaign(out CampaignSheet current) && current.TryGetRegion(regionIndex - offset, out sheet))
+            {
+                regionData = _currentCampaign.GetData().GetOrCreateRegionData(regionIndex - offset);
+                return true;
+            }
             sheet = null;
             regionData = null;
             return false;

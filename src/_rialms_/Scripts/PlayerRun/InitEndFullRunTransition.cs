@@ -91,6 +91,10 @@ namespace Rentetor.ValleLia.PlayerRun {
                 _regionCreditsReward.SafeSetValue(regonCredits);
             }
 
+            using (PoolableDictionary<string, int>.Pool(out var tokens)) {
+                foreach (var pair in _fullRun.FillTokenRewards(tokens)) _macro.AddToken(pair.Key, pair.Value);
+            }
+
             var cointCredits = ConvertCoinToCredits(out var coinCount);
             _coinCount.SafeSetValue(coinCount);
             _coinCreditsReward.SafeSetValue(cointCredits);
