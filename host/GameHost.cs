@@ -195,7 +195,7 @@ namespace PlayerRun.Host
                     case TMP_InputField input:
                         screen.Append("  input ").Append(input.name).Append(": ").Append(input.text).Append('\n');
                         break;
-                    case TMP_Text text when !string.IsNullOrEmpty(text.text) && text.GetComponentInParent<TMP_InputField>() == null:
+                    case TMP_Text text when text.enabled && !string.IsNullOrEmpty(text.text) && text.GetComponentInParent<TMP_InputField>() == null:
                         screen.Append("  ").Append(text.text).Append('\n');
                         break;
                     case Button button:

@@ -77,6 +77,8 @@ namespace PlayerRun.Host
                 foreach (DestructibleProp prop in _flow.TacticMap.GetComponentsInChildren<DestructibleProp>()) lines.Add($"{prop.name}: HP {prop.CurrentHP}/{prop.MaxHP}");
                 foreach (Trampoline trampoline in _flow.TacticMap.GetComponentsInChildren<Trampoline>()) lines.Add($"{trampoline.name} at {_flow.TacticMap.GetNode(trampoline)}");
                 foreach (VehicleInstance vehicle in _flow.TacticMap.GetComponentsInChildren<VehicleInstance>()) lines.Add($"{vehicle.name} (vehicle) at {_flow.TacticMap.GetNode(vehicle)}");
+                TacticMapGraph map = _flow.TacticMap;
+                lines.Add($"Room profile: {(map.Profile != null ? map.Profile.name.Split('.')[0] : "none")} (way won {map.CampaignCompletionCount} time(s), regions won in the run: {map.RegionsWonInRunCount})");
             }
             Show(lines);
             ShowRewards(earned);

@@ -59,6 +59,10 @@ namespace PlayerRun.Host
                 .Set("_postProcessors", new List<FlowPostProcessor> { Shared<EvaluateDialogConditionsTransition>(), Shared<ProgressRunEndFlowPostProcessor>(),
                     Shared<SaveDifficultyStatsPostProcessor>() }) };
 
+            // Margaret's word when the run is won (its full run's end, EndFullRunDialogCondition), shown as the screen opens.
+            Node("RunWonLine", e).Add<DialogConditionActivateGameobject>().Set("_condition", Asset<EndFullRunDialogCondition>("EndFullRunWon"))
+                .Set("_gameObject", Text("RunWon", e, "Margaret: The rebels are beaten. Come home, all of you.").gameObject);
+
             // Each member: its medals, its tokens (bosses and medals), the region bosses it was alive to see fall.
             GameObject list = Node("Team", e), entry = Entry();
             Transform t = entry.transform;
@@ -83,6 +87,7 @@ namespace PlayerRun.Host
             Transform r = credits.transform;
             Text("Title", r, "Credits");
             var root = Node("Entries", r).Add<RectTransform>();
+            root.gameObject.Add<CreditsCulling>().Set("_group", root.gameObject.Add<CanvasGroup>()); // hidden while off the screen
             var view = root.gameObject.Add<CreditsView>().Set("_credits", c.Credits).Set("_root", root).Set("_layouts", new List<Behaviour>());
             var creditsIn = new TransitionView[] { epilogues, Transition<SetUpCreditsTransition>("SetUpCredits").Set("_rect", root).Set("_view", view)
                 .Set("_setUpOnPlay", new BoolValueRef(true)).Set("_useScrollRect", new BoolValueRef(false)),

@@ -56,6 +56,7 @@ namespace PlayerRun.Host
             var save = Shared<SaveDataFlowPostProcessor>();
             MissionFlow.Set("_tacticMap", graph).Set("_camera", Node("Camera", Root.transform).Add<TacticMapCamera>().Set("_map", graph))
                 .Set("_enemyParty", a.EnemyUnits).Set("_random", a.MapRandom)
+                .Set("_campaignCompletionCount", Asset<IntValue>("CampaignCompletionCount")).Set("_regionsWonInRunCount", Asset<IntValue>("RegionsWonInRunCount"))
                 .Set("_startPostProcessors", new List<FlowPostProcessor> { BuildCombat(mission), Shared<BombingsFlowPostProcessor>(), save })
                 .Set("_resumePostProcessors", new List<FlowPostProcessor> { Shared<RestoreBombingsEffectFlowPostProcessor>() })
                 .Set("_turnEndPostProcessors", new List<FlowPostProcessor> { save, Shared<CharacterNarrationReactionTurnEndFlowPostProcessor>(),
@@ -89,7 +90,10 @@ namespace PlayerRun.Host
                 .Set("_detailsText", Node("AlertDetails", alert.transform).Add<RentetorText>());
             var biome = Transition<SetMissionBiomeTransition>("SetMissionBiome").Set("_desertTown", c.DesertWay).Set("_desertRuins", c.DesertWay)
                 .Set("_jungle", c.JungleWay).Set("_city", c.FinalWay);
-            Activator<LButtonStateActivator>(Button("Start", p), mission, new TransitionView[] { biome, initParty, Transition<PrepareTacticMap>("PrepareTacticMap"),
+            // The enemies' spawn reads the way's wins and the ways completed in the run (its room profile), set as the mission starts.
+            var completions = Transition<SetCampaignCompletionCountTransition>("SetCampaignCompletionCount")
+                .Set("_campaignCompletionCount", MissionFlow.Get<IntValue>("_campaignCompletionCount")).Set("_regionsWonInRunCount", MissionFlow.Get<IntValue>("_regionsWonInRunCount"));
+            Activator<LButtonStateActivator>(Button("Start", p), mission, new TransitionView[] { biome, initParty, completions, Transition<PrepareTacticMap>("PrepareTacticMap"),
                 Transition<PlayAudioTransition>("MissionAudio").Set("_music", Shared<MissionMusicProvider>()).Set("_ambiance", Shared<MissionAmbianceProvider>()) });
 
             // 9, 30. The mission: its summary, its units; the tester's tactic-map menu; a rescue as the tactic map runs it.

@@ -4,6 +4,7 @@ using Rentetor.ValleLia.Alert;
 using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.PlayerRun;
 using Rentetor.ValleLia.PlayerRun.Campaign;
+using Rentetor.ValleLia.PlayerRun.Credits;
 using Rentetor.ValleLia.PlayerRun.Narration;
 using Rentetor.ValleLia.Reinforcement;
 using Xunit;
@@ -56,12 +57,14 @@ namespace PlayerRun.Tests
         {
             var player = new Session();
             player.Do("press NewGame", "press Join", "pick Characters 1", "press Join", "press Start", "pick Ways 0", "press Go", "press Win Region", "press Continue");
-            void WinBoss(string node) => player.Do("press Unblock all", "press " + node, "press Start", "press Skip Mission", "press Continue",
-                "pick Choices 0", "press Validate", "pick Choices 0", "press Validate", "press Validate", "press Skip");
+            string WinBoss(string node) => player.Do("press Unblock all", "press " + node, "press Start")
+                + player.Do("press Skip Mission", "press Continue", "pick Choices 0", "press Validate", "pick Choices 0", "press Validate", "press Validate", "press Skip");
             WinBoss("2Boss"); // the Desert Way's last boss: the way is won
             player.Do("pick Ways 2", "press Go");
-            WinBoss("1Boss"); // the final way's boss: the run is won
+            string finalBoss = WinBoss("1Boss"); // the final way's boss: the run is won
+            Assert.Contains("Room profile: Normal (way won 0 time(s), regions won in the run: 1)", finalBoss); // its spawn, after a way won
             player.AssertState("EndRun");
+            Assert.Contains("Margaret: The rebels are beaten.", player.Screen);
             Assert.Contains("Marco\n  medals: 0\n  boss tokens: 6\n  medal tokens: 0\n  tokens: 6\n", player.Screen); // 3 regions, 2 tokens each
             Assert.Contains("alive when region 3's boss fell", player.Screen);
             Assert.Equal((6, 6), (Shared<MacroData>().GetToken("Marco"), Shared<MacroData>().GetToken("Eri")));
@@ -83,6 +86,9 @@ namespace PlayerRun.Tests
             player.Do("input Validate", "input Validate", "input Validate");
             player.AssertState("Credits");
             Assert.Contains("Metal Slug Tactics\n  Rentetor\n  Programming\n  The player-run team\n  Art\n  The pixel crew\n  Thanks for playing\n", player.Screen);
+            var entries = player.Host.Scene.Root.GetComponentsInChildren<CreditsCulling>(false)[0].GetComponent<UnityEngine.RectTransform>();
+            entries.anchoredPosition = new UnityEngine.Vector2(0f, -540f); // below the screen, where their scroll starts: hidden
+            Assert.DoesNotContain("Metal Slug Tactics", player.Do("wait 1"));
             player.Do("press Continue");
             player.AssertState("TeamSelection");
             Assert.Contains("  Hard\n  [Entry(Clone)] (disabled)\n  Insane\n  (locked)\n", player.Screen); // won at Normal: Hard opens
