@@ -24,9 +24,9 @@ namespace PlayerRun.Host
 {
     /// <summary>
     /// Jobs 22 and 23: the end of a run, won or lost, through the full run's path (InitEndFullRunTransition: the win or loss,
-    /// the end-run context, the mission, region and coin credits into the meta progression; the campaign path's
+    /// the end-run context, the mission, region and coin credits and the boss tokens into the meta progression; the campaign path's
     /// InitEndRunTransition and ApplyRewardsEndRunTransition would count them again). The screen shows the regions completed
-    /// and each member's medals, tokens and bosses survived; after a victory come the epilogues (each line held until
+    /// and each member's medals, tokens and bosses survived, Margaret's word on a run won; after a victory come the epilogues (each line held until
     /// `input Validate`) and the credits; Continue resets the run and leads to the next run's team selection.
     /// </summary>
     internal partial class Scene
