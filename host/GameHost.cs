@@ -198,6 +198,14 @@ namespace PlayerRun.Host
                     case TMP_Text text when !string.IsNullOrEmpty(text.text) && text.GetComponentInParent<TMP_InputField>() == null:
                         screen.Append("  ").Append(text.text).Append('\n');
                         break;
+                    // Art is a blank placeholder: an image prints its sprite's name and its tint; a bar its fill.
+                    case Image image:
+                        if (image.sprite != null) screen.Append("  sprite: ").Append(image.sprite.name).Append('\n');
+                        if (image.color != Color.white) screen.Append("  colour: ").Append(ColourName(image.color)).Append('\n');
+                        break;
+                    case RectTransform bar when bar.name.EndsWith("Bar"):
+                        screen.Append("  ").Append(bar.name).Append(": ").Append(Mathf.RoundToInt(bar.anchorMax.x * 100)).Append("%\n");
+                        break;
                     case Button button:
                         screen.Append("  [").Append(button.name).Append(button.interactable ? "]" : "] (disabled)").Append('\n');
                         break;
@@ -215,6 +223,11 @@ namespace PlayerRun.Host
                 screen.Append("  admin: ").Append(label).Append('\n');
             return screen.ToString();
         }
+
+        /// <summary>A colour's name (Unity's named colours), else its RGBA values.</summary>
+        private static string ColourName(Color colour) =>
+            new[] { (Color.red, "red"), (Color.green, "green"), (Color.blue, "blue"), (Color.yellow, "yellow"), (Color.clear, "clear") }
+                .FirstOrDefault(named => named.Item1 == colour).Item2 ?? colour.ToString();
 
         #endregion
     }

@@ -59,6 +59,7 @@ namespace PlayerRun.Host
             Activator<BarracksUnlockCharacterActivator>(Button("Unlock", l), route, Bought<BarracksUnlockCharacterTransition>("BarracksUnlockCharacter", ("_unlockedCharacter", picked)))
                 .Set("_unlockedCharacter", picked);
             Transform b = BarracksScreen(barracks, picked, save, menu);
+            BarracksCharacterPanel(b, allSystems);
             Node("Prestige", b).Add<CharacterPrestigeView>().Set("_prestigeLevel", Count(b, "PrestigeLevel", "Prestige {0}"));
             Node("Promote", b).Add<PromoteCharacterView>().Set("_promotable", Flag(Text("Promotable", b, "Can be promoted")))
                 .Set("_price", Price(Node("PromotePrice", b), "next prestige: {Credits} credits"));

@@ -160,6 +160,7 @@ namespace PlayerRun.Host
             entry.Add<GiveXPCharacterTransition>().Set("_gainedFade", gained).Set("_gainedXPText", Node("GainedXp", entry.transform).Add<RentetorText>())
                 .Set("_currentXPText", Node("Xp", entry.transform).Add<RentetorText>()).Set("_currentXpFormat", "XP {0}/{1}")
                 .Set("_progressSpeed", new FloatValueRef(0f));
+            ResultCharacter(entry.transform);
             var item = entry.Add<CharacterSelectorItem>().Set("_ui", sheet).Set("_label", entry.transform.GetComponentInChildren<TMP_Text>(true));
             return list.Add<CharacterSelector>().Set("_entries", _partyCharacters).Pooled("_pooler", item, list.transform);
         }

@@ -52,6 +52,7 @@ namespace PlayerRun.Host
             CampaignName(Node("Campaign", m).Add<CampaignSheetUI>().Set("_reference", c.CurrentCampaign).transform);
             Coins(m);
             Medals(m);
+            PartyPanel(m);
             Node("Nodes", m).Add<MapNodesView>().Set("_controller", controller);
             Activator<LButtonStateActivator>(Button("Back", m), menu, new TransitionView[] { saveRun, saveMeta });
 

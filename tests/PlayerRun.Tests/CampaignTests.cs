@@ -27,7 +27,7 @@ namespace PlayerRun.Tests
         }
 
         /// <summary>The map's lines (REGION NODE: MISSION ...), as the host prints them.</summary>
-        private static string[] Nodes(string screen) => screen.Split('\n').Where(l => l.StartsWith("  ") && l.Contains(": ") && !l.StartsWith("  admin:")).ToArray();
+        private static string[] Nodes(string screen) => screen.Split('\n').Where(l => l.StartsWith("  ") && l.Contains(": ") && l.Contains(" - ") && !l.StartsWith("  admin:")).ToArray();
 
         /// <summary>Enters way selection again, as Continue does without a selected campaign.</summary>
         private static void InitWays(Session player)

@@ -18,6 +18,7 @@ namespace Rentetor.ValleLia.Characters
         [SerializeField] private CharacteristicValues _characteristics = new CharacteristicValues();
         [Tooltip("The prefix of its animations' ids and tables")]
         [SerializeField] private string _prefix;
+        [SerializeField] private Sprite _sprite;
         [NonSerialized] private Action _onUpdate;
 
         public string UniqueId => name;
@@ -27,8 +28,8 @@ namespace Rentetor.ValleLia.Characters
         public LocalizedStringHandler LocalizedDisplayName => _localizedDisplayName;
         public string DisplayName => string.IsNullOrEmpty(_displayName) ? name : _displayName;
 
-        /// <summary>No portrait: the art is not in this project.</summary>
-        public Sprite Sprite => null;
+        /// <summary>Its icon (a portrait card's picture).</summary>
+        public Sprite Sprite => _sprite;
         public string Prefix => _prefix;
 
         public int GetValue(Characteristic characteristic, Modifiers modifiers = null)

@@ -17,7 +17,7 @@ namespace Rentetor.ValleLia.PlayerRun
         [SerializeField] private TextMeshProUGUI _level;
         [SerializeField] private TextMeshProUGUI _xp;
 
-        private void Awake()
+        private void OnEnable()
         {
             if (_characterIndex >= _data.Count)
             {

@@ -1,0 +1,30 @@
+using System.Linq;
+using Xunit;
+
+namespace PlayerRun.Tests
+{
+    /// <summary>Job 35: the character panels of the barracks and of the run's party on the map.</summary>
+    public class CharacterPanelTests
+    {
+        [Fact]
+        public void Job35_TheBarracksAndTheMapsPartyShowTheCharacterPickedAndItsLevelUp()
+        {
+            var player = new Session();
+            Assert.Contains("  Marco\n  Tokens: 0\n  Squad leader\n  colour: blue\n  sprite: Marco portrait\n  Health: 10\n  Weapon systems:\n", player.Do("press Barracks"));
+            Assert.Contains("  Eri\n  Tokens: 0\n  Grenade expert\n  colour: yellow\n  sprite: Eri portrait\n", player.Do("pick Characters 1"));
+
+            player.Do("press Back", "press NewGame", "pick Difficulties 0", "press Join", "pick Characters 1", "press Join", "press Start", "pick Ways 0", "press Go");
+            Assert.Contains("  Pick a party member to see its panel\n", player.Screen);
+            Assert.Contains("  Eri\n  colour: yellow\n  sprite: Eri portrait\n  Level 0\n  0/20 EXP\n  XpBar: 0%\n  (no XP yet)\n  Health: 10\n"
+                            + "  Handgun\n  ∞\n  Shotgun\n  20/20\n  Special actions:\n  [Entry(Clone)]\n  Grenade\n", player.Do("pick Party 1"));
+
+            // A level up: Marco's card and panel show his new level, his next level's XP and the ability learned.
+            player.Do("press Marco (0 + 0)", "press Go to Level Up", "pick Choices 0");
+            string picked = player.Screen.Split('\n').First(l => l.StartsWith("  Picked: ")).Substring(10).Split(':')[0];
+            string map = player.Do("press Validate", "pick Party 0");
+            Assert.Contains("  sprite: Marco icon\n  Marco\n  Level 1\n  XP 0/50\n  sprite: Eri icon\n  Eri\n  Level 0\n  XP 0/20\n", map);
+            Assert.Contains("  Marco\n  colour: blue\n  sprite: Marco portrait\n  Level 1\n  0/50 EXP\n", map);
+            Assert.Contains($"  {picked}\n", map.Substring(map.IndexOf("Special actions:")));
+        }
+    }
+}
