@@ -20,7 +20,7 @@ namespace PlayerRun.Host
     /// <summary>
     /// Job 35: the character panels. The barracks' character (its text, colour, portrait, health, weapon systems, the abilities
     /// its pools and kit give); the run's party on the map (a card each, and the panel of the member picked: level, XP text and
-    /// bar, health, weapons, abilities); each character's level and abilities on the mission result.
+    /// bar, health, weapons, abilities); each character's level, weapons and abilities on the mission result.
     /// </summary>
     internal partial class Scene
     {
@@ -63,22 +63,29 @@ namespace PlayerRun.Host
             Node("XpBarView", p).Add<CharacterSheetXpBarView>().Set("_ratioBar", Node("XpBar", p).Add<RectTransform>())
                 .Set("_isEmpty", Flag(Text("XpEmpty", p, "(no XP yet)"))).Set("_isFull", Flag(Text("XpFull", p, "(XP full: a level up is due)")));
             Health(p);
-            foreach (WeaponSlotsConstraints.Slot slot in Content.Slots.Get<List<WeaponSlotsConstraints.Slot>>("_slots"))
-            {
-                GameObject weapon = Node(slot.slotId, p);
-                weapon.Add<CharacterSheetWeaponDataView>().Set("_slotId", slot.slotId).Set("_view", WeaponView(Node("Weapon", weapon.transform)).Unwired("_reference"));
-            }
+            Weapons(p);
             Abilities(p, true);
         }
 
-        /// <summary>A character's level and abilities on the mission result (its entry <paramref name="e"/>).</summary>
+        /// <summary>A character's level, weapons and abilities on the mission result (its entry <paramref name="e"/>).</summary>
         private void ResultCharacter(Transform e)
         {
             Node("Level", e).Add<CharacterSheetLevelView>().Set("_text", Text("LevelText", e)).Set("_format", "Level {0}");
+            Weapons(e);
             var item = Prefab("ResultAbility").Add<AbilityTooltipItemView>();
             item.Set("_name", Text("Name", item.transform));
             GameObject abilities = Node("Abilities", e);
             abilities.Add<CharacterSheetAbilitiesListView>().Pooled("_pooler", item, abilities.transform);
+        }
+
+        /// <summary>The party member's weapon in each slot, with its data (name, ammo).</summary>
+        private void Weapons(Transform parent)
+        {
+            foreach (WeaponSlotsConstraints.Slot slot in Content.Slots.Get<List<WeaponSlotsConstraints.Slot>>("_slots"))
+            {
+                GameObject weapon = Node(slot.slotId, parent);
+                weapon.Add<CharacterSheetWeaponDataView>().Set("_slotId", slot.slotId).Set("_view", WeaponView(Node("Weapon", weapon.transform)).Unwired("_reference"));
+            }
         }
 
         /// <summary>The character's colour (tinting its background) and portrait, blank placeholders printed by name.</summary>
