@@ -19,8 +19,8 @@ namespace PlayerRun.Host
 {
     /// <summary>
     /// Job 35: the character panels. The barracks' character (its text, colour, portrait, health, weapon systems, the abilities
-    /// its pools and kit give); the run's party on the map (a card each, and the panel of the member picked: level, XP text and
-    /// bar, health, weapons, abilities); each character's level, weapons and abilities on the mission result.
+    /// its pools and kit give); the run's party on the map (the panel of the member picked: level, XP text and bar, health, weapons,
+    /// abilities) and in the outpost (a card each); each character's level, weapons and abilities on the mission result.
     /// </summary>
     internal partial class Scene
     {
@@ -39,16 +39,9 @@ namespace PlayerRun.Host
             Abilities(c, false);
         }
 
-        /// <summary>The run's party on the map: a card each (icon, name, level, XP); the panel of the member picked.</summary>
+        /// <summary>The run's party on the map: the panel of the member picked.</summary>
         private void PartyPanel(Transform m)
         {
-            for (int i = 0; i < Assets.Characters.GetValue.Count; i++)
-            {
-                Transform card = Node("Card" + i, m).transform;
-                card.gameObject.Add<PlayerCharacterView>().Set("_characterIndex", i).Set("_portrait", Node("Icon", card).Add<Image>())
-                    .Set("_name", Text("Name", card)).Set("_level", Text("Level", card)).Set("_xp", Text("Xp", card));
-            }
-
             var picked = Asset<CharacterReference>("PartyCharacter");
             CharacterList(m, "Party", _partyCharacters, picked);
             var panel = Node("Member", m).Add<CharacterSheetUI>().Unwired("_reference");
@@ -65,6 +58,17 @@ namespace PlayerRun.Host
             Health(p);
             Weapons(p);
             Abilities(p, true);
+        }
+
+        /// <summary>The party's cards (icon, name, level, XP), one a party place, in the outpost's placeholder (made anew at each visit).</summary>
+        private void PartyCards(Transform parent)
+        {
+            for (int i = 0; i < Assets.Characters.GetValue.Count; i++)
+            {
+                Transform card = Node("Card" + i, parent).transform;
+                card.gameObject.Add<PlayerCharacterView>().Set("_characterIndex", i).Set("_portrait", Node("Icon", card).Add<Image>())
+                    .Set("_name", Text("Name", card)).Set("_level", Text("Level", card)).Set("_xp", Text("Xp", card));
+            }
         }
 
         /// <summary>A character's level, weapons and abilities on the mission result (its entry <paramref name="e"/>).</summary>

@@ -157,6 +157,7 @@ namespace PlayerRun.Host
                 button.gameObject.Add<OutpostCharacter>().Set("_sheet", sheet).Set("_selectedCharacter", unit).Set("_button", button)
                     .Set("_animPlayer", button.gameObject.Add<CharacterAnimPlayer>());
             }
+            PartyCards(placeholder.transform);
             Addressables.Prefabs[placeholder.name] = placeholder;
             Shared<OutpostManager>().Set("_placeholderRef", new AssetReferenceGameObject().Set("m_AssetGUID", placeholder.name));
         }
