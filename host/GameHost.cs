@@ -198,9 +198,9 @@ namespace PlayerRun.Host
                     case TMP_Text text when !string.IsNullOrEmpty(text.text) && text.GetComponentInParent<TMP_InputField>() == null:
                         screen.Append("  ").Append(text.text).Append('\n');
                         break;
-                    // Art is a blank placeholder: an image prints its sprite's name and its tint; a bar its fill.
+                    // Art is a blank placeholder: an image prints its named sprite and its tint; a bar its fill.
                     case Image image:
-                        if (image.sprite != null) screen.Append("  sprite: ").Append(image.sprite.name).Append('\n');
+                        if (image.sprite != null && !string.IsNullOrEmpty(image.sprite.name)) screen.Append("  sprite: ").Append(image.sprite.name).Append('\n');
                         if (image.color != Color.white) screen.Append("  colour: ").Append(ColourName(image.color)).Append('\n');
                         break;
                     case RectTransform bar when bar.name.EndsWith("Bar"):
