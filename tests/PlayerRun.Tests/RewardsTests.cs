@@ -59,6 +59,16 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void AnArsenalWeaponSentToTheInventoryIsSavedAtItsMaxAmmo()
+        {
+            Session player = MissionTests.ToMap();
+            MissionTests.Play(player, "Desert Patrol");
+            WeaponSheet weapon = Shared<ArsenalWeaponRewardList>().GetValue[0].Sheet;
+            player.Do("pick Inventory 0 Take", "press Validate", "press Refuse");
+            Assert.Contains($"\"id\":\"{weapon.name}\",\"ammo\":{weapon.GetValue(player.Host.Scene.Content.MaxAmmo)}", Save(player, "Inventory"));
+        }
+
+        [Fact]
         public void Job13_AnAmmoRewardBelowThePartysSizeGivesAMagazineToThePickedCharacter()
         {
             var player = new Session();
