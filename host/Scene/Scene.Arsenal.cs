@@ -30,7 +30,8 @@ namespace PlayerRun.Host
             var arsenal = AddState<ArsenalRewardController>("ArsenalReward");
             var character = Asset<CharacterReference>("ArsenalCharacter");
             Branch(from, arsenal, new TransitionView[] { Transition<InitArsenalTransition>("InitArsenal").Set("_arsenalType", Content.Arsenal.RewardType)
-                .Set("_selectedCharacter", character) }, new FsmCondition[] { Earned(Content.Arsenal) });
+                .Set("_selectedCharacter", character), Transition<FillArsenalCharactersTransition>("FillArsenalCharacters") },
+                new FsmCondition[] { Earned(Content.Arsenal) });
 
             // The offers; the character picked (its recipient entry kept by a controller of its own), its slots, the inventory.
             Transform a = arsenal.transform;
@@ -44,13 +45,14 @@ namespace PlayerRun.Host
             offers.Add<ArsenalWeaponRewardSelector>().Pooled("_pooler", item, offers.transform);
             var offer = Node("Offer", a).Add<ArsenalWeaponRewardUI>().Set("_reference", Shared<ArsenalWeaponRewardReference>());
             Text("OfferLabel", offer.transform, "Offer picked:");
-            CharacterList(a, "Party", _partyCharacters, character);
+            ArsenalCharacters(a);
             var recipient = Node("Recipient", a).Add<TransitionsController>();
             recipient.Set("_initialState", Node("Character", recipient.transform).Add<ArsenalCharacterController>().Set("_character", character));
             var sheet = Node("Character", a).Add<CharacterSheetUI>().Set("_reference", character);
             offer.gameObject.Add<ArsenalWeaponRewardDataView>().Set("_owner", sheet).Set("_dataView", WeaponView(Node("Weapon", offer.transform)).Unwired("_reference"));
             Weapons(sheet.transform, ArsenalSlot());
             Inventory(a, ArsenalSlot());
+            ArsenalOfferViews(a, view, offer, sheet, character);
 
             // What Validate would do, and Validate.
             arsenal.Set("_validateButton", Button("Validate", a)).Set("_selectedCharacter", sheet)
@@ -162,6 +164,54 @@ namespace PlayerRun.Host
             foreach (string id in new[] { "Primary", "special" })
                 layout.Get<List<WeaponSlotLayout.WeaponSlotRoot>>("_roots").Add(new WeaponSlotLayout.WeaponSlotRoot { key = id, value = layout.transform });
             layout.gameObject.Add<CharacterSheetWeaponsView>().Set("_layout", layout).Pooled("_pooler", slot, layout.transform);
+        }
+
+        /// <summary>
+        /// The arsenal's party tabs (an entry per member, filled on the way in; a character's shows its name): picking one makes
+        /// it the recipient of the offer.
+        /// </summary>
+        private void ArsenalCharacters(Transform parent)
+        {
+            GameObject list = Node("Party", parent), entry = Entry();
+            var character = Node("Character", entry.transform).Add<CharacterSheetUI>().Unwired("_reference");
+            CharacterName(Node("Name", character.transform));
+            var item = entry.Add<ArsenalCharacterSelectorItem>().Set("_label", entry.transform.GetComponentInChildren<TMPro.TMP_Text>(true))
+                .Set("_elements", new List<SelectableUiElement<ArsenalCharacterEntry>> { entry.Add<ArsenalTypeView>().Set("_isCharacter", Flag(character)),
+                    entry.Add<ArsenalCharacterSheetView>().Set("_sheetView", character) });
+            list.Add<ArsenalCharacterSelector>().Pooled("_pooler", item, list.transform);
+        }
+
+        /// <summary>
+        /// The offers' views: each offer's type and the pointer over it (the offer hovered); the recipient's sheet; the offer
+        /// shown (the one hovered, else the one picked) with the character it goes to.
+        /// </summary>
+        private void ArsenalOfferViews(Transform a, ArsenalWeaponRewardUI view, ArsenalWeaponRewardUI offer, CharacterSheetUI sheet, CharacterReference character)
+        {
+            var hovered = Asset<ArsenalWeaponRewardReference>("HoveredArsenalReward");
+            Transform v = view.transform;
+            v.gameObject.Add<ArsenalRewardIsWeaponView>().Set("_target", Flag(Text("IsWeapon", v, "(a weapon)")));
+            GameObject pointer = Node("Offer", v);
+            v.gameObject.Add<ArsenalWeaponRewardPopupActivation>().Set("_trigger", pointer.Add<Rentetor.Tools.GUI.Popups.PopupTrigger>()).Set("_popupReward", hovered);
+            v.gameObject.Add<ArsenalWeaponRewardPopupTrigger>().Set("_trigger", pointer.Add<Rentetor.Tools.GUI.Popups.LinkTrigger>()).Set("_owner", character);
+
+            Node("RecipientSheet", a).Add<ArsenalCharacterEntryUI>().gameObject.Add<ArsenalCharacterSheetView>().Set("_sheetView", sheet);
+            offer.gameObject.Add<ArsenalRewardIsNullView>().Set("_target", Flag(Text("NoOffer", offer.transform, "(no offer)")));
+            var shown = Node("Shown", a).Add<ArsenalWeaponRewardUI>().Unwired("_reference");
+            Transform s = shown.transform;
+            Text("ShownLabel", s, "Offer shown:");
+            shown.gameObject.Add<ArsenalRewardIsAmmoView>().Set("_target", Flag(Text("Ammo", s, "(one more magazine for every weapon)")));
+            var weapon = Node("Sheet", s).Add<WeaponSheetView>().Unwired("_reference");
+            weapon.gameObject.Add<WeaponSheetDataView>().Set("_dataView", WeaponView(Node("Weapon", weapon.transform)).Unwired("_reference"))
+                .Set("_ammo", Content.MaxAmmo).Unwired("_owner");
+            shown.gameObject.Add<ArsenalWeaponRewardSheetView>().Set("_sheetView", weapon);
+            Text("OwnerLabel", s, "goes to:");
+            var owner = Node("Owner", s).Add<WeaponDataView>().Unwired("_reference");
+            var name = Node("Character", owner.transform).Add<CharacterSheetUI>().Unwired("_reference");
+            CharacterName(Node("Name", name.transform));
+            owner.gameObject.Add<WeaponDataOwnerView>().Set("_view", name);
+            shown.gameObject.Add<ArsenalWeaponRewardDataView>().Set("_owner", sheet).Set("_dataView", owner);
+            offer.gameObject.Add<ArsenalWeaponRewardPriorizer>().Set("_target", shown)
+                .Set("_prio", new List<ArsenalWeaponRewardUI> { Node("Hovered", a).Add<ArsenalWeaponRewardUI>().Set("_reference", hovered) });
         }
 
         /// <summary>The inventory, four weapons a page.</summary>

@@ -92,7 +92,13 @@ namespace PlayerRun.Host
             var unlockedText = LocalizedText(Node("Announced", t).Add<CharacterSheetUI>().Set("_reference", announced).gameObject);
             unlockedText.gameObject.Add<CharacterSheetLocalizedTextView>().Set("_table", c.UnlockTexts).Set("_target", unlockedText);
             var announcedKit = Node("AnnouncedKit", unlockedText.transform).Add<StartingKitUI>().Unwired("_reference");
-            unlockedText.gameObject.Add<CharacterWeaponKitView>().Set("_startingKitUI", announcedKit).Set("_kit", KitWeapons(announcedKit.transform, announced));
+            var announcedWeapons = KitWeapons(announcedKit.transform, announced);
+            unlockedText.gameObject.Add<CharacterWeaponKitView>().Set("_startingKitUI", announcedKit).Set("_kit", announcedWeapons);
+            // Each with the ammo it starts with, by the abilities of that kit (the first one, the getter's kit index left unset).
+            Transform announcedWeapon = announcedWeapons.Get("_pooler").Get<WeaponDataView>("_prefab").transform;
+            var startingAmmo = Node("StartingAmmo", announcedWeapon).Add<TextMeshProUGUI>();
+            announcedWeapon.gameObject.Add<WeaponDataStartingAmmoView>().Set("_text", startingAmmo).Set("_format", "starts with {0}/{1}").Set("_infiniteAmmo", "starts with ∞")
+                .Set("_maxAmmo", c.MaxAmmo).Set("_ammoPerAttack", c.AmmoPerAttack);
             unlockedText.gameObject.Add<CharacterIsAvailable>().Set("_target", Flag(announcedKit));
 
             // 7. The characters (each with the weapons of its kit picked, at their starting ammo), and the panel of the one picked:

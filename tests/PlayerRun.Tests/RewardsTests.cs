@@ -69,6 +69,22 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void AnArsenalTabPicksTheRecipientAndThePointerOverAnOfferShowsIt()
+        {
+            var player = new Session();
+            player.Do("press NewGame", "press Join", "pick Characters 1", "press Join", "press Start", "pick Ways 0", "press Go");
+            MissionTests.Play(player, "Desert Patrol");
+            List<WeaponSheet> offers = Shared<ArsenalWeaponRewardList>().GetValue.Select(o => o.Sheet).ToList();
+            player.Host.Scene.Root.GetComponentsInChildren<Rentetor.Tools.GUI.Popups.PopupTrigger>(false).Where(t => t.name == "Offer").ElementAt(1).Trigger(true);
+            Assert.Contains($"Offer shown:\n  {offers[1].name}\n", player.Do("pick Party 1"));
+            Assert.Contains("goes to:\n  Eri\n", player.Screen);
+
+            int fitting = offers[0].System.name == "Pistol" ? 0 : 1;
+            player.Do($"pick Weapons {fitting} Take", "press Validate");
+            Assert.Equal(offers[0].name, Party.GetWeaponId(1, fitting == 0 ? "Primary" : "special"));
+        }
+
+        [Fact]
         public void Job13_AnAmmoRewardBelowThePartysSizeGivesAMagazineToThePickedCharacter()
         {
             var player = new Session();

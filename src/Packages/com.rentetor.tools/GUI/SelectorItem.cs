@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -6,13 +7,15 @@ using UnityEngine.UI;
 namespace Rentetor.Tools.GUI
 {
     /// <summary>
-    /// The view of one item of a <see cref="Selector{TItem,TSelectorItem}"/>: shows the item's name and, when its
-    /// button is clicked, makes the item the selector's selected one. Refreshed when an updateable item changes.
+    /// The view of one item of a <see cref="Selector{TItem,TSelectorItem}"/>: shows the item's name, hands the item to its
+    /// elements and, when its button is clicked, makes the item the selector's selected one. Refreshed when an updateable
+    /// item changes.
     /// </summary>
     public class SelectorItem<TItem> : MonoBehaviour, IUIControllerItem<TItem>
     {
         [SerializeField] private Button _button;
         [SerializeField] private TMP_Text _label;
+        [SerializeField] private List<SelectableUiElement<TItem>> _elements = new List<SelectableUiElement<TItem>>();
 
         protected TItem _item;
 
@@ -53,6 +56,7 @@ namespace Rentetor.Tools.GUI
         {
             if (_label != null) _label.text = (_item as ISelectable)?.DisplayName ?? _item?.ToString() ?? string.Empty;
             if (Button != null) Button.interactable = CheckCanBeSelected();
+            foreach (SelectableUiElement<TItem> element in _elements) element.SetInstance(_item);
         }
 
         private void OnClick()
