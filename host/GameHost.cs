@@ -74,6 +74,7 @@ namespace PlayerRun.Host
                 "move" when words.Length == 3 => Scene.Move(words[1], words[2].Split(' ')[0], words[2].Split(' ').Last()),
                 "input" when words.Length == 2 => Scene.Input(words[1]),
                 "admin" when words.Length >= 2 => Admin(string.Join(' ', words.Skip(1))),
+                "hover" or "unhover" when words.Length >= 2 => Hover(words[0] == "hover", words[1], words.Length > 2 ? words[2] : "0"),
                 _ => "unknown input: " + line.Trim(),
             };
             if (error != null) return error + "\n";
@@ -112,6 +113,26 @@ namespace PlayerRun.Host
             BaseAdminInterface window = Scene.Root.GetComponentsInChildren<BaseAdminInterface>(false).FirstOrDefault(w => w.Title == title);
             if (window == null) return $"no admin window {title} on screen";
             window.Toggle();
+            return null;
+        }
+
+        private Rentetor.Tools.GUI.Popups.PopupTrigger _hovered;
+
+        /// <summary>Puts the pointer over (or takes it off) the popup trigger NAME, the Nth of that name on screen: its popup opens (or closes).</summary>
+        private string Hover(bool over, string name, string number)
+        {
+            if (!int.TryParse(number, out int index) || index < 0) return $"not an entry number: {number}";
+            var triggers = Scene.Root.GetComponentsInChildren<Rentetor.Tools.GUI.Popups.PopupTrigger>(false).Where(t => t.name == name).ToList();
+            if (index >= triggers.Count) return triggers.Count == 0 ? $"no popup trigger {name} on screen" : $"{triggers.Count} popup trigger(s) {name} on screen";
+            if (!over)
+            {
+                if (_hovered != triggers[index]) return $"the pointer is not over {name}";
+                _hovered = null;
+                triggers[index].Trigger(false);
+                return null;
+            }
+            if (_hovered != null && _hovered != triggers[index] && _hovered.IsOpen) _hovered.Trigger(false);
+            (_hovered = triggers[index]).Trigger(true);
             return null;
         }
 
@@ -198,11 +219,16 @@ namespace PlayerRun.Host
                     case TMP_Text text when !string.IsNullOrEmpty(text.text) && text.GetComponentInParent<TMP_InputField>() == null:
                         screen.Append("  ").Append(text.text).Append('\n');
                         break;
+                    case Image image when image.sprite != null:
+                        screen.Append("  sprite: ").Append(image.sprite.name).Append('\n');
+                        break;
                     case Button button:
                         screen.Append("  [").Append(button.name).Append(button.interactable ? "]" : "] (disabled)").Append('\n');
                         break;
                 }
             }
+            if (Rentetor.ValleLia.TacticMap.Weapons.UI.WeaponTooltipPreview.WeaponId is string weapon)
+                screen.Append("  preview: ").Append(Rentetor.ValleLia.TacticMap.Weapons.UI.WeaponTooltipPreview.UnitId).Append(" with ").Append(weapon).Append('\n');
             // What the system shows outside the game: the clipboard, the pages or folders opened.
             if (!string.IsNullOrEmpty(GUIUtility.systemCopyBuffer))
                 screen.Append("  clipboard: ").Append(GUIUtility.systemCopyBuffer).Append('\n');

@@ -97,6 +97,7 @@ namespace PlayerRun.Host
             Combat(assets);
             Achievements(assets);
             Tutorials(assets);
+            WeaponPanels();
         }
 
         private WeaponSheet Weapon(string name, WeaponSystem system, int maxAmmo, int ammoPerAttack)

@@ -48,7 +48,9 @@ namespace PlayerRun.Host
             var recipient = Node("Recipient", a).Add<TransitionsController>();
             recipient.Set("_initialState", Node("Character", recipient.transform).Add<ArsenalCharacterController>().Set("_character", character));
             var sheet = Node("Character", a).Add<CharacterSheetUI>().Set("_reference", character);
-            offer.gameObject.Add<ArsenalWeaponRewardDataView>().Set("_owner", sheet).Set("_dataView", WeaponView(Node("Weapon", offer.transform)).Unwired("_reference"));
+            WeaponDataView offerWeapon = WeaponView(Node("Weapon", offer.transform)).Unwired("_reference");
+            WeaponPanel(offerWeapon);
+            offer.gameObject.Add<ArsenalWeaponRewardDataView>().Set("_owner", sheet).Set("_dataView", offerWeapon);
             Weapons(sheet.transform, ArsenalSlot());
             Inventory(a, ArsenalSlot());
 
@@ -113,7 +115,9 @@ namespace PlayerRun.Host
                 Text(name + "Label", v, label);
                 return WeaponView(Node(name, v)).Unwired("_reference");
             }
-            v.gameObject.Add<ArsenalModRewardWeaponsView>().Set("_baseWeapon", Weapon("Before", "before:")).Set("_moddedWeapon", Weapon("After", "after:"));
+            WeaponDataView before = Weapon("Before", "before:"), modded = Weapon("After", "after:");
+            WeaponPanel(modded);
+            v.gameObject.Add<ArsenalModRewardWeaponsView>().Set("_baseWeapon", before).Set("_moddedWeapon", modded);
             return view;
         }
 

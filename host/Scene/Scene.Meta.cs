@@ -108,6 +108,7 @@ namespace PlayerRun.Host
                 weaponEntry.Add<ArmoryWeaponPrice>().Set("_priceView", Price(Node("Price", w), "{Credits} credits")) };
             weapons.Add<WeaponSheetSelector>().Set("_entries", weaponList).Set("_selected", weapon)
                 .Pooled("_pooler", weaponEntry.Add<WeaponSheetSelectorItem>().Set("_label", w.GetComponentInChildren<TMP_Text>(true)).Set("_views", views), weapons.transform);
+            ArmoryWeapon(r, weapon, w, views);
             armory.Set("_weaponSheet", weapon);
             Branch(armory, armory, new TransitionView[] { Transition<ArmoryBuyWeaponTransition>("ArmoryBuyWeapon").Set("_weaponSheet", weapon) });
             Activator<LButtonStateActivator>(Button("Back", r), menu, new[] { save });

@@ -34,6 +34,7 @@ namespace PlayerRun.Host
             scene.BuildAchievements();
             scene.BuildTutorials();
             scene.BuildBugReporter();
+            scene.BuildPopup();
             foreach (ScriptableObject asset in new List<ScriptableObject>(AllAssets())) WireAssets(asset);
             foreach (GameObject root in scene._prefabs.Append(scene.Root))
                 foreach (MonoBehaviour behaviour in root.GetComponentsInChildren<MonoBehaviour>(true)) WireAssets(behaviour);

@@ -52,7 +52,8 @@ namespace PlayerRun.Tests
             Session player = ToModReward();
             string offers = player.Screen;
             Assert.Equal(3, Shared<ArsenalModRewardList>().Count);
-            Assert.Contains("  Hollow Points I\n  Marco\n  before:\n  Heavy Machine Gun\n  200/200\n  after:\n  Heavy Machine Gun\n  200/200\n  damage +1\n", offers);
+            Assert.Contains("  Hollow Points I\n  Marco\n  before:\n  Heavy Machine Gun\n  200/200\n  after:\n  Heavy Machine Gun\n  200/200\n", offers);
+            Assert.Contains("  damage +1\n", offers);
             Assert.Equal(offers, player.Do("press Reload"));
 
             ArsenalModReward picked = Shared<ArsenalModRewardList>().GetValue[1];

@@ -12,6 +12,16 @@ namespace Rentetor.Tools.GUI
 
         private CanvasGroup Group => _group != null ? _group : _group = GetComponent<CanvasGroup>();
 
+        private Coroutine _fading;
+
+        /// <summary>Fades in or out over its duration (at once while it is inactive), in place of a fade under way.</summary>
+        public void Fade(bool visible)
+        {
+            if (_fading != null) StopCoroutine(_fading);
+            _fading = isActiveAndEnabled ? StartCoroutine(FadeRoutine(visible)) : null;
+            if (_fading == null) FadeImmediate(visible);
+        }
+
         public void FadeImmediate(bool visible)
         {
             if (Group != null)

@@ -12,9 +12,7 @@ namespace Rentetor
         /// <summary>Fades the panel in or out over its duration (at once while it is inactive).</summary>
         public static void SafeFade(this CanvasFade fade, bool visible)
         {
-            if (fade == null) return;
-            if (fade.isActiveAndEnabled) fade.StartCoroutine(fade.FadeRoutine(visible));
-            else fade.FadeImmediate(visible);
+            if (fade != null) fade.Fade(visible);
         }
     }
 }

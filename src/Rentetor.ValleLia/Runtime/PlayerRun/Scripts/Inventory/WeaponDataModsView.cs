@@ -35,7 +35,7 @@ namespace Rentetor.ValleLia.PlayerRun.UI
             int value = _party.GetWeaponCharacteristicValue(context, _maxMods, _factory);
             _maxModsTarget.SafeSetValue(value);
 
-            var mods = context.weaponData.mods;
+            var mods = context.weaponData?.mods;
             if (mods.IsNullOrEmpty())
             {
                 SetupContexts(null);

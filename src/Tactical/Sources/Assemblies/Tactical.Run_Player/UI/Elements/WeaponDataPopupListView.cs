@@ -16,6 +16,9 @@ namespace Rentetor.ValleLia.PlayerRun.UI
 
         protected override void SetUp(WeaponDataContext instance)
         {
+            if (instance == null)
+                return;
+
             using (PoolableList<Ability>.Pool(out List<Ability> displayedAbilities))
             using (PoolableList<Ability>.Pool(out List<Ability> actualAbilities))
             {
