@@ -16,8 +16,8 @@ namespace PlayerRun.Host
 {
     /// <summary>
     /// The host's stand-in for the mission's HUD and the preview's and result's art: a line each for the mission, its rewards,
-    /// its objectives (with their status on the result), and while it is played the turn, each unit (HP, level, XP), the
-    /// prisoners and the feedback popping over the units. Written each frame.
+    /// its objectives (with their status on the result), and while it is played the turn, each unit (HP, level, XP, its
+    /// weapons with their mods), the prisoners and the feedback popping over the units. Written each frame.
     /// </summary>
     public class MissionScreenView : MonoBehaviour
     {
@@ -32,6 +32,7 @@ namespace PlayerRun.Host
         [SerializeField] private TacticMapFlowManager _flow;
         [SerializeField] private CharacterParty _units;
         [SerializeField] private CharacterParty _enemies;
+        [SerializeField] private Rentetor.ValleLia.TacticMap.Weapons.UI.WeaponInstanceModsView _weaponMods;
 
         private readonly List<TMP_Text> _lines = new List<TMP_Text>();
         private readonly Dictionary<CharacterInstance, GameObject> _unitViews = new Dictionary<CharacterInstance, GameObject>();
@@ -98,7 +99,7 @@ namespace PlayerRun.Host
             for (int i = 0; i < _lines.Count; i++) _lines[i].text = i < lines.Count ? lines[i] : null;
         }
 
-        /// <summary>A view per unit: its HP (here), its level and XP (the game's unit views).</summary>
+        /// <summary>A view per unit: its HP (here), its level and XP, its weapons' mods (the game's unit and weapon views).</summary>
         private void ShowUnits()
         {
             foreach (CharacterInstance gone in _unitViews.Keys.Where(u => u == null || !_units.AllInstances.Contains(u)).ToList())
@@ -115,6 +116,14 @@ namespace PlayerRun.Host
                     Wiring.WireAssets(Wiring.Node("Level", view.transform).AddComponent<CharacterInstanceLevelView>().Set("_text", Wiring.Node("LevelText", view.transform).AddComponent<TextMeshProUGUI>()));
                     Wiring.WireAssets(Wiring.Node("Xp", view.transform).AddComponent<CharacterInstanceXpTextView>().Set("_text", Wiring.Node("XpText", view.transform).AddComponent<TextMeshProUGUI>()));
                     view.AddComponent<CharacterInstanceUI>().SetInstance(unit);
+                    using (unit.PoolWeapons(EWeaponInstanceFilter.All, out List<WeaponInstance> weapons))
+                        foreach (WeaponInstance weapon in _weaponMods != null ? weapons : new List<WeaponInstance>())
+                        {
+                            var mods = Instantiate(_weaponMods, view.transform);
+                            mods.GetComponentInChildren<TMP_Text>(true).text = weapon.Sheet.DisplayName;
+                            mods.SetInstance(weapon);
+                            mods.gameObject.SetActive(true);
+                        }
                     view.SetActive(true);
                 }
                 view.GetComponent<TMP_Text>().text = UnitLine(unit, "");

@@ -95,7 +95,7 @@ namespace PlayerRun.Host
             // 9, 30. The mission: its summary, its units; the tester's tactic-map menu; a rescue as the tactic map runs it.
             Transform t = mission.transform;
             Text("Title", t, "Mission");
-            Summary(t).Set("_playing", true).Set("_enemies", a.EnemyUnits);
+            Summary(t).Set("_playing", true).Set("_enemies", a.EnemyUnits).Set("_weaponMods", WeaponMods());
             Coins(t);
             Node("TacticMapAdmin", t).Add<PlayerRunTacticMapAdminInterface>().Set("_strategicAssets", c.AllStrategicAssets.GetValue.ToList());
             Text("AssetsTitle", t, "Strategic assets:");

@@ -13,6 +13,7 @@ using Rentetor.ValleLia.PlayerRun.Descriptions;
 using Rentetor.ValleLia.PlayerRun.UI;
 using Rentetor.ValleLia.Weapons;
 using Rentetor.ValleLia.Weapons.UI;
+using Rentetor.ValleLia.TacticMap.Weapons.UI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -151,6 +152,19 @@ namespace PlayerRun.Host
                 .Set("_canNotUse", Characters(sheet.transform, "KitsDontUse", "in no kit of:"))
                 .Set("_canUseLocked", Characters(sheet.transform, "LockedKitsUse", "in the kits of, still locked:"))
                 .Set("_lockedCharacterLockWeapon", new BoolValueRef(true));
+        }
+        /// <summary>A unit's weapon on the mission's screen (named by the screen): its mods, as many as it takes (each by its ability).</summary>
+        private WeaponInstanceModsView WeaponMods()
+        {
+            var view = Prefab("WeaponMods").Add<WeaponInstanceModsView>();
+            Text("Name", view.transform);
+            IntTarget maxMods = Count(view.transform, "MaxMods", "mods (at most {0}):");
+            GameObject item = Prefab("Mod"), mods = Node("Mods", view.transform);
+            var ui = item.Add<WeaponModContextUI>().Unwired("_reference");
+            item.Add<WeaponModContextAbilityListView>().Set("_listController", Labels<AbilityListUIController, AbilityContext>(item.transform, "ModAbilities"));
+            var list = mods.Add<WeaponModContextListController>().Pooled("_pooler", item.Add<WeaponModContextControllerItem>().Set("_ui", ui), mods.transform)
+                .Unwired("_entries").Set("_separatorPooler", null);
+            return view.Set("_maxMods", Content.ModSlots).Set("_maxModsTarget", maxMods).Set("_listController", list);
         }
     }
 }
