@@ -198,6 +198,9 @@ namespace PlayerRun.Host
                     case TMP_Text text when !string.IsNullOrEmpty(text.text) && text.GetComponentInParent<TMP_InputField>() == null:
                         screen.Append("  ").Append(text.text).Append('\n');
                         break;
+                    case Image image when image.sprite != null:
+                        screen.Append("  icon: ").Append(image.sprite.name).Append('\n');
+                        break;
                     case Button button:
                         screen.Append("  [").Append(button.name).Append(button.interactable ? "]" : "] (disabled)").Append('\n');
                         break;

@@ -112,7 +112,7 @@ namespace PlayerRun.Host
 
         /// <summary>
         /// A region: its missions (the last one is its boss's), pooled by boss kills (the extra pool from one kill on); each
-        /// starts in the room, to reach the exit (a boss to defeat) with a secondary objective, for XP.
+        /// starts in the room, to reach the exit (a boss to defeat) with a secondary objective, for XP; its icons, completed or not.
         /// </summary>
         private RegionSheet Region(string name, string[] entries, string[] missions, string[] afterBossKill = null)
         {
@@ -128,7 +128,16 @@ namespace PlayerRun.Host
             var pools = new List<MissionPool> { Pool(name + " 0", missions) };
             if (afterBossKill != null) pools.Add(Pool(name + " 1", afterBossKill));
             return Asset<RegionSheet>(name).Set("_completionPools", pools)
-                .Set("_layouts", entries.Select(e => new RegionSheet.SLayout(e)).ToList());
+                .Set("_layouts", entries.Select(e => new RegionSheet.SLayout(e)).ToList())
+                .Set("uncompletedIcon", Icon(name)).Set("completedIcon", Icon(name + " cleared"));
+        }
+
+        /// <summary>A region's icon: blank art under its name.</summary>
+        private static Sprite Icon(string name)
+        {
+            Sprite icon = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
+            icon.name = name;
+            return icon;
         }
 
         private MissionPool Pool(string name, params string[] missions)

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Rentetor.Tools.Localization;
+using Rentetor.ValleLia.Campaigns;
 using Rentetor.ValleLia.Missions;
 using Rentetor.ValleLia.PlayerRun;
 using Rentetor.ValleLia.PlayerRun.Narration;
@@ -11,9 +12,9 @@ using static PlayerRun.Host.Wiring;
 namespace PlayerRun.Host
 {
     /// <summary>
-    /// Jobs 24 and 25: the desert missions' lines (a node plays one, picked by its seed); the intermission after the
-    /// outskirts' boss (a radio transmission, played once); beating a boss, kept in the profile's narration with its
-    /// achievement.
+    /// Jobs 24, 25 and 5: the desert missions' lines (a node plays one, picked by its seed); the intermission after the
+    /// outskirts' boss (a radio transmission, played once); the ways' radio lines (the Jungle Way's intro, a way lost last
+    /// time, a way's end); beating a boss, kept in the profile's narration with its achievement.
     /// </summary>
     internal partial class GameContent
     {
@@ -45,7 +46,20 @@ namespace PlayerRun.Host
                 .Set("_conditions", new List<DialogCondition> { Asset<IntermissionDialogCondition>("AfterOutskirtsBoss"),
                     Asset<UniqueDialogCondition>("PlayedOnce").Set("_save", profile) });
             Intermissions = Asset<ConditionalDialogsTable>("Intermissions").Set("_dialogs", new List<ConditionalDialog> { intermission });
-            Shared<SetUpRadioTransmissionDialogPostProcessor>().Set("_tables", new List<ConditionalDialogsTable> { Intermissions });
+
+            // A way's radio lines, as its map opens (its intro; again after a way lost last time) or after its last boss (its end).
+            var intro = Asset<IntroCampaignDialogCondition>("WayIntro");
+            ConditionalDialog Line(string id, string line, params DialogCondition[] conditions) => Asset<ConditionalDialog>(id)
+                .Set("_dialog", Said(id, ("Margaret", line))).Set("_conditions", conditions.ToList());
+            var wayLines = Asset<ConditionalDialogsTable>("Way lines").Set("_dialogs", new List<ConditionalDialog>
+            {
+                Line("way_lost_again", "This way beat us last time. Not again.", intro,
+                    Asset<CampaignFailsCountDialogCondition>("LostLastTime").Set("_exactWinsOrDefeatCount", -1)),
+                Line("jungle_intro", "The jungle hides the rebels. Watch the trees.", intro,
+                    Asset<CampaignDialogCondition>("JungleWayPicked").Set("_campaigns", new List<CampaignSheet> { JungleWay }).Set("_reference", CurrentCampaign)),
+                Line("way_end", "This way is clear. Pick the next one.", Asset<EndCampaignDialogCondition>("WayDone")),
+            });
+            Shared<SetUpRadioTransmissionDialogPostProcessor>().Set("_tables", new List<ConditionalDialogsTable> { wayLines, Intermissions });
 
             // A boss beaten: kept once met, with its achievement.
             var bossBeaten = Asset<DefeatBossCondition>("Boss Slayer").Set("_achievementData", Asset<SeavenAchievement>("BOSS_SLAYER"));

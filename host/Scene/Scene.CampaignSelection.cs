@@ -10,6 +10,7 @@ using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.Characters.UI;
 using Rentetor.ValleLia.PlayerRun;
 using Rentetor.ValleLia.PlayerRun.Campaign;
+using Rentetor.ValleLia.PlayerRun.Narration;
 using Rentetor.ValleLia.PlayerRun.StrategicMap;
 using Rentetor.ValleLia.TeamSelection;
 using TMPro;
@@ -100,6 +101,7 @@ namespace PlayerRun.Host
             Text("Stats", p, "Wins, losses, tries:");
             p.gameObject.Add<CampaignSheetStatsView>().Set("_wins", Node("Wins", p).Add<RentetorText>())
                 .Set("_losses", Node("Losses", p).Add<RentetorText>()).Set("_tries", Node("Tries", p).Add<RentetorText>());
+            WayRegions(panel);
 
             // The next campaign to unlock, shown when there is one.
             LButton next = Button("NextUnlock", w);
@@ -114,19 +116,52 @@ namespace PlayerRun.Host
                 .Set("_intro", intro).Set("_outro", outro).Set("_carConfigurations", new List<CampaignCarConfiguration> { c.IntroCar, c.OutroCar })
                 .Set("_teamConfig", team).Set("_partyData", a.Party);
 
-            // The run's entry: a new run (from way selection) goes on to the map, a continued one to Continue's decision.
+            // The run's entry: a new run (from way selection) goes on to the map, through the radio when the way has a line for its
+            // start; a continued one to Continue's decision.
             var newRun = Asset<FsmExitStateCondition>("NewRunExit").Set("_exitState", _waySelection);
             var resumedRun = Asset<FsmExitStateCondition>("ContinueExit").Set("_exitState", menu);
             _continueRun.Set("_newGameExitStateCondition", newRun).Set("_continueExitStateCondition", resumedRun);
-            Node("ToMap", _continueRun.transform).Add<StateActivator>().Set("_target", map).Set("_transitions", new List<TransitionView>(_enterMap))
+            Node("ToMap", _continueRun.transform).Add<StateActivator>().Set("_target", _radioCheck).Set("_transitions", new List<TransitionView>
+                    { Transition<PostProcessTransition>("SetUpWayRadio").Set("_postProcessors", new List<FlowPostProcessor> { Shared<SetUpRadioTransmissionDialogPostProcessor>() }) })
                 .Set("_conditions", new List<FsmCondition> { newRun }).Set("_autoActivation", true);
             Node("ToContinue", _continueRun.transform).Add<StateActivator>().Set("_target", continueDecision)
                 .Set("_conditions", new List<FsmCondition> { resumedRun }).Set("_autoActivation", true);
 
-            // Continue: the mission under way, else the map when the run has its campaign (set up again from the saved seed), else way selection.
+            // Continue: the mission under way, else the map when the run has its campaign (set up again from the saved seed), else way
+            // selection (the current campaign set up from the save, which holds none).
             Branch(continueDecision, _resumeMission, new[] { setUpCampaign }, new FsmCondition[] { Shared<HasOnGoingMissionCondition>() });
             Branch(continueDecision, map, new[] { setUpCampaign }.Concat(_enterMap), new FsmCondition[] { Shared<HasCampaignSelectedCondition>() });
-            Branch(continueDecision, _waySelection, _enterWaySelection);
+            Branch(continueDecision, _waySelection, new[] { Transition<SetUpCurrentCampaignTransition>("SetUpCurrentCampaign").Set("_currentCampaign", c.CurrentCampaign) }
+                .Concat(_enterWaySelection));
+        }
+
+        /// <summary>
+        /// The picked way's regions, in order, a view each (handed its region by the way's view): its icon (the completed or
+        /// uncompleted art), its boss fought and its boss beaten (the region completed) in the profile's campaign stats.
+        /// </summary>
+        private void WayRegions(CampaignSheetUI way)
+        {
+            Transform p = way.transform;
+            Text("RegionsLabel", p, "Regions:");
+            GameObject entry = Prefab("Region");
+            Transform e = entry.transform;
+            var view = entry.Add<RegionSheetUI>().Unwired("_reference");
+            Node("Icon", e).Add<Image>();
+            Node("Boss", e).Add<RegionSheetIsCompletedView>().Set("_campaign", way)
+                .Set("_isVisited", Flag(Text("BossFought", e, "(boss fought)"))).Set("_isDefeated", Flag(Text("Completed", e, "(completed)")));
+            var item = entry.Add<RegionUIController>().Set("_ui", view);
+            GameObject list = Node("WayRegions", p);
+            var regions = list.Add<RegionListControllerView>().Unwired("_regions").Pooled("_pooler", item, list.transform);
+            p.gameObject.Add<CampaignRegionListControllerView>().Set("_regionsController", regions);
+
+            // Each region's icon sits on its view: the views of the longest way are made up front, in the order the list takes them.
+            var pooler = regions.Get<Pooler<RegionUIController>>("_pooler");
+            var views = new List<RegionUIController>();
+            pooler.FreeOrGetCount(views, Content.AllCampaigns.GetValue.Max(w => w.RegionCount));
+            foreach (RegionUIController made in views) made.GetComponent<RegionSheetUI>().Unwired("_reference");
+            var icons = views.Select(v => v.GetComponentInChildren<Image>(true)).ToList();
+            pooler.FreeOrGetCount(views, 0);
+            p.gameObject.Add<CampaignSheetRegionIconView>().Set("_images", icons);
         }
 
         /// <summary>The name of the campaign of the view above <paramref name="parent"/>.</summary>

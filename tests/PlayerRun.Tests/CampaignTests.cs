@@ -63,7 +63,30 @@ namespace PlayerRun.Tests
             player.Do("press Unblock all");
             Assert.Contains("[Go]\n", player.Screen); // the last campaign, the final way, is picked
             player.Do("pick Ways 1", "press Go");
-            Assert.Contains("Jungle Edge 1A: ", player.Screen);
+            player.AssertState("Radio"); // the Jungle Way's intro, as its map opens
+            Assert.Contains("  Margaret\n  The jungle hides the rebels. Watch the trees.\n", player.Screen);
+            Assert.Contains("Jungle Edge 1A: ", player.Do("input Pass"));
+        }
+
+        [Fact]
+        public void Job5_AWaysRegionsShowTheirIconsAndBossFlags_ItsEndAndALossLastTimeHaveTheirRadioLines()
+        {
+            // Morden's node picked: his region's boss fought. Won, the way's end plays on the radio before the run's end.
+            Session player = CombatTests.ToMorden(forceTrueEnding: false);
+            player.Do("press Skip Mission", "press Continue");
+            while (player.State != "Radio") player.Do(player.State == "MedalReward" ? "pick Choices 0" : "wait 1", "press Validate");
+            Assert.Contains("  This way is clear. Pick the next one.\n", player.Screen);
+            Assert.Contains("Victory: the run is won!", player.Do("input Pass"));
+
+            // Lost: the next run's way selection shows the boss fought, then beaten; the way picked again, its loss is recalled.
+            player = CombatTests.ToMorden(forceTrueEnding: false);
+            player.Do("press Lose Run", "press Continue", "press Join", "press Start");
+            Assert.Contains("  Final Way\n  0\n  Storm the rebel fortress\n", player.Do("press Unblock all"));
+            Assert.Contains("  Regions:\n  icon: Rebel Fortress\n  (boss fought)\n  [NextUnlock]", player.Screen);
+            Wiring.Shared<MacroData>().IncrementCampaignRegionBossKill("Final Way", 0);
+            Assert.Contains("  Regions:\n  icon: Rebel Fortress cleared\n  (boss fought)\n  (completed)\n", player.Host.Screen());
+            Assert.Contains("  This way beat us last time. Not again.\n", player.Do("press Go"));
+            player.AssertState("Radio");
         }
 
         [Fact]

@@ -31,7 +31,7 @@ namespace PlayerRun.Tests
         }
 
         /// <summary>Marco and Eri on the final way, past its two missions, in General Morden's.</summary>
-        private static Session ToMorden(bool forceTrueEnding)
+        internal static Session ToMorden(bool forceTrueEnding)
         {
             var player = new Session();
             player.Do("press NewGame", "press Join", "pick Characters 1", "press Join", "press Start", "press Unblock all", "press Go", "press Unblock all");

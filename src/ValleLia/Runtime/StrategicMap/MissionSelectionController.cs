@@ -23,6 +23,7 @@ namespace Rentetor.ValleLia.StrategicMap
         [SerializeField] private List<MissionSpawnComputer> _computers = new List<MissionSpawnComputer>();
         [Header("Selection")]
         [SerializeField] private CampaignRunData _runData;
+        [SerializeField] private MacroData _macro;
         [SerializeField] private IsRegionBossTriggeredCondition _bossTriggered;
         [SerializeField] private MissionSheetReference _selectedMission;
         [SerializeField] private MissionRewardReference _selectedMainReward;
@@ -67,12 +68,13 @@ namespace Rentetor.ValleLia.StrategicMap
         }
 
         /// <summary>
-        /// Goes to a node the player picked (one of the current region's not visited yet; its boss's once the boss is due)
-        /// and previews its mission with its rewards; false for another node.
+        /// Goes to a node the player picked (one of the current region's not visited yet; its boss's once the boss is due,
+        /// counted in the campaign's stats) and previews its mission with its rewards; false for another node.
         /// </summary>
         public bool Select(StrategicMapNode node)
         {
             if (!_context.GoTo(node)) return false;
+            if (_context.LatestNodeIsBoss) _macro.IncrementCampaignRegionBossVisited(_runData.GetCampaignId(), _context.LatestNodeRegionIndex);
             var picked = new SPickedMission();
             node.GetMission(ref picked);
             _selectedMission.SetObject(picked.mission);
