@@ -199,7 +199,7 @@ namespace PlayerRun.Host
                         screen.Append("  ").Append(text.text).Append('\n');
                         break;
                     case Image image when image.sprite != null:
-                        screen.Append("  icon: ").Append(image.sprite.name).Append('\n');
+                        screen.Append("  image: ").Append(image.sprite.name).Append('\n');
                         break;
                     case Button button:
                         screen.Append("  [").Append(button.name).Append(button.interactable ? "]" : "] (disabled)").Append('\n');

@@ -82,9 +82,9 @@ namespace PlayerRun.Tests
             player = CombatTests.ToMorden(forceTrueEnding: false);
             player.Do("press Lose Run", "press Continue", "press Join", "press Start");
             Assert.Contains("  Final Way\n  0\n  Storm the rebel fortress\n", player.Do("press Unblock all"));
-            Assert.Contains("  Regions:\n  icon: Rebel Fortress\n  (boss fought)\n  [NextUnlock]", player.Screen);
+            Assert.Contains("  Regions:\n  image: Rebel Fortress\n  (boss fought)\n  [NextUnlock]", player.Screen);
             Wiring.Shared<MacroData>().IncrementCampaignRegionBossKill("Final Way", 0);
-            Assert.Contains("  Regions:\n  icon: Rebel Fortress cleared\n  (boss fought)\n  (completed)\n", player.Host.Screen());
+            Assert.Contains("  Regions:\n  image: Rebel Fortress cleared\n  (boss fought)\n  (completed)\n", player.Host.Screen());
             Assert.Contains("  This way beat us last time. Not again.\n", player.Do("press Go"));
             player.AssertState("Radio");
         }
