@@ -71,7 +71,8 @@ namespace PlayerRun.Host
                 "asset" when words.Length == 3 => Scene.UseAsset(words[1], words[2]),
                 "attack" when words.Length == 3 => Scene.Attack(words[1] + " " + words[2]),
                 "special" when words.Length == 3 => Scene.Special(words[1] + " " + words[2]),
-                "move" when words.Length == 3 => Scene.Move(words[1], words[2].Split(' ')[0], words[2].Split(' ').Last()),
+                "move" when words.Length == 3 && (words[1] + " " + words[2]).Split(' ') is var move && move.Length >= 3 =>
+                    Scene.Move(string.Join(' ', move.SkipLast(2)), move[^2], move[^1]),
                 "input" when words.Length == 2 => Scene.Input(words[1]),
                 "admin" when words.Length >= 2 => Admin(string.Join(' ', words.Skip(1))),
                 _ => "unknown input: " + line.Trim(),

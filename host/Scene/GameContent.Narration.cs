@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Rentetor.Tools.Localization;
+using Rentetor.ValleLia.Abilities;
+using Rentetor.ValleLia.Characters;
+using Rentetor.ValleLia.LevelBuilding;
 using Rentetor.ValleLia.Missions;
 using Rentetor.ValleLia.PlayerRun;
 using Rentetor.ValleLia.PlayerRun.Narration;
@@ -21,6 +24,11 @@ namespace PlayerRun.Host
         /// <summary>The dialog conditions a mission won meets (a boss beaten): the table of their own evaluator.</summary>
         public SavableDialogConditionsTable MissionWonConditions;
         public SavableDialogCondition BossSlayer;
+        /// <summary>Tarma leads the party (way selection's line); the story's next step is in the region under way (the map's line).</summary>
+        public DialogCondition TarmaLeads, StoryHere;
+        /// <summary>The mission that lends Fio to the party (an assist), with an electric mine on (1, 2).</summary>
+        public MissionSheet AssistMission;
+        public CharacterSheet Assist;
 
         private void Narration(GameAssets assets)
         {
@@ -54,6 +62,76 @@ namespace PlayerRun.Host
             BossSlayer = Asset<DefeatBossCondition>("Boss Slayer").Set("_achievementData", Asset<SeavenAchievement>("BOSS_SLAYER"));
             MissionWonConditions = Asset<SavableDialogConditionsTable>("MissionWonDialogConditions").Set("_conditions", new List<SavableDialogCondition> { BossSlayer });
             profile.Set("_allConditionTables", new List<SavableDialogConditionsTable> { Shared<SavableDialogConditionsTable>(), MissionWonConditions });
+        }
+
+        /// <summary>
+        /// Job 24's dialog conditions (A to F): each combat, run or profile one opens an entry of Tarma's story arc once met
+        /// (kept in the saved table, evaluated after each combat line, turn end and run's end); Tarma leading and the story's
+        /// step in the region under way each show a line; the admin's Validate alone opens the sealed orders.
+        /// </summary>
+        private void DialogConditionsA(GameAssets assets)
+        {
+            CharacterSheet[] team = assets.Characters.GetValue.ToArray();
+            CharacterSheet marco = team[0], eri = team[1], tarma = team[2], fio = team[3];
+            T Met<T>(string name) where T : SavableDialogCondition => Asset<T>(name).Unwired("_achievementData");
+            Ability grenade = Shared<AbilitiesTable>().GetAbilityImmediate("Grenade");
+            var statusEntry = Entry("SEntry", typeof(AnyStatusTransactionCondition), ("targetFilter", Enum<AnyStatusTransactionCondition>("ECharacterFilter", "EnemyTeam")),
+                ("transaction", Rentetor.ValleLia.TacticMap.Characters.EStatusTransaction.Applied));
+            var bossEntry = Entry("SEntry", typeof(BossDamageDialogCondition), ("condition", Enum<BossDamageDialogCondition>("EConditionType", "Turn")),
+                ("attackType", Enum<BossDamageDialogCondition>("EAttackType", "Any")), ("attacker", Enum<BossDamageDialogCondition>("EAttacker", "IncludeSync")),
+                ("weaponFilter", Enum<BossDamageDialogCondition>("EWeaponFilter", "Any")), ("value", 10));
+            var lent = new List<CharacterSheet> { fio };
+            var entries = new (string title, SavableDialogCondition condition, string line)[]
+            {
+                ("Three of a kind", Met<AfterImageCountDialogCondition>("All three standing").Set("_leona", tarma).Set("_afterImage", new List<CharacterSheet> { marco, eri, tarma })
+                    .Set("_requiredAmount", 3), "Marco, Eri and me: the old squad, all standing."),
+                ("Dirty tricks", Met<AnyStatusTransactionCondition>("Status on an enemy").Set("_conditions", List(statusEntry))
+                    .Set("_playerParty", assets.PlayerUnits).Set("_enemyParty", assets.EnemyUnits), "A stunned rebel is a quiet rebel."),
+                ("A lent hand", Met<AndDialogCondition>("Fio lent for long").Set("_list", new List<SavableDialogCondition> {
+                    Met<AssistCountCondition>("Fio lent").Set("_players", new List<CharacterSheet> { tarma }).Set("_validAssists", lent).Set("_requiredAssists", 1),
+                    Met<AssistLifespanCondition>("Fio stays").Set("_players", new List<CharacterSheet> { tarma }).Set("_validAssists", lent).Set("_requiredLifespan", 2) }),
+                    "Fio stuck with us two turns. Good hands."),
+                ("Trigger happy", Met<AttacksCountDialogCondition>("Marco's three attacks").Set("_user", marco).Set("_requiredPlayers", new List<CharacterSheet> { tarma })
+                    .Set("_owner", tarma).Set("_value", 3), "Marco, save some bullets for the rest of us."),
+                ("Second wind", Met<BonusActionsCondition>("Bonus action won").Set("_players", new List<CharacterSheet> { tarma }).Set("_requiredBonuses", 1), "One more go? Don't mind if I do."),
+                ("Bouncing around", Met<BonusMovementsInTurnCondition>("Eri's two jumps").Set("_sheets", new List<CharacterSheet> { eri }).Set("_requiredWonBonusesInOneTurn", 2),
+                    "Eri took that trampoline twice in one turn."),
+                ("Boss breaker", Met<BossDamageDialogCondition>("Boss hit for 10").Set("_bossSheets", Enemies.Get<List<EnemySheet>>("_sheets").OfType<BossSheet>().ToList())
+                    .Set("_condition", bossEntry), "Ten in one turn! That boss felt it."),
+                ("Untouchable", Met<DogePointsCondition>("Tarma dodged 8").Set("_players", new List<CharacterSheet> { tarma }), "They shot, I wasn't there."),
+                ("Sealed orders", Met<DummyDialogCondition>("Sealed orders"), "Orders from above. Read them once they're opened."),
+                ("Grenade juggler", Met<DynamizeEnergizeCountDialogCondition>("Eri's two grenades").Set("_abilitiesToCount", new List<Ability> { grenade }).Set("_requiredAmount", 2)
+                    .Set("_nadia", eri), "Two grenades in a turn, Eri? Leave some for me."),
+                ("Live wires", Met<ElectricMineCountDialogCondition>("Electric mine field").Set("_requiredAmount", 1).Set("_nadia", tarma), "Electric mines. Step lightly."),
+                ("Into the mines", Met<EnemiesMovedInMinesCondition>("Enemy on a mine").Set("_sheets", new List<CharacterSheet> { tarma }).Set("_value", 1), "That rebel walked right onto the mine."),
+                ("Back for more", Met<FinishedRunsCountCondition>("A run finished").Set("_city", FinalWay).Set("_requiredRuns", 1).Unwired("_isDemo").Unwired("_demoCampaign"),
+                    "One run behind us. The rebels remember."),
+            };
+            var arc = AllAssets().OfType<CharacterStoryArc>().First(a => a.name == "Tarma story arc");
+            var saved = Shared<SavableDialogConditionsTable>().Get<List<SavableDialogCondition>>("_conditions");
+            foreach ((string title, SavableDialogCondition condition, string line) in entries)
+            {
+                var dialog = Asset<ConditionalStoryArcDialog>(condition.name).Set("condition", condition).Set("dialog", new Dialog
+                {
+                    uniqueId = "tarma_" + condition.name,
+                    entries = new List<DialogEntry> { new DialogEntry { interlocutorId = "Tarma", localized = new LocalizedStringHandler("StoryArcs", line) } },
+                });
+                AddEntry(Shared<StoryArcDialogTextTable>(), "_entries", dialog, new LocalizedStringHandler("StoryArcs", title));
+                arc.Get<List<ConditionalStoryArcDialog>>("_entries").Add(dialog);
+                saved.Add(condition);
+            }
+
+            // Lines shown by a condition: Tarma leading the way; the story's next step in the region under way.
+            TarmaLeads = Asset<CharacterDialogCondition>("Tarma leads").Set("_characters", new List<CharacterSheet> { tarma });
+            StoryHere = Asset<CurrentSequenceCondition>("Story here").Set("_sequence", Shared<MacroNarrationStructure>().Get<List<RegionSequenceSheet>>("_sequences")[0]);
+            // The armory raid: its room has an electric mine on (1, 2), and Fio is lent to the party (Scene's SpawnEnemies).
+            UnityEngine.GameObject armory = UnityEngine.Object.Instantiate(UnityEngine.AddressableAssets.Addressables.Prefabs[RoomId]), mine = Node("Mine", armory.transform);
+            mine.transform.localPosition = new UnityEngine.Vector3(1.5f, 2.5f, 0f);
+            mine.AddComponent<Rentetor.ValleLia.TacticMap.Prop>();
+            mine.AddComponent<Rentetor.ValleLia.TacticMap.Props.ElectricMine>();
+            UnityEngine.AddressableAssets.Addressables.Prefabs[armory.name = "Armory"] = armory;
+            AssistMission = Missions["Armory Raid"].Set("_rooms", new List<string> { armory.name });
+            Assist = fio;
         }
     }
 }

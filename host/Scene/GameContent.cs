@@ -98,6 +98,7 @@ namespace PlayerRun.Host
             Combat(assets);
             Achievements(assets);
             Tutorials(assets);
+            DialogConditionsA(assets);
             Characters(assets);
         }
 

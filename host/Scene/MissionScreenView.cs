@@ -77,6 +77,7 @@ namespace PlayerRun.Host
                 foreach (DestructibleProp prop in _flow.TacticMap.GetComponentsInChildren<DestructibleProp>()) lines.Add($"{prop.name}: HP {prop.CurrentHP}/{prop.MaxHP}");
                 foreach (Trampoline trampoline in _flow.TacticMap.GetComponentsInChildren<Trampoline>()) lines.Add($"{trampoline.name} at {_flow.TacticMap.GetNode(trampoline)}");
                 foreach (VehicleInstance vehicle in _flow.TacticMap.GetComponentsInChildren<VehicleInstance>()) lines.Add($"{vehicle.name} (vehicle) at {_flow.TacticMap.GetNode(vehicle)}");
+                foreach (LandMine mine in _flow.TacticMap.GetComponentsInChildren<LandMine>()) lines.Add($"{mine.name} (mine) at {_flow.TacticMap.GetNode(mine)}");
             }
             Show(lines);
             ShowRewards(earned);

@@ -66,6 +66,7 @@ namespace PlayerRun.Host
             Text("Title", w, "Pick your way");
             Text("Driver", w, "Driver:");
             CharacterName(Node("Leader", w).Add<CharacterSheetUI>().Set("_reference", leader).gameObject);
+            ConditionLine(w, "TarmaDrives", "Tarma: Hands off the wheel, this engine is mine.", Content.TarmaLeads.Set("_reference", leader));
             CharacterList(w, "Party", party, Asset<CharacterReference>("SelectedCharacter"));
             GameObject list = Node("Ways", w);
             GameObject entry = Entry();

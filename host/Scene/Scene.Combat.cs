@@ -47,7 +47,8 @@ namespace PlayerRun.Host
                 .Set("_transitions", new List<TransitionView> { Transition<JupiterKingNextPhaseTransition>("JupiterKingNextPhase") })
                 .Set("_conditions", new List<FsmCondition> { Shared<JupiterKingNextPhaseCondition>() });
             return Shared<SpawnEnemies>().Set("_enemyParty", Assets.EnemyUnits).Set("_enemies", Content.MissionEnemies)
-                .Set("_generalMission", Content.MordenMission).Set("_general", Content.MordenEscape).Set("_vehicleMission", Content.TowerMission);
+                .Set("_generalMission", Content.MordenMission).Set("_general", Content.MordenEscape).Set("_vehicleMission", Content.TowerMission)
+                .Set("_assistMission", Content.AssistMission).Set("_assist", Content.Assist);
         }
 
         private IEnumerable<CharacterInstance> Units => Assets.PlayerUnits.AllInstances.Concat(Assets.EnemyUnits.AllInstances);
@@ -152,6 +153,8 @@ namespace PlayerRun.Host
                 target.Alive = true;
                 target.ChangeHP(target.MaxHP);
                 Content.ExtraCoinTarget.SetObject(target);
+                // Brought back, the ally has its actions anew: an extra action won through the coin.
+                Shared<UnitsTrackedData>().RecordBonusAction(target, ability);
             }
             if (sides.Length > 1 && target == null && node == null) return $"no unit or tile {sides[1].Trim()} in the mission";
             if (node == null) target ??= user;
@@ -168,7 +171,7 @@ namespace PlayerRun.Host
             return null;
         }
 
-        /// <summary>`move UNIT X Y`: the unit goes to the tile (X, Y).</summary>
+        /// <summary>`move UNIT X Y`: the unit goes to the tile (X, Y) (an enemy moved onto a mine is recorded).</summary>
         public string Move(string unitId, string x, string y)
         {
             if (!InMission(out string error)) return error;
@@ -179,6 +182,7 @@ namespace PlayerRun.Host
             if (Units.Any(u => u.Alive && u.CurrentNode == node)) return $"the tile {x} {y} is taken";
             unit.transform.position = node.Position;
             unit.CurrentNode = node;
+            if (Assets.EnemyUnits.IsInParty(unit) && MissionFlow.TacticMap.TryFindPropModule(node, out LandMine _)) Shared<UnitsTrackedData>().RecordEnemyMovedInMine();
             Flow.StartCoroutine(AfterAction(Run(Content.PathPostProcessors, new PathContext(MissionFlow.TacticMap, unit, node))));
             return null;
         }

@@ -138,7 +138,8 @@ namespace PlayerRun.Host
             play = new TransitionView[] { Transition<OpenStoryArcTransition>("OpenStoryArc").Set("_sheets", Assets.Characters)
                     .Set("_characterController", new List<StoryArcDialogCharacterController> { Speaker(0), Speaker(1) }),
                 Transition<PlayAudioTransition>("StoryArcMusic").Set("_music", Shared<StoryArcMusicProvider>()), Transition<StoryArcDialogTransition>("StoryArcLines") };
-            Branch(storyArc, back, new[] { Transition<MarkDialogAsReadTransition>("MarkStoryArcRead").Set("_context", context), save });
+            Branch(storyArc, back, new[] { Transition<MarkDialogAsReadTransition>("MarkStoryArcRead").Set("_context", context), save },
+                new FsmCondition[] { Shared<DialogSkippedCondition>().Set("_dialog", context) });
             return storyArc;
         }
 

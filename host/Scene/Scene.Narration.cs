@@ -69,6 +69,13 @@ namespace PlayerRun.Host
             return check;
         }
 
+        /// <summary>A line shown as its screen opens while <paramref name="condition"/> holds, hidden otherwise.</summary>
+        private static void ConditionLine(Transform parent, string name, string line, DialogCondition condition)
+        {
+            GameObject node = Node(name, parent);
+            node.Add<DialogConditionActivateGameobject>().Set("_condition", condition).Set("_gameObject", Text(name + "Line", node.transform, line).gameObject);
+        }
+
         /// <summary>The story's step on the map ("Story step N of M"), set as the map opens from the regions completed in the sequence's order.</summary>
         private TransitionView StoryStep(Transform map)
         {

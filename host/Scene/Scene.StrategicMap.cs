@@ -49,6 +49,7 @@ namespace PlayerRun.Host
                 .Set("_preview", toPreview);
             setUpCampaign = Transition<SetUpCampaignTransition>("SetUpCampaign").Set("_currentCampaign", c.CurrentCampaign).Set("_controller", controller);
             _enterMap = new TransitionView[] { Transition<LoadTacticMapDependencies>("LoadTacticMapDependencies").Set("_controller", controller), StoryStep(m) };
+            ConditionLine(m, "StoryHere", "Margaret: The story goes on in this region.", Content.StoryHere);
 
             // 9. The campaign, the coins, the nodes (pick one to preview its mission).
             Text("Title", m, "Strategic map");

@@ -83,6 +83,13 @@ namespace Rentetor.ValleLia.TacticMap.Characters
         public void RecordStatus(CharacterInstance user, CharacterInstance target, Status status, EStatusTransaction type) =>
             _statusTransactions.Add(new SStatusTransaction { turn = _flow.Turns, user = user.UniqueId, target = target.UniqueId, status = status.UniqueId, type = type });
 
+        /// <summary>Records an extra action <paramref name="unit"/> won this turn through <paramref name="ability"/>.</summary>
+        public void RecordBonusAction(CharacterInstance unit, Abilities.Ability ability) =>
+            _bonusActions.Add(new SBonusAction { turn = _flow.Turns, unit = unit.UniqueId, ability = ability.UniqueId });
+
+        /// <summary>Records an enemy moved onto a mine.</summary>
+        public void RecordEnemyMovedInMine() => EnemiesMovedInMine++;
+
         #endregion
 
         #region Queries
