@@ -147,6 +147,28 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void Job24_CombatConditionsMetOpenTarmasArcEntries_KeptOverARestart_OthersStayLocked()
+        {
+            var player = new Session();
+            player.Do("press NewGame", "press Join", "pick Characters 1", "press Join", "pick Characters 2", "press Join", "press Start");
+            Assert.DoesNotContain("Hands off the wheel", player.Screen); // Marco leads
+            player.Do("press Unblock all", "press Go", "press Unblock all");
+            Assert.DoesNotContain("The story goes on", player.Screen);
+            string node = player.Screen.Split('\n').First(l => l.Contains(": Armory Raid ")).Split(':')[0].Split(' ').Last();
+            player.Do("press " + node, "press Start");
+            Assert.Contains("Mine (mine) at (1, 2, 0)\n", player.Screen);
+            Assert.Contains("Fio: HP 10/10\n", player.Screen); // lent for the mission
+            player.Do("move Rebel Soldier 1 2", "turn");
+
+            player = player.Restart();
+            player.Do("press Barracks", "pick Characters 2", "pick Arc 13");
+            player.AssertState("StoryArcDialog");
+            Assert.Contains("  Tarma\n  That rebel walked right onto the mine.\n", player.Screen);
+            player.Do("input Skip", "pick Arc 9"); // a dodge of 8 by Tarma: not met
+            player.AssertState("Barracks");
+        }
+
+        [Fact]
         public void Job24_AHeavyHitIsKeptOnceWithItsAchievement()
         {
             Session player = ToMission();

@@ -91,11 +91,23 @@ namespace PlayerRun.Tests
             player.Do("pick Choices 0", "press Validate", "pick Choices 0", "press Validate");
             player.Do("press Win Region", "press Continue");
             Assert.Contains("Story step 0 of 2", player.Screen);
+            Assert.Contains("Margaret: The story goes on in this region.", player.Screen);
 
             player = MissionTests.ToMap();
             player.Do("press Win Region", "press Continue");
             player.AssertState("StrategicMap");
             Assert.DoesNotContain("Story step", player.Screen);
+            Assert.DoesNotContain("The story goes on", player.Screen);
+        }
+
+        [Fact]
+        public void Job24_ALineShowsWhileItsConditionHolds_TarmaAtTheWheel_TheStoryInTheRegionUnderWay()
+        {
+            var player = new Session();
+            player.Do("press NewGame", "pick Characters 2", "press Join", "press Start");
+            Assert.Contains("  Tarma\n  Tarma: Hands off the wheel, this engine is mine.\n", player.Screen);
+            player.Do("pick Ways 0", "press Go");
+            Assert.Contains("Margaret: The story goes on in this region.", player.Screen);
         }
     }
 }
