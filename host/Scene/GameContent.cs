@@ -99,6 +99,7 @@ namespace PlayerRun.Host
             Achievements(assets);
             Tutorials(assets);
             Characters(assets);
+            WeaponPanels();
         }
 
         private WeaponSheet Weapon(string name, WeaponSystem system, int maxAmmo, int ammoPerAttack)
