@@ -42,6 +42,19 @@ namespace PlayerRun.Tests
             Assert.DoesNotContain("achievement popup", player.Do("wait 1"));
         }
 
+        [Fact]
+        public void Fault2_AKitBehindAnAchievementIsNotBoughtBeforeItAndIsTheCharactersAfter()
+        {
+            var player = new Session();
+            var macro = Wiring.Shared<MacroData>();
+            player.Do("press Barracks", "pick Characters 2", "pick Kits 1");
+            Assert.False(macro.GetIsStartingKitUnlocked("Tarma", 1)); // 0 credits: not bought
+            Assert.Contains("  Tank Buster\n  kit 1\n  (by an achievement)\n", player.Screen);
+            player.Do("press Back", "press Achievements", "press Package Tarma", "press Barracks", "pick Characters 2");
+            Assert.True(macro.GetIsStartingKitUnlocked("Tarma", 1));
+            Assert.Contains("  Tank Buster\n  kit 1\n  (unlocked)\n", player.Screen);
+        }
+
         private static void Run(System.Collections.IEnumerator routine)
         {
             while (routine.MoveNext()) if (routine.Current is System.Collections.IEnumerator inner) Run(inner);
