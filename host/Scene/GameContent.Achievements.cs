@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Rentetor.Tools.FSM;
 using Rentetor.Tools.Localization;
+using Rentetor.ValleLia.Abilities;
 using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.PlayerRun;
 using Rentetor.ValleLia.PlayerRun.Achievements;
@@ -19,6 +20,7 @@ namespace PlayerRun.Host
     internal partial class GameContent
     {
         public NarrationConditionTextTable AchievementNames, AchievementDescriptions;
+        public NarrationConditionSpriteTable AchievementIcons;
 
         private void Achievements(GameAssets assets)
         {
@@ -38,6 +40,11 @@ namespace PlayerRun.Host
             KitTexts.Get("_entries").GetType().GetMethod("TryGetValue").Invoke(KitTexts.Get("_entries"), args);
             ((List<LocalizedStringHandler>)args[1]).Add(new LocalizedStringHandler("Kits", tankBuster.text));
             KitPrice(tarma, 1, new CharacterMacroPrice { Condition = marcoVictory });
+            // The kit brings an ability of its own, unlocked by the same achievement.
+            var tankHunter = Asset<Ability>("Tank Hunter");
+            Shared<AbilitiesTable>().Get<List<Ability>>("_abilities").Add(tankHunter);
+            tankBuster.kit.abilities.Add(tankHunter);
+            AddEntry(Shared<AbilityUnlockConditionsTable>(), "_entries", tankHunter, new CharacterMacroPrice { Condition = marcoVictory });
 
             var names = AchievementNames = Asset<NarrationConditionTextTable>("AchievementNames");
             var descriptions = AchievementDescriptions = Asset<NarrationConditionTextTable>("AchievementDescriptions");
@@ -51,6 +58,8 @@ namespace PlayerRun.Host
             Named("Marco's Victory", "Marco's Victory", "Win a run with Marco");
             Named("FioUnlock", "Comrades in Arms", "Start a run with Marco and Eri");
             Named("Town cleared", "Town Cleared", "Beat the boss of the Desert Town");
+            AchievementIcons = Asset<NarrationConditionSpriteTable>("AchievementIcons");
+            AddEntry(AchievementIcons, "_entries", marcoVictory, new UnityEngine.Sprite { name = "Marco's Victory medal" });
         }
     }
 }

@@ -168,6 +168,7 @@ namespace PlayerRun.Host
             var price = Node("Price", e).Add<CharacterPriceView>().Set("_useCredit", Flag(credits)).Set("_creditText", credits).Set("_creditFormat", "{Credits} credits")
                 .Set("_hasAchievementCondition", Flag(Text("Achievement", e, "(by an achievement)")));
             price.gameObject.Add<CharacterStartKitsPriceView>().Set("_character", character).Set("_price", price);
+            entry.Add<AchievementUnlockStartingKitView>().Set("_character", parent.GetComponent<CharacterSheetUI>()).Set("_unlockAchievement", AchievementView(Node("UnlockedBy", e).transform, "unlocked by:"));
             var selector = list.Add<StartingKitSelector>().Set("_entries", kits).Pooled("_pooler", item, list.transform);
             if (picked != null) selector.Set("_selected", picked);
             else selector.Unwired("_selected");

@@ -35,6 +35,7 @@ namespace PlayerRun.Host
             scene.BuildTutorials();
             scene.BuildBugReporter();
             scene.BuildPopup();
+            scene.BuildAchievementPopups();
             foreach (ScriptableObject asset in new List<ScriptableObject>(AllAssets())) WireAssets(asset);
             foreach (GameObject root in scene._prefabs.Append(scene.Root))
                 foreach (MonoBehaviour behaviour in root.GetComponentsInChildren<MonoBehaviour>(true)) WireAssets(behaviour);

@@ -49,10 +49,22 @@ namespace PlayerRun.Tests
             var macro = Wiring.Shared<MacroData>();
             player.Do("press Barracks", "pick Characters 2", "pick Kits 1");
             Assert.False(macro.GetIsStartingKitUnlocked("Tarma", 1)); // 0 credits: not bought
-            Assert.Contains("  Tank Buster\n  kit 1\n  (by an achievement)\n", player.Screen);
-            player.Do("press Back", "press Achievements", "press Package Tarma", "press Barracks", "pick Characters 2");
+            Assert.Contains("  Tank Buster\n  kit 1\n  (by an achievement)\n  unlocked by:\n  (locked)\n  Marco's Victory\n", player.Screen);
+            player.Do("press Back", "press Achievements", "press Ability Tank Hunter", "press Barracks", "pick Characters 2"); // the admin names it by its last unlock
             Assert.True(macro.GetIsStartingKitUnlocked("Tarma", 1));
             Assert.Contains("  Tank Buster\n  kit 1\n  (unlocked)\n", player.Screen);
+        }
+
+        [Fact]
+        public void Job31_ThePointerOverAnAchievementOpensItsPopupWithWhatItUnlocks()
+        {
+            var player = new Session();
+            player.Do("press Barracks", "pick Characters 2");
+            Assert.Contains("  Win a run with Marco\n  Marco's Victory\n  sprite: Marco's Victory medal\n  its character:\n  Tarma\n  unlocks the kit:\n"
+                + "  Rockets for the rebels' tanks\n  unlocks the ability:\n  Tank Hunter\n", player.Do("hover Achievement 0")); // the kit tile's
+            Assert.Contains("  Town Cleared\n  its character:\n  Tarma\n  opens a story-arc dialog of:\n  Tarma\n", player.Do("hover ArcTitle 1"));
+            Assert.Contains("  unlocked by the achievement:\n  (locked)\n  Marco's Victory\n", player.Do("hover Ability 7")); // Tank Hunter
+            Assert.Contains("  Comrades in Arms\n  its character:\n  Fio\n", player.Do("pick Characters 3", "hover Achievement 0"));
         }
 
         private static void Run(System.Collections.IEnumerator routine)
