@@ -98,6 +98,9 @@ namespace PlayerRun.Host
             Combat(assets);
             Achievements(assets);
             Tutorials(assets);
+            DialogConditionsA(assets);
+            Characters(assets);
+            WeaponPanels();
         }
 
         private WeaponSheet Weapon(string name, WeaponSystem system, int maxAmmo, int ammoPerAttack)

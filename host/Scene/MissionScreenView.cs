@@ -17,8 +17,8 @@ namespace PlayerRun.Host
     /// <summary>
     /// The host's stand-in for the mission's HUD and the preview's and result's art: a line each for the mission, its rewards,
     /// its objectives (with their status on the result, and the game's reward view for each reward earned), and while it is
-    /// played the turn, each unit (HP, level, XP and its bar), the prisoners, the props (HP; a trampoline's and a vehicle's
-    /// tile) and the feedback popping over the units. Written each frame.
+    /// played the turn, each unit (HP, level, XP and its bar, its weapons with their mods), the prisoners, the props (HP; a
+    /// trampoline's and a vehicle's tile) and the feedback popping over the units. Written each frame.
     /// </summary>
     public class MissionScreenView : MonoBehaviour
     {
@@ -34,6 +34,7 @@ namespace PlayerRun.Host
         [SerializeField] private CharacterParty _units;
         [SerializeField] private CharacterParty _enemies;
         [SerializeField] private MissionResultRewardUiController _reward;
+        [SerializeField] private Rentetor.ValleLia.TacticMap.Weapons.UI.WeaponInstanceModsView _weaponMods;
 
         private readonly List<TMP_Text> _lines = new List<TMP_Text>();
         private readonly Dictionary<CharacterInstance, GameObject> _unitViews = new Dictionary<CharacterInstance, GameObject>();
@@ -77,6 +78,7 @@ namespace PlayerRun.Host
                 foreach (DestructibleProp prop in _flow.TacticMap.GetComponentsInChildren<DestructibleProp>()) lines.Add($"{prop.name}: HP {prop.CurrentHP}/{prop.MaxHP}");
                 foreach (Trampoline trampoline in _flow.TacticMap.GetComponentsInChildren<Trampoline>()) lines.Add($"{trampoline.name} at {_flow.TacticMap.GetNode(trampoline)}");
                 foreach (VehicleInstance vehicle in _flow.TacticMap.GetComponentsInChildren<VehicleInstance>()) lines.Add($"{vehicle.name} (vehicle) at {_flow.TacticMap.GetNode(vehicle)}");
+                foreach (LandMine mine in _flow.TacticMap.GetComponentsInChildren<LandMine>()) lines.Add($"{mine.name} (mine) at {_flow.TacticMap.GetNode(mine)}");
                 TacticMapGraph map = _flow.TacticMap;
                 lines.Add($"Room profile: {(map.Profile != null ? map.Profile.name.Split('.')[0] : "none")} (way won {map.CampaignCompletionCount} time(s), regions won in the run: {map.RegionsWonInRunCount})");
             }
@@ -118,7 +120,7 @@ namespace PlayerRun.Host
             }
         }
 
-        /// <summary>A view per unit: its HP (here), its level, XP and XP bar (the game's unit views; the bar's fill printed here).</summary>
+        /// <summary>A view per unit: its HP (here), its level, XP and XP bar (the game's unit views; the bar's fill printed here), its weapons' mods (the game's weapon views).</summary>
         private void ShowUnits()
         {
             foreach (CharacterInstance gone in _unitViews.Keys.Where(u => u == null || !_units.AllInstances.Contains(u)).ToList())
@@ -138,6 +140,14 @@ namespace PlayerRun.Host
                     bar.AddComponent<TextMeshProUGUI>();
                     Wiring.WireAssets(bar.AddComponent<CharacterInstanceXpBarView>().Set("_ratioBar", Wiring.Node("Fill", bar.transform).AddComponent<RectTransform>()));
                     view.AddComponent<CharacterInstanceUI>().SetInstance(unit);
+                    using (unit.PoolWeapons(EWeaponInstanceFilter.All, out List<WeaponInstance> weapons))
+                        foreach (WeaponInstance weapon in _weaponMods != null ? weapons : new List<WeaponInstance>())
+                        {
+                            var mods = Instantiate(_weaponMods, view.transform);
+                            mods.GetComponentInChildren<TMP_Text>(true).text = weapon.Sheet.DisplayName;
+                            mods.SetInstance(weapon);
+                            mods.gameObject.SetActive(true);
+                        }
                     view.SetActive(true);
                 }
                 view.GetComponent<TMP_Text>().text = UnitLine(unit, "");

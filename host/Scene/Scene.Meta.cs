@@ -62,6 +62,7 @@ namespace PlayerRun.Host
             Activator<BarracksUnlockCharacterActivator>(Button("Unlock", l), route, Bought<BarracksUnlockCharacterTransition>("BarracksUnlockCharacter", ("_unlockedCharacter", picked)))
                 .Set("_unlockedCharacter", picked);
             Transform b = BarracksScreen(barracks, picked, save, menu);
+            BarracksCharacterPanel(b, allSystems);
             Node("Prestige", b).Add<CharacterPrestigeView>().Set("_prestigeLevel", Count(b, "PrestigeLevel", "Prestige {0}"));
             Node("Promote", b).Add<PromoteCharacterView>().Set("_promotable", Flag(Text("Promotable", b, "Can be promoted")))
                 .Set("_price", Price(Node("PromotePrice", b), "next prestige: {Credits} credits"));
@@ -111,6 +112,7 @@ namespace PlayerRun.Host
                 weaponEntry.Add<ArmoryWeaponPrice>().Set("_priceView", Price(Node("Price", w), "{Credits} credits")) };
             weapons.Add<WeaponSheetSelector>().Set("_entries", weaponList).Set("_selected", weapon)
                 .Pooled("_pooler", weaponEntry.Add<WeaponSheetSelectorItem>().Set("_label", w.GetComponentInChildren<TMP_Text>(true)).Set("_views", views), weapons.transform);
+            ArmoryWeapon(r, weapon, w, views);
             armory.Set("_weaponSheet", weapon);
             Branch(armory, armory, new TransitionView[] { Transition<ArmoryBuyWeaponTransition>("ArmoryBuyWeapon").Set("_weaponSheet", weapon) });
             Activator<LButtonStateActivator>(Button("Back", r), menu, new[] { save });
@@ -137,7 +139,8 @@ namespace PlayerRun.Host
             play = new TransitionView[] { Transition<OpenStoryArcTransition>("OpenStoryArc").Set("_sheets", Assets.Characters)
                     .Set("_characterController", new List<StoryArcDialogCharacterController> { Speaker(0), Speaker(1) }),
                 Transition<PlayAudioTransition>("StoryArcMusic").Set("_music", Shared<StoryArcMusicProvider>()), Transition<StoryArcDialogTransition>("StoryArcLines") };
-            Branch(storyArc, back, new[] { Transition<MarkDialogAsReadTransition>("MarkStoryArcRead").Set("_context", context), save });
+            Branch(storyArc, back, new[] { Transition<MarkDialogAsReadTransition>("MarkStoryArcRead").Set("_context", context), save },
+                new FsmCondition[] { Shared<DialogSkippedCondition>().Set("_dialog", context) });
             return storyArc;
         }
 

@@ -99,7 +99,7 @@ namespace PlayerRun.Host
             // 9, 30. The mission: its summary, its units; the tester's tactic-map menu; a rescue as the tactic map runs it.
             Transform t = mission.transform;
             Text("Title", t, "Mission");
-            Summary(t).Set("_playing", true).Set("_enemies", a.EnemyUnits);
+            Summary(t).Set("_playing", true).Set("_enemies", a.EnemyUnits).Set("_weaponMods", WeaponMods());
             Coins(t);
             Node("TacticMapAdmin", t).Add<PlayerRunTacticMapAdminInterface>().Set("_strategicAssets", c.AllStrategicAssets.GetValue.ToList());
             Text("AssetsTitle", t, "Strategic assets:");
@@ -170,6 +170,7 @@ namespace PlayerRun.Host
             entry.Add<GiveXPCharacterTransition>().Set("_gainedFade", gained).Set("_gainedXPText", Node("GainedXp", entry.transform).Add<RentetorText>())
                 .Set("_currentXPText", Node("Xp", entry.transform).Add<RentetorText>()).Set("_currentXpFormat", "XP {0}/{1}")
                 .Set("_progressSpeed", new FloatValueRef(0f));
+            ResultCharacter(entry.transform);
             var item = entry.Add<CharacterSelectorItem>().Set("_ui", sheet).Set("_label", entry.transform.GetComponentInChildren<TMP_Text>(true));
             return list.Add<CharacterSelector>().Set("_entries", _partyCharacters).Pooled("_pooler", item, list.transform);
         }

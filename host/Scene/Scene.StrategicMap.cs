@@ -49,12 +49,14 @@ namespace PlayerRun.Host
                 .Set("_preview", toPreview);
             setUpCampaign = Transition<SetUpCampaignTransition>("SetUpCampaign").Set("_currentCampaign", c.CurrentCampaign).Set("_controller", controller);
             _enterMap = new TransitionView[] { Transition<LoadTacticMapDependencies>("LoadTacticMapDependencies").Set("_controller", controller), StoryStep(m) };
+            ConditionLine(m, "StoryHere", "Margaret: The story goes on in this region.", Content.StoryHere);
 
             // 9. The campaign, the coins, the nodes (pick one to preview its mission).
             Text("Title", m, "Strategic map");
             CampaignName(Node("Campaign", m).Add<CampaignSheetUI>().Set("_reference", c.CurrentCampaign).transform);
             Coins(m);
             Medals(m);
+            PartyPanel(m);
             Node("Nodes", m).Add<MapNodesView>().Set("_controller", controller);
             Activator<LButtonStateActivator>(Button("Back", m), menu, new TransitionView[] { saveRun, saveMeta });
 
