@@ -19,6 +19,7 @@ namespace PlayerRun.Host
     internal partial class GameContent
     {
         public NarrationConditionTextTable AchievementNames, AchievementDescriptions;
+        public NarrationConditionSpriteTable AchievementIcons;
 
         private void Achievements(GameAssets assets)
         {
@@ -51,6 +52,9 @@ namespace PlayerRun.Host
             Named("Marco's Victory", "Marco's Victory", "Win a run with Marco");
             Named("FioUnlock", "Comrades in Arms", "Start a run with Marco and Eri");
             Named("Town cleared", "Town Cleared", "Beat the boss of the Desert Town");
+            // A condition's art, where an achievement shows (its name printed as the image's): Comrades in Arms'.
+            AchievementIcons = Asset<NarrationConditionSpriteTable>("AchievementIcons");
+            AddEntry(AchievementIcons, "_entries", AllAssets().OfType<SavableDialogCondition>().First(c => c.name == "FioUnlock"), Icon("Comrades in Arms icon"));
         }
     }
 }

@@ -9,6 +9,7 @@ using Rentetor.ValleLia.LevelBuilding;
 using Rentetor.ValleLia.Missions;
 using Rentetor.ValleLia.PlayerRun;
 using Rentetor.ValleLia.PlayerRun.Narration;
+using Rentetor.ValleLia.TacticMap;
 using Seaven;
 using static PlayerRun.Host.Wiring;
 
@@ -121,6 +122,24 @@ namespace PlayerRun.Host
                 ("Back for more", Met<FinishedRunsCountCondition>("A run finished").Set("_city", FinalWay).Set("_requiredRuns", 1).Unwired("_isDemo").Unwired("_demoCampaign"),
                     "One run behind us. The rebels remember."),
             };
+            TarmaArcEntries(entries);
+
+            // Lines shown by a condition: Tarma leading the way; the story's next step in the region under way.
+            TarmaLeads = Asset<CharacterDialogCondition>("Tarma leads").Set("_characters", new List<CharacterSheet> { tarma });
+            StoryHere = Asset<CurrentSequenceCondition>("Story here").Set("_sequence", Shared<MacroNarrationStructure>().Get<List<RegionSequenceSheet>>("_sequences")[0]);
+            // The armory raid: its room has an electric mine on (1, 2), and Fio is lent to the party (Scene's SpawnEnemies).
+            UnityEngine.GameObject armory = UnityEngine.Object.Instantiate(UnityEngine.AddressableAssets.Addressables.Prefabs[RoomId]), mine = Node("Mine", armory.transform);
+            mine.transform.localPosition = new UnityEngine.Vector3(1.5f, 2.5f, 0f);
+            mine.AddComponent<Rentetor.ValleLia.TacticMap.Prop>();
+            mine.AddComponent<Rentetor.ValleLia.TacticMap.Props.ElectricMine>();
+            UnityEngine.AddressableAssets.Addressables.Prefabs[armory.name = "Armory"] = armory;
+            AssistMission = Missions["Armory Raid"].Set("_rooms", new List<string> { armory.name });
+            Assist = fio;
+        }
+
+        /// <summary>Each condition opens an entry of Tarma's story arc, a line of hers, once met; it is kept in the saved table (evaluated after each combat line, turn end, mission won and run's end).</summary>
+        private static void TarmaArcEntries(IEnumerable<(string title, SavableDialogCondition condition, string line)> entries)
+        {
             var arc = AllAssets().OfType<CharacterStoryArc>().First(a => a.name == "Tarma story arc");
             var saved = Shared<SavableDialogConditionsTable>().Get<List<SavableDialogCondition>>("_conditions");
             foreach ((string title, SavableDialogCondition condition, string line) in entries)
@@ -134,18 +153,69 @@ namespace PlayerRun.Host
                 arc.Get<List<ConditionalStoryArcDialog>>("_entries").Add(dialog);
                 saved.Add(condition);
             }
+        }
 
-            // Lines shown by a condition: Tarma leading the way; the story's next step in the region under way.
-            TarmaLeads = Asset<CharacterDialogCondition>("Tarma leads").Set("_characters", new List<CharacterSheet> { tarma });
-            StoryHere = Asset<CurrentSequenceCondition>("Story here").Set("_sequence", Shared<MacroNarrationStructure>().Get<List<RegionSequenceSheet>>("_sequences")[0]);
-            // The armory raid: its room has an electric mine on (1, 2), and Fio is lent to the party (Scene's SpawnEnemies).
-            UnityEngine.GameObject armory = UnityEngine.Object.Instantiate(UnityEngine.AddressableAssets.Addressables.Prefabs[RoomId]), mine = Node("Mine", armory.transform);
-            mine.transform.localPosition = new UnityEngine.Vector3(1.5f, 2.5f, 0f);
-            mine.AddComponent<Rentetor.ValleLia.TacticMap.Prop>();
-            mine.AddComponent<Rentetor.ValleLia.TacticMap.Props.ElectricMine>();
-            UnityEngine.AddressableAssets.Addressables.Prefabs[armory.name = "Armory"] = armory;
-            AssistMission = Missions["Armory Raid"].Set("_rooms", new List<string> { armory.name });
-            Assist = fio;
+        /// <summary>The grenade's blast throws its target a tile back (a special action's move, Scene.Combat).</summary>
+        public Ability Blast;
+        /// <summary>The lines of the map (a miniboss on it; the story's step in the region under way, or lost) and of a node's preview (the story's node, a miniboss's).</summary>
+        public DialogCondition MinibossOnMap, StoryStarts, StoryGoesOn, StoryLost, StoryNode, MinibossNode;
+        /// <summary>After a miniboss's mission, the radio's line (once a profile), branched to by an FSM condition (Scene.Rewards).</summary>
+        public SetUpRadioTransmissionDialogPostProcessor MinibossRadio;
+
+        /// <summary>
+        /// Job 24's dialog conditions (L to S, and F and H): each combat, run or profile one opens an entry of Tarma's story arc once
+        /// met; the map's and the preview's lines by the story's sequence, the node picked and a miniboss (the Canopy Watch's).
+        /// </summary>
+        private void DialogConditionsB(GameAssets assets)
+        {
+            CharacterSheet[] team = assets.Characters.GetValue.ToArray();
+            CharacterSheet marco = team[0], eri = team[1], tarma = team[2];
+            T Met<T>(string name) where T : SavableDialogCondition => Asset<T>(name).Unwired("_achievementData");
+            Ability grenade = Blast = Shared<AbilitiesTable>().GetAbilityImmediate("Grenade");
+            Shared<AbilitySpecialActionsTable>().TryGetValue(Shared<AbilitiesTable>().GetAbilityImmediate("Repair"), out SpecialActionProxy repair);
+            var story = Shared<MacroNarrationStructure>().Get<List<RegionSequenceSheet>>("_sequences")[0];
+            Shared<SequencesList>().Set("_sequences", new List<RegionSequenceSheet> { story });
+            var sharedHits = Entry("SEntry", typeof(SharedAttackDialogCondition), ("condition", Enum<SharedAttackDialogCondition>("EConditionType", "Turn")),
+                ("attackType", Enum<SharedAttackDialogCondition>("EAttackType", "Any")), ("attacker", Enum<SharedAttackDialogCondition>("EAttacker", "IncludeSync")),
+                ("valueType", Enum<SharedAttackDialogCondition>("EValueType", "DamageDone")), ("value", 6));
+            var stuns = Entry("SEntry", typeof(StatusTransactionsCondition), ("status", AbilityStatuses[grenade]),
+                ("transaction", Rentetor.ValleLia.TacticMap.Characters.EStatusTransaction.Applied), ("value", 2));
+            TarmaArcEntries(new (string, SavableDialogCondition, string)[]
+            {
+                ("Full run", Met<FullRunCompleteAtLeastOnce>("Final way won"), "We took the fortress once. We'll take it again."),
+                ("Two feats", Met<ListCountCondition>("Two feats").Set("_list", AllAssets().OfType<SavableDialogCondition>().Where(c => c.name == "FioUnlock" || c.name == "Heavy Hitter").ToList())
+                    .Set("_requiredValid", 2), "Fio's with us and Marco hits like a tank. Good days."),
+                ("Old partners", Met<MarcoArcOpening>("Marco and Tarma against a boss").Set("_marco", marco).Set("_tarma", tarma), "Marco and me against a boss, like the old days."),
+                ("Blown away", Met<MoveUnitsCondition>("A unit blown back").Set("_sheets", new List<CharacterSheet> { marco }).Set("_value", 1), "Marco's grenades move them around."),
+                ("Push and finish", Met<MoveAndKillEnemiesWithSyncCondition>("Blown back and finished together").Set("_user", marco)
+                    .Set("_requiredPlayers", new List<CharacterSheet> { eri }).Set("_value", 1), "Blown back, then finished by two. Neat."),
+                ("The documents", Met<SequenceCompletedCondition>("Desert story told").Set("_sequence", story), "The scientist, then his documents. The desert told its story."),
+                ("Team effort", Met<SharedAttackDialogCondition>("Six damage shared in a turn").Set("_playerParty", assets.PlayerUnits).Set("_conditions", List(sharedHits)),
+                    "Six damage between us in one turn. Teamwork."),
+                ("Busy hands", Met<SpecialActionUseCountThisTurnCondition>("Tarma's two repairs").Set("_playerParty", assets.PlayerUnits).Set("_user", tarma)
+                    .Set("_specialActions", new List<SpecialActionProxy> { repair }).Set("_requiredUsesInOneTurn", 2), "Two repairs in one turn. My wrench is hot."),
+                ("Stun lock", Met<StatusTransactionsCondition>("Stuns two turns running").Set("_playerParty", assets.PlayerUnits).Set("_players", new List<CharacterSheet> { marco })
+                    .Set("_entries", List(stuns)), "Stunned in the first turn and the second. They never got up."),
+                ("In step", Met<SynchronizationDialogCondition>("Marco and Eri in sync").Set("_playerParty", assets.PlayerUnits).Set("_requiredPlayers", new List<CharacterSheet> { marco, eri })
+                    .Set("_condition", Enum<SynchronizationDialogCondition>("EConditionType", "Participants")).Set("_requiredParticipants", new List<CharacterSheet> { marco, eri })
+                    .Set("_value", 1), "Marco and Eri fire as one. Show-offs."),
+            });
+
+            // The lines by the story's sequence and by the node picked; a miniboss leads the Canopy Watch.
+            Missions["Canopy Watch"].Set("_isMiniboss", true);
+            MinibossOnMap = Asset<HasMinibossMissionCondition>("Miniboss on the map").Set("_requireNotBeatenYet", true);
+            StoryStarts = Asset<RegionSequenceCurrentStepCondition>("Story starts here").Set("_regionIndex", 1);
+            StoryGoesOn = Asset<RegionSequenceStepCondition>("Story's second step here").Set("_sequence", story).Set("_regionIndex", 1);
+            StoryLost = Asset<RegionSequenceFailedPreviousStepCondition>("Story lost").Set("_regionIndex", 1);
+            StoryNode = Asset<OnNarrativeMissionNode>("Story node");
+            MinibossNode = Asset<OnMinibossMissionNode>("Miniboss node");
+            var minibossDown = Asset<ConditionalDialog>("Miniboss down").Set("_dialog", new Dialog
+            {
+                uniqueId = "miniboss_down",
+                entries = new List<DialogEntry> { new DialogEntry { interlocutorId = "Margaret", localized = new LocalizedStringHandler("Dialogs", "That miniboss won't bother us again.") } },
+            }).Set("_conditions", new List<DialogCondition> { AllAssets().OfType<UniqueDialogCondition>().First() });
+            MinibossRadio = Asset<SetUpRadioTransmissionDialogPostProcessor>("MinibossRadio")
+                .Set("_tables", new List<ConditionalDialogsTable> { Asset<ConditionalDialogsTable>("Miniboss lines").Set("_dialogs", new List<ConditionalDialog> { minibossDown }) });
         }
     }
 }

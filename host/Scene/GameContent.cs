@@ -99,6 +99,7 @@ namespace PlayerRun.Host
             Achievements(assets);
             Tutorials(assets);
             DialogConditionsA(assets);
+            DialogConditionsB(assets);
             Characters(assets);
             WeaponPanels();
         }

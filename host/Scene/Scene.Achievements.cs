@@ -56,6 +56,9 @@ namespace PlayerRun.Host
                 state = shown.transform;
             }
             Node("Name", parent).Add<AchievementContextConditionTextView>().Set("_textTable", Content.AchievementNames).Set("_target", LocalizedText(Node("NameText", parent)));
+            var icon = Node("Icon", parent).Add<UnityEngine.UI.Image>();
+            Node("IconView", parent).Add<AchievementContextConditionSpriteView>().Set("_table", Content.AchievementIcons)
+                .Set("_target", icon.gameObject.Add<Rentetor.Tools.ValueTarget.SpriteTarget>().Set("_image", icon));
             Node("Description", parent).Add<AchievementContextConditionTextView>().Set("_textTable", Content.AchievementDescriptions)
                 .Set("_target", LocalizedText(Node("DescriptionText", parent)));
             Node("State", parent).Add<AchievementContextConditionUnlockedView>().Set("_isUnlocked", Flag(Text("Unlocked", state, "(unlocked)")))

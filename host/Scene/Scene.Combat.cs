@@ -164,11 +164,25 @@ namespace PlayerRun.Host
                 target.SetStatus(status, true);
                 Shared<UnitsTrackedData>().RecordStatus(user, target, status, EStatusTransaction.Applied);
             }
+            if (ability == Content.Blast && target != null && target != user) Blast(user, target);
             Shared<AbilitySpecialActionsTable>().TryGetValue(ability, out SpecialActionProxy action);
             Shared<AbilityUsesCount>().UseAbility(user, ability, action);
             var context = new SAContext { ability = ability, user = user, tacticMap = MissionFlow.TacticMap, targetNode = node ?? target.CurrentNode, selectedSpecialAction = action };
             Flow.StartCoroutine(AfterAction(Run(new SpecialActionPostProcessor[] { Shared<CharacterNarrationReactionSAPostProcessor>() }, context)));
             return null;
+        }
+
+        /// <summary>The blast throws <paramref name="target"/> a tile back, away from <paramref name="user"/>, when that tile is on the map and free: a special action's move.</summary>
+        private void Blast(CharacterInstance user, CharacterInstance target)
+        {
+            Vector3Int from = user.CurrentNode.Coordinates, at = target.CurrentNode.Coordinates;
+            int dx = at.x - from.x, dy = at.y - from.y;
+            Node node = MissionFlow.TacticMap.GetNodeByCoordinates(Mathf.Abs(dx) >= Mathf.Abs(dy)
+                ? new Vector3Int(at.x + System.Math.Sign(dx), at.y, 0) : new Vector3Int(at.x, at.y + System.Math.Sign(dy), 0));
+            if (node == null || Units.Any(u => u.Alive && u.CurrentNode == node)) return;
+            target.transform.position = node.Position;
+            target.CurrentNode = node;
+            Shared<UnitsTrackedData>().RecordSpecialActionMove(target, 1);
         }
 
         /// <summary>`move UNIT X Y`: the unit goes to the tile (X, Y) (an enemy moved onto a mine is recorded).</summary>

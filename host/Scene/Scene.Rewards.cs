@@ -49,9 +49,12 @@ namespace PlayerRun.Host
                 BuildAmmoReward(f, n);
             });
             var afterAssets = Step(afterAmmo, "AfterAssetReward", (f, n) => BuildStrategicAssetReward(f, n, new TransitionView[0]));
-            // The radio, when a transmission is set up for the node (the intermission after a boss).
+            // The radio, when a transmission is set up for the node (the intermission after a boss; after a miniboss's mission, its own line).
             var afterRadio = AddState<ScreenState>("AfterRadio").Set("_passThrough", true);
-            Branch(afterAssets, BuildRadio(afterRadio), new TransitionView[] { Transition<PostProcessTransition>("SetUpRadio")
+            StateController radio = BuildRadio(afterRadio);
+            Branch(afterAssets, radio, new TransitionView[] { Transition<PostProcessTransition>("SetUpMinibossRadio").Set("_postProcessors", new List<FlowPostProcessor> { Content.MinibossRadio }) },
+                new FsmCondition[] { Asset<Rentetor.ValleLia.PlayerRun.Narration.FsmDialogCondition>("AfterMiniboss").Set("_condition", Content.MinibossNode) });
+            Branch(afterAssets, radio, new TransitionView[] { Transition<PostProcessTransition>("SetUpRadio")
                 .Set("_postProcessors", new List<FlowPostProcessor> { Shared<Rentetor.ValleLia.PlayerRun.Narration.SetUpRadioTransmissionDialogPostProcessor>() }) });
             // The run ends won (the final campaign's last boss) or lost (the alert at its highest, no reinforcement left); a way won leads to the next.
             Branch(afterRadio, _endRun, new[] { saveRun }.Concat(_enterEndRun), new FsmCondition[] { Shared<VictoryEndRunCondition>() });

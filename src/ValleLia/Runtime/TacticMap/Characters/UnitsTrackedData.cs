@@ -63,6 +63,9 @@ namespace Rentetor.ValleLia.TacticMap.Characters
                         data.enemiesKilled++;
                         data.enemiesKilledSelf += self ? 1 : 0;
                         if (target.Unit != null) _turnOfDeath[target.UniqueId] = _flow.Turns;
+                        // An enemy a special action moved this turn, killed in a synchronised attack.
+                        if (attack.ComplementaryAttacks.Count > 0 && _enemyParty.AllInstances.Contains(target.Unit)
+                            && _unitsMoved.Exists(m => m.target == target.UniqueId && m.turn == _flow.Turns)) RalfAchievement++;
                     }
                     turn.enemiesHitDistinct.AddNotNullNoDuplicate(target.UniqueId);
                 }
@@ -86,6 +89,10 @@ namespace Rentetor.ValleLia.TacticMap.Characters
         /// <summary>Records an extra action <paramref name="unit"/> won this turn through <paramref name="ability"/>.</summary>
         public void RecordBonusAction(CharacterInstance unit, Abilities.Ability ability) =>
             _bonusActions.Add(new SBonusAction { turn = _flow.Turns, unit = unit.UniqueId, ability = ability.UniqueId });
+
+        /// <summary>Records <paramref name="target"/> moved <paramref name="distance"/> tiles by a special action this turn.</summary>
+        public void RecordSpecialActionMove(CharacterInstance target, int distance) =>
+            _unitsMoved.Add(new SSpecialActionMove { target = target.UniqueId, distanceMoved = distance, turn = _flow.Turns });
 
         /// <summary>Records an enemy moved onto a mine.</summary>
         public void RecordEnemyMovedInMine() => EnemiesMovedInMine++;
