@@ -169,6 +169,26 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void Job24_AGrenadeThrowsItsTargetBack_MetConditionsOpenTarmasArcEntriesOverARestart_OthersStayLocked()
+        {
+            Session player = ToMission();
+            player.Do("move Rebel Soldier 1 2", "move Marco 0 2", "special Marco Grenade > Rebel Soldier");
+            Assert.Equal("the tile 2 2 is taken\n", player.Do("move Eri 2 2")); // thrown from (1, 2) to (2, 2)
+            player.Do("attack Marco > Rebel Soldier 4 + Eri > Rebel Soldier 0", "turn", "special Marco Grenade > Rebel Soldier", "turn");
+
+            player = player.Restart();
+            player.Do("press Barracks", "pick Characters 2");
+            foreach ((int entry, string line) in new[] { (18, "Marco's grenades move them around."), (19, "Blown back, then finished by two. Neat."),
+                         (23, "Stunned in the first turn and the second. They never got up."), (24, "Marco and Eri fire as one. Show-offs.") })
+            {
+                Assert.Contains("  Tarma\n  " + line + "\n", player.Do("pick Arc " + entry));
+                player.Do("input Skip");
+            }
+            player.Do("pick Arc 17"); // Marco and Tarma against a boss: not met
+            player.AssertState("Barracks");
+        }
+
+        [Fact]
         public void Job24_AHeavyHitIsKeptOnceWithItsAchievement()
         {
             Session player = ToMission();

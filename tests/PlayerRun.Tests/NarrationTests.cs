@@ -92,12 +92,49 @@ namespace PlayerRun.Tests
             player.Do("press Win Region", "press Continue");
             Assert.Contains("Story step 0 of 2", player.Screen);
             Assert.Contains("Margaret: The story goes on in this region.", player.Screen);
+            Assert.Contains("Margaret: The scientist spoke of documents in this town.", player.Screen);
+            Assert.DoesNotContain("lost the scientist's trail", player.Screen);
 
             player = MissionTests.ToMap();
+            Assert.Contains("Margaret: A scientist is held in these parts. Find him.", player.Screen);
             player.Do("press Win Region", "press Continue");
             player.AssertState("StrategicMap");
             Assert.DoesNotContain("Story step", player.Screen);
             Assert.DoesNotContain("The story goes on", player.Screen);
+            Assert.Contains("Margaret: We lost the scientist's trail. The story waits for another run.", player.Screen);
+            Assert.DoesNotContain("documents in this town", player.Screen);
+        }
+
+        [Fact]
+        public void Job24_ANodesAndAMapsLinesShowByTheirConditions_AMinibossBeatenHasItsRadioLine_AFullRunWonIsMet()
+        {
+            Session player = MissionTests.ToMap();
+            string Preview(string mission) => player.Do("press " + player.Screen.Split('\n').First(l => l.Contains(": " + mission + " ")).Split(':')[0].Split(' ').Last());
+            Assert.DoesNotContain("miniboss", player.Screen);
+            Assert.Contains("Margaret: This one matters for the story.", Preview("Rescue the Scientist"));
+            Assert.DoesNotContain("miniboss", player.Screen);
+
+            player = new Session();
+            player.Do("press NewGame");
+            FrontEndJobTests.StartRunWithOneCharacter(player);
+            player.Do("press Unblock all", "pick Ways 1", "press Go", "press Skip");
+            Assert.Contains("Margaret: A miniboss holds a node of this map.", player.Screen);
+            Assert.Contains("Margaret: A miniboss leads this one.", Preview("Canopy Watch"));
+            Assert.DoesNotContain("matters for the story", player.Screen);
+            player.Do("press Start", "press Skip Mission", "press Continue");
+            player.AssertState("Radio");
+            Assert.Contains("  Margaret\n  That miniboss won't bother us again.\n", player.Screen);
+            player.Do("press Skip");
+            player.AssertState("StrategicMap");
+            Assert.DoesNotContain("miniboss", player.Screen);
+
+            player = new Session();
+            player.Do("press NewGame");
+            FrontEndJobTests.StartRunWithOneCharacter(player);
+            player.Do("press Unblock all", "pick Ways 2", "press Go");
+            Assert.False(Condition("Final way won").Valid);
+            player.Do("press Win Run");
+            Assert.True(Condition("Final way won").Valid); // the full run's final at its first level (not the one before it, none)
         }
 
         [Fact]

@@ -19,7 +19,7 @@ namespace Rentetor.ValleLia.PlayerRun.Narration
 
         protected override bool Compute()
         {
-            CampaignSheet final = _fullRun.GetFinal(0);
+            CampaignSheet final = _fullRun.GetFinal(1);
             if (final.IsNull())
                 return false;
 
