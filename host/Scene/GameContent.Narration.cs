@@ -191,7 +191,7 @@ namespace PlayerRun.Host
                     .Set("_requiredPlayers", new List<CharacterSheet> { eri }).Set("_value", 1), "Blown back, then finished by two. Neat."),
                 ("The documents", Met<SequenceCompletedCondition>("Desert story told").Set("_sequence", story), "The scientist, then his documents. The desert told its story."),
                 ("Team effort", Met<SharedAttackDialogCondition>("Six damage shared in a turn").Set("_playerParty", assets.PlayerUnits).Set("_conditions", List(sharedHits)),
-                    "Six damage between us in one turn. Teamwork."),
+                    "Six damage on them in one turn, counting each of us at our best hit."),
                 ("Busy hands", Met<SpecialActionUseCountThisTurnCondition>("Tarma's two repairs").Set("_playerParty", assets.PlayerUnits).Set("_user", tarma)
                     .Set("_specialActions", new List<SpecialActionProxy> { repair }).Set("_requiredUsesInOneTurn", 2), "Two repairs in one turn. My wrench is hot."),
                 ("Stun lock", Met<StatusTransactionsCondition>("Stuns two turns running").Set("_playerParty", assets.PlayerUnits).Set("_players", new List<CharacterSheet> { marco })

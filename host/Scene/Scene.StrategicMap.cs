@@ -50,7 +50,7 @@ namespace PlayerRun.Host
             setUpCampaign = Transition<SetUpCampaignTransition>("SetUpCampaign").Set("_currentCampaign", c.CurrentCampaign).Set("_controller", controller);
             _enterMap = new TransitionView[] { Transition<LoadTacticMapDependencies>("LoadTacticMapDependencies").Set("_controller", controller), StoryStep(m) };
             ConditionLine(m, "StoryHere", "Margaret: The story goes on in this region.", Content.StoryHere);
-            ConditionLine(m, "StoryStarts", "Margaret: A scientist is held in these parts. Find him.", c.StoryStarts);
+            ConditionLine(m, "StoryStarts", "Margaret: The story starts in these parts, with a scientist held here.", c.StoryStarts);
             ConditionLine(m, "StoryGoesOn", "Margaret: The scientist spoke of documents in this town.", c.StoryGoesOn);
             ConditionLine(m, "StoryLost", "Margaret: We lost the scientist's trail. The story waits for another run.", c.StoryLost);
             ConditionLine(m, "MinibossOnMap", "Margaret: A miniboss holds a node of this map.", c.MinibossOnMap);

@@ -96,7 +96,7 @@ namespace PlayerRun.Tests
             Assert.DoesNotContain("lost the scientist's trail", player.Screen);
 
             player = MissionTests.ToMap();
-            Assert.Contains("Margaret: A scientist is held in these parts. Find him.", player.Screen);
+            Assert.Contains("Margaret: The story starts in these parts, with a scientist held here.", player.Screen);
             player.Do("press Win Region", "press Continue");
             player.AssertState("StrategicMap");
             Assert.DoesNotContain("Story step", player.Screen);
