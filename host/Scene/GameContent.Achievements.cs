@@ -58,8 +58,10 @@ namespace PlayerRun.Host
             Named("Marco's Victory", "Marco's Victory", "Win a run with Marco");
             Named("FioUnlock", "Comrades in Arms", "Start a run with Marco and Eri");
             Named("Town cleared", "Town Cleared", "Beat the boss of the Desert Town");
+            // A condition's art, where an achievement shows (its name printed as the image's): Marco's Victory's and Comrades in Arms'.
             AchievementIcons = Asset<NarrationConditionSpriteTable>("AchievementIcons");
-            AddEntry(AchievementIcons, "_entries", marcoVictory, new UnityEngine.Sprite { name = "Marco's Victory medal" });
+            AddEntry(AchievementIcons, "_entries", marcoVictory, Icon("Marco's Victory medal"));
+            AddEntry(AchievementIcons, "_entries", AllAssets().OfType<SavableDialogCondition>().First(c => c.name == "FioUnlock"), Icon("Comrades in Arms icon"));
         }
     }
 }

@@ -23,7 +23,7 @@ namespace PlayerRun.Tests
         {
             var player = new Session();
             string tarma = player.Do("press Barracks", "pick Characters 2");
-            Assert.Contains("Achievements:\n  [Entry(Clone)]\n  Marco's Victory\n  Win a run with Marco\n  (locked)\n", tarma);
+            Assert.Contains("Achievements:\n  [Entry(Clone)]\n  Marco's Victory\n  sprite: Marco's Victory medal\n  Win a run with Marco\n  (locked)\n", tarma);
             Assert.Contains("  Town Cleared\n  Beat the boss of the Desert Town\n  (locked)\n", tarma);
             Assert.Contains("Unlocked by:\n  (locked)\n  Comrades in Arms", player.Do("pick Characters 3"));
             player.Do("press Back");
@@ -64,7 +64,7 @@ namespace PlayerRun.Tests
                 + "  Rockets for the rebels' tanks\n  unlocks the ability:\n  Tank Hunter\n", player.Do("hover Achievement 0")); // the kit tile's
             Assert.Contains("  Town Cleared\n  its character:\n  Tarma\n  opens a story-arc dialog of:\n  Tarma\n", player.Do("hover ArcTitle 1"));
             Assert.Contains("  unlocked by the achievement:\n  (locked)\n  Marco's Victory\n", player.Do("hover Ability 7")); // Tank Hunter
-            Assert.Contains("  Comrades in Arms\n  its character:\n  Fio\n", player.Do("pick Characters 3", "hover Achievement 0"));
+            Assert.Contains("  Comrades in Arms\n  sprite: Comrades in Arms icon\n  its character:\n  Fio\n", player.Do("pick Characters 3", "hover Achievement 0"));
         }
 
         private static void Run(System.Collections.IEnumerator routine)
