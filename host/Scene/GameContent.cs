@@ -86,6 +86,7 @@ namespace PlayerRun.Host
 
             Objectives();
             Campaigns();
+            PowDifficulties();
             Abilities(assets);
             Rewards(assets);
             Meta(assets);
@@ -98,6 +99,7 @@ namespace PlayerRun.Host
             Achievements(assets);
             Tutorials(assets);
             Characters(assets);
+            WeaponPanels();
         }
 
         private WeaponSheet Weapon(string name, WeaponSystem system, int maxAmmo, int ammoPerAttack)

@@ -17,8 +17,8 @@ namespace PlayerRun.Host
     /// <summary>
     /// The host's stand-in for the mission's HUD and the preview's and result's art: a line each for the mission, its rewards,
     /// its objectives (with their status on the result, and the game's reward view for each reward earned), and while it is
-    /// played the turn, each unit (HP, level, XP and its bar), the prisoners, the props (HP; a trampoline's and a vehicle's
-    /// tile) and the feedback popping over the units. Written each frame.
+    /// played the turn, each unit (HP, level, XP and its bar, its weapons with their mods), the prisoners, the props (HP; a
+    /// trampoline's and a vehicle's tile) and the feedback popping over the units. Written each frame.
     /// </summary>
     public class MissionScreenView : MonoBehaviour
     {
@@ -34,6 +34,7 @@ namespace PlayerRun.Host
         [SerializeField] private CharacterParty _units;
         [SerializeField] private CharacterParty _enemies;
         [SerializeField] private MissionResultRewardUiController _reward;
+        [SerializeField] private Rentetor.ValleLia.TacticMap.Weapons.UI.WeaponInstanceModsView _weaponMods;
 
         private readonly List<TMP_Text> _lines = new List<TMP_Text>();
         private readonly Dictionary<CharacterInstance, GameObject> _unitViews = new Dictionary<CharacterInstance, GameObject>();
@@ -116,7 +117,7 @@ namespace PlayerRun.Host
             }
         }
 
-        /// <summary>A view per unit: its HP (here), its level, XP and XP bar (the game's unit views; the bar's fill printed here).</summary>
+        /// <summary>A view per unit: its HP (here), its level, XP and XP bar (the game's unit views; the bar's fill printed here), its weapons' mods (the game's weapon views).</summary>
         private void ShowUnits()
         {
             foreach (CharacterInstance gone in _unitViews.Keys.Where(u => u == null || !_units.AllInstances.Contains(u)).ToList())
@@ -136,6 +137,14 @@ namespace PlayerRun.Host
                     bar.AddComponent<TextMeshProUGUI>();
                     Wiring.WireAssets(bar.AddComponent<CharacterInstanceXpBarView>().Set("_ratioBar", Wiring.Node("Fill", bar.transform).AddComponent<RectTransform>()));
                     view.AddComponent<CharacterInstanceUI>().SetInstance(unit);
+                    using (unit.PoolWeapons(EWeaponInstanceFilter.All, out List<WeaponInstance> weapons))
+                        foreach (WeaponInstance weapon in _weaponMods != null ? weapons : new List<WeaponInstance>())
+                        {
+                            var mods = Instantiate(_weaponMods, view.transform);
+                            mods.GetComponentInChildren<TMP_Text>(true).text = weapon.Sheet.DisplayName;
+                            mods.SetInstance(weapon);
+                            mods.gameObject.SetActive(true);
+                        }
                     view.SetActive(true);
                 }
                 view.GetComponent<TMP_Text>().text = UnitLine(unit, "");
