@@ -11,8 +11,9 @@ using static PlayerRun.Host.Wiring;
 namespace PlayerRun.Host
 {
     /// <summary>
-    /// Jobs 12 and 16: the abilities a level up or a medal offers. The special actions come in grades (a grade replaces the one
-    /// before it); level ups draw from three pools; each character's tree gives the abilities of each level.
+    /// Jobs 12, 16 and 19: the abilities a level up or a medal offers. The special actions come in grades (a grade replaces the one
+    /// before it); level ups draw from three pools; each character's tree gives the abilities of each level; Camouflage is
+    /// bought in the barracks for 300 credits.
     /// </summary>
     internal partial class GameContent
     {
@@ -71,6 +72,9 @@ namespace PlayerRun.Host
                     .Add(new CharacterAbilityTreesTable.Entry { character = character, tree = tree });
             }
             assets.Party.Set("_levelUpUsePools", LevelUpUsePools);
+
+            // Camouflage is bought in the barracks, for each character (a level up doesn't offer it before).
+            AddEntry(Shared<AbilityUnlockConditionsTable>(), "_entries", Get("Camouflage"), new CharacterMacroPrice { Credit = 300 });
         }
     }
 }

@@ -69,6 +69,9 @@ namespace PlayerRun.Host
                 foreach (WeaponModSheet mod in new[] { magI, hollowI, trigger }) distribution.Table.Add(mod, 10);
                 distributions.Add(system, distribution);
             }
+            // The armory's mod chains by system come from the same distributions; no mod stands for the AoE mods (there are none).
+            Shared<FillWeaponModChains>().Get<List<WeaponSystemModDistributionTable>>("_systemDistributions").Add(Shared<WeaponSystemModDistributionTable>());
+            Shared<WeaponModAoeOverrideTable>().Unwired("_genericAoe").Set("_genericAoe", null);
             Shared<FillArsenalModEntries>().Set("_maxSlot", ModSlots);
             Shared<CharacteristicUpgradeStyleDescriptor>().Get<List<Characteristic>>("_lowerIsBetter").Add(AmmoPerAttack);
 

@@ -24,8 +24,8 @@ namespace PlayerRun.Host
     /// </summary>
     internal partial class Scene
     {
-        /// <summary>The barracks' character panel <paramref name="c"/>: its text, colour, portrait, health, systems and abilities.</summary>
-        private void BarracksCharacterPanel(Transform c, WeaponSystemList systems)
+        /// <summary>The barracks' character panel <paramref name="c"/>: its text, colour, portrait, health, systems and abilities (one picked sets <paramref name="ability"/>).</summary>
+        private void BarracksCharacterPanel(Transform c, WeaponSystemList systems, AbilityReference ability)
         {
             TMP_Text role = Text("Role", c);
             role.gameObject.Add<CharacterSheetTextView>().Set("_text", role);
@@ -36,7 +36,7 @@ namespace PlayerRun.Host
             var controller = list.Add<WeaponSystemUIController>().Unwired("_entries").Unwired("_selected")
                 .Pooled("_pooler", entry.Add<SelectorItem<WeaponSystem>>().Set("_label", entry.transform.GetComponentInChildren<TMP_Text>(true)), list.transform);
             list.Add<CharacterSheetWeaponSystemsView>().Set("_systems", systems).Set("_controller", controller).Set("_includeCommon", true);
-            Abilities(c, false);
+            Abilities(c, false, ability);
         }
 
         /// <summary>The run's party on the map: the panel of the member picked.</summary>
@@ -107,15 +107,19 @@ namespace PlayerRun.Host
         private void Health(Transform parent) => Node("Health", parent).Add<CharacterSheetCharacteristicView>().Set("_characteristic", Content.Health)
             .Set("_formattedText", Node("HealthText", parent).Add<RentetorText>()).Set("_format", "{0}: {1}");
 
-        /// <summary>The character's special actions and other abilities: the party's (<paramref name="saved"/>), else its pools' and kit's.</summary>
-        private void Abilities(Transform parent, bool saved)
+        /// <summary>
+        /// The character's special actions and other abilities: the party's (<paramref name="saved"/>), else its pools' and kit's,
+        /// each with its lock and price in the barracks, where one picked sets <paramref name="picked"/>.
+        /// </summary>
+        private void Abilities(Transform parent, bool saved, AbilityReference picked = null)
         {
             AbilityListControllerWrapper List(string name, string title)
             {
                 Text(name + "Title", parent, title);
                 GameObject list = Node(name, parent), entry = Entry();
-                var controller = list.Add<AbilityListUIController>().Unwired("_entries").Unwired("_selected")
-                    .Pooled("_pooler", entry.Add<SelectorItem<AbilityContext>>().Set("_label", entry.transform.GetComponentInChildren<TMP_Text>(true)), list.transform);
+                var item = picked == null ? entry.Add<SelectorItem<AbilityContext>>() : AbilityLock(entry.transform, parent.GetComponent<CharacterSheetUI>());
+                var controller = list.Add<AbilityListUIController>().Unwired("_entries").Unwired("_selected").Set("_selected", picked)
+                    .Pooled("_pooler", item.Set("_label", entry.transform.GetComponentInChildren<TMP_Text>(true)), list.transform);
                 return new AbilityListControllerWrapper().Unwired("_list").Set("_controller", controller);
             }
             Node("Abilities", parent).Add<CharacterSheetAbilitiesView>().Set("_useSaveData", saved)

@@ -4,6 +4,7 @@ using Rentetor.Tools.FSM;
 using Rentetor.Tools;
 using Rentetor.Tools.GUI;
 using Rentetor.Tools.ValueTarget;
+using Rentetor.ValleLia.Abilities;
 using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.Characters.UI;
 using Rentetor.ValleLia.Difficulty;
@@ -45,7 +46,7 @@ namespace PlayerRun.Host
                     .Set("_commonSystems", Asset<WeaponSystemList>("CommonSystems")).Set("_otherSystems", Asset<WeaponSystemList>("OtherSystems")) });
             Node("MacroAdmin", m).Add<MacroAdminInterface>().Set("_characters", a.Characters).Set("_availableCharacters", _enterTeamSelection[0].Get<CharacterList>("_availableCharacters"))
                 .Set("_allDifficulties", Content.AllDifficulties).Set("_visibleDifficulties", _enterTeamSelection[1].Get<DifficultySettingsList>("_visibleDifficulties"))
-                .Set("_unlockedDifficulties", _enterTeamSelection[1].Get<DifficultySettingsList>("_unlockedDifficulties"));
+                .Set("_unlockedDifficulties", _enterTeamSelection[1].Get<DifficultySettingsList>("_unlockedDifficulties")).Set("_enemies", Content.Enemies);
 
             // 19. The roster, the character picked: a locked one's unlock; an unlocked one's promotion and kits.
             Node("BarracksOverview", Root.transform).Add<BarracksLockedCharacterOverviewActivator>().Set("_selected", picked).Set("_target", route);
@@ -62,7 +63,11 @@ namespace PlayerRun.Host
             Activator<BarracksUnlockCharacterActivator>(Button("Unlock", l), route, Bought<BarracksUnlockCharacterTransition>("BarracksUnlockCharacter", ("_unlockedCharacter", picked)))
                 .Set("_unlockedCharacter", picked);
             Transform b = BarracksScreen(barracks, picked, save, menu);
-            BarracksCharacterPanel(b, allSystems);
+            var ability = Asset<AbilityReference>("BarracksAbility");
+            BarracksCharacterPanel(b, allSystems, ability);
+            // An ability picked in its lists is bought for the character (refused when the credits don't cover it).
+            AbilityText(Node("AbilityToBuy", b).Add<AbilityUI>().Set("_reference", ability).transform, "Picked: {0}");
+            Activator<LButtonStateActivator>(Button("BuyAbility", b), route, Bought<BarracksBuyAbilityTransition>("BarracksBuyAbility", ("_character", picked), ("_reference", ability)));
             Node("Prestige", b).Add<CharacterPrestigeView>().Set("_prestigeLevel", Count(b, "PrestigeLevel", "Prestige {0}"));
             Node("Promote", b).Add<PromoteCharacterView>().Set("_promotable", Flag(Text("Promotable", b, "Can be promoted")))
                 .Set("_price", Price(Node("PromotePrice", b), "next prestige: {Credits} credits"));
@@ -104,7 +109,34 @@ namespace PlayerRun.Host
             var weaponList = Asset<WeaponSheetList>("ArmoryWeapons");
             s.gameObject.Add<FillMacroWeaponSheetList>().Set("_list", weaponList);
             s.gameObject.Add<UnlockWeaponsView>().Set("_unlocked", Count(s, "Unlocked", "Unlocked: {0}")).Set("_unlockable", Count(s, "Unlockable", "of {0}"));
-            s.gameObject.Add<WeaponSystemNotificationView>().Set("_target", Flag(Text("CanBuy", s, "(a weapon to buy)")));
+            s.gameObject.Add<WeaponSystemNotificationView>().Set("_target", Flag(Text("CanBuy", s, "(a mod chain to buy)")));
+            // Its weapons in the kits (each a starter's, else unlocked with its kit), and its mod chains (each with its lock and price; Buy when the credits cover it).
+            var kitWeapons = Asset<WeaponSheetList>("ArmoryKitWeapons");
+            var unlockedCharacters = new BoolValueRef(true);
+            s.gameObject.Add<FillMacroWeaponSheetByPackageList>().Set("_list", kitWeapons).Set("_onlyUnlockedCharacter", unlockedCharacters);
+            s.gameObject.Add<UnlockWeaponsByPackageView>().Set("_includeStarter", new BoolValueRef(true)).Set("_onlyUnlockedCharacters", unlockedCharacters)
+                .Set("_unlocked", Count(s, "KitWeaponsUnlocked", "In the kits: {0} unlocked")).Set("_unlockable", Count(s, "KitWeapons", "of {0}"));
+            s.gameObject.Add<AnyUnlockedWeaponsByPackageView>().Set("_onlyUnlockedCharacters", unlockedCharacters).Set("_anyUnlocked", Flag(Text("KitWeaponBought", s, "(a weapon from a kit bought)")));
+            GameObject kitEntry = Entry();
+            Transform k = kitEntry.transform;
+            var kitViews = new List<WeaponSheetUiElement> { kitEntry.Add<IsWeaponUnlockedByPackage>().Set("_onlyUnlockedCharacters", unlockedCharacters).Set("_isStarter", Flag(Text("IsStarter", k, "(a starter)")))
+                .Set("_isUnlocked", Flag(Text("IsUnlocked", k, "(unlocked)"))) };
+            Text("KitWeaponsTitle", r, "The kits' weapons:");
+            GameObject kitList = Node("KitWeapons", r);
+            Text("ModsTitle", r, "Mod chains:");
+            GameObject chains = Node("Mods", r);
+            kitList.Add<WeaponSheetSelector>().Set("_entries", kitWeapons).Unwired("_selected")
+                .Pooled("_pooler", kitEntry.Add<WeaponSheetSelectorItem>().Set("_label", k.GetComponentInChildren<TMP_Text>(true)).Set("_views", kitViews), kitList.transform);
+            s.gameObject.Add<FillMacroModsList>();
+            s.gameObject.Add<UnlockWeaponsByPackageView>().Set("_mods", Node("ModsMode", s).Add<BoolTargetGetter>().Set("_valueRef", true))
+                .Set("_unlocked", Count(s, "ChainsUnlocked", "Mod chains unlocked: {0}")).Set("_unlockable", Count(s, "Chains", "of {0}"));
+            GameObject chainEntry = Entry();
+            Transform e = chainEntry.transform;
+            LButton buy = Button("Buy", e);
+            chainEntry.Add<ModChainContextBuyView>().Set("_locked", Flag(Text("Locked", e, "(locked)"))).Set("_price", Count(e, "Price", "{0} credits"))
+                .Set("_canBuy", Flag(buy)).Set("_button", buy);
+            chains.Add<ModChainContextSelector>().Unwired("_selected").Set("_separatorPooler", null).Pooled("_pooler", chainEntry.Add<ModChainContextSelectorItem>()
+                .Set("_label", e.GetComponentInChildren<TMP_Text>(true)).Set("_view", chainEntry.Add<ModChainContextUI>().Unwired("_reference")), chains.transform);
             var weapons = Node("Weapons", r);
             GameObject weaponEntry = Entry();
             Transform w = weaponEntry.transform;
@@ -159,6 +191,16 @@ namespace PlayerRun.Host
             Node("Tokens", c).Add<TokenView>().Set("_target", Count(c, "TokenCount", "Tokens: {0}"));
             Activator<LButtonStateActivator>(Button("Back", t), menu, new[] { save });
             return c;
+        }
+
+        /// <summary>An ability's entry <paramref name="e"/> in the barracks: while locked for the character <paramref name="character"/> shows, its price.</summary>
+        private static AbilitySelectorItem AbilityLock(Transform e, CharacterSheetUI character)
+        {
+            TMP_Text locked = Text("Locked", e, "(locked)");
+            var credits = Node("Credits", locked.transform).Add<RentetorText>();
+            var price = Node("Price", locked.transform).Add<CharacterPriceView>().Set("_useCredit", Flag(credits)).Set("_creditText", credits).Set("_creditFormat", "{Credits} credits");
+            return e.gameObject.Add<AbilitySelectorItem>().Set("_views", new List<AbilityUiElement> { e.gameObject.Add<AbilityLockView>()
+                .Set("_character", character).Set("_isLocked", Flag(locked)).Set("_priceView", price) });
         }
 
         /// <summary>The profile's credits.</summary>

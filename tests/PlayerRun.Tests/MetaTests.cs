@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using PlayerRun.Host;
+using Rentetor.ValleLia.Abilities;
 using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.PlayerRun;
 using Rentetor.ValleLia.PlayerRun.Arsenal;
@@ -36,6 +37,33 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void AnAbilityBoughtInTheBarracksIsOfferedAtTheNextLevelUpNotBeforeAndKeptOverARestart()
+        {
+            Session player = MissionTests.ToMap();
+            Assert.DoesNotContain("[Entry(Clone)]\n  Camouflage\n", LevelUpWithSprint(player)); // Mobility has nothing left to offer
+            player.Restart();
+            Macro.AddCredits(299);
+            player.Do("press Barracks", "pick OtherAbilities 4");
+            Assert.Contains("Camouflage\n  (locked)\n  300 credits\n", player.Screen);
+            Assert.Contains("Camouflage\n  (locked)\n", player.Do("press BuyAbility")); // too few credits
+            Macro.AddCredits(1);
+            player.Do("press BuyAbility", "press Back");
+            Assert.Equal(0, Macro.Credits);
+
+            player.Restart();
+            Assert.Contains("Camouflage\n  [Entry(Clone)]\n", player.Do("press Barracks"));
+            player.Do("press Back", "press Continue");
+            Assert.Contains("[Entry(Clone)]\n  Camouflage\n", LevelUpWithSprint(player));
+        }
+
+        /// <summary>Marco, who learned Sprint, levels up with a medal: the offers.</summary>
+        private static string LevelUpWithSprint(Session player)
+        {
+            Wiring.Shared<PartySaveData>().AddNewAbility(0, Wiring.Shared<AbilitiesTable>().GetAbilityImmediate("Sprint"));
+            return player.Do("press Marco (0 + 0)", "press Go to Level Up");
+        }
+
+        [Fact]
         public void Job20_AWeaponBoughtInTheArmoryIsUnlockedAndTheNextArsenalOffersItFirst()
         {
             var player = new Session();
@@ -63,7 +91,7 @@ namespace PlayerRun.Tests
             Assert.DoesNotContain("to buy at the Barracks", player.Screen);
             Macro.AddCredits(1000);
             player.Do("press Barracks", "press Back");
-            Assert.Contains("(1 to buy at the Barracks)", player.Screen); // the Veteran kit
+            Assert.Contains("(2 to buy at the Barracks)", player.Screen); // the Veteran kit, Camouflage
             player.Do("press Barracks", "pick Kits 2", "press Back");
             Assert.DoesNotContain("to buy at the Barracks", player.Screen);
 
