@@ -85,6 +85,27 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void TheArmorySellsASystemsModChainsAndAChainBoughtIsOfferedByTheModRewards()
+        {
+            var player = new Session();
+            Macro.AddCredits(550);
+            Assert.Contains("(2 to buy at the Armory)", player.Do("press Armory", "press Back")); // a mod chain, a reroll
+            player.Do("press Armory", "pick Systems 0");
+            Assert.Contains("Mod chains unlocked: 2\n  of 3\n", player.Screen);
+            Assert.Contains("Hollow Points I[2]\n  [Buy]\n  (locked)\n  500 credits\n", player.Screen);
+            Assert.Contains("(a mod chain to buy)", player.Screen);
+            player.Do("pick Mods 0 Buy"); // the only one with Buy
+            Assert.Contains("Mod chains unlocked: 3\n", player.Screen);
+            Assert.DoesNotContain("(a mod chain to buy)", player.Screen);
+            Assert.Equal(50, Macro.Credits);
+
+            player.Do("press Back", "press NewGame");
+            FrontEndJobTests.StartRunWithOneCharacter(player);
+            player.Do("pick Ways 0", "press Go");
+            Assert.Contains(ModRewardTests.ManyOffers(), o => o.slot == "Primary" && o.mod == "Hollow Points I");
+        }
+
+        [Fact]
         public void Job21_TheBadgesCountWhatCanBeBoughtAndTheAdminUnlocksEverything()
         {
             var player = new Session();
@@ -100,6 +121,7 @@ namespace PlayerRun.Tests
             Assert.True(Macro.GetIsUnlockedWeapon("Enemy Chaser"));
             Assert.Contains("admin: Unlock all Difficulties\n", player.Do("press Difficulties")); // Hard is locked
             Assert.DoesNotContain("Unlock all Difficulties", player.Do("press Unlock all Difficulties"));
+            Assert.Contains("admin: Big Shiee\n", player.Do("press Enemies")); // a row per enemy
         }
 
         [Fact]

@@ -43,7 +43,7 @@ namespace PlayerRun.Tests
             return Shared<ArsenalModRewardList>().GetValue.Select(r => (r.Owner.name, r.BaseWeaponData.slotId, r.WeaponMod.name, r.IsLevelUp)).ToList();
         }
 
-        private static IEnumerable<(string owner, string slot, string mod, bool upgrade)> ManyOffers(int count = 3) =>
+        internal static IEnumerable<(string owner, string slot, string mod, bool upgrade)> ManyOffers(int count = 3) =>
             Enumerable.Range(0, 12).SelectMany(seed => Offers(count, seed));
 
         [Fact]
