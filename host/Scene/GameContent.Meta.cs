@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Rentetor.ValleLia.Characters;
+using Rentetor.Tools.Localization;
 using Rentetor.ValleLia.PlayerRun;
+using Rentetor.ValleLia.PlayerRun.UI;
 using Rentetor.ValleLia.Weapons;
 using Values;
 using static PlayerRun.Host.Wiring;
@@ -12,7 +14,7 @@ namespace PlayerRun.Host
     /// <summary>
     /// Jobs 19 and 20: what the meta progression sells. Fio can also be unlocked for 300 credits; a promotion costs 200
     /// credits, then 400; the kits' weapons and those of the arsenal are starters, but for the Enemy Chaser, for sale in the
-    /// armory for 150 credits.
+    /// armory for 150 credits. The badges' detail is titled after the place.
     /// </summary>
     internal partial class GameContent
     {
@@ -33,6 +35,8 @@ namespace PlayerRun.Host
             forSale.Get<List<WeaponSheet>>("_weapons").Add(chaser);
             var armory = Shared<ArmoryPriceTable>().Set("_starterWeapons", starters).Set("_availableWeaponsInRun", forSale);
             AddEntry(armory, "_entries", chaser, Activator.CreateInstance(priceType, true).Set("_unlockWeaponPrice", new IntValueRef(150)));
+            Shared<NotificationsContext>().Set("_barracksTitle", new LocalizedStringHandler("Menu", "To buy at the Barracks:"))
+                .Set("_armoryTitle", new LocalizedStringHandler("Menu", "To buy at the Armory:"));
         }
     }
 }

@@ -48,6 +48,13 @@ namespace PlayerRun.Host
                 .Set("_allDifficulties", Content.AllDifficulties).Set("_visibleDifficulties", _enterTeamSelection[1].Get<DifficultySettingsList>("_visibleDifficulties"))
                 .Set("_unlockedDifficulties", _enterTeamSelection[1].Get<DifficultySettingsList>("_unlockedDifficulties")).Set("_enemies", Content.Enemies);
 
+            // 21. The badge's detail while the pointer is over Barracks or Armory (`hover Barracks`): what can be bought there.
+            GameObject notifications = Node("Notifications", m);
+            Transform d = Node("Detail", notifications.transform).transform;
+            notifications.Add<NotificationsUi>().Set("_show", Flag(d)).Set("_title", LocalizedText(Node("DetailTitle", d)))
+                .Set("_prestige", Flag(Text("Prestige", d, "a promotion"))).Set("_ability", Flag(Text("Ability", d, "an ability")))
+                .Set("_package", Flag(Text("Package", d, "a kit"))).Set("_rerolls", Flag(Text("Rerolls", d, "a reroll"))).Set("_weaponMods", Flag(Text("WeaponMods", d, "a mod chain")));
+
             // 19. The roster, the character picked: a locked one's unlock; an unlocked one's promotion and kits.
             Node("BarracksOverview", Root.transform).Add<BarracksLockedCharacterOverviewActivator>().Set("_selected", picked).Set("_target", route);
             Branch(route, barracks, conditions: new FsmCondition[] { Shared<SeletedCharacterUnlockedCondition>().Set("_selected", picked) });
@@ -68,6 +75,17 @@ namespace PlayerRun.Host
             // An ability picked in its lists is bought for the character (refused when the credits don't cover it).
             AbilityText(Node("AbilityToBuy", b).Add<AbilityUI>().Set("_reference", ability).transform, "Picked: {0}");
             Activator<LButtonStateActivator>(Button("BuyAbility", b), route, Bought<BarracksBuyAbilityTransition>("BarracksBuyAbility", ("_character", picked), ("_reference", ability)));
+            // How the character can use each system: common to all, in its kits, masterable through its tree, mastered by its party's abilities.
+            foreach (WeaponSystem weaponSystem in allSystems.GetValue)
+            {
+                var use = Asset<WeaponSystemReference>(weaponSystem.name + "Use");
+                use.SetObject(weaponSystem);
+                Transform u = Node(use.name, b).Add<WeaponSystemUI>().Set("_reference", use).transform;
+                Text("System", u, weaponSystem.name + ":");
+                u.gameObject.Add<IsAvailableWeaponSystemView>().Set("_character", b.GetComponent<CharacterSheetUI>()).Set("_isCommon", Flag(Text("Common", u, "common")))
+                    .Set("_isStarting", Flag(Text("Starting", u, "in its kits"))).Set("_isMasterable", Flag(Text("Masterable", u, "masterable")))
+                    .Set("_isMastered", Flag(Text("Mastered", u, "mastered"))).Set("_isUnavailable", Flag(Text("Unavailable", u, "unavailable")));
+            }
             Node("Prestige", b).Add<CharacterPrestigeView>().Set("_prestigeLevel", Count(b, "PrestigeLevel", "Prestige {0}"));
             Node("Promote", b).Add<PromoteCharacterView>().Set("_promotable", Flag(Text("Promotable", b, "Can be promoted")))
                 .Set("_price", Price(Node("PromotePrice", b), "next prestige: {Credits} credits"));

@@ -113,6 +113,7 @@ namespace PlayerRun.Tests
             Macro.AddCredits(1000);
             player.Do("press Barracks", "press Back");
             Assert.Contains("(2 to buy at the Barracks)", player.Screen); // the Veteran kit, Camouflage
+            Assert.Contains("To buy at the Barracks:\n  an ability\n  a kit\n", player.Do("hover Barracks")); // the badge's detail
             player.Do("press Barracks", "pick Kits 2", "press Back");
             Assert.DoesNotContain("to buy at the Barracks", player.Screen);
 
