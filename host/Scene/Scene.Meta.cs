@@ -151,7 +151,8 @@ namespace PlayerRun.Host
             GameObject chainEntry = Entry();
             Transform e = chainEntry.transform;
             LButton buy = Button("Buy", e);
-            chainEntry.Add<ModChainContextBuyView>().Set("_locked", Flag(Text("Locked", e, "(locked)"))).Set("_price", Count(e, "Price", "{0} credits"))
+            TMP_Text chainLocked = Text("Locked", e, "(locked)");
+            chainEntry.Add<ModChainContextBuyView>().Set("_price", Count(chainLocked.transform, "Price", "{0} credits")).Set("_locked", Flag(chainLocked))
                 .Set("_canBuy", Flag(buy)).Set("_button", buy);
             chains.Add<ModChainContextSelector>().Unwired("_selected").Set("_separatorPooler", null).Pooled("_pooler", chainEntry.Add<ModChainContextSelectorItem>()
                 .Set("_label", e.GetComponentInChildren<TMP_Text>(true)).Set("_view", chainEntry.Add<ModChainContextUI>().Unwired("_reference")), chains.transform);
