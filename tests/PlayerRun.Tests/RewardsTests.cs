@@ -80,10 +80,11 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
-        public void Job15_AStrategicAssetRewardOffersTwoAndGivesTheOnePickedWithAUse()
+        public void Job15_AStrategicAssetRewardOffersTwoEvenReloadedByItsAdminAndGivesTheOnePickedWithAUse()
         {
             Session player = MissionTests.ToMap();
             ToAssetReward(player);
+            Assert.Contains("admin: Reward Count : 2", player.Do("press Reload"));
             List<string> offers = Offers(player);
             Assert.Equal(2, offers.Distinct().Count());
             Assert.Equal("button Validate can't be pressed now\n", player.Do("press Validate"));

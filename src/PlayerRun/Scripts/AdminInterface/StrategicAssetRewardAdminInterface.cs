@@ -85,7 +85,8 @@ namespace Rentetor.ValleLia.PlayerRun
 
         private int GetBaseRewardCount()
         {
-            if (_mission.Object.IsNotNull() && _mission.Object.TryGetRewardOfType(_ammoType, out MissionReward reward))
+            if (_mission.Object.IsNotNull() && (_mission.Object.TryGetRewardOfType(_ammoType, out MissionReward reward)
+                || _mission.Object.TryGetRewardOfType(_ammoType, out reward, EMissionRewardCategory.Trade)))
             {
                 return reward.RewardAmount;
             }
