@@ -38,7 +38,8 @@ namespace PlayerRun.Host
             Coins = Asset<MissionReward>("Coins").Set("_rewardType", coinsType).Set("_amount", 150);
             Medal = Asset<MissionReward>("Medal").Set("_rewardType", medalType).Set("_amount", 1);
             AmmoCrate = Asset<MissionReward>("Ammo Crate").Set("_rewardType", ammoType).Set("_amount", 1);
-            Shared<ApplyMissionReward>().Set("_coinsReward", coinsType).Set("_medalsReward", medalType).Set("_ammoReward", ammoType)
+            // A mission's medals go to the party member picked (ApplyMedalTransition, Scene.Rewards), not to the run's purse.
+            Shared<ApplyMissionReward>().Set("_coinsReward", coinsType).Set("_ammoReward", ammoType)
                 .Set("_reinforcementReward", Asset<MissionRewardType>("ReinforcementType"));
 
             // The regions: their missions (the boss's last), the completion pools by boss kills, the layouts (entry nodes).

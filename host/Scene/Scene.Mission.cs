@@ -138,7 +138,7 @@ namespace PlayerRun.Host
             var afterMission = AddState<ScreenState>("AfterMission").Set("_passThrough", true);
             BuildLevelUp("LevelUp", afterMission, out _);
             BuildRewards(afterMission, map, saveRun);
-            Activator<LButtonStateActivator>(Button("Continue", r), afterMission, new TransitionView[]
+            Activator<LButtonStateActivator>(Button("Continue", r), BuildMedalRecipient(afterMission, saveRun), new TransitionView[]
             {
                 Transition<ApplyObjectivesRewardsTransition>("ApplyObjectivesRewards").Set("_mainObjective", Objective("MainObjective"))
                     .Set("_secondaryObjectives", Objective("SecondaryObjective")),

@@ -3,6 +3,7 @@ using System.Linq;
 using Rentetor.Tools.FSM;
 using Rentetor.Tools.GUI;
 using Rentetor.ValleLia.Abilities;
+using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.Characters.UI;
 using Rentetor.ValleLia.Missions;
 using Rentetor.ValleLia.Missions.UI;
@@ -77,6 +78,7 @@ namespace PlayerRun.Host
             Transform m = medal.transform;
             Text("Title", m, "Medal reward");
             Coins(m);
+            _medalsGiven = Node("MedalsGiven", m).Add<TextMeshProUGUI>();
             MedalChoices(m, "Choices");
             MedalChoiceView(Node("Picked", m).Add<MedalRewardChoiceUI>().Set("_reference", Shared<MedalRewardChoiceReference>()).transform)
                 .gameObject.Add<MedalRewardChoiceNullView>().Set("_noReward", Flag(Text("NoReward", m, "Nothing picked")));
@@ -86,6 +88,28 @@ namespace PlayerRun.Host
             apply.AddRange(toNext);
             Branch(medal, next, apply);
             Node("MedalRewardAdmin", m).Add<MedalRewardAdminInterface>().Set("_medalType", medalType);
+        }
+
+        private TextMeshProUGUI _medalsGiven;
+
+        /// <summary>
+        /// Job 16: the medals a mission earned go to the party member picked (`Party`, then Validate: its medal count is saved),
+        /// before its level ups; <paramref name="next"/> when the mission earned none. Returns the decision node leading there.
+        /// </summary>
+        private StateController BuildMedalRecipient(StateController next, TransitionView saveRun)
+        {
+            var recipient = AddState<ScreenState>("MedalRecipient");
+            var decide = AddState<ScreenState>("AfterResult").Set("_passThrough", true);
+            Branch(decide, recipient, conditions: new FsmCondition[] { Earned(Content.Medal) });
+            Branch(decide, next);
+            Transform r = recipient.transform;
+            Text("Title", r, "Medals earned: pick who gets them");
+            var character = Asset<CharacterReference>("MedalCharacter");
+            CharacterList(r, "Party", _partyCharacters, character);
+            Activator<LButtonStateActivator>(Button("Validate", r), next, new[] { Transition<ApplyMedalTransition>("ApplyMedal")
+                .Set("_selectedCharacter", character).Set("_medalRewardType", Content.Medal.RewardType).Set("_text", _medalsGiven), saveRun },
+                Asset<ReferenceSetCondition>("MedalCharacterPicked").Set("_reference", character));
+            return decide;
         }
 
         /// <summary>
@@ -160,6 +184,7 @@ namespace PlayerRun.Host
                 return grade;
             }
             view.gameObject.Add<MedalRewardChoiceUpgradeView>().Set("_requirement", Grade("From", "has {0}")).Set("_upgraded", Grade("To", "gets {0}"));
+            view.gameObject.Add<MedalRewardChoiceAbilityView>().Set("_view", Grade("Ability", "the choice: {0}"));
             return view;
         }
     }

@@ -38,7 +38,7 @@ namespace PlayerRun.Tests
             foreach (string node in new[] { "1A", "1B" })
             {
                 player.Do("press " + node, "press Start", "press Skip Mission", "press Continue");
-                while (player.State != "StrategicMap") player.Do(player.State == "LevelUp" ? "pick Choices 0" : "wait 1", "press Validate");
+                MissionTests.FirstChoicesToMap(player);
             }
             if (forceTrueEnding) player.Do("press Force True Ending");
             player.Do("press 1Boss", "press Start");

@@ -58,19 +58,38 @@ namespace PlayerRun.Tests
             Assert.Contains($"{{\"id\":\"{picked}\"}}", save);
         }
 
+        /// <summary>
+        /// Plays Rescue the Scientist and gives its two medals to Marco (saved with him), who levels up with them, picking abilities
+        /// that have no higher grade; on to its medal reward.
+        /// </summary>
+        private static void ScientistsMedalsToMarco(Session player)
+        {
+            MissionTests.Play(player, "Rescue the Scientist");
+            player.AssertState("MedalRecipient");
+            Assert.Equal("button Validate can't be pressed now\n", player.Do("press Validate"));
+            player.Do("pick Party 0", "press Validate");
+            Assert.Equal((2, 0), (Party.Medals(0), Shared<Purse>().Medals));
+            Assert.Contains("\"medals\":2", File.ReadAllText(Directory.GetFiles(player.Folder, "PlayerParty.json", SearchOption.AllDirectories)[0]));
+            string[] ungraded = { "Steady Aim", "Quick Reload", "Sprint", "Camouflage", "Ammo Pack", "Veteran" };
+            while (player.State == "LevelUp")
+                player.Do($"pick Choices {Shared<AbilityList>().GetValue.FindIndex(c => ungraded.Contains(c.ability.name))}", "press Validate");
+            player.AssertState("MedalReward");
+            Assert.Contains("Marco got 2 medal!", player.Screen);
+        }
+
         [Fact]
-        public void Job16_TheScientistsMedalsOfferAnUpgradeThatReplacesItsGrade()
+        public void Job16_AMissionsMedalsGoToTheMemberPickedThenTheirRewardOffersAnUpgradeThatReplacesItsGrade()
         {
             Session player = MissionTests.ToMap();
-            MissionTests.Play(player, "Rescue the Scientist");
-            player.AssertState("MedalReward");
+            ScientistsMedalsToMarco(player);
+            Assert.Equal(2, Party.GetLevel(0));
             Assert.Contains("Marco\n  has Grenade: Throws a grenade (grade 1)\n  gets Grenade II: Throws a grenade (grade 2) (replaces Grenade)\n", player.Screen);
             Assert.Equal("button Validate can't be pressed now\n", player.Do("press Validate"));
 
             player.Do("pick Choices 0", "press Validate");
             player.AssertState("StrategicMap");
-            Assert.Equal(new[] { "Thick Armor", "Grenade II" }, Abilities(0));
-            Assert.Equal(2, Shared<Purse>().Medals);
+            Assert.Contains("Grenade II", Abilities(0));
+            Assert.DoesNotContain("Grenade", Abilities(0));
         }
 
         [Fact]
@@ -78,8 +97,7 @@ namespace PlayerRun.Tests
         {
             Session player = MissionTests.ToMap();
             Replace(0, "Grenade", "Grenade III");
-            MissionTests.Play(player, "Rescue the Scientist");
-            player.AssertState("MedalReward");
+            ScientistsMedalsToMarco(player);
             Assert.DoesNotContain("[MedalChoice", player.Screen);
             player.Do("press Validate");
             player.AssertState("StrategicMap");

@@ -37,6 +37,13 @@ namespace PlayerRun.Tests
             player.Do("press " + node, "press Start", "press Skip Mission", "press Continue");
         }
 
+        /// <summary>On to the map after a result: the medals earned to the first member, the first choice of each level up and medal reward.</summary>
+        internal static void FirstChoicesToMap(Session player)
+        {
+            for (int i = 0; i < 10 && player.State != "StrategicMap"; i++)
+                player.Do(player.State == "MedalRecipient" ? "pick Party 0" : "pick Choices 0", "press Validate");
+        }
+
         private static string TacticMapSave(Session player) => File.ReadAllText(Directory.GetFiles(player.Folder, "TacticMap.json", SearchOption.AllDirectories)[0]);
 
         [Fact]
@@ -117,7 +124,8 @@ namespace PlayerRun.Tests
             Session player = ToMap();
             Play(player, "Oasis Raid");
             Play(player, "Rescue the Scientist");
-            player.Do("pick Choices 0", "press Validate", "pick Choices 0", "press Validate", "pick Nodes 3", "press Start");
+            FirstChoicesToMap(player);
+            player.Do("pick Nodes 3", "press Start");
             Assert.Contains("Marco: HP 10/10\n", player.Screen);
             player.Restart();
             Assert.Contains("Turn 1\n  Tani Oh (boss): HP 20/20\n  Rebel Soldier: HP 4/4\n  Rebel Soldier: HP 4/4\n", player.Do("press Continue"));

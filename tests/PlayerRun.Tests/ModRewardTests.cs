@@ -29,7 +29,7 @@ namespace PlayerRun.Tests
             Session player = MissionTests.ToMap();
             MissionTests.Play(player, "Oasis Raid");
             MissionTests.Play(player, "Rescue the Scientist");
-            player.Do("pick Choices 0", "press Validate", "pick Choices 0", "press Validate");
+            MissionTests.FirstChoicesToMap(player);
             beforeBoss?.Invoke();
             MissionTests.Play(player, "Tani Oh");
             player.AssertState("ModReward");

@@ -88,7 +88,7 @@ namespace PlayerRun.Tests
         {
             Session player = MissionTests.ToMap();
             MissionTests.Play(player, "Rescue the Scientist");
-            player.Do("pick Choices 0", "press Validate", "pick Choices 0", "press Validate");
+            MissionTests.FirstChoicesToMap(player);
             player.Do("press Win Region", "press Continue");
             Assert.Contains("Story step 0 of 2", player.Screen);
 
