@@ -57,7 +57,7 @@ namespace PlayerRun.Host
             var save = Shared<SaveDataFlowPostProcessor>();
             MissionFlow.Set("_tacticMap", graph).Set("_camera", Node("Camera", Root.transform).Add<TacticMapCamera>().Set("_map", graph))
                 .Set("_enemyParty", a.EnemyUnits).Set("_random", a.MapRandom)
-                .Set("_startPostProcessors", new List<FlowPostProcessor> { BuildCombat(mission), Shared<BombingsFlowPostProcessor>(), save })
+                .Set("_startPostProcessors", new List<FlowPostProcessor> { BuildCombat(mission), Shared<BombingsFlowPostProcessor>(), save, Shared<FillMacroStrategicAssetList>() })
                 .Set("_resumePostProcessors", new List<FlowPostProcessor> { Shared<RestoreBombingsEffectFlowPostProcessor>() })
                 .Set("_turnEndPostProcessors", new List<FlowPostProcessor> { save, Shared<CharacterNarrationReactionTurnEndFlowPostProcessor>(),
                     Shared<Rentetor.ValleLia.PlayerRun.Narration.EvaluateDialogConditionsTransition>() })
@@ -101,9 +101,12 @@ namespace PlayerRun.Host
             Node("TacticMapAdmin", t).Add<PlayerRunTacticMapAdminInterface>().Set("_strategicAssets", c.AllStrategicAssets.GetValue.ToList());
             Text("AssetsTitle", t, "Strategic assets:");
             GameObject assets = Node("Assets", t), asset = Entry();
-            assets.Add<StrategicAssetAvailableView>();
+            Node("AvailableAssets", Root.transform).Add<StrategicAssetAvailableView>(); // kept up to date before the mission's start post-processors
             assets.Add<SpecialActionProxySelector>().Unwired("_selected")
                 .Pooled("_pooler", asset.Add<SelectorItem<SpecialActionProxy>>().Set("_label", asset.transform.GetComponentInChildren<TMP_Text>(true)), assets.transform);
+            var uses = Asset<SpecialActionUiContextList>("MissionAssetUses");
+            AssetUses(Node("AssetUses", t).Add<SpecialActionUiContextSelector>().Set("_entries", uses).Unwired("_selected"));
+            _assetUses = Shared<FillMacroStrategicAssetList>().Set("_availableAssets", a.PlayerStrategicAssets).Set("_contextsList", uses);
             _rescue = Node("RescuePrisoner", Root.transform).Add<PerformRescuePrisoner>().Set("_playerParty", a.PlayerUnits)
                 .Set("_prisonerRescueXP", Asset<IntValue>("PrisonerRescueXP").Set("_value", 5)).Set("_prisonerRescueCoins", Asset<IntValue>("PrisonerRescueCoins").Set("_value", 50))
                 .Set("_consumeActionPoint", Asset<BoolValue>("RescueConsumesActions").Set("_value", true))
@@ -229,8 +232,12 @@ namespace PlayerRun.Host
             var context = new SAContext { selectedSpecialAction = asset };
             if (Shared<DecreaseStrategicAssetsUsesLeftPostProcessor>().GetPostProcess(context, out IEnumerator routine) && routine != null)
                 Flow.StartCoroutine(routine);
+            _assetUses.GetPostProcess(out _);
             return null;
         }
+
+        /// <summary>Job 15: the party's assets usable in the mission, listed with their uses left (at its start, and after each use).</summary>
+        private FlowPostProcessor _assetUses;
 
         #endregion
     }

@@ -178,6 +178,7 @@ namespace PlayerRun.Host
             r.gameObject.Add<RerollUsesLeftView>().Set("_usesLeft", usesLeft).Set("_hasUsesLeft", Flag(use)).Set("_button", use);
             r.gameObject.Add<RerollPriceView>().Set("_price", Count(r, "Price", "one more for {0} credits"))
                 .Set("_maxLevel", Flag(Text("MaxUses", r, "(no more to buy)"))).Set("_canBuy", Flag(buy)).Set("_button", buy);
+            r.gameObject.Add<RerollMaxUsesView>().Set("_maxUses", Count(r, "MaxUsesCount", "at most {0} a run"));
         }
 
         /// <summary>The medal's preview: the character, its level now and next, the abilities of its next level, the medals left.</summary>

@@ -149,15 +149,19 @@ namespace PlayerRun.Host
             var replace = AddState<ScreenState>(name);
             Transform p = replace.transform;
             Text("Title", p, "All slots are full: pick an asset to replace");
-            GameObject owned = Node("Owned", p);
-            GameObject ownedEntry = Entry();
-            Transform e = ownedEntry.transform;
-            ownedEntry.Add<StrategicAssetUsesLeftView>().Set("_uses", Count(e, "Uses", "{0} use(s) left"));
-            var ownedItem = ownedEntry.Add<SpecialActionUiContextSelectorItem>().Set("_label", e.GetComponentInChildren<TMP_Text>(true));
-            owned.Add<SpecialActionUiContextSelector>().Pooled("_pooler", ownedItem, owned.transform);
+            AssetUses(Node("Owned", p).Add<SpecialActionUiContextSelector>());
             Activator<LButtonStateActivator>(Button("Validate", p), next, apply,
                 Asset<ReferenceSetCondition>("ReplacedAssetPicked").Set("_reference", Shared<SpecialActionUiContextReference>()));
             return replace;
+        }
+
+        /// <summary>The assets of <paramref name="list"/>'s entries, each with its uses left.</summary>
+        private SpecialActionUiContextSelector AssetUses(SpecialActionUiContextSelector list)
+        {
+            GameObject entry = Entry();
+            Transform e = entry.transform;
+            entry.Add<StrategicAssetUsesLeftView>().Set("_uses", Count(e, "Uses", "{0} use(s) left"));
+            return list.Pooled("_pooler", entry.Add<SpecialActionUiContextSelectorItem>().Set("_label", e.GetComponentInChildren<TMP_Text>(true)), list.transform);
         }
 
         /// <summary>The medal's upgrades offered: one entry each (owner, grade had, next grade); picking one sets the reward picked.</summary>
