@@ -7,6 +7,7 @@ using Rentetor.ValleLia.PlayerRun.Outpost;
 using Rentetor.ValleLia.PlayerRun.Rerolls;
 using Rentetor.ValleLia.TacticMap;
 using Rentetor.ValleLia.WeaponMods;
+using Rentetor.ValleLia.Weapons;
 using UnityEngine;
 using static PlayerRun.Host.Wiring;
 
@@ -20,6 +21,7 @@ namespace PlayerRun.Host
     internal partial class GameContent
     {
         public Reroll RumiReroll, MargaretReroll, ArsenalReroll;
+        public readonly List<WeaponSheet> OutpostWeapons = new List<WeaponSheet>();
 
         private void Outpost()
         {
@@ -31,12 +33,19 @@ namespace PlayerRun.Host
                 new PricesDifficultyTable.Settings { difficulty = difficulties[2], multiplier = 2f },
             });
 
-            // A strategic asset costs 100 to 150 coins; the ammo crate 60; a mod 120 to 180, or 50 sold.
+            // A strategic asset costs 100 to 150 coins; the ammo crate 60; a mod 120 to 180, or 50 sold; the Laser Gun 80, or 40 sold.
             foreach (SpecialActionProxy asset in AllStrategicAssets.GetValue)
                 AddEntry(Shared<SpecialActionPriceTable>(), "_entries", asset, new SPriceRange(new Vector2Int(100, 150)));
-            Array prices = Array.CreateInstance(typeof(OutpostItemPricesTable).GetNestedType("RewardPrice", System.Reflection.BindingFlags.NonPublic), 1);
-            prices.SetValue(Entry("RewardPrice", typeof(OutpostItemPricesTable), ("reward", AmmoCrate), ("price", 60)), 0);
-            Shared<OutpostItemPricesTable>().Set("_rewardPrices", prices);
+            // The shop's weapon, the Laser Gun: 80 coins, sold back for half.
+            OutpostWeapons.Add(Shared<WeaponsTable>().Get<List<WeaponSheet>>("_weapons").Find(w => w.name == "Laser Gun"));
+            Array Prices(string type, params (string, object)[] fields)
+            {
+                Array prices = Array.CreateInstance(typeof(OutpostItemPricesTable).GetNestedType(type, System.Reflection.BindingFlags.NonPublic), 1);
+                prices.SetValue(Entry(type, typeof(OutpostItemPricesTable), fields), 0);
+                return prices;
+            }
+            Shared<OutpostItemPricesTable>().Set("_rewardPrices", Prices("RewardPrice", ("reward", AmmoCrate), ("price", 60)))
+                .Set("_weaponPrices", Prices("WeaponPrice", ("id", OutpostWeapons[0].UniqueId), ("price", 80)));
             var modPrices = Shared<WeaponModPricesTable>().Get<List<WeaponModPricesTable.Entry>>("_entries");
             foreach (WeaponModSheet mod in Shared<WeaponModsTable>().Get<List<WeaponModSheet>>("_mods"))
                 modPrices.Add(new WeaponModPricesTable.Entry { mod = mod, buyingPrice = new Vector2Int(120, 180), sellingPrice = 50 });

@@ -15,8 +15,11 @@ using Rentetor.ValleLia.PlayerRun.Ammo;
 using Rentetor.ValleLia.PlayerRun.ArsenalMod;
 using Rentetor.ValleLia.PlayerRun.Outpost;
 using Rentetor.ValleLia.PlayerRun.Rerolls;
+using Rentetor.ValleLia.PlayerRun.UI;
 using Rentetor.ValleLia.StrategicMap;
 using Rentetor.ValleLia.TacticMap;
+using Rentetor.ValleLia.TacticMap.UI;
+using Rentetor.ValleLia.Weapons.UI;
 using TMPro;
 using UnityEngine.AddressableAssets;
 using UnityEngine;
@@ -48,7 +51,7 @@ namespace PlayerRun.Host
             Coins(o);
             Medals(o);
             OutpostEntryList assets = Asset<OutpostEntryList>("OutpostAssets"), rewards = Asset<OutpostEntryList>("OutpostRewards"),
-                mods = Asset<OutpostEntryList>("OutpostMods");
+                mods = Asset<OutpostEntryList>("OutpostMods"), weapons = Asset<OutpostEntryList>("OutpostWeapons");
             var init = Transition<InitOutpostTransition>("InitOutpost").Set("_outpostRoot", new TransformValueRef(o)).Set("_selectedCharacter", unit)
                 .Set("_team", _partyCharacters).Set("_rewards", new[] { c.AmmoCrate }).Set("_assetEntries", assets).Set("_rewardEntries", rewards)
                 .Set("_modEntries", mods);
@@ -56,7 +59,8 @@ namespace PlayerRun.Host
             var recompute = Transition<ShopRecomputeModsTransition>("ShopRecomputeMods").Set("_modEntries", mods);
             var rerolls = Asset<RerollList>("Rerolls");
             foreach (Reroll reroll in new[] { c.RumiReroll, c.MargaretReroll, c.ArsenalReroll }) rerolls.Add(reroll);
-            _enterOutpost = new TransitionView[] { init, loadSales, Transition<UpdateRerollsTransition>("UpdateRerolls").Set("_rerolls", rerolls) };
+            _enterOutpost = new TransitionView[] { init, loadSales, Transition<UpdateRerollsTransition>("UpdateRerolls").Set("_rerolls", rerolls),
+                Transition<ShopWeaponTransition>("ShopWeaponStock").Set("_step", ShopWeaponTransition.EStep.Stock).Set("_entries", weapons).Set("_stock", c.OutpostWeapons) };
             OutpostPlaceholder(unit);
 
             // A medal for a character that can take one more: its next level previewed, then given (and its level up).
@@ -77,25 +81,26 @@ namespace PlayerRun.Host
             Text("Title", s, "Rumi's shop");
             Coins(s);
             var picked = Shared<OutpostEntryReference>();
-            foreach ((string name, OutpostEntryList list) in new[] { ("Assets", assets), ("Rewards", rewards), ("Mods", mods) })
+            foreach ((string name, OutpostEntryList list) in new[] { ("Assets", assets), ("Rewards", rewards), ("Mods", mods), ("WeaponOffers", weapons) })
             {
                 GameObject offers = Node(name, s), entry = Entry();
                 var view = entry.Add<OutpostEntryUI>().Unwired("_reference");
                 entry.Add<OutpostEntryPriceView>().Set("_purchased", Flag(Text("Bought", entry.transform, "(bought)")));
                 ArsenalModRewardUI mod = ModRewardView(entry.transform);
                 entry.Add<OutpostEntryModRewardView>().Set("_view", mod).Set("_anyModReward", Flag(mod));
+                OutpostEntryViews(entry.transform);
                 var item = entry.Add<OutpostEntrySelectorItem>().Set("_label", entry.transform.GetComponentInChildren<TMP_Text>(true)).Set("_view", view);
                 offers.Add<OutpostEntrySelector>().Set("_entries", list).Set("_selected", picked).Pooled("_pooler", item, offers.transform);
             }
             var shopCharacter = Asset<CharacterReference>("ShopCharacter");
             var shopReward = Asset<MissionRewardReference>("ShopReward");
-            shop.Set("_selectedCharacter", shopCharacter).Set("_selectableEntries", new List<OutpostEntryList> { assets, rewards, mods })
+            shop.Set("_selectedCharacter", shopCharacter).Set("_selectableEntries", new List<OutpostEntryList> { assets, rewards, mods, weapons })
                 .Set("_missionRewardReference", shopReward).Set("_buyConfirmButton", Button("Confirm", s));
             RerollView(s, c.RumiReroll);
             Activator<LButtonStateActivator>(Button("Back", s), outpost);
             Activator<LButtonStateActivator>(Button("Shop", o), shop);
             Node("OutpostAdmin", s).Add<OutpostAdminInterface>().Set("_initTransition", init);
-            Branch(shop, bought, new TransitionView[] { Transition<ShopPerformBuy>("ShopPerformBuy").Set("_entries", mods) });
+            Branch(shop, bought, ShopWeapons(s, shop, bought, picked, weapons, Transition<ShopPerformBuy>("ShopPerformBuy").Set("_entries", mods)));
             ReferenceSetCondition Bought(string name, RentetorScriptableObject reference) => Asset<ReferenceSetCondition>(name).Set("_reference", reference);
             var applyAsset = new TransitionView[] { Transition<ApplyStrategicAssetReward>("ShopApplyAsset").Set("_candidateStrategicAssets", Asset<SpecialActionProxyList>("ShopAssets")) };
             Branch(bought, shop, new TransitionView[] { Transition<ApplyArsenalModRewardTransition>("ShopApplyMod"), recompute, loadSales },
@@ -145,6 +150,61 @@ namespace PlayerRun.Host
             Activator<LButtonStateActivator>(Button("Continue", o), map,
                 new TransitionView[] { Transition<ApplyOutpostTransition>("ApplyOutpost").Set("_selectedCharacter", unit) }.Concat(_enterMap));
             return outpost;
+        }
+
+        /// <summary>
+        /// Job 18: the weapons in the shop: the party member picked (`Party`), its slots and the inventory, each slot with `BuyHere` (the
+        /// weapon offer picked goes there: an empty inventory place, or the slot of the weapon the offer is for), `Rebuy` and
+        /// `SellHere` (its weapon sold, then offered back). Returns the purchase's transitions: a weapon bought placed, then <paramref name="buy"/>.
+        /// </summary>
+        private List<TransitionView> ShopWeapons(Transform s, StateController shop, StateController bought, OutpostEntryReference picked, OutpostEntryList weapons,
+            TransitionView buy)
+        {
+            var slotPicked = Asset<WeaponDataContextReference>("ShopSlot");
+            var purchase = new List<TransitionView> { Transition<ShopWeaponTransition>("ShopPlaceWeapon").Set("_step", ShopWeaponTransition.EStep.Place)
+                .Set("_selectedEntry", picked).Set("_slot", slotPicked).Set("_maxAmmo", Content.MaxAmmo), buy };
+            var sell = Node("SellWeapon", s).Add<StateActivator>().Set("_target", shop).Set("_transitions", new List<TransitionView> { Transition<ShopWeaponTransition>("ShopSellWeapon")
+                .Set("_step", ShopWeaponTransition.EStep.Sell).Set("_entries", weapons).Set("_slot", slotPicked) });
+            var buyOnSlot = Node("BuyOnSlot", s).Add<StateActivator>().Set("_target", bought).Set("_transitions", purchase);
+            WeaponDataView Slot()
+            {
+                WeaponDataView slot = WeaponView();
+                Transform t = slot.transform;
+                LButton buyHere = Button("BuyHere", t), sellHere = Button("SellHere", t);
+                t.gameObject.Add<OutpostWeaponBuyOnSlotView>().Set("_selectedEntry", picked).Set("_recipient", slotPicked).Set("_target", Flag(buyHere))
+                    .Set("_button", buyHere).Set("_activator", buyOnSlot);
+                t.gameObject.Add<OutpostWeaponRebuyOnSlotView>().Set("_recipient", slotPicked).Set("_button", Button("Rebuy", t)).Set("_activator", buyOnSlot)
+                    .Set("_clickCondition", Node("OfferPicked", t).Add<StateCondition>().Set("_conditions", new List<FsmCondition> { Asset<ReferenceSetCondition>("ShopOfferPicked").Set("_reference", picked) }));
+                t.gameObject.Add<OutpostWeaponSellView>().Set("_toSell", slotPicked).Set("_target", Flag(sellHere)).Set("_button", sellHere).Set("_activator", sell);
+                return slot;
+            }
+            var character = Asset<CharacterReference>("ShopCharacter");
+            CharacterList(s, "Party", _partyCharacters, character);
+            Weapons(Node("Character", s).Add<CharacterSheetUI>().Set("_reference", character).transform, Slot());
+            Inventory(s, Slot());
+            return purchase;
+        }
+
+        /// <summary>
+        /// Job 18: a shop offer's views: whether it is still valid; its strategic asset (the uses the party holds); its reward and the
+        /// reward's price; its weapon (the weapon for sale, or the one its mod goes on), the weapon's price and its data for the character picked.
+        /// </summary>
+        private void OutpostEntryViews(Transform e)
+        {
+            e.gameObject.Add<OutpostEntryIsValidView>().Set("_target", Flag(Text("Valid", e, "(valid)")));
+            Transform asset = Node("Asset", e).Add<SpecialActionProxyUI>().transform;
+            asset.gameObject.Add<StrategicAssetUsesLeftView>().Set("_uses", Count(asset, "Held", "the party holds {0} use(s)"));
+            e.gameObject.Add<OutpostEntryStrategicAssetView>().Set("_view", asset.GetComponent<SpecialActionProxyUI>()).Set("_anyAsset", Flag(asset));
+            var reward = Node("Reward", e).Add<MissionRewardUiView>().Unwired("_reference");
+            reward.gameObject.Add<MissionRewardNameView>().Set("_text", Text("Name", reward.transform));
+            reward.gameObject.Add<OutpostRewardPriceView>().Set("_purchaseMode", EOutpostPurchaseMode.Purchase)
+                .Set("_price", Count(reward.transform, "Price", "the reward's price: {0}"));
+            e.gameObject.Add<OutpostEntryMissionRewardView>().Set("_view", reward).Set("_anyMissionReward", Flag(reward));
+            var sheet = Node("Weapon", e).Add<WeaponSheetView>().Unwired("_reference");
+            sheet.gameObject.Add<WeaponPriceView>().Set("_purchaseMode", EOutpostPurchaseMode.Purchase).Set("_price", Count(sheet.transform, "Price", "{0:'the weapon price: '0;;''}"));
+            e.gameObject.Add<OutpostEntryWeaponSheetView>().Set("_sheetView", sheet);
+            e.gameObject.Add<OutpostEntryWeaponDataView>().Set("_startingAmmo", Content.MaxAmmo).Set("_selectedCharacter", Asset<CharacterReference>("ShopCharacter"))
+                .Set("_dataView", WeaponView(Node("Data", e)).Unwired("_reference"));
         }
 
         /// <summary>The outpost's blank placeholder (its art in the game): each character, a button named after it, pressable when in the party.</summary>
