@@ -86,6 +86,7 @@ namespace PlayerRun.Host
 
             Objectives();
             Campaigns();
+            PowDifficulties();
             Abilities(assets);
             Rewards(assets);
             Meta(assets);
@@ -97,6 +98,8 @@ namespace PlayerRun.Host
             Combat(assets);
             Achievements(assets);
             Tutorials(assets);
+            Characters(assets);
+            WeaponPanels();
         }
 
         private WeaponSheet Weapon(string name, WeaponSystem system, int maxAmmo, int ammoPerAttack)

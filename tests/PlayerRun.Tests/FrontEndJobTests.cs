@@ -1,4 +1,5 @@
 using System.IO;
+using Rentetor.ValleLia.PlayerRun;
 using Xunit;
 
 namespace PlayerRun.Tests
@@ -31,6 +32,7 @@ namespace PlayerRun.Tests
             player.AssertState("MainMenu");
             Assert.Contains("platform: press [Start]", player.Screen);
             Assert.DoesNotContain("platform:", player.Do("press Start"));
+            Assert.Contains("platform: press [Start]", player.Do("input SwitchUser")); // the switch-user action, bound
         }
 
         [Fact]
@@ -50,7 +52,8 @@ namespace PlayerRun.Tests
             player.Do("press Cancel");
             Assert.Matches("Player\n(.*\n)*.*Alice\n(.*\n)*.*Bob\n", player.Screen);
             player.Do("pick ProfileList 2");
-            player.AssertState("MainMenu");
+            player.AssertState("TeamSelection"); // Bob never started a run: picked, he starts his first
+            player.Do("press Back");
             Assert.Contains("  Bob\n", player.Screen);
 
             player.Do("press Profiles", "pick ProfileList 1 Delete");
@@ -60,6 +63,9 @@ namespace PlayerRun.Tests
             player.AssertState("ProfileSelection");
             Assert.DoesNotContain("Alice", player.Screen);
             Assert.DoesNotContain("Alice", File.ReadAllText(Path.Combine(player.Folder, "meta", "Profiles.json")));
+
+            player.Do("pick ProfileList 1 Delete", "press Confirm", "pick ProfileList 0 Delete", "press Confirm");
+            player.AssertState("CreateProfile"); // no profile left: one is to be created
         }
 
         [Fact]
@@ -98,6 +104,18 @@ namespace PlayerRun.Tests
             player.Do("press Back");
             Assert.Contains("[Continue] (disabled)", player.Screen);
             Assert.Contains("[Continue] (disabled)", player.Restart().Screen);
+        }
+
+        [Fact]
+        public void Job3_AWayPickedOnceTheFullRunHasStartedGoesOnWithTheRunWithoutStartingANewOne()
+        {
+            var player = new Session();
+            player.Do("press NewGame");
+            StartRunWithOneCharacter(player);
+            Host.Wiring.Shared<FullRunData>().PushCompletedCampaignRun(new CampaignRunData.Data { campaignId = "Desert Way" }); // a way crossed
+            player.Do("press Back", "press Continue", "pick Ways 2", "press Go");
+            player.AssertState("StrategicMap");
+            Assert.Equal("RunResumed\n", File.ReadAllText(Path.Combine(player.Folder, "progress.log")));
         }
 
         [Fact]
