@@ -103,6 +103,7 @@ namespace PlayerRun.Host
             Node("AvailableAssets", Root.transform).Add<StrategicAssetAvailableView>(); // kept up to date before the mission's start post-processors
             assets.Add<SpecialActionProxySelector>().Unwired("_selected")
                 .Pooled("_pooler", asset.Add<SelectorItem<SpecialActionProxy>>().Set("_label", asset.transform.GetComponentInChildren<TMP_Text>(true)), assets.transform);
+            Shared<SpecialActionUiContextList>(); // the party's assets to replace one (Scene.Rewards), made first as the shared one
             var uses = Asset<SpecialActionUiContextList>("MissionAssetUses");
             AssetUses(Node("AssetUses", t).Add<SpecialActionUiContextSelector>().Set("_entries", uses).Unwired("_selected"));
             _assetUses = Shared<FillMacroStrategicAssetList>().Set("_availableAssets", a.PlayerStrategicAssets).Set("_contextsList", uses);

@@ -81,6 +81,7 @@ namespace PlayerRun.Host
             Text("Title", s, "Rumi's shop");
             Coins(s);
             var picked = Shared<OutpostEntryReference>();
+            var shopCharacter = Asset<CharacterReference>("ShopCharacter");
             foreach ((string name, OutpostEntryList list) in new[] { ("Assets", assets), ("Rewards", rewards), ("Mods", mods), ("WeaponOffers", weapons) })
             {
                 GameObject offers = Node(name, s), entry = Entry();
@@ -88,11 +89,10 @@ namespace PlayerRun.Host
                 entry.Add<OutpostEntryPriceView>().Set("_purchased", Flag(Text("Bought", entry.transform, "(bought)")));
                 ArsenalModRewardUI mod = ModRewardView(entry.transform);
                 entry.Add<OutpostEntryModRewardView>().Set("_view", mod).Set("_anyModReward", Flag(mod));
-                OutpostEntryViews(entry.transform);
+                OutpostEntryViews(entry.transform, shopCharacter);
                 var item = entry.Add<OutpostEntrySelectorItem>().Set("_label", entry.transform.GetComponentInChildren<TMP_Text>(true)).Set("_view", view);
                 offers.Add<OutpostEntrySelector>().Set("_entries", list).Set("_selected", picked).Pooled("_pooler", item, offers.transform);
             }
-            var shopCharacter = Asset<CharacterReference>("ShopCharacter");
             var shopReward = Asset<MissionRewardReference>("ShopReward");
             shop.Set("_selectedCharacter", shopCharacter).Set("_selectableEntries", new List<OutpostEntryList> { assets, rewards, mods, weapons })
                 .Set("_missionRewardReference", shopReward).Set("_buyConfirmButton", Button("Confirm", s));
@@ -100,7 +100,7 @@ namespace PlayerRun.Host
             Activator<LButtonStateActivator>(Button("Back", s), outpost);
             Activator<LButtonStateActivator>(Button("Shop", o), shop);
             Node("OutpostAdmin", s).Add<OutpostAdminInterface>().Set("_initTransition", init);
-            Branch(shop, bought, ShopWeapons(s, shop, bought, picked, weapons, Transition<ShopPerformBuy>("ShopPerformBuy").Set("_entries", mods)));
+            Branch(shop, bought, ShopWeapons(s, shop, bought, picked, shopCharacter, weapons, Transition<ShopPerformBuy>("ShopPerformBuy").Set("_entries", mods)));
             ReferenceSetCondition Bought(string name, RentetorScriptableObject reference) => Asset<ReferenceSetCondition>(name).Set("_reference", reference);
             var applyAsset = new TransitionView[] { Transition<ApplyStrategicAssetReward>("ShopApplyAsset").Set("_candidateStrategicAssets", Asset<SpecialActionProxyList>("ShopAssets")) };
             Branch(bought, shop, new TransitionView[] { Transition<ApplyArsenalModRewardTransition>("ShopApplyMod"), recompute, loadSales },
@@ -120,10 +120,14 @@ namespace PlayerRun.Host
             GameObject sales = Node("Sales", t), sale = Entry();
             var saleView = sale.Add<OutpostSaleEntryUI>().Unwired("_reference");
             sale.Add<OutpostSaleEntryArsenalWeaponModRewardView>().Set("_ui", ModRewardView(sale.transform));
+            SaleEntryViews(sale.transform);
             sales.Add<OutpostSaleEntrySelector>().Pooled("_pooler", sale.Add<OutpostSaleEntrySelectorItem>()
                 .Set("_label", sale.transform.GetComponentInChildren<TMP_Text>(true)).Set("_view", saleView), sales.transform);
             sell.Set("_selectedCharacter", shopCharacter).Set("_buyConfirmButton", Button("Sell", t));
-            Branch(sell, outpost, new TransitionView[] { Transition<ShopPerformSell>("ShopPerformSell").Set("_rebuyEntries", mods), loadSales, recompute });
+            var sold = new List<TransitionView> { Transition<ShopPerformSell>("ShopPerformSell").Set("_rebuyEntries", mods), loadSales, recompute };
+            Branch(sell, outpost, sold);
+            // A mod's context set to sell (a weapon's mod view's sell button) sells its sale entry picked, as Sell does.
+            Node("SellMod", t).Add<ShopSellWeaponModActivator>().Set("_target", outpost).Set("_transitions", sold);
             Activator<LButtonStateActivator>(Button("Back", t), outpost);
             Activator<LButtonStateActivator>(Button("Sell", o), sell);
 
@@ -157,9 +161,10 @@ namespace PlayerRun.Host
         /// weapon offer picked goes there: an empty inventory place, or the slot of the weapon the offer is for), `Rebuy` and
         /// `SellHere` (its weapon sold, then offered back). Returns the purchase's transitions: a weapon bought placed, then <paramref name="buy"/>.
         /// </summary>
-        private List<TransitionView> ShopWeapons(Transform s, StateController shop, StateController bought, OutpostEntryReference picked, OutpostEntryList weapons,
-            TransitionView buy)
+        private List<TransitionView> ShopWeapons(Transform s, StateController shop, StateController bought, OutpostEntryReference picked, CharacterReference character,
+            OutpostEntryList weapons, TransitionView buy)
         {
+            Shared<WeaponDataContextReference>(); // the weapon views' own, made first as the shared one
             var slotPicked = Asset<WeaponDataContextReference>("ShopSlot");
             var purchase = new List<TransitionView> { Transition<ShopWeaponTransition>("ShopPlaceWeapon").Set("_step", ShopWeaponTransition.EStep.Place)
                 .Set("_selectedEntry", picked).Set("_slot", slotPicked).Set("_maxAmmo", Content.MaxAmmo), buy };
@@ -178,18 +183,26 @@ namespace PlayerRun.Host
                 t.gameObject.Add<OutpostWeaponSellView>().Set("_toSell", slotPicked).Set("_target", Flag(sellHere)).Set("_button", sellHere).Set("_activator", sell);
                 return slot;
             }
-            var character = Asset<CharacterReference>("ShopCharacter");
             CharacterList(s, "Party", _partyCharacters, character);
             Weapons(Node("Character", s).Add<CharacterSheetUI>().Set("_reference", character).transform, Slot());
             Inventory(s, Slot());
             return purchase;
         }
 
+        /// <summary>Job 18: a mod for sale's views: its selling price, `(sold)`, and `Choose` that picks it (`(picked)`).</summary>
+        private static void SaleEntryViews(Transform e)
+        {
+            e.gameObject.Add<OutpostSaleEntryPriceView>().Set("_price", Count(e, "Price", "sells for {0}")).Set("_purchased", Flag(Text("Sold", e, "(sold)")));
+            LButton choose = Button("Choose", e);
+            e.gameObject.Add<OutpostSaleEntrySelectorView>().Set("_button", choose).Set("_deselectOnReClick", true)
+                .Set("_isSelected", Flag(Text("Picked", e, "(picked)")));
+        }
+
         /// <summary>
         /// Job 18: a shop offer's views: whether it is still valid; its strategic asset (the uses the party holds); its reward and the
         /// reward's price; its weapon (the weapon for sale, or the one its mod goes on), the weapon's price and its data for the character picked.
         /// </summary>
-        private void OutpostEntryViews(Transform e)
+        private void OutpostEntryViews(Transform e, CharacterReference character)
         {
             e.gameObject.Add<OutpostEntryIsValidView>().Set("_target", Flag(Text("Valid", e, "(valid)")));
             Transform asset = Node("Asset", e).Add<SpecialActionProxyUI>().transform;
@@ -203,7 +216,7 @@ namespace PlayerRun.Host
             var sheet = Node("Weapon", e).Add<WeaponSheetView>().Unwired("_reference");
             sheet.gameObject.Add<WeaponPriceView>().Set("_purchaseMode", EOutpostPurchaseMode.Purchase).Set("_price", Count(sheet.transform, "Price", "{0:'the weapon price: '0;;''}"));
             e.gameObject.Add<OutpostEntryWeaponSheetView>().Set("_sheetView", sheet);
-            e.gameObject.Add<OutpostEntryWeaponDataView>().Set("_startingAmmo", Content.MaxAmmo).Set("_selectedCharacter", Asset<CharacterReference>("ShopCharacter"))
+            e.gameObject.Add<OutpostEntryWeaponDataView>().Set("_startingAmmo", Content.MaxAmmo).Set("_selectedCharacter", character)
                 .Set("_dataView", WeaponView(Node("Data", e)).Unwired("_reference"));
         }
 

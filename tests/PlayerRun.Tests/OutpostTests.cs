@@ -63,6 +63,28 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void Job18_TheShopsWeaponPricedByTheDifficultyIsBoughtOntoAnInventoryPlaceAndSoldBackForHalf()
+        {
+            Session player = ToShop();
+            Assert.Contains("  Laser Gun\n80 Coins\n  (valid)\n  the weapon price: 80\n  Laser Gun\n  100/100\n", player.Screen);
+            var prices = Shared<OutpostItemPricesTable>();
+            Shared<DifficultySettingReference>().SetObject(player.Host.Scene.Content.AllDifficulties.GetValue[2]);
+            Assert.Equal((160, 80), (prices.GetWeaponPrice("Laser Gun", EOutpostPurchaseMode.Purchase), prices.GetWeaponPrice("Laser Gun", EOutpostPurchaseMode.Sell)));
+            Shared<DifficultySettingReference>().SetObject(player.Host.Scene.Content.AllDifficulties.GetValue[0]);
+
+            player.Do("press +1000", "pick WeaponOffers 0", "pick Party 0");
+            int coins = Shared<Purse>().Coins;
+            Assert.Equal("list Weapons has 0 entries with a button BuyHere\n", player.Do("pick Weapons 0 BuyHere"));
+            player.Do("pick Inventory 0 BuyHere");
+            Assert.Equal((coins - 80, "Laser Gun", 100), (Shared<Purse>().Coins, Shared<Inventory>().GetWeapon(0), Shared<Inventory>().GetWeaponData(0).ammo));
+            Assert.Contains("80 Coins\n  (bought)\n", player.Screen);
+
+            player.Do("pick Inventory 0 SellHere");
+            Assert.Equal((coins - 40, 0), (Shared<Purse>().Coins, Shared<Inventory>().WeaponsCount));
+            Assert.Contains("  Laser Gun\n40 Coins\n  (valid)\n", player.Screen);
+        }
+
+        [Fact]
         public void Job17_RerollUsesBoughtWithCreditsRedrawTheShopAndComeBackEachRun()
         {
             Session player = ToShop();
