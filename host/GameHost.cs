@@ -198,6 +198,7 @@ namespace PlayerRun.Host
 
         /// <summary>The active state and what the screen shows: texts, buttons, input fields, admin-menu labels.</summary>
         private AudioEvent _music, _ambiance;
+        private string _sounds = "";
 
         public string Screen()
         {
@@ -207,6 +208,10 @@ namespace PlayerRun.Host
             AudioPlayer audio = Wiring.Shared<AudioPlayer>();
             if (audio.Music != _music) screen.Append("  music: ").Append((_music = audio.Music)?.name ?? "(none)").Append('\n');
             if (audio.Ambiance != _ambiance) screen.Append("  ambiance: ").Append((_ambiance = audio.Ambiance)?.name ?? "(none)").Append('\n');
+            // The other sounds of the content playing (an outpost character's; not the blank shared event), when they changed.
+            string sounds = string.Join(", ", FMOD.Studio.EventInstance.PlayingNow.Select(e => e.Path.Substring("event:/".Length))
+                .Where(n => n != _music?.name && n != _ambiance?.name && n != Wiring.Shared<AudioEvent>().name).Distinct());
+            if (sounds != _sounds) screen.Append("  sounds: ").Append((_sounds = sounds).Length > 0 ? sounds : "(none)").Append('\n');
             foreach (string achievement in Scene.ShownAchievements) screen.Append("  achievement popup: ").Append(achievement).Append('\n');
             Scene.ShownAchievements.Clear();
             foreach (Component element in Scene.Root.GetComponentsInChildren<Component>(false))

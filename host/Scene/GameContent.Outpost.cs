@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using Rentetor.Tools.Audio;
+using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.Difficulty;
 using Rentetor.ValleLia.PlayerRun;
 using Rentetor.ValleLia.PlayerRun.ArsenalMod;
@@ -22,6 +24,7 @@ namespace PlayerRun.Host
     {
         public Reroll RumiReroll, MargaretReroll, ArsenalReroll;
         public readonly List<WeaponSheet> OutpostWeapons = new List<WeaponSheet>();
+        public readonly AudioEventList OutpostSounds = Asset<AudioEventList>("OutpostSounds");
 
         private void Outpost()
         {
@@ -49,6 +52,13 @@ namespace PlayerRun.Host
             var modPrices = Shared<WeaponModPricesTable>().Get<List<WeaponModPricesTable.Entry>>("_entries");
             foreach (WeaponModSheet mod in Shared<WeaponModsTable>().Get<List<WeaponModSheet>>("_mods"))
                 modPrices.Add(new WeaponModPricesTable.Entry { mod = mod, buyingPrice = new Vector2Int(120, 180), sellingPrice = 50 });
+
+            // The outpost's sounds: Marco's idle there, found by its animation table's name and the animation's.
+            var marcoOutpost = ScriptableObject.CreateInstance<CharacterAnimationsTable>();
+            marcoOutpost.name = "MarcoOutpostCharacterAnimationsTable";
+            marcoOutpost.Set("_animations", new List<MsAnimation> { new MsAnimation { id = "Idle", orientations = { new OrientedMsAnimation { orientation = "Front", frameCount = 8 } } } });
+            UnityEngine.AddressableAssets.Addressables.Assets["MarcoOutpost"] = marcoOutpost;
+            OutpostSounds.Add(Asset<AudioEvent>("MarcoOutpostIdle"));
 
             // Each reroll: no use until bought with credits (100, then 200 for Rumi's second).
             Reroll Reroll(string name, RerollImplementation implementation, params int[] credits)

@@ -220,15 +220,20 @@ namespace PlayerRun.Host
                 .Set("_dataView", WeaponView(Node("Data", e)).Unwired("_reference"));
         }
 
-        /// <summary>The outpost's blank placeholder (its art in the game): each character, a button named after it, pressable when in the party.</summary>
+        /// <summary>
+        /// The outpost's blank placeholder (its art in the game): each character, a button named after it, pressable when in the party,
+        /// idling there (its animation table by its name); the placeholder's audio plays the sounds of their animations.
+        /// </summary>
         private void OutpostPlaceholder(CharacterReference unit)
         {
             GameObject placeholder = Prefab("OutpostPlaceholder");
+            placeholder.Add<OutpostAudio>().Set("_events", Content.OutpostSounds); // the characters' sounds, by their animations
             foreach (CharacterSheet sheet in Assets.Characters.GetValue)
             {
                 LButton button = Button(sheet.name, placeholder.transform);
                 button.gameObject.Add<OutpostCharacter>().Set("_sheet", sheet).Set("_selectedCharacter", unit).Set("_button", button)
-                    .Set("_animPlayer", button.gameObject.Add<CharacterAnimPlayer>());
+                    .Set("_animPlayer", button.gameObject.Add<CharacterAnimPlayer>()).Set("_animTablePrefix", sheet.name + "Outpost")
+                    .Set("_idle", System.Activator.CreateInstance(typeof(OutpostCharacter).GetNestedType("Anim", BindingFlags.NonPublic)).Set("anim", "Idle"));
             }
             PartyCards(placeholder.transform);
             Addressables.Prefabs[placeholder.name] = placeholder;

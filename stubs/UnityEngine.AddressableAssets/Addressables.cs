@@ -12,6 +12,8 @@ namespace UnityEngine.AddressableAssets
             Type type = typeof(TObject);
             if (type == typeof(GameObject) && Evaluate(key) is string prefabKey && Prefabs.TryGetValue(prefabKey, out GameObject registered))
                 return new AsyncOperationHandle<TObject>((TObject)(object)registered);
+            if (Evaluate(key) is string assetKey && Assets.TryGetValue(assetKey, out ScriptableObject asset) && asset is TObject)
+                return new AsyncOperationHandle<TObject>((TObject)(object)asset);
             Object placeholder = type == typeof(Sprite) ? Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f))
                 : typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract ? ScriptableObject.CreateInstance(type) : null;
             if (placeholder == null)
@@ -28,6 +30,9 @@ namespace UnityEngine.AddressableAssets
         /// bounds...), as the project's addressable prefabs hold them.
         /// </summary>
         public static readonly System.Collections.Generic.Dictionary<string, GameObject> Prefabs = new System.Collections.Generic.Dictionary<string, GameObject>();
+
+        /// <summary>The assets the host registers by key (an animation table with the animations its sounds are found by).</summary>
+        public static readonly System.Collections.Generic.Dictionary<string, ScriptableObject> Assets = new System.Collections.Generic.Dictionary<string, ScriptableObject>();
 
         /// <summary>A clone of the prefab registered under the key, else an empty GameObject named after it, under <paramref name="parent"/>.</summary>
         public static AsyncOperationHandle<GameObject> InstantiateAsync(object key, Transform parent = null, bool instantiateInWorldSpace = false, bool trackHandle = true)
@@ -48,10 +53,11 @@ namespace UnityEngine.AddressableAssets
             return new AsyncOperationHandle<GameObject>(instance);
         }
 
-        /// <summary>Destroys the loaded placeholder (a registered prefab stays).</summary>
+        /// <summary>Destroys the loaded placeholder (a registered prefab or asset stays).</summary>
         public static void Release<TObject>(AsyncOperationHandle<TObject> handle)
         {
-            if (handle.Result is Object asset && asset != null && !(asset is GameObject go && Prefabs.ContainsValue(go))) Object.Destroy(asset);
+            if (handle.Result is Object asset && asset != null && !(asset is GameObject go && Prefabs.ContainsValue(go))
+                && !(asset is ScriptableObject so && Assets.ContainsValue(so))) Object.Destroy(asset);
         }
 
         public static void ReleaseInstance(AsyncOperationHandle<GameObject> handle) => Release(handle);

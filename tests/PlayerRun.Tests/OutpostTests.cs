@@ -63,9 +63,11 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
-        public void Job18_TheShopsWeaponPricedByTheDifficultyIsBoughtOntoAnInventoryPlaceAndSoldBackForHalf()
+        public void Job18_TheOutpostPlaysItsSoundsAndItsShopsWeaponPricedByTheDifficultyIsBoughtOntoAnInventoryPlaceAndSoldBackForHalf()
         {
-            Session player = ToShop();
+            Session player = MissionTests.ToMap();
+            Assert.Contains("  sounds: MarcoOutpostIdle\n", player.Do("press Win Region"));
+            player.Do("press Shop");
             Assert.Contains("  Laser Gun\n80 Coins\n  (valid)\n  the weapon price: 80\n  Laser Gun\n  100/100\n", player.Screen);
             var prices = Shared<OutpostItemPricesTable>();
             Shared<DifficultySettingReference>().SetObject(player.Host.Scene.Content.AllDifficulties.GetValue[2]);

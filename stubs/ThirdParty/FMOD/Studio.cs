@@ -13,6 +13,9 @@ namespace FMOD.Studio
     {
         internal static readonly List<EventInstance> Playing = new List<EventInstance>();
 
+        /// <summary>The events playing (started, not stopped), as the middleware's profiler lists them.</summary>
+        public static IReadOnlyList<EventInstance> PlayingNow => Playing;
+
         public string Path { get; }
 
         internal EventInstance(string path) => Path = path;
