@@ -95,6 +95,7 @@ namespace PlayerRun.Tests
             List<OutpostEntry> before = Offers(player, "_assetEntries").Concat(Offers(player, "_modEntries")).ToList();
             player.Do("press Buy");
             Assert.Contains("Rumi's rerolls left: 1\n", player.Screen);
+            Assert.Contains("at most 1 a run\n", player.Screen);
             player.Do("press Use");
             Assert.Contains("Rumi's rerolls left: 0\n", player.Screen);
             Assert.NotEqual(before.Select(e => e.DisplayName), Offers(player, "_assetEntries").Concat(Offers(player, "_modEntries")).Select(e => e.DisplayName));
