@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using Rentetor.Tools.Audio;
+using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.Difficulty;
 using Rentetor.ValleLia.PlayerRun;
 using Rentetor.ValleLia.PlayerRun.ArsenalMod;
@@ -7,6 +9,7 @@ using Rentetor.ValleLia.PlayerRun.Outpost;
 using Rentetor.ValleLia.PlayerRun.Rerolls;
 using Rentetor.ValleLia.TacticMap;
 using Rentetor.ValleLia.WeaponMods;
+using Rentetor.ValleLia.Weapons;
 using UnityEngine;
 using static PlayerRun.Host.Wiring;
 
@@ -20,6 +23,8 @@ namespace PlayerRun.Host
     internal partial class GameContent
     {
         public Reroll RumiReroll, MargaretReroll, ArsenalReroll;
+        public readonly List<WeaponSheet> OutpostWeapons = new List<WeaponSheet>();
+        public readonly AudioEventList OutpostSounds = Asset<AudioEventList>("OutpostSounds");
 
         private void Outpost()
         {
@@ -31,15 +36,29 @@ namespace PlayerRun.Host
                 new PricesDifficultyTable.Settings { difficulty = difficulties[2], multiplier = 2f },
             });
 
-            // A strategic asset costs 100 to 150 coins; the ammo crate 60; a mod 120 to 180, or 50 sold.
+            // A strategic asset costs 100 to 150 coins; the ammo crate 60; a mod 120 to 180, or 50 sold; the Laser Gun 80, or 40 sold.
             foreach (SpecialActionProxy asset in AllStrategicAssets.GetValue)
                 AddEntry(Shared<SpecialActionPriceTable>(), "_entries", asset, new SPriceRange(new Vector2Int(100, 150)));
-            Array prices = Array.CreateInstance(typeof(OutpostItemPricesTable).GetNestedType("RewardPrice", System.Reflection.BindingFlags.NonPublic), 1);
-            prices.SetValue(Entry("RewardPrice", typeof(OutpostItemPricesTable), ("reward", AmmoCrate), ("price", 60)), 0);
-            Shared<OutpostItemPricesTable>().Set("_rewardPrices", prices);
+            // The shop's weapon, the Laser Gun: 80 coins, sold back for half.
+            OutpostWeapons.Add(Shared<WeaponsTable>().Get<List<WeaponSheet>>("_weapons").Find(w => w.name == "Laser Gun"));
+            Array Prices(string type, params (string, object)[] fields)
+            {
+                Array prices = Array.CreateInstance(typeof(OutpostItemPricesTable).GetNestedType(type, System.Reflection.BindingFlags.NonPublic), 1);
+                prices.SetValue(Entry(type, typeof(OutpostItemPricesTable), fields), 0);
+                return prices;
+            }
+            Shared<OutpostItemPricesTable>().Set("_rewardPrices", Prices("RewardPrice", ("reward", AmmoCrate), ("price", 60)))
+                .Set("_weaponPrices", Prices("WeaponPrice", ("id", OutpostWeapons[0].UniqueId), ("price", 80)));
             var modPrices = Shared<WeaponModPricesTable>().Get<List<WeaponModPricesTable.Entry>>("_entries");
             foreach (WeaponModSheet mod in Shared<WeaponModsTable>().Get<List<WeaponModSheet>>("_mods"))
                 modPrices.Add(new WeaponModPricesTable.Entry { mod = mod, buyingPrice = new Vector2Int(120, 180), sellingPrice = 50 });
+
+            // The outpost's sounds: Marco's idle there, found by its animation table's name and the animation's.
+            var marcoOutpost = ScriptableObject.CreateInstance<CharacterAnimationsTable>();
+            marcoOutpost.name = "MarcoOutpostCharacterAnimationsTable";
+            marcoOutpost.Set("_animations", new List<MsAnimation> { new MsAnimation { id = "Idle", orientations = { new OrientedMsAnimation { orientation = "Front", frameCount = 8 } } } });
+            UnityEngine.AddressableAssets.Addressables.Assets["MarcoOutpost"] = marcoOutpost;
+            OutpostSounds.Add(Asset<AudioEvent>("MarcoOutpostIdle"));
 
             // Each reroll: no use until bought with credits (100, then 200 for Rumi's second).
             Reroll Reroll(string name, RerollImplementation implementation, params int[] credits)
