@@ -36,6 +36,22 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void OldEnginesOpensOnceTheTownsBossIsWonOrTheAdminValidatesItAndStaysOpenOverARestart()
+        {
+            Session player = MissionTests.ToMap();
+            player.Do("press Win Region", "press Continue"); // the way's boss, Iron Nokana, won, then saved
+            player.Restart();
+            player.Do("press Barracks", "pick Characters 2");
+            Assert.Contains("  Old engines\n  opened by:\n  (unlocked)\n", player.Screen);
+
+            player = new Session();
+            player.Do("press Barracks", "pick Characters 2", "press Tarma story arc", "press Validate", "press Back");
+            player.Restart();
+            player.Do("press Barracks", "pick Characters 2", "pick Arc 1");
+            player.AssertState("StoryArcDialog");
+        }
+
+        [Fact]
         public void Job27_TheRadioWindowListsItsDialogsAndPlaysThePickedOne()
         {
             Session player = MissionTests.ToMap();
