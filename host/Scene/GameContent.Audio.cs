@@ -35,8 +35,8 @@ namespace PlayerRun.Host
             }
             CharacterSheet tarma = assets.Characters.GetValue[2];
             var opening = ArcDialog("tarma_1", "A mechanic's oath", null, ("Tarma", "Every engine deserves a second chance."), ("Marco", "Even the rebels' tanks?"));
-            var locked = ArcDialog("tarma_2", "Old engines", Asset<DefeatBossCondition>("Town cleared").Set("_validMissions", new List<MissionSheet> { Missions["Iron Nokana"] }),
-                ("Tarma", "That tank in town was mine once."));
+            var locked = ArcDialog("tarma_2", "Old engines", Asset<DefeatBossCondition>("Town cleared").Set("_validMissions", new List<MissionSheet> { Missions["Iron Nokana"] })
+                .Unwired("_achievementData"), ("Tarma", "That tank in town was mine once."));
             MissionWonConditions.Get<List<SavableDialogCondition>>("_conditions").Add(locked.condition); // met when the town's boss is won, saved
             AddEntry(Shared<CharacterStoryArcsTable>(), "_entries", tarma, Asset<CharacterStoryArc>("Tarma story arc")
                 .Set("_entries", new List<ConditionalStoryArcDialog> { opening, locked }));

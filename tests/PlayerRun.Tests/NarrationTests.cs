@@ -84,6 +84,18 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void MargaretsWelcomeLeavesTheSpeechBubbleWithItsMission()
+        {
+            Session player = MissionTests.ToMap();
+            Assert.Contains("  Margaret, through Marco: Welcome to the field.", player.Do("pick Nodes 1", "press Start"));
+            player.Do("press Skip Mission", "press Continue");
+            player.AssertState("StrategicMap");
+            player.Do("pick Nodes 2", "press Start");
+            player.AssertState("Mission");
+            Assert.DoesNotContain("Welcome to the field", player.Screen);
+        }
+
+        [Fact]
         public void TheStoryStepShowsOnlyForRegionsWonInTheSequencesOrder()
         {
             Session player = MissionTests.ToMap();

@@ -33,6 +33,7 @@ namespace Rentetor.ValleLia.TacticMap.Flow
         [SerializeField] private CharacterParty _enemyParty;
         [SerializeField] private CharacterInstanceFactory _characterFactory;
         [SerializeField] private InteractibleContextReference _interaction;
+        [SerializeField] private Narration.CharacterNarrationFactory _narration;
         [Header("Enemies' spawn")]
         [SerializeField] private RandomThreadAsset _random;
         [SerializeField] private IntValue _campaignCompletionCount;
@@ -153,9 +154,10 @@ namespace Rentetor.ValleLia.TacticMap.Flow
             yield return RunPostProcessors(_endPostProcessors);
         }
 
-        /// <summary>Empties the map and the parties (their units destroyed with <paramref name="destroyUnits"/>).</summary>
+        /// <summary>Empties the map and the parties (their units destroyed with <paramref name="destroyUnits"/>), and their speech bubble.</summary>
         public void ClearAll(bool destroyUnits)
         {
+            _narration.Clear();
             foreach (CharacterParty party in new[] { _playerParty, _enemyParty })
             {
                 if (destroyUnits) party.AllInstances.ForEach(u => Destroy(u.gameObject));

@@ -27,9 +27,15 @@ namespace Rentetor.ValleLia.TacticMap.Narration
         /// <summary>A context for a new reaction; the line shown before goes.</summary>
         public CharacterNarrationContext GetContext()
         {
+            Clear();
+            return _context;
+        }
+
+        /// <summary>No line is shown (and no reaction under way): a new reaction comes, or the mission's units are gone.</summary>
+        public void Clear()
+        {
             _context.Clear();
             if (_bubble != null) _bubble.text = null;
-            return _context;
         }
 
         /// <summary>The speaker (else a candidate that has a line) says one of its lines in <paramref name="texts"/>.</summary>
