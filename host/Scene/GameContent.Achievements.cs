@@ -14,7 +14,7 @@ namespace PlayerRun.Host
 {
     /// <summary>
     /// Job 31: the achievements' names and descriptions; "Marco's Victory" (a run won with Marco, with its achievement)
-    /// unlocks Tarma's Tank Buster kit; Fio's unlock and Tarma's "Town cleared" are listed with theirs.
+    /// unlocks Tarma's Tank Buster kit; Fio's unlock, Tarma's "Town cleared" and "Heavy Hitter" are listed with theirs.
     /// </summary>
     internal partial class GameContent
     {
@@ -51,6 +51,7 @@ namespace PlayerRun.Host
             Named("Marco's Victory", "Marco's Victory", "Win a run with Marco");
             Named("FioUnlock", "Comrades in Arms", "Start a run with Marco and Eri");
             Named("Town cleared", "Town Cleared", "Beat the boss of the Desert Town");
+            Named("Heavy Hitter", "Heavy Hitter", "Deal 8 damage in one attack with Marco");
         }
     }
 }

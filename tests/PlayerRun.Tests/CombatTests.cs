@@ -152,7 +152,8 @@ namespace PlayerRun.Tests
             Session player = ToMission();
             player.Do("attack Marco special > Rebel Soldier 7");
             Assert.False(File.Exists(Path.Combine(player.Folder, "achievements.txt")));
-            player.Do("attack Marco special > Rebel Soldier 8", "attack Marco special > Rebel Soldier 8", "turn");
+            Assert.Contains("  achievement popup: Heavy Hitter: Deal 8 damage in one attack with Marco\n", player.Do("attack Marco special > Rebel Soldier 8"));
+            player.Do("attack Marco special > Rebel Soldier 8", "turn");
             Assert.Equal("HEAVY_HITTER\n", File.ReadAllText(Path.Combine(player.Folder, "achievements.txt")));
             Assert.Contains("{\"conditionId\":\"Heavy Hitter\"}", File.ReadAllText(Directory.GetFiles(player.Folder, "Narration.json", SearchOption.AllDirectories)[0]));
         }
