@@ -86,6 +86,8 @@ namespace PlayerRun.Host
                 new RegionSequenceSheet.RegionSequenceEntry { Region = outskirts, Mission = Missions["Rescue the Scientist"] },
                 new RegionSequenceSheet.RegionSequenceEntry { Region = town, Mission = Missions["Secret Documents"] },
             });
+            // The map's description of its step once the town is under way (the steps' first table).
+            AddEntry(Shared<SequenceTextTable>(), "_entries", sequence, new LocalizedStringHandler("Sequences", "Find the secret documents in the town."));
             Shared<MacroNarrationStructure>().Set("_sequences", new List<RegionSequenceSheet> { sequence })
                 .Set("_trueEndingSequences", Asset<RegionSequenceSheet>("True Ending").Set("_completed", Shared<TrueEndingCompleteCondition>()))
                 .Set("_unlock", Asset<CampaignDialogCondition>("StoryCampaigns").Set("_campaigns", AllCampaigns.GetValue.ToList()).Set("_reference", CurrentCampaign));

@@ -78,8 +78,12 @@ namespace PlayerRun.Host
             view.Add<SequenceCurrentStepText>().Set("_localizedText", new LocalizedStringHandler("Sequences", "Story step {current} of {count}"))
                 .Set("_currentDescription", Asset<LocalizeVariableDescription>("current")).Set("_countDescription", Asset<LocalizeVariableDescription>("count"))
                 .Set("_text", view.Add<StringTarget>().Set("_text", Text("StoryStep", map)));
-            return Transition<PostProcessTransition>("StoryProgress").Set("_postProcessors", new List<FlowPostProcessor> { Shared<GetNextNarrationRegionFromSequence>()
-                .Set("_sequenceReference", sequence).Set("_nextRegion", Asset<RegionSheetReference>("NextStoryRegion"))
+            // Its bar (the steps done out of the sequence's), and the step's description from the sequence's table for that step.
+            view.Add<SequenceCurrentStepBar>().Set("_ratioBar", Node("StoryBar", map).Add<RectTransform>()).Set("_isFull", Flag(Text("StoryDone", map, "(every step done)")));
+            view.Add<SequenceCurrentStepDescription>().Set("_text", LocalizedText(Node("StoryDescription", map)))
+                .Set("_tables", new List<SequenceTextTable> { Shared<SequenceTextTable>() });
+            return Transition<PostProcessTransition>("StoryProgress").Set("_postProcessors", new List<FlowPostProcessor> { Shared<SetUpSequenceContextFlowPostProcessor>(),
+                Shared<GetNextNarrationRegionFromSequence>().Set("_sequenceReference", sequence).Set("_nextRegion", Asset<RegionSheetReference>("NextStoryRegion"))
                 .Set("_nextCampaign", Asset<CampaignSheetReference>("NextStoryCampaign")) });
         }
     }

@@ -102,7 +102,10 @@ namespace PlayerRun.Tests
             MissionTests.Play(player, "Rescue the Scientist");
             player.Do("pick Choices 0", "press Validate", "pick Choices 0", "press Validate");
             player.Do("press Win Region", "press Continue");
-            Assert.Contains("Story step 0 of 2", player.Screen);
+            Assert.Contains("Story step 0 of 2\n  StoryBar: 0%\n", player.Screen);
+            MissionTests.Play(player, "Town Sweep");
+            player.Do("pick Choices 0", "press Validate");
+            Assert.Contains("Story step 1 of 2\n  StoryBar: 50%\n  Find the secret documents in the town.\n", player.Screen);
 
             player = MissionTests.ToMap();
             player.Do("press Win Region", "press Continue");
