@@ -13,11 +13,14 @@ using static PlayerRun.Host.Wiring;
 namespace PlayerRun.Host
 {
     /// <summary>
-    /// Jobs 26 and 34: Tarma's story arc (an opening dialog, and one locked until the town's boss falls) with its titles;
+    /// Jobs 26 and 34: Tarma's story arc (an opening dialog, and one locked until the town's boss falls) with its titles and partner;
     /// each desert region's music (its boss's too) and ambiance; the barracks' story music, Tarma's opening overriding it.
     /// </summary>
     internal partial class GameContent
     {
+        /// <summary>How an arc's list names who speaks with the character (`with Marco`).</summary>
+        public CharacterLocalizedTextTable ArcPartners;
+
         private void Audio(GameAssets assets)
         {
             // Tarma's arc: its lines, spoken by Tarma and Marco.
@@ -38,6 +41,8 @@ namespace PlayerRun.Host
             var locked = ArcDialog("tarma_2", "Old engines", Asset<DefeatBossCondition>("Town cleared").Set("_validMissions", new List<MissionSheet> { Missions["Iron Nokana"] })
                 .Unwired("_achievementData"), ("Tarma", "That tank in town was mine once."));
             MissionWonConditions.Get<List<SavableDialogCondition>>("_conditions").Add(locked.condition); // met when the town's boss is won, saved
+            ArcPartners = Asset<CharacterLocalizedTextTable>("StoryArcPartners");
+            AddEntry(ArcPartners, "_entries", assets.Characters.GetValue[0], new LocalizedStringHandler("StoryArcs", "with Marco"));
             AddEntry(Shared<CharacterStoryArcsTable>(), "_entries", tarma, Asset<CharacterStoryArc>("Tarma story arc")
                 .Set("_entries", new List<ConditionalStoryArcDialog> { opening, locked }));
 

@@ -79,10 +79,29 @@ namespace PlayerRun.Host
             GameObject arcs = Node("Arc", b), arcEntry = Entry();
             var arcView = arcEntry.Add<StoryArcDialogUI>().Unwired("_reference");
             arcEntry.Add<StoryArcDialogTextView>().Set("_target", LocalizedText(Node("ArcTitle", arcEntry.transform)));
+            // Who speaks with the character in a dialog (`with NAME`, none when it speaks alone); the dialog picked (a locked one stays
+            // picked) shown again below the list, through its bridge.
+            void Partner(GameObject view)
+            {
+                GameObject with = Node("With", view.transform);
+                with.Add<CharacterSheetLocalizedTextView>().Set("_table", Content.ArcPartners).Set("_target", LocalizedText(with));
+                view.Add<StoryArcDialogOtherCharacterView>().Set("_sheets", a.Characters).Set("_exclude", picked).Set("_other", with.Add<CharacterSheetUI>().Unwired("_reference"));
+            }
+            Partner(arcEntry);
+            var arcPicked = Node("ArcPicked", b).Add<StoryArcDialogUI>().Unwired("_reference");
+            arcPicked.gameObject.Add<StoryArcDialogTextView>().Set("_target", LocalizedText(Node("ArcPickedTitle", arcPicked.transform)));
+            Partner(arcPicked.gameObject);
+            b.gameObject.Add<StoryArcDialogBridge>().Set("_reference", Shared<StoryArcDialogReference>()).Set("_ui", arcPicked);
             arcs.Add<StoryArcDialogSelector>().Set("_entries", entries).Set("_selected", Shared<StoryArcDialogReference>()).Set("_separatorPooler", null)
                 .Pooled("_pooler", arcEntry.Add<StoryArcDialogSelectorItem>().Set("_view", arcView), arcs.transform);
             StateController storyArc = BuildStoryArc(route, save, out TransitionView[] playArc);
             Node("PlayArc", b).Add<BarracksPlayDialogActivator>().Set("_target", storyArc).Set("_transitions", new List<TransitionView>(playArc));
+            // `NextStory`: the roster's next story-arc dialog (an arc's opening, else a dialog, else its ending, open and not played yet) plays.
+            var nextStory = AddState<ScreenState>("NextStoryArc").Set("_passThrough", true);
+            Activator<LButtonStateActivator>(Button("NextStory", b), nextStory, new TransitionView[] { Transition<SetUpStoryArcDialogTransition>("SetUpStoryArcDialog")
+                .Set("_characters", a.Characters) });
+            Branch(nextStory, storyArc, playArc, new FsmCondition[] { Asset<HasDialogCondition>("HasStoryArcDialog").Set("_dialog", Shared<StoryArcDialogContext>()) });
+            Branch(nextStory, route);
             Node("StoryArcAdmin", b).Add<StoryArcAdminInterface>().Set("_activator", Node("ToStoryArc", b).Add<StateActivator>().Set("_target", storyArc)
                 .Set("_transitions", new List<TransitionView>(playArc)));
 

@@ -48,11 +48,20 @@ namespace PlayerRun.Host
             radio.Set("_narrationPass", new InputActionValueRef().Set("_action", pass));
             var line = Transition<TransmissionDialogTransition>("TransmissionLine").Set("_dialogCharacterTable", Assets.Characters)
                 .Set("_teamLeaderController", leader).Set("_margaretController", margaret);
+            // The radio waves: three bars, still until a transmission opens; moving while its lines show, still again once it closes.
+            GameObject waves = Node("Waves", r);
+            waves.SetActive(false);
+            var root = Node("WaveBars", waves.transform).Add<RectTransform>();
+            for (int i = 0; i < 3; i++) Node("Wave" + i, root.transform).Add<RectTransform>().sizeDelta = new Vector2(1, 5);
+            var animation = waves.Add<RadioWavesAnimation>().Set("_root", root).Set("_playAnimOnAwake", false).Set("_amplitude", new Vector2Int(1, 10));
+            waves.Add<RadioWavesView>().Set("_root", root).Set("_text", Text("WavesText", waves.transform));
+            waves.SetActive(true);
+            TransitionView Waves(bool enable) => Transition<RadioWavesTransition>(enable ? "RadioWavesOn" : "RadioWavesOff").Set("_enable", enable).Set("_radioWaves", animation);
             var clear = new TransitionView[] { Transition<ClearDialogTransition>("ClearLeader").Set("_controller", leader),
-                Transition<ClearDialogTransition>("ClearMargaret").Set("_controller", margaret) };
+                Transition<ClearDialogTransition>("ClearMargaret").Set("_controller", margaret), Waves(false) };
 
             Branch(check, radio, new TransitionView[] { Transition<OpenTransmissionTransition>("OpenTransmission").Set("_dialogCharacterTable", Assets.Characters)
-                .Set("_teamLeaderController", leader).Set("_margaretController", margaret), line }, new FsmCondition[] { Shared<HasDialogCondition>().Set("_dialog", context) });
+                .Set("_teamLeaderController", leader).Set("_margaretController", margaret), Waves(true), line }, new FsmCondition[] { Shared<HasDialogCondition>().Set("_dialog", context) });
             Branch(check, next);
             var read = new List<TransitionView> { Transition<MarkDialogAsReadTransition>("MarkTransmissionRead").Set("_context", context),
                 Transition<TryIncrementIntermissionViewTransition>("TryIncrementIntermissionView")
@@ -61,7 +70,7 @@ namespace PlayerRun.Host
             read.AddRange(clear);
             Branch(radio, next, read, new FsmCondition[] { Shared<DialogFinishedCondition>().Set("_dialog", context) });
             var nextLine = AddState<ScreenState>("RadioNextLine").Set("_passThrough", true);
-            Branch(radio, nextLine, new TransitionView[] { line });
+            Branch(radio, nextLine, new TransitionView[] { Waves(true), line });
             Branch(nextLine, radio);
             var skip = new List<TransitionView> { Transition<SkipTransmissionTransition>("SkipTransmission").Set("_context", context) };
             skip.AddRange(clear);

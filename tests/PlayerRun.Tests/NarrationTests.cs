@@ -52,6 +52,8 @@ namespace PlayerRun.Tests
             player.Do("press Refuse");
             player.AssertState("Radio");
             Assert.Contains("  Marco\n  The outskirts are ours.\n", player.Screen);
+            Assert.Matches("  Radio waves: [0-9] [0-9] [0-9]\n", player.Screen); // moving while the line shows
+            Assert.DoesNotContain("Radio waves: 5 5 5", player.Screen);
             Assert.Contains("  Margaret\n  Good work. The town is next.\n", player.Do("input Pass"));
             player.Do("input Pass", "input Pass");
             player.AssertState("Outpost");

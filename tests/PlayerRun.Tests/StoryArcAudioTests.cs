@@ -19,9 +19,10 @@ namespace PlayerRun.Tests
         {
             var player = new Session();
             player.Do("press Barracks", "pick Characters 2");
-            Assert.Contains("  A mechanic's oath\n", player.Screen);
+            Assert.Contains("  A mechanic's oath\n  with Marco\n", player.Screen); // who speaks with Tarma
             player.Do("pick Arc 1");
             player.AssertState("Barracks"); // locked until the town's boss falls
+            Assert.Equal(2, player.Screen.Split("  Old engines\n").Length - 1); // picked, shown again below the list
             player.Do("pick Arc 0");
             player.AssertState("StoryArcDialog");
             Assert.Contains("  music: Tarma's theme\n  Marco\n  Even the rebels' tanks?\n", player.Screen);
@@ -31,8 +32,11 @@ namespace PlayerRun.Tests
             Assert.True(profile.IsDialogReaded("tarma_1", out int reads));
             Assert.Equal(1, reads);
 
-            player.Do("press Tarma story arc", "press Validate All", "pick Arc 1");
-            player.AssertState("StoryArcDialog"); // the admin opened it
+            player.Do("press NextStory");
+            player.AssertState("Barracks"); // no open dialog left to play
+            player.Do("press Tarma story arc", "press Validate All", "press NextStory");
+            player.AssertState("StoryArcDialog"); // the admin opened it: the next one plays
+            Assert.Contains("  That tank in town was mine once.\n", player.Screen);
         }
 
         [Fact]
