@@ -48,7 +48,7 @@ namespace PlayerRun.Host
                 .Set("_regionComputers", c.RegionComputers).Set("_computers", c.MapComputers).Set("_selectedSecondaryReward", Assets.SecondaryReward)
                 .Set("_preview", toPreview);
             setUpCampaign = Transition<SetUpCampaignTransition>("SetUpCampaign").Set("_currentCampaign", c.CurrentCampaign).Set("_controller", controller);
-            _enterMap = new TransitionView[] { Transition<LoadTacticMapDependencies>("LoadTacticMapDependencies").Set("_controller", controller), StoryStep(m) };
+            _enterMap = new TransitionView[] { Transition<LoadTacticMapDependencies>("LoadTacticMapDependencies").Set("_controller", controller), StoryStep(m), MapRadioLine(m) };
 
             // 9. The campaign, the coins, the nodes (pick one to preview its mission).
             Text("Title", m, "Strategic map");

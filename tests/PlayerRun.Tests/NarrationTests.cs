@@ -105,6 +105,7 @@ namespace PlayerRun.Tests
             player.Do("pick Choices 0", "press Validate", "pick Choices 0", "press Validate");
             player.Do("press Win Region", "press Continue");
             Assert.Contains("Story step 0 of 2\n  StoryBar: 0%\n", player.Screen);
+            Assert.Contains("  Margaret\n  HQ here. Pick your next target.\n", player.Screen); // the map's radio line
             MissionTests.Play(player, "Town Sweep");
             player.Do("pick Choices 0", "press Validate");
             Assert.Contains("Story step 1 of 2\n  StoryBar: 50%\n  Find the secret documents in the town.\n", player.Screen);
