@@ -78,16 +78,6 @@ namespace PlayerRun.Host
             return check;
         }
 
-        /// <summary>HQ's word on the map's radio as it opens: one line, set on the scene's transition (`Margaret` and her line).</summary>
-        private TransitionView MapRadioLine(Transform map)
-        {
-            Transform radio = Node("MapRadio", map).transform;
-            var controller = radio.gameObject.Add<TransmissionDialogCharacterController>().Set("_nameText", Text("MapRadioName", radio, "Margaret"))
-                .Set("_dialogText", Text("MapRadioLine", radio)).Set("_charSpeed", new Values.FloatValueRef(50f));
-            return Transition<PlayDialogEntryTransition>("MapRadioLine").Set("_controller", controller).Set("_entry",
-                new DialogEntry { interlocutorId = "Margaret", localized = new LocalizedStringHandler("Dialogs", "HQ here. Pick your next target.") });
-        }
-
         /// <summary>The story's step on the map ("Story step N of M"), set as the map opens from the regions completed in the sequence's order.</summary>
         private TransitionView StoryStep(Transform map)
         {
@@ -104,6 +94,16 @@ namespace PlayerRun.Host
             return Transition<PostProcessTransition>("StoryProgress").Set("_postProcessors", new List<FlowPostProcessor> { Shared<SetUpSequenceContextFlowPostProcessor>(),
                 Shared<GetNextNarrationRegionFromSequence>().Set("_sequenceReference", sequence).Set("_nextRegion", Asset<RegionSheetReference>("NextStoryRegion"))
                 .Set("_nextCampaign", Asset<CampaignSheetReference>("NextStoryCampaign")) });
+        }
+
+        /// <summary>HQ's word on the map's radio as it opens: one line, set on the scene's transition (`Margaret` and her line).</summary>
+        private TransitionView MapRadioLine(Transform map)
+        {
+            Transform radio = Node("MapRadio", map).transform;
+            var controller = radio.gameObject.Add<TransmissionDialogCharacterController>().Set("_nameText", Text("MapRadioName", radio, "Margaret"))
+                .Set("_dialogText", Text("MapRadioLine", radio)).Set("_charSpeed", new Values.FloatValueRef(50f));
+            return Transition<PlayDialogEntryTransition>("MapRadioLine").Set("_controller", controller).Set("_entry",
+                new DialogEntry { interlocutorId = "Margaret", localized = new LocalizedStringHandler("Dialogs", "HQ here. Pick your next target.") });
         }
     }
 }

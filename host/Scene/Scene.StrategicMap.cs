@@ -48,7 +48,7 @@ namespace PlayerRun.Host
                 .Set("_regionComputers", c.RegionComputers).Set("_computers", c.MapComputers).Set("_selectedSecondaryReward", Assets.SecondaryReward)
                 .Set("_preview", toPreview);
             setUpCampaign = Transition<SetUpCampaignTransition>("SetUpCampaign").Set("_currentCampaign", c.CurrentCampaign).Set("_controller", controller);
-            _enterMap = new TransitionView[] { Transition<LoadTacticMapDependencies>("LoadTacticMapDependencies").Set("_controller", controller), StoryStep(m), MapRadioLine(m) };
+            _enterMap = new TransitionView[] { Transition<LoadTacticMapDependencies>("LoadTacticMapDependencies").Set("_controller", controller), StoryStep(m) };
 
             // 9. The campaign, the coins, the nodes (pick one to preview its mission).
             Text("Title", m, "Strategic map");
@@ -57,6 +57,7 @@ namespace PlayerRun.Host
             Medals(m);
             PartyPanel(m);
             Node("Nodes", m).Add<MapNodesView>().Set("_controller", controller);
+            _enterMap = _enterMap.Append(MapRadioLine(m)).ToArray(); // 25. HQ's line on the map's radio
             Activator<LButtonStateActivator>(Button("Back", m), menu, new TransitionView[] { saveRun, saveMeta });
 
             // 12. The admin's level up, back to the map; the outpost and the end of the run.
