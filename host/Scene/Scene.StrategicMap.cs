@@ -64,6 +64,7 @@ namespace PlayerRun.Host
             Medals(m);
             PartyPanel(m);
             Node("Nodes", m).Add<MapNodesView>().Set("_controller", controller);
+            _enterMap = _enterMap.Append(MapRadioLine(m)).ToArray(); // 25. HQ's line on the map's radio
             Activator<LButtonStateActivator>(Button("Back", m), menu, new TransitionView[] { saveRun, saveMeta });
 
             // 12. The admin's level up, back to the map; the outpost and the end of the run.

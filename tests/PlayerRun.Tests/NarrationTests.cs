@@ -52,6 +52,8 @@ namespace PlayerRun.Tests
             player.Do("press Refuse");
             player.AssertState("Radio");
             Assert.Contains("  Marco\n  The outskirts are ours.\n", player.Screen);
+            Assert.Matches("  Radio waves: [0-9] [0-9] [0-9]\n", player.Screen); // moving while the line shows
+            Assert.DoesNotContain("Radio waves: 5 5 5", player.Screen);
             Assert.Contains("  Margaret\n  Good work. The town is next.\n", player.Do("input Pass"));
             player.Do("input Pass", "input Pass");
             player.AssertState("Outpost");
@@ -84,16 +86,32 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void MargaretsWelcomeLeavesTheSpeechBubbleWithItsMission()
+        {
+            Session player = MissionTests.ToMap();
+            Assert.Contains("  Margaret, through Marco: Welcome to the field.", player.Do("pick Nodes 1", "press Start"));
+            player.Do("press Skip Mission", "press Continue");
+            player.AssertState("StrategicMap");
+            player.Do("pick Nodes 2", "press Start");
+            player.AssertState("Mission");
+            Assert.DoesNotContain("Welcome to the field", player.Screen);
+        }
+
+        [Fact]
         public void TheStoryStepShowsOnlyForRegionsWonInTheSequencesOrder()
         {
             Session player = MissionTests.ToMap();
             MissionTests.Play(player, "Rescue the Scientist");
             MissionTests.FirstChoicesToMap(player);
             player.Do("press Win Region", "press Continue");
-            Assert.Contains("Story step 0 of 2", player.Screen);
+            Assert.Contains("Story step 0 of 2\n  StoryBar: 0%\n", player.Screen);
             Assert.Contains("Margaret: The story goes on in this region.", player.Screen);
             Assert.Contains("Margaret: The scientist spoke of documents in this town.", player.Screen);
             Assert.DoesNotContain("lost the scientist's trail", player.Screen);
+            Assert.Contains("  Margaret\n  HQ here. Pick your next target.\n", player.Screen); // the map's radio line
+            MissionTests.Play(player, "Town Sweep");
+            MissionTests.FirstChoicesToMap(player);
+            Assert.Contains("Story step 1 of 2\n  StoryBar: 50%\n  Find the secret documents in the town.\n", player.Screen);
 
             player = MissionTests.ToMap();
             Assert.Contains("Margaret: The story starts in these parts, with a scientist held here.", player.Screen);
