@@ -65,7 +65,7 @@ namespace PlayerRun.Host
             // The character announced is one the last run unlocked, none when it unlocked none (not the one announced before).
             var ensureAnnounced = Transition<EnsureCharacterFromListTransition>("EnsureAnnouncedFromUnlocked").Set("_reference", announced)
                 .Set("_list", new CharacterListValueRef(null).Set("_value", fillCharacters.Get<CharacterList>("_unlockedCharacters")));
-            _enterTeamSelection = new TransitionView[] { fillCharacters, fillDifficulties, ensureCharacter, ensureDifficulty, ensureAnnounced, announce };
+            _enterTeamSelection = new TransitionView[] { fillCharacters, fillDifficulties, ensureCharacter, ensureDifficulty, ensureAnnounced };
             var selectTeam = Transition<SelectTeamTransition>("SelectTeam").Set("_players", team).Set("_playerParty", a.Party)
                 .Set("_save", a.Save).Set("_slots", c.Slots).Set("_maxAmmo", c.MaxAmmo).Set("_playersCampaignSelector", Asset<TeamConfig>("CampaignTeam"));
             var loadCharacters = Transition<LoadPlayerCharacters>("LoadPlayerCharacters").Set("_data", a.Party)
@@ -82,6 +82,12 @@ namespace PlayerRun.Host
             // States.
             _teamSelection = AddState<ScreenState>("TeamSelection");
             Transform t = _teamSelection.transform;
+            // A character the last run unlocked is announced while one is left to announce.
+            var announcing = AddState<ScreenState>("AnnounceUnlocked").Set("_passThrough", true);
+            Branch(announcing, _teamSelection);
+            Node("AnnounceNext", t).Add<StateActivator>().Set("_target", announcing).Set("_transitions", new List<TransitionView> { announce })
+                .Set("_conditions", new List<FsmCondition> { Asset<HasUnlockedCharacterCondition>("HasUnlockedCharacter")
+                    .Set("_unlockedCharacters", fillCharacters.Get<CharacterList>("_unlockedCharacters")) }).Set("_autoActivation", true);
 
             // 6. The difficulties: the unlocked ones can be picked, the next one shows locked.
             Text("Title", t, "Pick the difficulty and your team");
