@@ -63,6 +63,25 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void AnOfferOfALowerGradeThanTheOneBoughtForItsWeaponCantBeBought()
+        {
+            Session player = ToShop();
+            List<OutpostEntry> mods = null;
+            OutpostEntry Offer(string mod) => mods.FirstOrDefault(e => e.ModReward.WeaponMod.name == mod);
+            foreach (int seed in Enumerable.Range(0, 100))
+            {
+                Scene<InitOutpostTransition>(player).ReRollShop(seed).Foreach();
+                mods = Offers(player, "_modEntries");
+                if (Offer("Extended Mag I")?.Weapon is { } weapon && Offer("Extended Mag II")?.Weapon == weapon) break;
+            }
+            OutpostEntry magI = Offer("Extended Mag I"), magII = Offer("Extended Mag II");
+            player.Do("press +1000", $"pick Mods {mods.IndexOf(magII)}", "press Confirm", $"pick Mods {mods.IndexOf(magI)}");
+            Assert.Equal("button Confirm can't be pressed now\n", player.Do("press Confirm"));
+            Assert.False(magI.CanPurchase);
+            Assert.Equal(new List<string> { "Extended Mag II" }, Mods(magII.ModReward));
+        }
+
+        [Fact]
         public void Job17_RerollUsesBoughtWithCreditsRedrawTheShopAndComeBackEachRun()
         {
             Session player = ToShop();

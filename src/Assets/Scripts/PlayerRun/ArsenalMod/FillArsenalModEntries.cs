@@ -166,7 +166,7 @@ namespace Rentetor.ValleLia.PlayerRun.ArsenalMod
             }
 
             reward.Setup(owner, weaponSheet, slot, weaponMod, baseWeaponData, moddedWeaponData, isReplace);
-            isValid.value = IsValid(weaponSheet, moddedWeaponData);
+            isValid.value = IsValid(weaponSheet, moddedWeaponData) && !baseWeaponData.mods.Contains(weaponMod.UniqueId) && !HasHigherGrade(baseWeaponData.mods, weaponMod);
 
             yield break;
         }
@@ -687,13 +687,18 @@ namespace Rentetor.ValleLia.PlayerRun.ArsenalMod
 
             var value = context.weightModifierPerLevel.GetLevelWeight(level);
 
-            if (!_modDependencyChains.TryGetDependencyChain(choice.mod, out var chain))
+            return HasHigherGrade(mods, choice.mod) ? 0 : value;
+        }
+
+        private bool HasHigherGrade(List<string> mods, WeaponModSheet mod)
+        {
+            if (!_modDependencyChains.TryGetDependencyChain(mod, out var chain))
             {
-                return value;
+                return false;
             }
 
             var uniqueMods = chain.Mods;
-            var foundIndex = uniqueMods.IndexOf(choice.mod);
+            var foundIndex = uniqueMods.IndexOf(mod);
 
             for (var j = uniqueMods.Count - 1; j > foundIndex; j--)
             {
@@ -701,11 +706,11 @@ namespace Rentetor.ValleLia.PlayerRun.ArsenalMod
 
                 if (mods.Contains(foundMod.Safe()?.UniqueId))
                 {
-                    return 0;
+                    return true;
                 }
             }
 
-            return value;
+            return false;
         }
 
         private bool IsValid(WeaponSheet sheet, PartySaveData.WeaponData weaponData)
