@@ -69,6 +69,11 @@ namespace PlayerRun.Host
                 foreach (WeaponModSheet mod in new[] { magI, hollowI, trigger }) distribution.Table.Add(mod, 10);
                 distributions.Add(system, distribution);
             }
+            // No mod stands for the AoE mods (none in the content): the table's generic AoE mod stays empty.
+            Shared<WeaponModAoeOverrideTable>().Set("_genericAoe", null).Unwired("_genericAoe");
+            Shared<FillWeaponModChains>().Get<List<WeaponSystemModDistributionTable>>("_systemDistributions").Add(Shared<WeaponSystemModDistributionTable>());
+            foreach (WeaponModSheet mod in new[] { magI, magII, hollowI, hollowII, trigger })
+                AddEntry(Shared<WeaponModSpriteTable>(), "_entries", mod, new UnityEngine.Sprite { name = mod.name + " icon" });
             Shared<FillArsenalModEntries>().Set("_maxSlot", ModSlots);
             Shared<CharacteristicUpgradeStyleDescriptor>().Get<List<Characteristic>>("_lowerIsBetter").Add(AmmoPerAttack);
 

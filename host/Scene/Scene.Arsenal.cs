@@ -93,6 +93,7 @@ namespace PlayerRun.Host
             var rarity = Node("Mod", picked.transform).Add<WeaponModContextUI>().Unwired("_reference");
             rarity.gameObject.Add<WeaponModContextRarityView>().Set("_rarityLevel", Count(rarity.transform, "Grade", "Picked: grade {0}"));
             picked.gameObject.Add<ArsenalModRewardToContextView>().Set("_view", rarity);
+            ModRewardDetail(m, view, picked);
             RerollView(m, Content.ArsenalReroll);
             mods.Set("_refuseButton", Button("Refuse", m)).Set("_validateButton", Button("Validate", m))
                 .Set("_selectedCharacterReference", Asset<CharacterReference>("ModRewardCharacter"));

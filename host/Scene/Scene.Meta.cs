@@ -101,6 +101,7 @@ namespace PlayerRun.Host
             s.gameObject.Add<FillMacroWeaponSheetList>().Set("_list", weaponList);
             s.gameObject.Add<UnlockWeaponsView>().Set("_unlocked", Count(s, "Unlocked", "Unlocked: {0}")).Set("_unlockable", Count(s, "Unlockable", "of {0}"));
             s.gameObject.Add<WeaponSystemNotificationView>().Set("_target", Flag(Text("CanBuy", s, "(a weapon to buy)")));
+            ArmoryModChains(r, s);
             var weapons = Node("Weapons", r);
             GameObject weaponEntry = Entry();
             Transform w = weaponEntry.transform;

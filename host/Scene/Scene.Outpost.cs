@@ -121,6 +121,7 @@ namespace PlayerRun.Host
             Branch(sell, outpost, new TransitionView[] { Transition<ShopPerformSell>("ShopPerformSell").Set("_rebuyEntries", mods), loadSales, recompute });
             Activator<LButtonStateActivator>(Button("Back", t), outpost);
             Activator<LButtonStateActivator>(Button("Sell", o), sell);
+            ShopMods(shop, sell, outpost, shopCharacter);
 
             // Margaret's medal: two upgrades offered for 100 coins (by difficulty); Validate pays and applies the one picked.
             var margaret = AddState<OutpostMedalRewardController>("MargaretMedal");
