@@ -63,6 +63,29 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void Job14_TheDetailShowsTheModsOfTheOfferHoveredElseOfThePickedOneAndTheArmorySellsAModChain()
+        {
+            Session player = ToModReward();
+            string NewMod(int offer) => Shared<ArsenalModRewardList>().GetValue[offer].WeaponMod is var mod
+                ? $"new:\n  grade {Shared<WeaponModDependencyChainsTable>().GetLevel(null, mod)}\n  {mod.name}\n" : null;
+            Assert.Contains(NewMod(0), player.Screen);
+            var trigger = player.Host.Scene.Root.GetComponentsInChildren<Rentetor.Tools.GUI.Popups.PopupTrigger>(false).Where(t => t.name == "ModOffer").ElementAt(2);
+            trigger.Trigger(true);
+            Assert.Contains(NewMod(2), player.Do("wait 1"));
+            trigger.Trigger(false);
+            Assert.Contains(NewMod(0), player.Do("wait 1"));
+
+            player = new Session();
+            player.Do("press Armory", "pick Systems 0");
+            Shared<MacroData>().AddCredits(600 - Shared<MacroData>().Credits);
+            Assert.Contains("  Hollow Points I[2]\n", player.Screen);
+            Assert.Contains("  rarity 1\n  grades:\n  grade 1\n  Hollow Points I\n  grade 2\n  Hollow Points II\n  [Buy]\n  (locked)\n  price: 500 credits\n", player.Do("wait 1"));
+            player.Do("press Buy");
+            Assert.Equal(100, Shared<MacroData>().Credits);
+            Assert.True(Shared<MacroData>().IsUnlocked(Shared<WeaponsTable>().GetWeaponImmediate("Handgun").System, Mod("Hollow Points I")));
+        }
+
+        [Fact]
         public void WithNoModToTakeNothingIsOfferedAndRefusingGivesTheRefuseCoins()
         {
             Session player = ToModReward(() =>

@@ -82,6 +82,24 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void AModSoldFromItsTileIsBoughtBackThroughThePickedOffer()
+        {
+            Session player = ToShop();
+            OutpostEntry offer = Offers(player, "_modEntries")[0];
+            player.Do("press +1000", "pick Mods 0", "press Confirm", "press Back", "press Sell");
+            Assert.Contains("  sells for 50\n  [SellMod]\n", player.Screen);
+            int coins = Shared<Purse>().Coins;
+            player.Do("press SellMod");
+            player.AssertState("Outpost");
+            Assert.Equal(coins + 50, Shared<Purse>().Coins);
+            Assert.DoesNotContain(offer.ModReward.WeaponMod.name, Mods(offer.ModReward));
+
+            player.Do("press Shop", "pick Mods 3", "press Confirm");
+            Assert.Equal(coins, Shared<Purse>().Coins);
+            Assert.Contains(offer.ModReward.WeaponMod.name, Mods(offer.ModReward));
+        }
+
+        [Fact]
         public void Job17_RerollUsesBoughtWithCreditsRedrawTheShopAndComeBackEachRun()
         {
             Session player = ToShop();
