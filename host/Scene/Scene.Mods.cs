@@ -71,6 +71,7 @@ namespace PlayerRun.Host
             var hovered = Node("HoveredOffer", screen).Add<ArsenalModRewardUI>().Set("_reference", popup);
             var detail = Node("Detail", screen).Add<ArsenalModRewardUI>().Unwired("_reference");
             picked.gameObject.Add<ArsenalModRewardPriorizer>().Set("_prio", new List<ArsenalModRewardUI> { hovered }).Set("_target", detail);
+            Text("DetailTitle", detail.transform, "the mods of the offer hovered, else picked:");
             detail.gameObject.Add<ArsenalModRewardIsNullView>().Set("_target", Flag(Text("NoOffer", detail.transform, "(no mod offered)")));
             ModsSplit(detail, ModTile("NewMod"));
         }
@@ -113,11 +114,12 @@ namespace PlayerRun.Host
         /// </summary>
         private void ShopMods(ShopBuyController buy, ShopSellController sell, StateController outpost, CharacterReference character)
         {
-            StateBranch bought = buy.Get<List<StateBranch>>("_nextStates")[0], sold = sell.Get<List<StateBranch>>("_nextStates")[0];
+            StateBranch bought = buy.Get<List<StateBranch>>("_nextStates").Find(b => b.state.name == "Bought"),
+                sold = sell.Get<List<StateBranch>>("_nextStates").Find(b => b.state == outpost);
             Transform s = buy.transform, t = sell.transform;
             var picked = Node("PickedOffer", s).Add<OutpostEntryUI>().Set("_reference", Shared<OutpostEntryReference>());
-            Text("PickedOfferTitle", picked.transform, "Offer picked, its mods:");
             var offer = Node("Offer", picked.transform).Add<ArsenalModRewardUI>().Unwired("_reference");
+            Text("PickedOfferTitle", offer.transform, "Offer picked, its mods:");
             picked.gameObject.Add<OutpostEntryModRewardView>().Set("_view", offer).Set("_anyModReward", Flag(offer));
             var activator = Node("BuyMod", s).Add<StateActivator>().Set("_target", bought.state).Set("_transitions", bought.transitions);
             var condition = Node("ModPicked", s).Add<StateCondition>().Set("_conditions", new List<FsmCondition> { Asset<ReferenceSetCondition>("OfferPicked")
