@@ -71,9 +71,11 @@ namespace PlayerRun.Host
                 "asset" when words.Length == 3 => Scene.UseAsset(words[1], words[2]),
                 "attack" when words.Length == 3 => Scene.Attack(words[1] + " " + words[2]),
                 "special" when words.Length == 3 => Scene.Special(words[1] + " " + words[2]),
-                "move" when words.Length == 3 => Scene.Move(words[1], words[2].Split(' ')[0], words[2].Split(' ').Last()),
+                "move" when words.Length == 3 && (words[1] + " " + words[2]).Split(' ') is var move && move.Length >= 3 =>
+                    Scene.Move(string.Join(' ', move.SkipLast(2)), move[^2], move[^1]),
                 "input" when words.Length == 2 => Scene.Input(words[1]),
                 "admin" when words.Length >= 2 => Admin(string.Join(' ', words.Skip(1))),
+                "hover" or "unhover" when words.Length >= 2 => Hover(words[0] == "hover", words[1], words.Length > 2 ? words[2] : "0"),
                 _ => "unknown input: " + line.Trim(),
             };
             if (error != null) return error + "\n";
@@ -112,6 +114,26 @@ namespace PlayerRun.Host
             BaseAdminInterface window = Scene.Root.GetComponentsInChildren<BaseAdminInterface>(false).FirstOrDefault(w => w.Title == title);
             if (window == null) return $"no admin window {title} on screen";
             window.Toggle();
+            return null;
+        }
+
+        private Rentetor.Tools.GUI.Popups.PopupTrigger _hovered;
+
+        /// <summary>Puts the pointer over (or takes it off) the popup trigger NAME, the Nth of that name on screen: its popup opens (or closes).</summary>
+        private string Hover(bool over, string name, string number)
+        {
+            if (!int.TryParse(number, out int index) || index < 0) return $"not an entry number: {number}";
+            var triggers = Scene.Root.GetComponentsInChildren<Rentetor.Tools.GUI.Popups.PopupTrigger>(false).Where(t => t.name == name).ToList();
+            if (index >= triggers.Count) return triggers.Count == 0 ? $"no popup trigger {name} on screen" : $"{triggers.Count} popup trigger(s) {name} on screen";
+            if (!over)
+            {
+                if (_hovered != triggers[index]) return $"the pointer is not over {name}";
+                _hovered = null;
+                triggers[index].Trigger(false);
+                return null;
+            }
+            if (_hovered != null && _hovered != triggers[index] && _hovered.IsOpen) _hovered.Trigger(false);
+            (_hovered = triggers[index]).Trigger(true);
             return null;
         }
 
@@ -177,6 +199,7 @@ namespace PlayerRun.Host
 
         /// <summary>The active state and what the screen shows: texts, buttons, input fields, admin-menu labels.</summary>
         private AudioEvent _music, _ambiance;
+        private string _sounds = "";
 
         public string Screen()
         {
@@ -186,6 +209,10 @@ namespace PlayerRun.Host
             AudioPlayer audio = Wiring.Shared<AudioPlayer>();
             if (audio.Music != _music) screen.Append("  music: ").Append((_music = audio.Music)?.name ?? "(none)").Append('\n');
             if (audio.Ambiance != _ambiance) screen.Append("  ambiance: ").Append((_ambiance = audio.Ambiance)?.name ?? "(none)").Append('\n');
+            // The other sounds of the content playing (an outpost character's; not the blank shared event), when they changed.
+            string sounds = string.Join(", ", FMOD.Studio.EventInstance.PlayingNow.Select(e => e.Path.Substring("event:/".Length))
+                .Where(n => n != _music?.name && n != _ambiance?.name && n != Wiring.Shared<AudioEvent>().name).Distinct());
+            if (sounds != _sounds) screen.Append("  sounds: ").Append((_sounds = sounds).Length > 0 ? sounds : "(none)").Append('\n');
             foreach (string achievement in Scene.ShownAchievements) screen.Append("  achievement popup: ").Append(achievement).Append('\n');
             Scene.ShownAchievements.Clear();
             foreach (Component element in Scene.Root.GetComponentsInChildren<Component>(false))
@@ -195,14 +222,24 @@ namespace PlayerRun.Host
                     case TMP_InputField input:
                         screen.Append("  input ").Append(input.name).Append(": ").Append(input.text).Append('\n');
                         break;
-                    case TMP_Text text when !string.IsNullOrEmpty(text.text) && text.GetComponentInParent<TMP_InputField>() == null:
+                    case TMP_Text text when text.enabled && !string.IsNullOrEmpty(text.text) && text.GetComponentInParent<TMP_InputField>() == null:
                         screen.Append("  ").Append(text.text).Append('\n');
+                        break;
+                    // Art is a blank placeholder: an image prints its named sprite and its tint; a bar its fill.
+                    case Image image:
+                        if (image.sprite != null && !string.IsNullOrEmpty(image.sprite.name)) screen.Append("  sprite: ").Append(image.sprite.name).Append('\n');
+                        if (image.color != Color.white) screen.Append("  colour: ").Append(ColourName(image.color)).Append('\n');
+                        break;
+                    case RectTransform bar when bar.name.EndsWith("Bar"):
+                        screen.Append("  ").Append(bar.name).Append(": ").Append(Mathf.RoundToInt(bar.anchorMax.x * 100)).Append("%\n");
                         break;
                     case Button button:
                         screen.Append("  [").Append(button.name).Append(button.interactable ? "]" : "] (disabled)").Append('\n');
                         break;
                 }
             }
+            if (Rentetor.ValleLia.TacticMap.Weapons.UI.WeaponTooltipPreview.WeaponId is string weapon)
+                screen.Append("  preview: ").Append(Rentetor.ValleLia.TacticMap.Weapons.UI.WeaponTooltipPreview.UnitId).Append(" with ").Append(weapon).Append('\n');
             // What the system shows outside the game: the clipboard, the pages or folders opened.
             if (!string.IsNullOrEmpty(GUIUtility.systemCopyBuffer))
                 screen.Append("  clipboard: ").Append(GUIUtility.systemCopyBuffer).Append('\n');
@@ -215,6 +252,11 @@ namespace PlayerRun.Host
                 screen.Append("  admin: ").Append(label).Append('\n');
             return screen.ToString();
         }
+
+        /// <summary>A colour's name (Unity's named colours), else its RGBA values.</summary>
+        private static string ColourName(Color colour) =>
+            new[] { (Color.red, "red"), (Color.green, "green"), (Color.blue, "blue"), (Color.yellow, "yellow"), (Color.clear, "clear") }
+                .FirstOrDefault(named => named.Item1 == colour).Item2 ?? colour.ToString();
 
         #endregion
     }

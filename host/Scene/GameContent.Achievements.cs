@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Rentetor.Tools.FSM;
 using Rentetor.Tools.Localization;
+using Rentetor.ValleLia.Abilities;
 using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.PlayerRun;
 using Rentetor.ValleLia.PlayerRun.Achievements;
@@ -14,11 +15,12 @@ namespace PlayerRun.Host
 {
     /// <summary>
     /// Job 31: the achievements' names and descriptions; "Marco's Victory" (a run won with Marco, with its achievement)
-    /// unlocks Tarma's Tank Buster kit; Fio's unlock and Tarma's "Town cleared" are listed with theirs.
+    /// unlocks Tarma's Tank Buster kit; Fio's unlock, Tarma's "Town cleared" and "Heavy Hitter" are listed with theirs.
     /// </summary>
     internal partial class GameContent
     {
         public NarrationConditionTextTable AchievementNames, AchievementDescriptions;
+        public NarrationConditionSpriteTable AchievementIcons;
 
         private void Achievements(GameAssets assets)
         {
@@ -38,6 +40,11 @@ namespace PlayerRun.Host
             KitTexts.Get("_entries").GetType().GetMethod("TryGetValue").Invoke(KitTexts.Get("_entries"), args);
             ((List<LocalizedStringHandler>)args[1]).Add(new LocalizedStringHandler("Kits", tankBuster.text));
             KitPrice(tarma, 1, new CharacterMacroPrice { Condition = marcoVictory });
+            // The kit brings an ability of its own, unlocked by the same achievement.
+            var tankHunter = Asset<Ability>("Tank Hunter");
+            Shared<AbilitiesTable>().Get<List<Ability>>("_abilities").Add(tankHunter);
+            tankBuster.kit.abilities.Add(tankHunter);
+            AddEntry(Shared<AbilityUnlockConditionsTable>(), "_entries", tankHunter, new CharacterMacroPrice { Condition = marcoVictory });
 
             var names = AchievementNames = Asset<NarrationConditionTextTable>("AchievementNames");
             var descriptions = AchievementDescriptions = Asset<NarrationConditionTextTable>("AchievementDescriptions");
@@ -51,6 +58,11 @@ namespace PlayerRun.Host
             Named("Marco's Victory", "Marco's Victory", "Win a run with Marco");
             Named("FioUnlock", "Comrades in Arms", "Start a run with Marco and Eri");
             Named("Town cleared", "Town Cleared", "Beat the boss of the Desert Town");
+            Named("Heavy Hitter", "Heavy Hitter", "Deal 8 damage in one attack with Marco");
+            // A condition's art, where an achievement shows (its name printed as the image's): Marco's Victory's and Comrades in Arms'.
+            AchievementIcons = Asset<NarrationConditionSpriteTable>("AchievementIcons");
+            AddEntry(AchievementIcons, "_entries", marcoVictory, Icon("Marco's Victory medal"));
+            AddEntry(AchievementIcons, "_entries", AllAssets().OfType<SavableDialogCondition>().First(c => c.name == "FioUnlock"), Icon("Comrades in Arms icon"));
         }
     }
 }

@@ -38,7 +38,8 @@ namespace PlayerRun.Host
             Coins = Asset<MissionReward>("Coins").Set("_rewardType", coinsType).Set("_amount", 150);
             Medal = Asset<MissionReward>("Medal").Set("_rewardType", medalType).Set("_amount", 1);
             AmmoCrate = Asset<MissionReward>("Ammo Crate").Set("_rewardType", ammoType).Set("_amount", 1);
-            Shared<ApplyMissionReward>().Set("_coinsReward", coinsType).Set("_medalsReward", medalType).Set("_ammoReward", ammoType)
+            // A mission's medals go to the party member picked (ApplyMedalTransition, Scene.Rewards), not to the run's purse.
+            Shared<ApplyMissionReward>().Set("_coinsReward", coinsType).Set("_ammoReward", ammoType)
                 .Set("_reinforcementReward", Asset<MissionRewardType>("ReinforcementType"));
 
             // The regions: their missions (the boss's last), the completion pools by boss kills, the layouts (entry nodes).
@@ -86,6 +87,8 @@ namespace PlayerRun.Host
                 new RegionSequenceSheet.RegionSequenceEntry { Region = outskirts, Mission = Missions["Rescue the Scientist"] },
                 new RegionSequenceSheet.RegionSequenceEntry { Region = town, Mission = Missions["Secret Documents"] },
             });
+            // The map's description of its step once the town is under way (the steps' first table).
+            AddEntry(Shared<SequenceTextTable>(), "_entries", sequence, new LocalizedStringHandler("Sequences", "Find the secret documents in the town."));
             Shared<MacroNarrationStructure>().Set("_sequences", new List<RegionSequenceSheet> { sequence })
                 .Set("_trueEndingSequences", Asset<RegionSequenceSheet>("True Ending").Set("_completed", Shared<TrueEndingCompleteCondition>()))
                 .Set("_unlock", Asset<CampaignDialogCondition>("StoryCampaigns").Set("_campaigns", AllCampaigns.GetValue.ToList()).Set("_reference", CurrentCampaign));
@@ -112,7 +115,7 @@ namespace PlayerRun.Host
 
         /// <summary>
         /// A region: its missions (the last one is its boss's), pooled by boss kills (the extra pool from one kill on); each
-        /// starts in the room, to reach the exit (a boss to defeat) with a secondary objective, for XP.
+        /// starts in the room, to reach the exit (a boss to defeat) with a secondary objective, for XP; its icons, completed or not.
         /// </summary>
         private RegionSheet Region(string name, string[] entries, string[] missions, string[] afterBossKill = null)
         {
@@ -128,7 +131,16 @@ namespace PlayerRun.Host
             var pools = new List<MissionPool> { Pool(name + " 0", missions) };
             if (afterBossKill != null) pools.Add(Pool(name + " 1", afterBossKill));
             return Asset<RegionSheet>(name).Set("_completionPools", pools)
-                .Set("_layouts", entries.Select(e => new RegionSheet.SLayout(e)).ToList());
+                .Set("_layouts", entries.Select(e => new RegionSheet.SLayout(e)).ToList())
+                .Set("uncompletedIcon", Icon(name)).Set("completedIcon", Icon(name + " cleared"));
+        }
+
+        /// <summary>A region's icon: blank art under its name.</summary>
+        private static Sprite Icon(string name)
+        {
+            Sprite icon = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
+            icon.name = name;
+            return icon;
         }
 
         private MissionPool Pool(string name, params string[] missions)

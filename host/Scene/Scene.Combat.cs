@@ -47,7 +47,8 @@ namespace PlayerRun.Host
                 .Set("_transitions", new List<TransitionView> { Transition<JupiterKingNextPhaseTransition>("JupiterKingNextPhase") })
                 .Set("_conditions", new List<FsmCondition> { Shared<JupiterKingNextPhaseCondition>() });
             return Shared<SpawnEnemies>().Set("_enemyParty", Assets.EnemyUnits).Set("_enemies", Content.MissionEnemies)
-                .Set("_generalMission", Content.MordenMission).Set("_general", Content.MordenEscape).Set("_vehicleMission", Content.TowerMission);
+                .Set("_generalMission", Content.MordenMission).Set("_general", Content.MordenEscape).Set("_vehicleMission", Content.TowerMission)
+                .Set("_assistMission", Content.AssistMission).Set("_assist", Content.Assist);
         }
 
         private IEnumerable<CharacterInstance> Units => Assets.PlayerUnits.AllInstances.Concat(Assets.EnemyUnits.AllInstances);
@@ -141,8 +142,9 @@ namespace PlayerRun.Host
             Node node = target == null && tile.Length == 2 && int.TryParse(tile[0], out int x) && int.TryParse(tile[1], out int y)
                 ? MissionFlow.TacticMap.GetNodeByCoordinates(new Vector3Int(x, y, 0)) : null;
             Ability ability = words.Length > 1 ? Shared<AbilitiesTable>().GetAbilityImmediate(words[1]) : null;
-            CharacterMissionConfig config = Enumerable.Range(0, Assets.PlayerUnits.Count).Select(i => Assets.PlayerUnits[i]).FirstOrDefault(c => c.character == user.Sheet);
-            if (ability == null || config == null || !config.abilities.Contains(ability)) return $"{user} has no ability {(words.Length > 1 ? words[1] : "")}";
+            // The unit's abilities, as the party's save holds them (none for an enemy).
+            using var owned = PartySaveDataExtensions.PoolAbilities(Assets.Party, Shared<AbilitiesTable>(), user.Sheet, out List<Ability> abilities);
+            if (ability == null || !abilities.Contains(ability)) return $"{user} has no ability {(words.Length > 1 ? words[1] : "")}";
             if (ability == Content.ExtraCoin)
             {
                 // The extra coin brings a fallen ally back, at full HP.
@@ -151,6 +153,8 @@ namespace PlayerRun.Host
                 target.Alive = true;
                 target.ChangeHP(target.MaxHP);
                 Content.ExtraCoinTarget.SetObject(target);
+                // Brought back, the ally has its actions anew: an extra action won through the coin.
+                Shared<UnitsTrackedData>().RecordBonusAction(target, ability);
             }
             if (sides.Length > 1 && target == null && node == null) return $"no unit or tile {sides[1].Trim()} in the mission";
             if (node == null) target ??= user;
@@ -160,6 +164,7 @@ namespace PlayerRun.Host
                 target.SetStatus(status, true);
                 Shared<UnitsTrackedData>().RecordStatus(user, target, status, EStatusTransaction.Applied);
             }
+            if (ability == Content.Blast && target != null && target != user) Blast(user, target);
             Shared<AbilitySpecialActionsTable>().TryGetValue(ability, out SpecialActionProxy action);
             Shared<AbilityUsesCount>().UseAbility(user, ability, action);
             var context = new SAContext { ability = ability, user = user, tacticMap = MissionFlow.TacticMap, targetNode = node ?? target.CurrentNode, selectedSpecialAction = action };
@@ -167,7 +172,20 @@ namespace PlayerRun.Host
             return null;
         }
 
-        /// <summary>`move UNIT X Y`: the unit goes to the tile (X, Y).</summary>
+        /// <summary>The blast throws <paramref name="target"/> a tile back, away from <paramref name="user"/>, when that tile is on the map and free: a special action's move.</summary>
+        private void Blast(CharacterInstance user, CharacterInstance target)
+        {
+            Vector3Int from = user.CurrentNode.Coordinates, at = target.CurrentNode.Coordinates;
+            int dx = at.x - from.x, dy = at.y - from.y;
+            Node node = MissionFlow.TacticMap.GetNodeByCoordinates(Mathf.Abs(dx) >= Mathf.Abs(dy)
+                ? new Vector3Int(at.x + System.Math.Sign(dx), at.y, 0) : new Vector3Int(at.x, at.y + System.Math.Sign(dy), 0));
+            if (node == null || Units.Any(u => u.Alive && u.CurrentNode == node)) return;
+            target.transform.position = node.Position;
+            target.CurrentNode = node;
+            Shared<UnitsTrackedData>().RecordSpecialActionMove(target, 1);
+        }
+
+        /// <summary>`move UNIT X Y`: the unit goes to the tile (X, Y) (an enemy moved onto a mine is recorded).</summary>
         public string Move(string unitId, string x, string y)
         {
             if (!InMission(out string error)) return error;
@@ -178,6 +196,7 @@ namespace PlayerRun.Host
             if (Units.Any(u => u.Alive && u.CurrentNode == node)) return $"the tile {x} {y} is taken";
             unit.transform.position = node.Position;
             unit.CurrentNode = node;
+            if (Assets.EnemyUnits.IsInParty(unit) && MissionFlow.TacticMap.TryFindPropModule(node, out LandMine _)) Shared<UnitsTrackedData>().RecordEnemyMovedInMine();
             Flow.StartCoroutine(AfterAction(Run(Content.PathPostProcessors, new PathContext(MissionFlow.TacticMap, unit, node))));
             return null;
         }

@@ -8,6 +8,7 @@ using Rentetor.Tools.ValueTarget;
 using Rentetor.ValleLia.Campaigns;
 using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.Characters.UI;
+using Rentetor.ValleLia.Difficulty;
 using Rentetor.ValleLia.EndRun;
 using Rentetor.ValleLia.PlayerRun;
 using Rentetor.ValleLia.PlayerRun.Credits;
@@ -23,14 +24,14 @@ namespace PlayerRun.Host
 {
     /// <summary>
     /// Jobs 22 and 23: the end of a run, won or lost, through the full run's path (InitEndFullRunTransition: the win or loss,
-    /// the end-run context, the mission, region and coin credits into the meta progression; the campaign path's
+    /// the end-run context, the mission, region and coin credits and the boss tokens into the meta progression; the campaign path's
     /// InitEndRunTransition and ApplyRewardsEndRunTransition would count them again). The screen shows the regions completed
-    /// and each member's medals, tokens and bosses survived; after a victory come the epilogues (each line held until
+    /// and each member's medals, tokens and bosses survived, Margaret's word on a run won; after a victory come the epilogues (each line held until
     /// `input Validate`) and the credits; Continue resets the run and leads to the next run's team selection.
     /// </summary>
     internal partial class Scene
     {
-        /// <summary>The transitions into the end of the run: its rewards paid, its dialog conditions and progress report.</summary>
+        /// <summary>The transitions into the end of the run: its rewards paid, its dialog conditions, progress report and, won, its difficulty completed.</summary>
         private TransitionView[] _enterEndRun;
         private StateController _endRun;
 
@@ -55,7 +56,12 @@ namespace PlayerRun.Host
                 .Set("_regionCreditsReward", Count(e, "RegionCredits", "Regions: +{0} credits"))
                 .Set("_coinCount", Count(e, "Coins", "Coins left: {0}")).Set("_coinCreditsReward", Count(e, "CoinCredits", "  +{0} credits"));
             _enterEndRun = new TransitionView[] { init, Transition<PostProcessTransition>("EndRunPostProcess")
-                .Set("_postProcessors", new List<FlowPostProcessor> { Shared<EvaluateDialogConditionsTransition>(), Shared<ProgressRunEndFlowPostProcessor>() }) };
+                .Set("_postProcessors", new List<FlowPostProcessor> { Shared<EvaluateDialogConditionsTransition>(), Shared<ProgressRunEndFlowPostProcessor>(),
+                    Shared<SaveDifficultyStatsPostProcessor>() }) };
+
+            // Margaret's word when the run is won (its full run's end, EndFullRunDialogCondition), shown as the screen opens.
+            Node("RunWonLine", e).Add<DialogConditionActivateGameobject>().Set("_condition", Asset<EndFullRunDialogCondition>("EndFullRunWon"))
+                .Set("_gameObject", Text("RunWon", e, "Margaret: The rebels are beaten. Come home, all of you.").gameObject);
 
             // Each member: its medals, its tokens (bosses and medals), the region bosses it was alive to see fall.
             GameObject list = Node("Team", e), entry = Entry();
@@ -64,7 +70,7 @@ namespace PlayerRun.Host
             entry.Add<EndRunCharacterMedalsView>().Set("_medals", Count(t, "Medals", "medals: {0}"));
             entry.Add<EndFullRunCharacterTokenView>().Set("_regionSheet", regions).Set("_bossTokens", Count(t, "BossTokens", "boss tokens: {0}"))
                 .Set("_medalTokens", Count(t, "MedalTokens", "medal tokens: {0}")).Set("_totalTokens", Count(t, "Tokens", "tokens: {0}"));
-            for (int i = 0; i < 2; i++)
+            for (int i = 0, count = c.AllCampaigns.GetValue.Sum(way => way.RegionCount); i < count; i++) // every region a run can complete
                 Node("Region" + i, t).Add<EndRunRegionCharacterSurviveView>().Set("_regionIndex", Node("RegionIndex" + i, t).Add<IntTargetGetter>().Set("_valueRef", i))
                     .Set("_hasSurvive", Flag(Text("Survived" + i, t, $"alive when region {i + 1}'s boss fell")));
             list.Add<CharacterSelector>().Set("_entries", team)
@@ -81,6 +87,7 @@ namespace PlayerRun.Host
             Transform r = credits.transform;
             Text("Title", r, "Credits");
             var root = Node("Entries", r).Add<RectTransform>();
+            root.gameObject.Add<CreditsCulling>().Set("_group", root.gameObject.Add<CanvasGroup>()); // hidden while off the screen
             var view = root.gameObject.Add<CreditsView>().Set("_credits", c.Credits).Set("_root", root).Set("_layouts", new List<Behaviour>());
             var creditsIn = new TransitionView[] { epilogues, Transition<SetUpCreditsTransition>("SetUpCredits").Set("_rect", root).Set("_view", view)
                 .Set("_setUpOnPlay", new BoolValueRef(true)).Set("_useScrollRect", new BoolValueRef(false)),

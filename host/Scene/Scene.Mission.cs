@@ -9,7 +9,6 @@ using Rentetor.Tools.ValueTarget;
 using Rentetor.ValleLia.Alert;
 using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.Characters.UI;
-using Rentetor.ValleLia.Difficulty;
 using Rentetor.ValleLia.Missions;
 using Rentetor.ValleLia.Missions.UI;
 using Rentetor.ValleLia.Pathfinding;
@@ -57,11 +56,12 @@ namespace PlayerRun.Host
             var save = Shared<SaveDataFlowPostProcessor>();
             MissionFlow.Set("_tacticMap", graph).Set("_camera", Node("Camera", Root.transform).Add<TacticMapCamera>().Set("_map", graph))
                 .Set("_enemyParty", a.EnemyUnits).Set("_random", a.MapRandom)
-                .Set("_startPostProcessors", new List<FlowPostProcessor> { BuildCombat(mission), Shared<BombingsFlowPostProcessor>(), save })
+                .Set("_campaignCompletionCount", Asset<IntValue>("CampaignCompletionCount")).Set("_regionsWonInRunCount", Asset<IntValue>("RegionsWonInRunCount"))
+                .Set("_startPostProcessors", new List<FlowPostProcessor> { BuildCombat(mission), Shared<BombingsFlowPostProcessor>(), save, Shared<FillMacroStrategicAssetList>() })
                 .Set("_resumePostProcessors", new List<FlowPostProcessor> { Shared<RestoreBombingsEffectFlowPostProcessor>() })
                 .Set("_turnEndPostProcessors", new List<FlowPostProcessor> { save, Shared<CharacterNarrationReactionTurnEndFlowPostProcessor>(),
                     Shared<Rentetor.ValleLia.PlayerRun.Narration.EvaluateDialogConditionsTransition>() })
-                .Set("_endPostProcessors", new List<FlowPostProcessor> { Shared<ProgressMissionEndFlowPostProcessor>(), Shared<SaveDifficultyStatsPostProcessor>() });
+                .Set("_endPostProcessors", new List<FlowPostProcessor> { Shared<ProgressMissionEndFlowPostProcessor>() });
             Shared<CharacterInstanceFactory>().Set("_enemyParty", a.EnemyUnits).Set("_health", c.Health).Set("_characters", a.Characters).Set("_enemies", c.Enemies);
             var unload = Transition<UnloadTacticMapDependenciesTransition>("UnloadTacticMapDependencies").Set("_characterList", a.Characters);
             var clear = Transition<ClearTacticMap>("ClearTacticMap");
@@ -90,20 +90,27 @@ namespace PlayerRun.Host
                 .Set("_detailsText", Node("AlertDetails", alert.transform).Add<RentetorText>());
             var biome = Transition<SetMissionBiomeTransition>("SetMissionBiome").Set("_desertTown", c.DesertWay).Set("_desertRuins", c.DesertWay)
                 .Set("_jungle", c.JungleWay).Set("_city", c.FinalWay);
-            Activator<LButtonStateActivator>(Button("Start", p), mission, new TransitionView[] { biome, initParty, Transition<PrepareTacticMap>("PrepareTacticMap"),
+            // The enemies' spawn reads the way's wins and the ways completed in the run (its room profile), set as the mission starts.
+            var completions = Transition<SetCampaignCompletionCountTransition>("SetCampaignCompletionCount")
+                .Set("_campaignCompletionCount", MissionFlow.Get<IntValue>("_campaignCompletionCount")).Set("_regionsWonInRunCount", MissionFlow.Get<IntValue>("_regionsWonInRunCount"));
+            Activator<LButtonStateActivator>(Button("Start", p), mission, new TransitionView[] { biome, initParty, completions, Transition<PrepareTacticMap>("PrepareTacticMap"),
                 Transition<PlayAudioTransition>("MissionAudio").Set("_music", Shared<MissionMusicProvider>()).Set("_ambiance", Shared<MissionAmbianceProvider>()) });
 
             // 9, 30. The mission: its summary, its units; the tester's tactic-map menu; a rescue as the tactic map runs it.
             Transform t = mission.transform;
             Text("Title", t, "Mission");
-            Summary(t).Set("_playing", true).Set("_enemies", a.EnemyUnits);
+            Summary(t).Set("_playing", true).Set("_enemies", a.EnemyUnits).Set("_weaponMods", WeaponMods());
             Coins(t);
             Node("TacticMapAdmin", t).Add<PlayerRunTacticMapAdminInterface>().Set("_strategicAssets", c.AllStrategicAssets.GetValue.ToList());
             Text("AssetsTitle", t, "Strategic assets:");
             GameObject assets = Node("Assets", t), asset = Entry();
-            assets.Add<StrategicAssetAvailableView>();
+            Node("AvailableAssets", Root.transform).Add<StrategicAssetAvailableView>(); // kept up to date before the mission's start post-processors
             assets.Add<SpecialActionProxySelector>().Unwired("_selected")
                 .Pooled("_pooler", asset.Add<SelectorItem<SpecialActionProxy>>().Set("_label", asset.transform.GetComponentInChildren<TMP_Text>(true)), assets.transform);
+            Shared<SpecialActionUiContextList>(); // the party's assets to replace one (Scene.Rewards), made first as the shared one
+            var uses = Asset<SpecialActionUiContextList>("MissionAssetUses");
+            AssetUses(Node("AssetUses", t).Add<SpecialActionUiContextSelector>().Set("_entries", uses).Unwired("_selected"));
+            _assetUses = Shared<FillMacroStrategicAssetList>().Set("_availableAssets", a.PlayerStrategicAssets).Set("_contextsList", uses);
             _rescue = Node("RescuePrisoner", Root.transform).Add<PerformRescuePrisoner>().Set("_playerParty", a.PlayerUnits)
                 .Set("_prisonerRescueXP", Asset<IntValue>("PrisonerRescueXP").Set("_value", 5)).Set("_prisonerRescueCoins", Asset<IntValue>("PrisonerRescueCoins").Set("_value", 50))
                 .Set("_consumeActionPoint", Asset<BoolValue>("RescueConsumesActions").Set("_value", true))
@@ -138,7 +145,7 @@ namespace PlayerRun.Host
             var afterMission = AddState<ScreenState>("AfterMission").Set("_passThrough", true);
             BuildLevelUp("LevelUp", afterMission, out _);
             BuildRewards(afterMission, map, saveRun);
-            Activator<LButtonStateActivator>(Button("Continue", r), afterMission, new TransitionView[]
+            Activator<LButtonStateActivator>(Button("Continue", r), BuildMedalRecipient(afterMission, saveRun), new TransitionView[]
             {
                 Transition<ApplyObjectivesRewardsTransition>("ApplyObjectivesRewards").Set("_mainObjective", Objective("MainObjective"))
                     .Set("_secondaryObjectives", Objective("SecondaryObjective")),
@@ -167,6 +174,7 @@ namespace PlayerRun.Host
             entry.Add<GiveXPCharacterTransition>().Set("_gainedFade", gained).Set("_gainedXPText", Node("GainedXp", entry.transform).Add<RentetorText>())
                 .Set("_currentXPText", Node("Xp", entry.transform).Add<RentetorText>()).Set("_currentXpFormat", "XP {0}/{1}")
                 .Set("_progressSpeed", new FloatValueRef(0f));
+            ResultCharacter(entry.transform);
             var item = entry.Add<CharacterSelectorItem>().Set("_ui", sheet).Set("_label", entry.transform.GetComponentInChildren<TMP_Text>(true));
             return list.Add<CharacterSelector>().Set("_entries", _partyCharacters).Pooled("_pooler", item, list.transform);
         }
@@ -229,8 +237,12 @@ namespace PlayerRun.Host
             var context = new SAContext { selectedSpecialAction = asset };
             if (Shared<DecreaseStrategicAssetsUsesLeftPostProcessor>().GetPostProcess(context, out IEnumerator routine) && routine != null)
                 Flow.StartCoroutine(routine);
+            _assetUses.GetPostProcess(out _);
             return null;
         }
+
+        /// <summary>Job 15: the party's assets usable in the mission, listed with their uses left (at its start, and after each use).</summary>
+        private FlowPostProcessor _assetUses;
 
         #endregion
     }

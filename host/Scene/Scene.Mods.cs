@@ -77,31 +77,24 @@ namespace PlayerRun.Host
         }
 
         /// <summary>
-        /// The armory's mod chains for the system picked (<paramref name="system"/>, where FillMacroModsList fills them):
-        /// each chain's first mod and grade count to pick, then each one's rarity, grades, lock and price, and Buy.
+        /// The armory's mod chains of the system picked, as FillMacroModsList fills them: split (the AoE ones apart) into the
+        /// chains' <paramref name="selector"/> (each <paramref name="entry"/> with its rarity) and a list of their grades.
         /// </summary>
-        private void ArmoryModChains(Transform armory, Transform system)
+        private void ArmoryModChains(Transform armory, GameObject entry, ModChainContextSelector selector)
         {
-            var chains = Asset<ModChainList>("ArmoryModChains");
+            Transform e = entry.transform;
+            entry.Add<ModChainContextRarityView>().Set("_rarityLevel", Count(e, "Rarity", "rarity {0}"));
+            entry.Add<ModChainDemoLocked>().Set("_locked", Flag(Text("DemoLocked", e, "(not in the demo)")));
             // The split listens to the chains before the system's view fills them (a parent is enabled before its children).
-            var split = armory.gameObject.Add<SplitModChainList>().Set("_source", chains).Set("_list", Asset<ModChainList>("ArmoryModChainsShown"));
-            system.gameObject.Add<FillMacroModsList>().Set("_list", chains);
-            GameObject pick = Node("ModChains", armory), entry = Entry();
-            var selector = pick.Add<ModChainContextSelector>().Set("_selected", Shared<ModChainContextReference>()).Unwired("_entries")
-                .Pooled("_pooler", entry.Add<ModChainContextSelectorItem>().Set("_label", entry.transform.GetComponentInChildren<TMPro.TMP_Text>(true)), pick.transform);
-
+            var split = armory.gameObject.Add<SplitModChainList>().Set("_source", Shared<ModChainList>()).Set("_list", Asset<ModChainList>("ArmoryModChainsShown"));
             GameObject chain = Prefab("ModChain");
             Transform c = chain.transform;
             var ui = chain.Add<ModChainContextUI>().Unwired("_reference");
-            chain.Add<ModChainContextRarityView>().Set("_rarityLevel", Count(c, "Rarity", "rarity {0}"));
             chain.Add<ModChainContextModsView>().Set("_mods", ModList(c, "Grades", "grades:", ModTile("Grade")));
-            LButton buy = Button("Buy", c);
-            chain.Add<ModChainContextBuyView>().Set("_locked", Flag(Text("Locked", c, "(locked)"))).Set("_price", Count(c, "Price", "price: {0} credits"))
-                .Set("_canBuy", Flag(buy)).Set("_button", buy);
             chain.Add<ModChainContextAoeView>().Set("_aoeView", Node("Aoe", c).Add<AoEPatronView>().Set("_text", Text("AoeCells", c)))
                 .Set("_hasAoe", Flag(Text("HasAoe", c, "(area of effect)")));
-            chain.Add<ModChainDemoLocked>().Set("_locked", Flag(Text("DemoLocked", c, "(not in the demo)")));
-            GameObject list = Node("ModChainList", armory);
+            Text("ModChainGradesTitle", armory, "Their grades:");
+            GameObject list = Node("ModChainGrades", armory);
             var controller = list.Add<ModChainContextListController>().Unwired("_entries")
                 .Pooled("_pooler", chain.Add<ModChainContextControllerItem>().Set("_ui", ui), list.transform);
             split.Set("_listSelector", selector).Set("_listController", controller);
@@ -110,12 +103,11 @@ namespace PlayerRun.Host
         /// <summary>
         /// The shop's mods: the picked offer's mods (its new one bought on its slot, or bought back, through Confirm:
         /// <paramref name="buy"/>'s branch); on the sale screen, the mods on the weapons of the character picked, each with its
-        /// selling price and its Sell (the sale's branch, <paramref name="sell"/>'s); the outpost shows the last mod sold.
+        /// selling price and its Sell; the outpost shows the last mod sold.
         /// </summary>
         private void ShopMods(ShopBuyController buy, ShopSellController sell, StateController outpost, CharacterReference character)
         {
-            StateBranch bought = buy.Get<List<StateBranch>>("_nextStates").Find(b => b.state.name == "Bought"),
-                sold = sell.Get<List<StateBranch>>("_nextStates").Find(b => b.state == outpost);
+            StateBranch bought = buy.Get<List<StateBranch>>("_nextStates").Find(b => b.state.name == "Bought");
             Transform s = buy.transform, t = sell.transform;
             var picked = Node("PickedOffer", s).Add<OutpostEntryUI>().Set("_reference", Shared<OutpostEntryReference>());
             var offer = Node("Offer", picked.transform).Add<ArsenalModRewardUI>().Unwired("_reference");
@@ -131,8 +123,8 @@ namespace PlayerRun.Host
             newMod.gameObject.Add<WeaponModContextRebuyOnSlotView>().Set("_button", confirm).Set("_activator", activator).Set("_clickCondition", condition);
             ModsSplit(offer, newMod);
 
-            // The sale: a mod's tile picks its sale entry and asks for it to be sold; the sale then runs through its branch.
-            var toSell = Asset<WeaponModContextReference>("ModToSell");
+            // The sale: a mod's tile picks its sale entry and sets its mod to sell (the sale screen's activator then sells it).
+            var toSell = Shared<WeaponModContextReference>();
             WeaponModContextUI tile = ModTile("SaleMod");
             Transform e = tile.transform;
             tile.gameObject.Add<WeaponModContextSellPriceView>().Set("_target", Count(e, "SellPrice", "sells for {0}"));
@@ -140,14 +132,12 @@ namespace PlayerRun.Host
             var sale = Node("Sale", e).Add<OutpostSaleEntryUI>().Unwired("_reference");
             sale.gameObject.Add<OutpostSaleEntrySelectorView>().Set("_button", sellMod).Set("_isSelected", Flag(Text("ToSell", sale.transform, "(picked to sell)")));
             tile.gameObject.Add<WeaponModContextGetSaleContextView>().Set("_ui", sale).Set("_anyEntryFound", Flag(Text("ForSale", e, "(for sale)")));
-            tile.gameObject.Add<WeaponModContextSellView>().Set("_toSell", toSell).Set("_target", Flag(sellMod)).Set("_button", sellMod);
+            // Its mod set to sell once the sale entry is picked: the view hears the button after the entry's view (its node comes after).
+            Node("SellView", e).Add<WeaponModContextSellView>().Set("_toSell", toSell).Set("_target", Flag(sellMod)).Set("_button", sellMod);
             WeaponDataView slot = WeaponView();
             slot.gameObject.Add<WeaponDataModsView>().Set("_maxMods", Content.ModSlots).Set("_maxModsTarget", Count(slot.transform, "MaxMods", "mod slots: {0}"))
                 .Set("_listController", ModList(slot.transform, "Mods", "mods:", tile));
             Weapons(Node("Equipment", t).Add<CharacterSheetUI>().Set("_reference", character).transform, slot);
-            var selling = AddState<ScreenState>("SellMod").Set("_passThrough", true);
-            Branch(selling, sold.state, sold.transitions);
-            Node("SellModActivator", t).Add<ShopSellWeaponModActivator>().Set("_toSelReference", toSell).Set("_target", selling);
             Transform last = Node("LastSold", outpost.transform).transform;
             Text("LastSoldTitle", last, "Last mod picked to sell:");
             last.gameObject.Add<WeaponModContextBridge>().Set("_reference", toSell).Set("_ui", ModTile("LastSold", Node("Mod", last)));

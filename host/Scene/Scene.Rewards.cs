@@ -3,6 +3,7 @@ using System.Linq;
 using Rentetor.Tools.FSM;
 using Rentetor.Tools.GUI;
 using Rentetor.ValleLia.Abilities;
+using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.Characters.UI;
 using Rentetor.ValleLia.Missions;
 using Rentetor.ValleLia.Missions.UI;
@@ -49,9 +50,12 @@ namespace PlayerRun.Host
                 BuildAmmoReward(f, n);
             });
             var afterAssets = Step(afterAmmo, "AfterAssetReward", (f, n) => BuildStrategicAssetReward(f, n, new TransitionView[0]));
-            // The radio, when a transmission is set up for the node (the intermission after a boss).
+            // The radio, when a transmission is set up for the node (the intermission after a boss; after a miniboss's mission, its own line).
             var afterRadio = AddState<ScreenState>("AfterRadio").Set("_passThrough", true);
-            Branch(afterAssets, BuildRadio(afterRadio), new TransitionView[] { Transition<PostProcessTransition>("SetUpRadio")
+            StateController radio = BuildRadio(afterRadio);
+            Branch(afterAssets, radio, new TransitionView[] { Transition<PostProcessTransition>("SetUpMinibossRadio").Set("_postProcessors", new List<FlowPostProcessor> { Content.MinibossRadio }) },
+                new FsmCondition[] { Asset<Rentetor.ValleLia.PlayerRun.Narration.FsmDialogCondition>("AfterMiniboss").Set("_condition", Content.MinibossNode) });
+            Branch(afterAssets, radio, new TransitionView[] { Transition<PostProcessTransition>("SetUpRadio")
                 .Set("_postProcessors", new List<FlowPostProcessor> { Shared<Rentetor.ValleLia.PlayerRun.Narration.SetUpRadioTransmissionDialogPostProcessor>() }) });
             // The run ends won (the final campaign's last boss) or lost (the alert at its highest, no reinforcement left); a way won leads to the next.
             Branch(afterRadio, _endRun, new[] { saveRun }.Concat(_enterEndRun), new FsmCondition[] { Shared<VictoryEndRunCondition>() });
@@ -77,6 +81,7 @@ namespace PlayerRun.Host
             Transform m = medal.transform;
             Text("Title", m, "Medal reward");
             Coins(m);
+            _medalsGiven = Node("MedalsGiven", m).Add<TextMeshProUGUI>();
             MedalChoices(m, "Choices");
             MedalChoiceView(Node("Picked", m).Add<MedalRewardChoiceUI>().Set("_reference", Shared<MedalRewardChoiceReference>()).transform)
                 .gameObject.Add<MedalRewardChoiceNullView>().Set("_noReward", Flag(Text("NoReward", m, "Nothing picked")));
@@ -86,6 +91,28 @@ namespace PlayerRun.Host
             apply.AddRange(toNext);
             Branch(medal, next, apply);
             Node("MedalRewardAdmin", m).Add<MedalRewardAdminInterface>().Set("_medalType", medalType);
+        }
+
+        private TextMeshProUGUI _medalsGiven;
+
+        /// <summary>
+        /// Job 16: the medals a mission earned go to the party member picked (`Party`, then Validate: its medal count is saved),
+        /// before its level ups; <paramref name="next"/> when the mission earned none. Returns the decision node leading there.
+        /// </summary>
+        private StateController BuildMedalRecipient(StateController next, TransitionView saveRun)
+        {
+            var recipient = AddState<ScreenState>("MedalRecipient");
+            var decide = AddState<ScreenState>("AfterResult").Set("_passThrough", true);
+            Branch(decide, recipient, conditions: new FsmCondition[] { Earned(Content.Medal) });
+            Branch(decide, next);
+            Transform r = recipient.transform;
+            Text("Title", r, "Medals earned: pick who gets them");
+            var character = Asset<CharacterReference>("MedalCharacter");
+            CharacterList(r, "Party", _partyCharacters, character);
+            Activator<LButtonStateActivator>(Button("Validate", r), next, new[] { Transition<ApplyMedalTransition>("ApplyMedal")
+                .Set("_selectedCharacter", character).Set("_medalRewardType", Content.Medal.RewardType).Set("_text", _medalsGiven), saveRun },
+                Asset<ReferenceSetCondition>("MedalCharacterPicked").Set("_reference", character));
+            return decide;
         }
 
         /// <summary>
@@ -125,15 +152,19 @@ namespace PlayerRun.Host
             var replace = AddState<ScreenState>(name);
             Transform p = replace.transform;
             Text("Title", p, "All slots are full: pick an asset to replace");
-            GameObject owned = Node("Owned", p);
-            GameObject ownedEntry = Entry();
-            Transform e = ownedEntry.transform;
-            ownedEntry.Add<StrategicAssetUsesLeftView>().Set("_uses", Count(e, "Uses", "{0} use(s) left"));
-            var ownedItem = ownedEntry.Add<SpecialActionUiContextSelectorItem>().Set("_label", e.GetComponentInChildren<TMP_Text>(true));
-            owned.Add<SpecialActionUiContextSelector>().Pooled("_pooler", ownedItem, owned.transform);
+            AssetUses(Node("Owned", p).Add<SpecialActionUiContextSelector>());
             Activator<LButtonStateActivator>(Button("Validate", p), next, apply,
                 Asset<ReferenceSetCondition>("ReplacedAssetPicked").Set("_reference", Shared<SpecialActionUiContextReference>()));
             return replace;
+        }
+
+        /// <summary>The assets of <paramref name="list"/>'s entries, each with its uses left.</summary>
+        private SpecialActionUiContextSelector AssetUses(SpecialActionUiContextSelector list)
+        {
+            GameObject entry = Entry();
+            Transform e = entry.transform;
+            entry.Add<StrategicAssetUsesLeftView>().Set("_uses", Count(e, "Uses", "{0} use(s) left"));
+            return list.Pooled("_pooler", entry.Add<SpecialActionUiContextSelectorItem>().Set("_label", e.GetComponentInChildren<TMP_Text>(true)), list.transform);
         }
 
         /// <summary>The medal's upgrades offered: one entry each (owner, grade had, next grade); picking one sets the reward picked.</summary>
@@ -160,6 +191,7 @@ namespace PlayerRun.Host
                 return grade;
             }
             view.gameObject.Add<MedalRewardChoiceUpgradeView>().Set("_requirement", Grade("From", "has {0}")).Set("_upgraded", Grade("To", "gets {0}"));
+            view.gameObject.Add<MedalRewardChoiceAbilityView>().Set("_view", Grade("Ability", "the choice: {0}"));
             return view;
         }
     }

@@ -49,13 +49,22 @@ namespace PlayerRun.Host
                 .Set("_preview", toPreview);
             setUpCampaign = Transition<SetUpCampaignTransition>("SetUpCampaign").Set("_currentCampaign", c.CurrentCampaign).Set("_controller", controller);
             _enterMap = new TransitionView[] { Transition<LoadTacticMapDependencies>("LoadTacticMapDependencies").Set("_controller", controller), StoryStep(m) };
+            ConditionLine(m, "StoryHere", "Margaret: The story goes on in this region.", Content.StoryHere);
+            ConditionLine(m, "StoryStarts", "Margaret: The story starts in these parts, with a scientist held here.", c.StoryStarts);
+            ConditionLine(m, "StoryGoesOn", "Margaret: The scientist spoke of documents in this town.", c.StoryGoesOn);
+            ConditionLine(m, "StoryLost", "Margaret: We lost the scientist's trail. The story waits for another run.", c.StoryLost);
+            ConditionLine(m, "MinibossOnMap", "Margaret: A miniboss holds a node of this map.", c.MinibossOnMap);
+            ConditionLine(preview.transform, "StoryNode", "Margaret: This one matters for the story.", c.StoryNode);
+            ConditionLine(preview.transform, "MinibossNode", "Margaret: A miniboss leads this one.", c.MinibossNode);
 
             // 9. The campaign, the coins, the nodes (pick one to preview its mission).
             Text("Title", m, "Strategic map");
             CampaignName(Node("Campaign", m).Add<CampaignSheetUI>().Set("_reference", c.CurrentCampaign).transform);
             Coins(m);
             Medals(m);
+            PartyPanel(m);
             Node("Nodes", m).Add<MapNodesView>().Set("_controller", controller);
+            _enterMap = _enterMap.Append(MapRadioLine(m)).ToArray(); // 25. HQ's line on the map's radio
             Activator<LButtonStateActivator>(Button("Back", m), menu, new TransitionView[] { saveRun, saveMeta });
 
             // 12. The admin's level up, back to the map; the outpost and the end of the run.

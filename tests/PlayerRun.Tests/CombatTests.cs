@@ -31,14 +31,14 @@ namespace PlayerRun.Tests
         }
 
         /// <summary>Marco and Eri on the final way, past its two missions, in General Morden's.</summary>
-        private static Session ToMorden(bool forceTrueEnding)
+        internal static Session ToMorden(bool forceTrueEnding)
         {
             var player = new Session();
             player.Do("press NewGame", "press Join", "pick Characters 1", "press Join", "press Start", "press Unblock all", "press Go", "press Unblock all");
             foreach (string node in new[] { "1A", "1B" })
             {
                 player.Do("press " + node, "press Start", "press Skip Mission", "press Continue");
-                while (player.State != "StrategicMap") player.Do(player.State == "LevelUp" ? "pick Choices 0" : "wait 1", "press Validate");
+                MissionTests.FirstChoicesToMap(player);
             }
             if (forceTrueEnding) player.Do("press Force True Ending");
             player.Do("press 1Boss", "press Start");
@@ -147,12 +147,55 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void Job24_CombatConditionsMetOpenTarmasArcEntries_KeptOverARestart_OthersStayLocked()
+        {
+            var player = new Session();
+            player.Do("press NewGame", "press Join", "pick Characters 1", "press Join", "pick Characters 2", "press Join", "press Start");
+            Assert.DoesNotContain("Hands off the wheel", player.Screen); // Marco leads
+            player.Do("press Unblock all", "press Go", "press Unblock all");
+            Assert.DoesNotContain("The story goes on", player.Screen);
+            string node = player.Screen.Split('\n').First(l => l.Contains(": Armory Raid ")).Split(':')[0].Split(' ').Last();
+            player.Do("press " + node, "press Start");
+            Assert.Contains("Mine (mine) at (1, 2, 0)\n", player.Screen);
+            Assert.Contains("Fio: HP 10/10\n", player.Screen); // lent for the mission
+            player.Do("move Rebel Soldier 1 2", "turn");
+
+            player = player.Restart();
+            player.Do("press Barracks", "pick Characters 2", "pick Arc 13");
+            player.AssertState("StoryArcDialog");
+            Assert.Contains("  Tarma\n  That rebel walked right onto the mine.\n", player.Screen);
+            player.Do("input Skip", "pick Arc 9"); // a dodge of 8 by Tarma: not met
+            player.AssertState("Barracks");
+        }
+
+        [Fact]
+        public void Job24_AGrenadeThrowsItsTargetBack_MetConditionsOpenTarmasArcEntriesOverARestart_OthersStayLocked()
+        {
+            Session player = ToMission();
+            player.Do("move Rebel Soldier 1 2", "move Marco 0 2", "special Marco Grenade > Rebel Soldier");
+            Assert.Equal("the tile 2 2 is taken\n", player.Do("move Eri 2 2")); // thrown from (1, 2) to (2, 2)
+            player.Do("attack Marco > Rebel Soldier 4 + Eri > Rebel Soldier 0", "turn", "special Marco Grenade > Rebel Soldier", "turn");
+
+            player = player.Restart();
+            player.Do("press Barracks", "pick Characters 2");
+            foreach ((int entry, string line) in new[] { (18, "Marco's grenades move them around."), (19, "Blown back, then finished by two. Neat."),
+                         (23, "Stunned in the first turn and the second. They never got up."), (24, "Marco and Eri fire as one. Show-offs.") })
+            {
+                Assert.Contains("  Tarma\n  " + line + "\n", player.Do("pick Arc " + entry));
+                player.Do("input Skip");
+            }
+            player.Do("pick Arc 17"); // Marco and Tarma against a boss: not met
+            player.AssertState("Barracks");
+        }
+
+        [Fact]
         public void Job24_AHeavyHitIsKeptOnceWithItsAchievement()
         {
             Session player = ToMission();
             player.Do("attack Marco special > Rebel Soldier 7");
             Assert.False(File.Exists(Path.Combine(player.Folder, "achievements.txt")));
-            player.Do("attack Marco special > Rebel Soldier 8", "attack Marco special > Rebel Soldier 8", "turn");
+            Assert.Contains("  achievement popup: Heavy Hitter: Deal 8 damage in one attack with Marco\n", player.Do("attack Marco special > Rebel Soldier 8"));
+            player.Do("attack Marco special > Rebel Soldier 8", "turn");
             Assert.Equal("HEAVY_HITTER\n", File.ReadAllText(Path.Combine(player.Folder, "achievements.txt")));
             Assert.Contains("{\"conditionId\":\"Heavy Hitter\"}", File.ReadAllText(Directory.GetFiles(player.Folder, "Narration.json", SearchOption.AllDirectories)[0]));
         }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using PlayerRun.Host;
+using Rentetor.ValleLia.Abilities;
 using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.PlayerRun;
 using Rentetor.ValleLia.PlayerRun.Arsenal;
@@ -36,6 +37,33 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void AnAbilityBoughtInTheBarracksIsOfferedAtTheNextLevelUpNotBeforeAndKeptOverARestart()
+        {
+            Session player = MissionTests.ToMap();
+            Assert.DoesNotContain("[Entry(Clone)]\n  Camouflage\n", LevelUpWithSprint(player)); // Mobility has nothing left to offer
+            player.Restart();
+            Macro.AddCredits(299);
+            player.Do("press Barracks", "pick OtherAbilities 4");
+            Assert.Contains("Camouflage\n  (locked)\n  300 credits\n", player.Screen);
+            Assert.Contains("Camouflage\n  (locked)\n", player.Do("press BuyAbility")); // too few credits
+            Macro.AddCredits(1);
+            player.Do("press BuyAbility", "press Back");
+            Assert.Equal(0, Macro.Credits);
+
+            player.Restart();
+            Assert.Contains("Camouflage\n  [Entry(Clone)]\n", player.Do("press Barracks"));
+            player.Do("press Back", "press Continue");
+            Assert.Contains("[Entry(Clone)]\n  Camouflage\n", LevelUpWithSprint(player));
+        }
+
+        /// <summary>Marco, who learned Sprint, levels up with a medal: the offers.</summary>
+        private static string LevelUpWithSprint(Session player)
+        {
+            Wiring.Shared<PartySaveData>().AddNewAbility(0, Wiring.Shared<AbilitiesTable>().GetAbilityImmediate("Sprint"));
+            return player.Do("press Marco (0 + 0)", "press Go to Level Up");
+        }
+
+        [Fact]
         public void Job20_AWeaponBoughtInTheArmoryIsUnlockedAndTheNextArsenalOffersItFirst()
         {
             var player = new Session();
@@ -57,19 +85,44 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void TheArmorySellsASystemsModChainsAndAChainBoughtIsOfferedByTheModRewards()
+        {
+            var player = new Session();
+            Macro.AddCredits(550);
+            Assert.Contains("(2 to buy at the Armory)", player.Do("press Armory", "press Back")); // a mod chain, a reroll
+            player.Do("press Armory", "pick Systems 0");
+            Assert.Contains("Mod chains unlocked: 2\n  of 3\n", player.Screen);
+            Assert.Contains("Hollow Points I[2]\n  [Buy]\n  (locked)\n  500 credits\n", player.Screen);
+            Assert.Contains("(a mod chain to buy)", player.Screen);
+            player.Do("pick Mods 0 Buy"); // the only one with Buy
+            Assert.Contains("Mod chains unlocked: 3\n", player.Screen);
+            Assert.DoesNotContain("(a mod chain to buy)", player.Screen);
+            Assert.Equal(50, Macro.Credits);
+
+            player.Do("press Back", "press NewGame");
+            FrontEndJobTests.StartRunWithOneCharacter(player);
+            player.Do("pick Ways 0", "press Go");
+            Assert.Contains(ModRewardTests.ManyOffers(), o => o.slot == "Primary" && o.mod == "Hollow Points I");
+        }
+
+        [Fact]
         public void Job21_TheBadgesCountWhatCanBeBoughtAndTheAdminUnlocksEverything()
         {
             var player = new Session();
             Assert.DoesNotContain("to buy at the Barracks", player.Screen);
             Macro.AddCredits(1000);
             player.Do("press Barracks", "press Back");
-            Assert.Contains("(1 to buy at the Barracks)", player.Screen); // the Veteran kit
+            Assert.Contains("(2 to buy at the Barracks)", player.Screen); // the Veteran kit, Camouflage
+            Assert.Contains("To buy at the Barracks:\n  an ability\n  a kit\n", player.Do("hover Barracks")); // the badge's detail
             player.Do("press Barracks", "pick Kits 2", "press Back");
             Assert.DoesNotContain("to buy at the Barracks", player.Screen);
 
             player.Do("press Characters", "press Unlock All", "press Weapons", "press Unlock all Weapons");
             Assert.True(Macro.GetIsUnlockedCharacter("Fio"));
             Assert.True(Macro.GetIsUnlockedWeapon("Enemy Chaser"));
+            Assert.Contains("admin: Unlock all Difficulties\n", player.Do("press Difficulties")); // Hard is locked
+            Assert.DoesNotContain("Unlock all Difficulties", player.Do("press Unlock all Difficulties"));
+            Assert.Contains("admin: Big Shiee\n", player.Do("press Enemies")); // a row per enemy
         }
 
         [Fact]

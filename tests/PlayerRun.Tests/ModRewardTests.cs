@@ -29,7 +29,7 @@ namespace PlayerRun.Tests
             Session player = MissionTests.ToMap();
             MissionTests.Play(player, "Oasis Raid");
             MissionTests.Play(player, "Rescue the Scientist");
-            player.Do("pick Choices 0", "press Validate", "pick Choices 0", "press Validate");
+            MissionTests.FirstChoicesToMap(player);
             beforeBoss?.Invoke();
             MissionTests.Play(player, "Tani Oh");
             player.AssertState("ModReward");
@@ -43,7 +43,7 @@ namespace PlayerRun.Tests
             return Shared<ArsenalModRewardList>().GetValue.Select(r => (r.Owner.name, r.BaseWeaponData.slotId, r.WeaponMod.name, r.IsLevelUp)).ToList();
         }
 
-        private static IEnumerable<(string owner, string slot, string mod, bool upgrade)> ManyOffers(int count = 3) =>
+        internal static IEnumerable<(string owner, string slot, string mod, bool upgrade)> ManyOffers(int count = 3) =>
             Enumerable.Range(0, 12).SelectMany(seed => Offers(count, seed));
 
         [Fact]
@@ -52,7 +52,8 @@ namespace PlayerRun.Tests
             Session player = ToModReward();
             string offers = player.Screen;
             Assert.Equal(3, Shared<ArsenalModRewardList>().Count);
-            Assert.Contains("  Hollow Points I\n  Marco\n  before:\n  Heavy Machine Gun\n  200/200\n  after:\n  Heavy Machine Gun\n  200/200\n  damage +1\n", offers);
+            Assert.Contains("  Hollow Points I\n  Marco\n  before:\n  Heavy Machine Gun\n  200/200\n  after:\n  Heavy Machine Gun\n  200/200\n", offers);
+            Assert.Contains("  damage +1\n", offers);
             Assert.Equal(offers, player.Do("press Reload"));
 
             ArsenalModReward picked = Shared<ArsenalModRewardList>().GetValue[1];
@@ -67,7 +68,7 @@ namespace PlayerRun.Tests
         {
             Session player = ToModReward();
             string NewMod(int offer) => Shared<ArsenalModRewardList>().GetValue[offer].WeaponMod is var mod
-                ? $"new:\n  grade {Shared<WeaponModDependencyChainsTable>().GetLevel(null, mod)}\n  {mod.name}\n" : null;
+                ? $"new:\n  grade {Shared<WeaponModDependencyChainsTable>().GetLevel(null, mod)}\n  sprite: {mod.name} icon\n  {mod.name}\n" : null;
             Assert.Contains(NewMod(0), player.Screen);
             var trigger = player.Host.Scene.Root.GetComponentsInChildren<Rentetor.Tools.GUI.Popups.PopupTrigger>(false).Where(t => t.name == "ModOffer").ElementAt(2);
             trigger.Trigger(true);
@@ -78,8 +79,9 @@ namespace PlayerRun.Tests
             player = new Session();
             player.Do("press Armory", "pick Systems 0");
             Shared<MacroData>().AddCredits(600 - Shared<MacroData>().Credits);
-            Assert.Contains("  Hollow Points I[2]\n", player.Screen);
-            Assert.Contains("  rarity 1\n  grades:\n  grade 1\n  Hollow Points I\n  grade 2\n  Hollow Points II\n  [Buy]\n  (locked)\n  price: 500 credits\n", player.Do("wait 1"));
+            string screen = player.Do("wait 1");
+            Assert.Contains("  Hollow Points I[2]\n  [Buy]\n  (locked)\n  500 credits\n  rarity 1\n", screen);
+            Assert.Contains("  grades:\n  grade 1\n  sprite: Hollow Points I icon\n  Hollow Points I\n  grade 2\n  sprite: Hollow Points II icon\n  Hollow Points II\n", screen);
             player.Do("press Buy");
             Assert.Equal(100, Shared<MacroData>().Credits);
             Assert.True(Shared<MacroData>().IsUnlocked(Shared<WeaponsTable>().GetWeaponImmediate("Handgun").System, Mod("Hollow Points I")));

@@ -52,6 +52,8 @@ namespace PlayerRun.Tests
             player.Do("press Refuse");
             player.AssertState("Radio");
             Assert.Contains("  Marco\n  The outskirts are ours.\n", player.Screen);
+            Assert.Matches("  Radio waves: [0-9] [0-9] [0-9]\n", player.Screen); // moving while the line shows
+            Assert.DoesNotContain("Radio waves: 5 5 5", player.Screen);
             Assert.Contains("  Margaret\n  Good work. The town is next.\n", player.Do("input Pass"));
             player.Do("input Pass", "input Pass");
             player.AssertState("Outpost");
@@ -84,18 +86,83 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void MargaretsWelcomeLeavesTheSpeechBubbleWithItsMission()
+        {
+            Session player = MissionTests.ToMap();
+            Assert.Contains("  Margaret, through Marco: Welcome to the field.", player.Do("pick Nodes 1", "press Start"));
+            player.Do("press Skip Mission", "press Continue");
+            player.AssertState("StrategicMap");
+            player.Do("pick Nodes 2", "press Start");
+            player.AssertState("Mission");
+            Assert.DoesNotContain("Welcome to the field", player.Screen);
+        }
+
+        [Fact]
         public void TheStoryStepShowsOnlyForRegionsWonInTheSequencesOrder()
         {
             Session player = MissionTests.ToMap();
             MissionTests.Play(player, "Rescue the Scientist");
-            player.Do("pick Choices 0", "press Validate", "pick Choices 0", "press Validate");
+            MissionTests.FirstChoicesToMap(player);
             player.Do("press Win Region", "press Continue");
-            Assert.Contains("Story step 0 of 2", player.Screen);
+            Assert.Contains("Story step 0 of 2\n  StoryBar: 0%\n", player.Screen);
+            Assert.Contains("Margaret: The story goes on in this region.", player.Screen);
+            Assert.Contains("Margaret: The scientist spoke of documents in this town.", player.Screen);
+            Assert.DoesNotContain("lost the scientist's trail", player.Screen);
+            Assert.Contains("  Margaret\n  HQ here. Pick your next target.\n", player.Screen); // the map's radio line
+            MissionTests.Play(player, "Town Sweep");
+            MissionTests.FirstChoicesToMap(player);
+            Assert.Contains("Story step 1 of 2\n  StoryBar: 50%\n  Find the secret documents in the town.\n", player.Screen);
 
             player = MissionTests.ToMap();
+            Assert.Contains("Margaret: The story starts in these parts, with a scientist held here.", player.Screen);
             player.Do("press Win Region", "press Continue");
             player.AssertState("StrategicMap");
             Assert.DoesNotContain("Story step", player.Screen);
+            Assert.DoesNotContain("The story goes on", player.Screen);
+            Assert.Contains("Margaret: We lost the scientist's trail. The story waits for another run.", player.Screen);
+            Assert.DoesNotContain("documents in this town", player.Screen);
+        }
+
+        [Fact]
+        public void Job24_ANodesAndAMapsLinesShowByTheirConditions_AMinibossBeatenHasItsRadioLine_AFullRunWonIsMet()
+        {
+            Session player = MissionTests.ToMap();
+            string Preview(string mission) => player.Do("press " + player.Screen.Split('\n').First(l => l.Contains(": " + mission + " ")).Split(':')[0].Split(' ').Last());
+            Assert.DoesNotContain("miniboss", player.Screen);
+            Assert.Contains("Margaret: This one matters for the story.", Preview("Rescue the Scientist"));
+            Assert.DoesNotContain("miniboss", player.Screen);
+
+            player = new Session();
+            player.Do("press NewGame");
+            FrontEndJobTests.StartRunWithOneCharacter(player);
+            player.Do("press Unblock all", "pick Ways 1", "press Go", "press Skip");
+            Assert.Contains("Margaret: A miniboss holds a node of this map.", player.Screen);
+            Assert.Contains("Margaret: A miniboss leads this one.", Preview("Canopy Watch"));
+            Assert.DoesNotContain("matters for the story", player.Screen);
+            player.Do("press Start", "press Skip Mission", "press Continue");
+            player.AssertState("Radio");
+            Assert.Contains("  Margaret\n  That miniboss won't bother us again.\n", player.Screen);
+            player.Do("press Skip");
+            player.AssertState("StrategicMap");
+            Assert.DoesNotContain("miniboss", player.Screen);
+
+            player = new Session();
+            player.Do("press NewGame");
+            FrontEndJobTests.StartRunWithOneCharacter(player);
+            player.Do("press Unblock all", "pick Ways 2", "press Go");
+            Assert.False(Condition("Final way won").Valid);
+            player.Do("press Win Run");
+            Assert.True(Condition("Final way won").Valid); // the full run's final at its first level (not the one before it, none)
+        }
+
+        [Fact]
+        public void Job24_ALineShowsWhileItsConditionHolds_TarmaAtTheWheel_TheStoryInTheRegionUnderWay()
+        {
+            var player = new Session();
+            player.Do("press NewGame", "pick Characters 2", "press Join", "press Start");
+            Assert.Contains("  Tarma\n  Tarma: Hands off the wheel, this engine is mine.\n", player.Screen);
+            player.Do("pick Ways 0", "press Go");
+            Assert.Contains("Margaret: The story goes on in this region.", player.Screen);
         }
     }
 }

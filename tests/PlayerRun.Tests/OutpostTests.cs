@@ -86,17 +86,47 @@ namespace PlayerRun.Tests
         {
             Session player = ToShop();
             OutpostEntry offer = Offers(player, "_modEntries")[0];
-            player.Do("press +1000", "pick Mods 0", "press Confirm", "press Back", "press Sell");
-            Assert.Contains("  sells for 50\n  [SellMod]\n", player.Screen);
+            player.Do("press +1000", "pick Mods 0", "press Confirm");
+            Party.AddWeaponMod(offer.ModReward.Owner, offer.ModReward.BaseWeaponData.slotId == "Primary" ? "special" : "Primary",
+                Shared<WeaponModsTable>().TryGetWeaponMod("Light Trigger", out var trigger) ? trigger : null);
+            Scene<LoadOutpostSaleEntriesTransition>(player).Run().Foreach();
+            player.Do("press Back", "press Sell");
+            Assert.Contains("  sells for 50\n  [SellMod]\n  (picked to sell)\n", player.Screen);
+            string kept = Party.GetWeaponData(0, "Primary").mods[0], sold = Party.GetWeaponData(0, "special").mods[0];
             int coins = Shared<Purse>().Coins;
-            player.Do("press SellMod");
+            // The second mod's Sell, while the first one's sale is picked: its own sale entry is picked, then sold.
+            player.Host.Scene.Root.GetComponentsInChildren<UnityEngine.UI.Button>(false).Last(b => b.name == "SellMod").onClick.Invoke();
+            player.Do("wait 1");
             player.AssertState("Outpost");
-            Assert.Equal(coins + 50, Shared<Purse>().Coins);
-            Assert.DoesNotContain(offer.ModReward.WeaponMod.name, Mods(offer.ModReward));
+            Assert.Equal((coins + 50, kept, 0), (Shared<Purse>().Coins, Party.GetWeaponData(0, "Primary").mods[0], Party.GetWeaponData(0, "special").mods.Count));
 
-            player.Do("press Shop", "pick Mods 3", "press Confirm");
+            player.Do("press Shop", $"pick Mods {Offers(player, "_modEntries").Count - 1}", "press Confirm");
             Assert.Equal(coins, Shared<Purse>().Coins);
-            Assert.Contains(offer.ModReward.WeaponMod.name, Mods(offer.ModReward));
+            Assert.Equal(new List<string> { sold }, Party.GetWeaponData(0, "special").mods);
+        }
+
+        [Fact]
+        public void Job18_TheOutpostPlaysItsSoundsAndItsShopsWeaponPricedByTheDifficultyIsBoughtOntoAnInventoryPlaceAndSoldBackForHalf()
+        {
+            Session player = MissionTests.ToMap();
+            Assert.Contains("MarcoOutpostIdle", player.Do("press Win Region").Split('\n').First(l => l.StartsWith("  sounds: "))); // with an earlier test's, the stand-in's events outliving it
+            player.Do("press Shop");
+            Assert.Contains("  Laser Gun\n80 Coins\n  (valid)\n  the weapon price: 80\n  Laser Gun\n  100/100\n", player.Screen);
+            var prices = Shared<OutpostItemPricesTable>();
+            Shared<DifficultySettingReference>().SetObject(player.Host.Scene.Content.AllDifficulties.GetValue[2]);
+            Assert.Equal((160, 80), (prices.GetWeaponPrice("Laser Gun", EOutpostPurchaseMode.Purchase), prices.GetWeaponPrice("Laser Gun", EOutpostPurchaseMode.Sell)));
+            Shared<DifficultySettingReference>().SetObject(player.Host.Scene.Content.AllDifficulties.GetValue[0]);
+
+            player.Do("press +1000", "pick WeaponOffers 0", "pick Party 0");
+            int coins = Shared<Purse>().Coins;
+            Assert.Equal("list Weapons has 0 entries with a button BuyHere\n", player.Do("pick Weapons 0 BuyHere"));
+            player.Do("pick Inventory 0 BuyHere");
+            Assert.Equal((coins - 80, "Laser Gun", 100), (Shared<Purse>().Coins, Shared<Inventory>().GetWeapon(0), Shared<Inventory>().GetWeaponData(0).ammo));
+            Assert.Contains("80 Coins\n  (bought)\n", player.Screen);
+
+            player.Do("pick Inventory 0 SellHere");
+            Assert.Equal((coins - 40, 0), (Shared<Purse>().Coins, Shared<Inventory>().WeaponsCount));
+            Assert.Contains("  Laser Gun\n40 Coins\n  (valid)\n", player.Screen);
         }
 
         [Fact]
@@ -108,6 +138,7 @@ namespace PlayerRun.Tests
             List<OutpostEntry> before = Offers(player, "_assetEntries").Concat(Offers(player, "_modEntries")).ToList();
             player.Do("press Buy");
             Assert.Contains("Rumi's rerolls left: 1\n", player.Screen);
+            Assert.Contains("at most 1 a run\n", player.Screen);
             player.Do("press Use");
             Assert.Contains("Rumi's rerolls left: 0\n", player.Screen);
             Assert.NotEqual(before.Select(e => e.DisplayName), Offers(player, "_assetEntries").Concat(Offers(player, "_modEntries")).Select(e => e.DisplayName));

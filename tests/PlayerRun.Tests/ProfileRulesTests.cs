@@ -44,7 +44,23 @@ namespace PlayerRun.Tests
             player.AssertState("ProfileSelection");
             Assert.Contains("[Back] (disabled)", player.Screen);
             player.Do("pick ProfileList 0");
-            player.AssertState("MainMenu");
+            player.AssertState("TeamSelection"); // Player never started a run: picked, its first one starts
+        }
+
+        [Fact]
+        public void DeletingAProfileLeavesTheOthersDataAsItWas_AndAProfileMadeAfterStartsBlank()
+        {
+            var player = new Session();
+            player.Do("press Profiles", "press Create", "type Name Zelda", "press Create", "type Name Ganon", "pick ProfileList 1");
+            player.Do("press NewGame", "press Join", "press Start", "press Back");
+            player.Do("press Profiles", "pick ProfileList 2 Delete", "press Confirm", "pick ProfileList 0 Delete", "press Confirm", "pick ProfileList 0");
+            Assert.Contains("  Zelda\n  [Continue]\n", player.Screen);
+            player.Do("press Continue");
+            Assert.Equal(1, player.Host.Scene.Assets.Party.Count);
+
+            player.Do("press Back", "press Profiles", "press Create", "type Name Link", "press Back");
+            Assert.Contains("  Link\n  [Continue] (disabled)\n", player.Screen);
+            Assert.True(player.Host.Scene.Assets.Party.Count <= 0); // no party read from another profile
         }
 
         [Fact]
@@ -57,7 +73,7 @@ namespace PlayerRun.Tests
             player.Do("press Profiles");
             Assert.Equal("list ProfileList has 1 entries\n", player.Do("pick ProfileList 3"));
             Assert.Equal("no input field Name on screen\n", player.Do("type Name Alice"));
-            Assert.StartsWith("state: MainMenu", player.Do("pick ProfileList 0"));
+            Assert.StartsWith("state: TeamSelection", player.Do("pick ProfileList 0"));
         }
     }
 }
