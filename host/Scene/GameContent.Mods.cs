@@ -72,6 +72,8 @@ namespace PlayerRun.Host
             // The armory's mod chains by system come from the same distributions; no mod stands for the AoE mods (there are none).
             Shared<FillWeaponModChains>().Get<List<WeaponSystemModDistributionTable>>("_systemDistributions").Add(Shared<WeaponSystemModDistributionTable>());
             Shared<WeaponModAoeOverrideTable>().Unwired("_genericAoe").Set("_genericAoe", null);
+            foreach (WeaponModSheet mod in new[] { magI, magII, hollowI, hollowII, trigger })
+                AddEntry(Shared<WeaponModSpriteTable>(), "_entries", mod, new UnityEngine.Sprite { name = mod.name + " icon" });
             Shared<FillArsenalModEntries>().Set("_maxSlot", ModSlots);
             Shared<CharacteristicUpgradeStyleDescriptor>().Get<List<Characteristic>>("_lowerIsBetter").Add(AmmoPerAttack);
 

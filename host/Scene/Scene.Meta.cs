@@ -175,6 +175,7 @@ namespace PlayerRun.Host
                 .Set("_canBuy", Flag(buy)).Set("_button", buy);
             chains.Add<ModChainContextSelector>().Unwired("_selected").Set("_separatorPooler", null).Pooled("_pooler", chainEntry.Add<ModChainContextSelectorItem>()
                 .Set("_label", e.GetComponentInChildren<TMP_Text>(true)).Set("_view", chainEntry.Add<ModChainContextUI>().Unwired("_reference")), chains.transform);
+            ArmoryModChains(r, chainEntry, chains.GetComponent<ModChainContextSelector>());
             var weapons = Node("Weapons", r);
             GameObject weaponEntry = Entry();
             Transform w = weaponEntry.transform;

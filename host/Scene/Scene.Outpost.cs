@@ -130,6 +130,7 @@ namespace PlayerRun.Host
             Node("SellMod", t).Add<ShopSellWeaponModActivator>().Set("_target", outpost).Set("_transitions", sold);
             Activator<LButtonStateActivator>(Button("Back", t), outpost);
             Activator<LButtonStateActivator>(Button("Sell", o), sell);
+            ShopMods(shop, sell, outpost, shopCharacter);
 
             // Margaret's medal: two upgrades offered for 100 coins (by difficulty); Validate pays and applies the one picked.
             var margaret = AddState<OutpostMedalRewardController>("MargaretMedal");

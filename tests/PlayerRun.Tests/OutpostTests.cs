@@ -63,6 +63,49 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void AnOfferOfALowerGradeThanTheOneBoughtForItsWeaponCantBeBought()
+        {
+            Session player = ToShop();
+            List<OutpostEntry> mods = null;
+            OutpostEntry Offer(string mod) => mods.FirstOrDefault(e => e.ModReward.WeaponMod.name == mod);
+            foreach (int seed in Enumerable.Range(0, 100))
+            {
+                Scene<InitOutpostTransition>(player).ReRollShop(seed).Foreach();
+                mods = Offers(player, "_modEntries");
+                if (Offer("Extended Mag I")?.Weapon is { } weapon && Offer("Extended Mag II")?.Weapon == weapon) break;
+            }
+            OutpostEntry magI = Offer("Extended Mag I"), magII = Offer("Extended Mag II");
+            player.Do("press +1000", $"pick Mods {mods.IndexOf(magII)}", "press Confirm", $"pick Mods {mods.IndexOf(magI)}");
+            Assert.Equal("button Confirm can't be pressed now\n", player.Do("press Confirm"));
+            Assert.False(magI.CanPurchase);
+            Assert.Equal(new List<string> { "Extended Mag II" }, Mods(magII.ModReward));
+        }
+
+        [Fact]
+        public void AModSoldFromItsTileIsBoughtBackThroughThePickedOffer()
+        {
+            Session player = ToShop();
+            OutpostEntry offer = Offers(player, "_modEntries")[0];
+            player.Do("press +1000", "pick Mods 0", "press Confirm");
+            Party.AddWeaponMod(offer.ModReward.Owner, offer.ModReward.BaseWeaponData.slotId == "Primary" ? "special" : "Primary",
+                Shared<WeaponModsTable>().TryGetWeaponMod("Light Trigger", out var trigger) ? trigger : null);
+            Scene<LoadOutpostSaleEntriesTransition>(player).Run().Foreach();
+            player.Do("press Back", "press Sell");
+            Assert.Contains("  sells for 50\n  [SellMod]\n  (picked to sell)\n", player.Screen);
+            string kept = Party.GetWeaponData(0, "Primary").mods[0], sold = Party.GetWeaponData(0, "special").mods[0];
+            int coins = Shared<Purse>().Coins;
+            // The second mod's Sell, while the first one's sale is picked: its own sale entry is picked, then sold.
+            player.Host.Scene.Root.GetComponentsInChildren<UnityEngine.UI.Button>(false).Last(b => b.name == "SellMod").onClick.Invoke();
+            player.Do("wait 1");
+            player.AssertState("Outpost");
+            Assert.Equal((coins + 50, kept, 0), (Shared<Purse>().Coins, Party.GetWeaponData(0, "Primary").mods[0], Party.GetWeaponData(0, "special").mods.Count));
+
+            player.Do("press Shop", $"pick Mods {Offers(player, "_modEntries").Count - 1}", "press Confirm");
+            Assert.Equal(coins, Shared<Purse>().Coins);
+            Assert.Equal(new List<string> { sold }, Party.GetWeaponData(0, "special").mods);
+        }
+
+        [Fact]
         public void Job18_TheOutpostPlaysItsSoundsAndItsShopsWeaponPricedByTheDifficultyIsBoughtOntoAnInventoryPlaceAndSoldBackForHalf()
         {
             Session player = MissionTests.ToMap();
