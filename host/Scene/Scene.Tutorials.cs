@@ -15,7 +15,8 @@ namespace PlayerRun.Host
     /// <summary>
     /// Job 32: tutorial popups over the screen (`press Close`): a mission's start and a mission won show their tutorials not
     /// shown yet (recorded in the profile's Tutorials.json, saved with the victory), the start's with Margaret's word on the
-    /// radio (the flow paused while she speaks); a run's start shows its leader's popup, when it has one.
+    /// radio (the flow paused while she speaks); a run's start shows its leader's popup, when it has one. The arsenal, way
+    /// selection, the barracks, team selection and the map show theirs as they open, by whichever way they are entered.
     /// </summary>
     internal partial class Scene
     {
@@ -40,6 +41,24 @@ namespace PlayerRun.Host
             var start = Child(Root.transform, "TeamSelection/Start").GetComponent<LButtonStateActivator>().Get<List<TransitionView>>("_transitions");
             start.Add(Transition<PostProcessTransition>("LeaderPopup").Set("_postProcessors", new List<FlowPostProcessor> { Shared<CharacterTutorialPopupFlow>()
                 .Set("_character", AllAssets().OfType<CharacterReference>().First(r => r.name == "TeamLeader")) }));
+
+            ScreenTutorials("ArsenalReward", Content.FullSlot, Content.ArsenalInventory, Content.WeaponInInventory);
+            ScreenTutorials("WaySelection", Content.SecondWay);
+            ScreenTutorials("BarracksRoute", Content.KitToBuy);
+            ScreenTutorials("TeamSelection", Content.KitToChange);
+            ScreenTutorials("StrategicMap", Content.MedalHeld);
+        }
+
+        /// <summary>Shows <paramref name="tutorials"/> as the screen <paramref name="screen"/> opens: last on each branch and button leading to it.</summary>
+        private void ScreenTutorials(string screen, params Tutorial[] tutorials)
+        {
+            var show = Transition<ScreenTutorialsTransition>(screen + "Tutorials").Set("_tutorials", new List<Tutorial>(tutorials));
+            StateController[] states = Root.GetComponentsInChildren<StateController>(true);
+            StateController target = states.Single(s => s.name == screen);
+            var ways = states.SelectMany(s => s.Get<List<StateBranch>>("_nextStates")).Where(b => b.state == target).Select(b => b.transitions)
+                .Concat(Root.GetComponentsInChildren<StateActivator>(true).Where(a => a.Get<StateController>("_target") == target)
+                    .Select(a => a.Get<List<TransitionView>>("_transitions")));
+            foreach (List<TransitionView> way in ways.Distinct()) way.Add(show);
         }
     }
 }

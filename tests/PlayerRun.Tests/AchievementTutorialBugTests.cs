@@ -51,7 +51,7 @@ namespace PlayerRun.Tests
         public void Job32_TheFirstMissionWonShowsItsTutorialOnceOverARestart()
         {
             var player = new Session();
-            Assert.DoesNotContain("Marco leads", player.Do("press NewGame", "pick Characters 1", "press Join", "press Start")); // Eri leads: no popup
+            Assert.DoesNotContain("Marco leads", player.Do("press NewGame", "press Close", "pick Characters 1", "press Join", "press Start")); // Eri leads: no popup
             player.Do("pick Ways 0", "press Go", "pick Nodes 1", "press Start");
             Assert.Contains("  Margaret, through Eri: Welcome to the field. I'll be on the radio.\n", player.Screen); // the first missions' tutorial
             Assert.Contains("Tutorial - a mission\n", player.Screen);
@@ -61,6 +61,24 @@ namespace PlayerRun.Tests
 
             player.Restart();
             Assert.True(Wiring.Shared<TutorialSaveData>().IsShown(player.Host.Scene.Content.FirstVictory));
+        }
+
+        [Fact]
+        public void Job32_AScreensTutorialShowsOnceWhenItsCaseIsMetNotAfterARestartNorWhenItIsNot()
+        {
+            var player = new Session();
+            Assert.Contains("Tutorial - kits\n", player.Do("press NewGame")); // Marco has two kits to change between
+            player.Do("press Close", "press Join", "press Start", "press Close", "pick Ways 0");
+            Assert.DoesNotContain("Tutorial", player.Do("press Go")); // no medal held
+            MissionTests.Play(player, "Desert Patrol");
+            player.AssertState("ArsenalReward");
+            Assert.Contains("Tutorial - a full weapon slot\n", player.Screen); // Marco's two slots are full
+            Assert.DoesNotContain("Tutorial - a weapon in the inventory", player.Screen); // the inventory is empty
+            player.Do("pick Inventory 0 Take", "press Validate", "press Refuse"); // saved on the way to the map
+
+            player.Restart();
+            Assert.DoesNotContain("Tutorial", player.Do("press NewGame", "press Erase")); // the kits' was shown
+            player.AssertState("TeamSelection");
         }
 
         [Fact]
