@@ -67,7 +67,10 @@ namespace PlayerRun.Tests
         public void Job32_AScreensTutorialShowsOnceWhenItsCaseIsMetNotAfterARestartNorWhenItIsNot()
         {
             var player = new Session();
-            Assert.Contains("Tutorial - kits\n", player.Do("press NewGame")); // Marco has two kits to change between
+            // No kit to buy: Marco's Veteran costs 1000 credits, Tarma's Tank Buster comes with Marco's Victory only.
+            Assert.DoesNotContain("Tutorial", player.Do("press Barracks", "pick Characters 2", "pick Kits 1"));
+            Assert.Contains("  Tank Buster\n  kit 1\n  (by an achievement)\n", player.Screen);
+            Assert.Contains("Tutorial - kits\n", player.Do("press Back", "press NewGame")); // Marco has two kits to change between
             player.Do("press Close", "press Join", "press Start", "press Close", "pick Ways 0");
             Assert.DoesNotContain("Tutorial", player.Do("press Go")); // no medal held
             MissionTests.Play(player, "Desert Patrol");

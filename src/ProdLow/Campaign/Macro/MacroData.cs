@@ -328,7 +328,7 @@ namespace Rentetor.ValleLia.PlayerRun
 
         internal bool CanStartingKitBeUnlocked(string uniqueId, int kitIndex)
         {
-            return !GetIsStartingKitUnlocked(uniqueId, kitIndex) && TryGetStartingKitPrice(uniqueId, kitIndex, out var price) && CanPay(uniqueId, price);
+            return !GetIsStartingKitUnlocked(uniqueId, kitIndex) && TryGetStartingKitPrice(uniqueId, kitIndex, out var price) && price.Condition.IsNull() && CanPay(uniqueId, price);
         }
 
         internal bool CanStartingKitBeUnlocked(CharacterSheet sheet, StartingKit kit)
