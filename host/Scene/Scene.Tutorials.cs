@@ -49,10 +49,14 @@ namespace PlayerRun.Host
             ScreenTutorials("StrategicMap", Content.MedalHeld);
         }
 
-        /// <summary>Shows <paramref name="tutorials"/> as the screen <paramref name="screen"/> opens: last on each branch and button leading to it.</summary>
+        /// <summary>
+        /// Shows <paramref name="tutorials"/> as the screen <paramref name="screen"/> opens: last on each branch and button leading
+        /// to it; one shown is saved at once (a restart on that screen doesn't show it again).
+        /// </summary>
         private void ScreenTutorials(string screen, params Tutorial[] tutorials)
         {
-            var show = Transition<ScreenTutorialsTransition>(screen + "Tutorials").Set("_tutorials", new List<Tutorial>(tutorials));
+            var show = Transition<ScreenTutorialsTransition>(screen + "Tutorials").Set("_tutorials", new List<Tutorial>(tutorials))
+                .Set("_whileShown", new List<TransitionView> { Transition<SaveTransition>(screen + "TutorialsSave").Set("_save", Assets.Save) });
             StateController[] states = Root.GetComponentsInChildren<StateController>(true);
             StateController target = states.Single(s => s.name == screen);
             var ways = states.SelectMany(s => s.Get<List<StateBranch>>("_nextStates")).Where(b => b.state == target).Select(b => b.transitions)

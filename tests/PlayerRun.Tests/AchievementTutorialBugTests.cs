@@ -71,17 +71,14 @@ namespace PlayerRun.Tests
             Assert.DoesNotContain("Tutorial", player.Do("press Barracks", "pick Characters 2", "pick Kits 1"));
             Assert.Contains("  Tank Buster\n  kit 1\n  (by an achievement)\n", player.Screen);
             Assert.Contains("Tutorial - kits\n", player.Do("press Back", "press NewGame")); // Marco has two kits to change between
-            player.Do("press Close", "press Join", "press Start", "press Close", "pick Ways 0");
+            player.Restart(); // on that screen: the tutorial shown was saved
+            Assert.DoesNotContain("Tutorial", player.Do("press NewGame"));
+            player.Do("press Join", "press Start", "press Close", "pick Ways 0");
             Assert.DoesNotContain("Tutorial", player.Do("press Go")); // no medal held
             MissionTests.Play(player, "Desert Patrol");
             player.AssertState("ArsenalReward");
             Assert.Contains("Tutorial - a full weapon slot\n", player.Screen); // Marco's two slots are full
             Assert.DoesNotContain("Tutorial - a weapon in the inventory", player.Screen); // the inventory is empty
-            player.Do("pick Inventory 0 Take", "press Validate", "press Refuse"); // saved on the way to the map
-
-            player.Restart();
-            Assert.DoesNotContain("Tutorial", player.Do("press NewGame", "press Erase")); // the kits' was shown
-            player.AssertState("TeamSelection");
         }
 
         [Fact]
