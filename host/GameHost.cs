@@ -215,6 +215,8 @@ namespace PlayerRun.Host
             if (sounds != _sounds) screen.Append("  sounds: ").Append((_sounds = sounds).Length > 0 ? sounds : "(none)").Append('\n');
             foreach (string achievement in Scene.ShownAchievements) screen.Append("  achievement popup: ").Append(achievement).Append('\n');
             Scene.ShownAchievements.Clear();
+            foreach (string reward in RewardFlightView.Landed) screen.Append("  reward flown: ").Append(reward).Append('\n');
+            RewardFlightView.Landed.Clear();
             foreach (Component element in Scene.Root.GetComponentsInChildren<Component>(false))
             {
                 switch (element)

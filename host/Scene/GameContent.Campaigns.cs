@@ -27,6 +27,8 @@ namespace PlayerRun.Host
         public readonly CampaignCarConfiguration IntroCar = Asset<CampaignCarConfiguration>("IntroCar");
         public readonly CampaignCarConfiguration OutroCar = Asset<CampaignCarConfiguration>("OutroCar");
         public readonly List<MissionSpawnRegionComputer> RegionComputers = new List<MissionSpawnRegionComputer>();
+        /// <summary>The story sequences' titles (the map's sequence text).</summary>
+        public SequenceTextTable SequenceTitles;
         public readonly List<MissionSpawnComputer> MapComputers = new List<MissionSpawnComputer>();
         public MissionReward Coins, Medal, AmmoCrate, ScientistMedals;
 
@@ -89,6 +91,8 @@ namespace PlayerRun.Host
             });
             // The map's description of its step once the town is under way (the steps' first table).
             AddEntry(Shared<SequenceTextTable>(), "_entries", sequence, new LocalizedStringHandler("Sequences", "Find the secret documents in the town."));
+            // Its title, shown on the map while it is under way.
+            AddEntry(SequenceTitles = Asset<SequenceTextTable>("SequenceTitles"), "_entries", sequence, new LocalizedStringHandler("Sequences", "The desert's secret"));
             Shared<MacroNarrationStructure>().Set("_sequences", new List<RegionSequenceSheet> { sequence })
                 .Set("_trueEndingSequences", Asset<RegionSequenceSheet>("True Ending").Set("_completed", Shared<TrueEndingCompleteCondition>()))
                 .Set("_unlock", Asset<CampaignDialogCondition>("StoryCampaigns").Set("_campaigns", AllCampaigns.GetValue.ToList()).Set("_reference", CurrentCampaign));

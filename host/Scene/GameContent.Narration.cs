@@ -17,7 +17,7 @@ namespace PlayerRun.Host
 {
     /// <summary>
     /// Jobs 24, 25 and 5: the desert missions' lines (a node plays one, picked by its seed); the intermission after the
-    /// outskirts' boss (a radio transmission, played once); the ways' radio lines (the Jungle Way's intro, a way lost last
+    /// outskirts' boss (a radio transmission, played once; a second line once it was seen); the ways' radio lines (the Jungle Way's intro, a way lost last
     /// time, a way's end); beating a boss, kept in the profile's narration with its achievement.
     /// </summary>
     internal partial class GameContent
@@ -50,14 +50,18 @@ namespace PlayerRun.Host
                 Said("desert_2", ("Eri", "The rebels left tracks in the dunes.")) });
             AddEntry(Shared<MissionDialogByTagTable>(), "_table", desert, lines);
 
-            // The intermission after the outskirts' boss, played once (its read count in the profile's narration).
+            // The intermission after the outskirts' boss, played once (its read count in the profile's narration); seen once
+            // already (its view count in the macro data), a second line.
             NarrationSaveData profile = assets.Save.Get<NarrationSaveData>("_narration"), run = assets.Save.Get<NarrationSaveData>("_fullRunNarration");
             Shared<TransmissionDialogContext>().Set("_saves", new List<NarrationSaveData> { profile, run });
+            var afterBoss = Asset<IntermissionDialogCondition>("AfterOutskirtsBoss");
             var intermission = Asset<ConditionalDialog>("Outskirts intermission").Set("_dialog", Said("intermission_1",
                 ("Leader", "The outskirts are ours."), ("Margaret", "Good work. The town is next."), ("Leader", "On our way.")))
-                .Set("_conditions", new List<DialogCondition> { Asset<IntermissionDialogCondition>("AfterOutskirtsBoss"),
-                    Asset<UniqueDialogCondition>("PlayedOnce").Set("_save", profile) });
-            Intermissions = Asset<ConditionalDialogsTable>("Intermissions").Set("_dialogs", new List<ConditionalDialog> { intermission });
+                .Set("_conditions", new List<DialogCondition> { afterBoss, Asset<UniqueDialogCondition>("PlayedOnce").Set("_save", profile) });
+            var again = Asset<ConditionalDialog>("Outskirts intermission again").Set("_dialog", Said("intermission_2",
+                ("Margaret", "The outskirts again? You know the way to the town by now.")))
+                .Set("_conditions", new List<DialogCondition> { afterBoss, Asset<IntermissionViewCountDialogCondition>("SeenOnce").Set("_viewCount", 1) });
+            Intermissions = Asset<ConditionalDialogsTable>("Intermissions").Set("_dialogs", new List<ConditionalDialog> { intermission, again });
 
             // A way's radio lines, as its map opens (its intro; again after a way lost last time) or after its last boss (its end).
             var intro = Asset<IntroCampaignDialogCondition>("WayIntro");
@@ -164,7 +168,7 @@ namespace PlayerRun.Host
 
         /// <summary>
         /// Job 24's dialog conditions (L to S, and F and H): each combat, run or profile one opens an entry of Tarma's story arc once
-        /// met; the map's and the preview's lines by the story's sequence, the node picked and a miniboss (the Canopy Watch's).
+        /// met (Marco's epilogue played, job 23's, too); the map's and the preview's lines by the story's sequence, the node picked and a miniboss (the Canopy Watch's).
         /// </summary>
         private void DialogConditionsB(GameAssets assets)
         {
@@ -199,6 +203,8 @@ namespace PlayerRun.Host
                 ("In step", Met<SynchronizationDialogCondition>("Marco and Eri in sync").Set("_playerParty", assets.PlayerUnits).Set("_requiredPlayers", new List<CharacterSheet> { marco, eri })
                     .Set("_condition", Enum<SynchronizationDialogCondition>("EConditionType", "Participants")).Set("_requiredParticipants", new List<CharacterSheet> { marco, eri })
                     .Set("_value", 1), "Marco and Eri fire as one. Show-offs."),
+                ("Marco's farewell", Met<CharacterEpilogueCondition>("Marco's epilogue played").Set("_epilogue", AllAssets().OfType<Epilogue>().First(e => e.name == "Marco epilogue")),
+                    "Marco went home after the war. His tank is mine now."),
             });
 
             // The lines by the story's sequence and by the node picked; a miniboss leads the Canopy Watch.

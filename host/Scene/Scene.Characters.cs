@@ -37,6 +37,12 @@ namespace PlayerRun.Host
                 .Pooled("_pooler", entry.Add<SelectorItem<WeaponSystem>>().Set("_label", entry.transform.GetComponentInChildren<TMP_Text>(true)), list.transform);
             list.Add<CharacterSheetWeaponSystemsView>().Set("_systems", systems).Set("_controller", controller).Set("_includeCommon", true);
             Abilities(c, false, ability);
+            // The abilities of all its kits.
+            Text("KitAbilitiesTitle", c, "Abilities of its kits:");
+            var item = Prefab("KitAbility").Add<AbilityTooltipItemView>();
+            item.Set("_name", Text("Name", item.transform));
+            GameObject kitAbilities = Node("KitAbilities", c);
+            kitAbilities.Add<CharacterStartAbilitiesListView>().Pooled("_pooler", item, kitAbilities.transform);
         }
 
         /// <summary>The run's party on the map: the panel of the member picked.</summary>

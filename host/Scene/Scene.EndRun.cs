@@ -89,7 +89,10 @@ namespace PlayerRun.Host
             var root = Node("Entries", r).Add<RectTransform>();
             root.gameObject.Add<CreditsCulling>().Set("_group", root.gameObject.Add<CanvasGroup>()); // hidden while off the screen
             var view = root.gameObject.Add<CreditsView>().Set("_credits", c.Credits).Set("_root", root).Set("_layouts", new List<Behaviour>());
-            var creditsIn = new TransitionView[] { epilogues, Transition<SetUpCreditsTransition>("SetUpCredits").Set("_rect", root).Set("_view", view)
+            // The epilogues played: the dialog conditions they meet (an epilogue's, kept in the profile's narration on Continue).
+            var creditsIn = new TransitionView[] { epilogues, Transition<PostProcessTransition>("EpiloguesDialogConditions")
+                .Set("_postProcessors", new List<FlowPostProcessor> { Shared<EvaluateDialogConditionsTransition>() }),
+                Transition<SetUpCreditsTransition>("SetUpCredits").Set("_rect", root).Set("_view", view)
                 .Set("_setUpOnPlay", new BoolValueRef(true)).Set("_useScrollRect", new BoolValueRef(false)),
                 Transition<CreditsTransition>("ScrollCredits").Set("_rect", root).Set("_speed", new FloatValueRef(100f)).Set("_useScrollRect", new BoolValueRef(false)) };
             var toNextRun = new TransitionView[] { Transition<ResetSaveEndRunTransition>("ResetSaveEndRun") }.Concat(_enterTeamSelection).ToArray();

@@ -139,16 +139,34 @@ namespace PlayerRun.Host
             GameObject reward = Prefab("Reward");
             reward.Add<MissionRewardNameView>().Set("_text", Text("Name", reward.transform));
             Summary(r).Set("_result", true).Set("_reward", reward.Add<MissionResultRewardUiController>().Set("_ui", reward.Add<MissionRewardUiView>().Unwired("_reference")));
-            MissionResultObjectiveTransition Objective(string name) => Node(name, r).Add<MissionResultObjectiveTransition>()
-                .Set("_completedTransition", Show(r, name + "Completed", name + " completed")).Set("_failedTransition", Show(r, name + "Failed", name + " failed"));
+            // Each objective's reward, with a transition a reward type: its icon flies to the rewards' place as the reward is applied.
+            var rewardTarget = Asset<Rentetor.Tools.References.TransformReference>("RewardTarget");
+            rewardTarget.SetObject(Node("RewardTarget", r).transform);
+            MissionResultObjectiveTransition Objective(string name, MissionRewardReference objectiveReward)
+            {
+                var objective = Node(name, r).Add<MissionResultObjectiveTransition>()
+                    .Set("_completedTransition", Show(r, name + "Completed", name + " completed")).Set("_failedTransition", Show(r, name + "Failed", name + " failed"));
+                objective.gameObject.Add<MissionRewardUiView>().Set("_reference", objectiveReward);
+                foreach (MissionRewardType type in AllAssets().OfType<MissionReward>().Select(m => m.RewardType).Distinct())
+                {
+                    GameObject icon = Node(type.name + "Icon", objective.transform, false);
+                    icon.transform.localPosition = new Vector3(0f, -100f, 0f);
+                    TMP_Text text = icon.Add<TextMeshProUGUI>();
+                    icon.Add<MissionRewardNameView>().Set("_text", text);
+                    icon.Add<RewardFlightView>().Set("_text", text);
+                    Node(type.name, objective.transform).Add<MissionResultObjectiveRewardTransition>().Set("_rewardType", type).Set("_toMove", icon.transform)
+                        .Set("_target", rewardTarget).Set("_smoothTime", new FloatValueRef(0.1f)).Set("_maxSpeed", new FloatValueRef(1000f)).Set("_precision", 1f);
+                }
+                return objective;
+            }
             var characters = BuildXpList(r);
             var afterMission = AddState<ScreenState>("AfterMission").Set("_passThrough", true);
             BuildLevelUp("LevelUp", afterMission, out _);
             BuildRewards(afterMission, map, saveRun);
             Activator<LButtonStateActivator>(Button("Continue", r), BuildMedalRecipient(afterMission, saveRun), new TransitionView[]
             {
-                Transition<ApplyObjectivesRewardsTransition>("ApplyObjectivesRewards").Set("_mainObjective", Objective("MainObjective"))
-                    .Set("_secondaryObjectives", Objective("SecondaryObjective")),
+                Transition<ApplyObjectivesRewardsTransition>("ApplyObjectivesRewards").Set("_mainObjective", Objective("MainObjective", a.MainReward))
+                    .Set("_secondaryObjectives", Objective("SecondaryObjective", a.SecondaryReward)),
                 Transition<ApplyMissionXPTransition>("ApplyMissionXP").Set("_selector", characters),
                 Transition<ApplyMissionAlertTransition>("ApplyMissionAlert"), Transition<TryLevelUpAlertTransition>("TryLevelUpAlert"), saveRun,
             });

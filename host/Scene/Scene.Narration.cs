@@ -98,6 +98,9 @@ namespace PlayerRun.Host
             view.Add<SequenceCurrentStepBar>().Set("_ratioBar", Node("StoryBar", map).Add<RectTransform>()).Set("_isFull", Flag(Text("StoryDone", map, "(every step done)")));
             view.Add<SequenceCurrentStepDescription>().Set("_text", LocalizedText(Node("StoryDescription", map)))
                 .Set("_tables", new List<SequenceTextTable> { Shared<SequenceTextTable>() });
+            // The sequence's own text (its title), or the mark of none.
+            view.Add<SequenceText>().Set("_table", Content.SequenceTitles).Set("_text", LocalizedText(Node("StoryTitle", map)));
+            view.Add<SequenceIsNull>().Set("_isNull", Flag(Text("NoStory", map, "(no story sequence)")));
             return Transition<PostProcessTransition>("StoryProgress").Set("_postProcessors", new List<FlowPostProcessor> { Shared<SetUpSequenceContextFlowPostProcessor>(),
                 Shared<GetNextNarrationRegionFromSequence>().Set("_sequenceReference", sequence).Set("_nextRegion", Asset<RegionSheetReference>("NextStoryRegion"))
                 .Set("_nextCampaign", Asset<CampaignSheetReference>("NextStoryCampaign")) });

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using PlayerRun.Host;
 using Rentetor.ValleLia.Alert;
 using Rentetor.ValleLia.Characters;
@@ -92,6 +93,28 @@ namespace PlayerRun.Tests
             player.Do("press Continue");
             player.AssertState("TeamSelection");
             Assert.Contains("  Hard\n  [Entry(Clone)] (disabled)\n  Insane\n  (locked)\n", player.Screen); // won at Normal: Hard opens
+        }
+
+        [Fact]
+        public void Job23_MarcosEpiloguePlayedAtAWonRunsEndOpensTarmasEntryKeptOverARestart_NotByALostRun()
+        {
+            SavableDialogCondition Played() => Wiring.AllAssets().OfType<SavableDialogCondition>().Single(c => c.name == "Marco's epilogue played");
+            ToMap(finalWay: false).Do("press Lose Run", "press Continue");
+            Assert.False(Played().Valid);
+
+            Session player = ToMap(finalWay: true);
+            player.Do("press Win Run", "press Continue");
+            SavableDialogCondition played = Played();
+            Assert.False(played.Valid); // his epilogue shows: not played through yet
+            player.Do("input Validate", "input Validate", "input Validate", "input Validate", "input Validate", "input Validate");
+            player.AssertState("Credits");
+            Assert.True(played.Valid);
+            player.Do("press Continue");
+            Assert.Contains("{\"conditionId\":\"Marco's epilogue played\"}", File.ReadAllText(Directory.GetFiles(player.Folder, "Narration.json", SearchOption.AllDirectories)[0]));
+
+            player.Restart().Do("press Barracks", "pick Characters 2", "pick Arc 25");
+            player.AssertState("StoryArcDialog");
+            Assert.Contains("  Tarma\n  Marco went home after the war. His tank is mine now.\n", player.Screen);
         }
 
         [Fact]

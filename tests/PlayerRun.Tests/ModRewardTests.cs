@@ -54,7 +54,7 @@ namespace PlayerRun.Tests
             Assert.Equal(3, Shared<ArsenalModRewardList>().Count);
             Assert.Contains("  Hollow Points I\n  Marco\n  before:\n  Heavy Machine Gun\n  200/200\n  after:\n  Heavy Machine Gun\n  200/200\n", offers);
             Assert.Contains("  damage +1\n", offers);
-            Assert.Equal(offers, player.Do("press Reload"));
+            Assert.Equal(System.Text.RegularExpressions.Regex.Replace(offers, "  reward flown: .*\n", ""), player.Do("press Reload")); // the result's rewards flew in once
 
             ArsenalModReward picked = Shared<ArsenalModRewardList>().GetValue[1];
             player.Do("pick Offers 1", "press Validate");

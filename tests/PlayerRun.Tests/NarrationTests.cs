@@ -60,7 +60,23 @@ namespace PlayerRun.Tests
             Assert.True(Profile(player).IsDialogReaded("intermission_1", out int reads));
             Assert.Equal(1, reads);
             Assert.Equal(1, Shared<MacroData>().GetDialogIntermissionViewCount("Desert Way", 0));
-            Assert.False(player.Host.Scene.Content.Intermissions.TryGetValidDialog(out _));
+            Assert.True(player.Host.Scene.Content.Intermissions.TryGetValidDialog(out Dialog next)); // seen once: only the second line is offered
+            Assert.Equal("intermission_2", next.uniqueId);
+        }
+
+        [Fact]
+        public void Job25_TheOutskirtsIntermissionSeenInARunPlaysItsSecondLineInTheNext()
+        {
+            Session player = ModRewardTests.ToModReward();
+            player.Do("press Refuse", "input Pass", "input Pass", "input Pass", "press Continue", "press Lose Run", "press Continue");
+            player.Do("press Join", "press Start", "pick Ways 0", "press Go", "input Pass", "press Unblock all", "press 1Boss", "press Start", "press Skip Mission", "press Continue");
+            while (player.State == "LevelUp") player.Do("pick Choices 0", "press Validate");
+            player.Do("press Refuse");
+            player.AssertState("Radio");
+            Assert.Contains("  Margaret\n  The outskirts again? You know the way to the town by now.\n", player.Screen);
+            player.Do("input Pass");
+            Assert.True(Profile(player).IsDialogReaded("intermission_2", out _));
+            Assert.Equal(2, Shared<MacroData>().GetDialogIntermissionViewCount("Desert Way", 0));
         }
 
         [Fact]
