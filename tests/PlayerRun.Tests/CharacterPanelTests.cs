@@ -13,6 +13,7 @@ namespace PlayerRun.Tests
         {
             var player = new Session();
             Assert.Contains("  Marco\n  Tokens: 0\n  Squad leader\n  colour: blue\n  sprite: Marco portrait\n  Health: 10\n  Weapon systems:\n", player.Do("press Barracks"));
+            Assert.Contains("  Abilities of its kits:\n  Grenade\n  Ammo Pack\n  Medic\n  [BuyAbility]\n", player.Screen); // his three kits', each ability once
             Assert.Contains("  Eri\n  Tokens: 0\n  Grenade expert\n  colour: yellow\n  sprite: Eri portrait\n", player.Do("pick Characters 1"));
 
             player.Do("press Back", "press NewGame", "pick Difficulties 0", "press Join", "pick Characters 1", "press Join", "press Start", "pick Ways 0", "press Go");

@@ -54,12 +54,13 @@ namespace Rentetor.ValleLia.Characters
             }
         }
 
+        /// <summary>Adds the abilities of the kit of that index that the list doesn't hold yet (a kit after another adds only its own).</summary>
         public void FillAbilities(CharacterSheet sheet, List<Ability> abilities, int kitIndex)
         {
             StartingKit kit = GetConfig(sheet, kitIndex);
             if (kit != null)
             {
-                abilities.AddRange(kit.abilities.FindAll(a => a != null));
+                abilities.AddRange(kit.abilities.FindAll(a => a != null && !abilities.Contains(a)));
             }
         }
     }
