@@ -56,6 +56,10 @@ namespace PlayerRun.Host
             WeaponModSheet magI = Mod("Extended Mag I", MaxAmmo, 0, 50), magII = Mod("Extended Mag II", MaxAmmo, 0, 100),
                 hollowI = Mod("Hollow Points I", Damage, 1, 0), hollowII = Mod("Hollow Points II", Damage, 2, 0),
                 trigger = Mod("Light Trigger", AmmoPerAttack, -1, 0);
+            // The Handgun, shooting for free, has a light trigger of its own, which a mod can't give it twice.
+            Ability lightTrigger = Shared<AbilitiesTable>().GetAbilityImmediate(trigger.name);
+            weapons[0].Get<List<Ability>>("_abilities").Add(lightTrigger);
+            Shared<ForbiddenModAbilitiesTable>().Get<List<Ability>>("_duplicateAbilities").Add(lightTrigger);
             var chains = Shared<WeaponModDependencyChainsTable>().Get<List<DependencyChain>>("_chains");
             chains.Add(new DependencyChain().Set("_mods", new List<WeaponModSheet> { magI, magII }));
             chains.Add(new DependencyChain().Set("_mods", new List<WeaponModSheet> { hollowI, hollowII })

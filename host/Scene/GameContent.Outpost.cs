@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Rentetor.Tools.Audio;
 using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.Difficulty;
@@ -36,19 +37,22 @@ namespace PlayerRun.Host
                 new PricesDifficultyTable.Settings { difficulty = difficulties[2], multiplier = 2f },
             });
 
-            // A strategic asset costs 100 to 150 coins; the ammo crate 60; a mod 120 to 180, or 50 sold; the Laser Gun 80, or 40 sold.
+            // A strategic asset costs 100 to 150 coins; the ammo crate 60; a mod 120 to 180, or 50 sold; a weapon its price, or half sold.
             foreach (SpecialActionProxy asset in AllStrategicAssets.GetValue)
                 AddEntry(Shared<SpecialActionPriceTable>(), "_entries", asset, new SPriceRange(new Vector2Int(100, 150)));
             // The shop's weapon, the Laser Gun: 80 coins, sold back for half.
-            OutpostWeapons.Add(Shared<WeaponsTable>().Get<List<WeaponSheet>>("_weapons").Find(w => w.name == "Laser Gun"));
-            Array Prices(string type, params (string, object)[] fields)
+            var weapons = Shared<WeaponsTable>().Get<List<WeaponSheet>>("_weapons");
+            OutpostWeapons.Add(weapons.Find(w => w.name == "Laser Gun"));
+            Array Prices(string type, params (string, object)[][] entries)
             {
-                Array prices = Array.CreateInstance(typeof(OutpostItemPricesTable).GetNestedType(type, System.Reflection.BindingFlags.NonPublic), 1);
-                prices.SetValue(Entry(type, typeof(OutpostItemPricesTable), fields), 0);
+                Array prices = Array.CreateInstance(typeof(OutpostItemPricesTable).GetNestedType(type, System.Reflection.BindingFlags.NonPublic), entries.Length);
+                for (int i = 0; i < entries.Length; i++) prices.SetValue(Entry(type, typeof(OutpostItemPricesTable), entries[i]), i);
                 return prices;
             }
-            Shared<OutpostItemPricesTable>().Set("_rewardPrices", Prices("RewardPrice", ("reward", AmmoCrate), ("price", 60)))
-                .Set("_weaponPrices", Prices("WeaponPrice", ("id", OutpostWeapons[0].UniqueId), ("price", 80)));
+            var weaponPrices = new Dictionary<string, int> { ["Handgun"] = 20, ["Magnum"] = 40, ["Shotgun"] = 60, ["Heavy Machine Gun"] = 70,
+                ["Flame Shot"] = 70, ["Laser Gun"] = 80, ["Rocket Launcher"] = 90, ["Enemy Chaser"] = 100 };
+            Shared<OutpostItemPricesTable>().Set("_rewardPrices", Prices("RewardPrice", new (string, object)[] { ("reward", AmmoCrate), ("price", 60) }))
+                .Set("_weaponPrices", Prices("WeaponPrice", weapons.Select(w => new (string, object)[] { ("id", w.UniqueId), ("price", weaponPrices[w.name]) }).ToArray()));
             var modPrices = Shared<WeaponModPricesTable>().Get<List<WeaponModPricesTable.Entry>>("_entries");
             foreach (WeaponModSheet mod in Shared<WeaponModsTable>().Get<List<WeaponModSheet>>("_mods"))
                 modPrices.Add(new WeaponModPricesTable.Entry { mod = mod, buyingPrice = new Vector2Int(120, 180), sellingPrice = 50 });

@@ -42,7 +42,7 @@ namespace Rentetor.ValleLia.PlayerRun.ArsenalMod
 
         public Sprite Sprite => null;
 
-        public string DisplayName => WeaponMod.Safe()?.name;
+        public string DisplayName => (WeaponMod.Safe() ?? BaseWeaponMod.Safe())?.name;
 
         #endregion
 

@@ -100,7 +100,7 @@ namespace UnityEngine
             foreach (Component c in go.m_Components.ToArray())
                 if (c is Behaviour b && (object)b.m_GameObject == go) Refresh(b);
             foreach (Transform child in go.m_Transform.m_Children.ToArray())
-                if (child.m_GameObject.m_ActiveSelf && (object)child.m_Parent == go.m_Transform) HierarchyActivityChanged(child.m_GameObject);
+                if ((object)child.m_Parent == go.m_Transform) HierarchyActivityChanged(child.m_GameObject);
         }
 
         static void RunStarts()

@@ -110,7 +110,7 @@ namespace PlayerRun.Tests
         {
             MissionTests.ToMap();
             CharacterSheet marco = Party.GetCharacter(0);
-            Assert.DoesNotContain(ManyOffers(), o => o.slot == "Primary" && o.mod.StartsWith("Hollow Points"));
+            Assert.DoesNotContain(ManyOffers(), o => o.slot == "Primary" && (o.mod.StartsWith("Hollow Points") || o.mod == "Light Trigger")); // the Handgun's own
             Assert.Contains(ManyOffers(), o => o.slot == "special" && o.mod == "Hollow Points I");
 
             Party.AddWeaponMod(marco, "special", Mod("Extended Mag II"));

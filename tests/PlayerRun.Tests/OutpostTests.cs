@@ -63,6 +63,22 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void ModsBoughtSoldAndBoughtBackLogNoErrorAndEachSaleShowsItsModsName()
+        {
+            Session player = ToShop();
+            List<OutpostEntry> mods = Offers(player, "_modEntries");
+            player.Do("press +1000", "pick Mods 0", "press Confirm", "pick Mods 1", "press Confirm", "press Back", "press Sell");
+            Assert.True(mods[0].Purchased && mods[1].Purchased);
+            foreach (OutpostEntry bought in mods.Take(2))
+                Assert.Contains($"  [Entry(Clone)]\n  {bought.ModReward.WeaponMod.name}\n50 Coins\n", player.Screen);
+            player.Do("pick Sales 0", "press Sell", "press Shop");
+            OutpostEntry rebuy = Offers(player, "_modEntries").Last();
+            player.Do($"pick Mods {mods.Count}", "press Confirm");
+            Assert.True(rebuy.Purchased);
+            Assert.DoesNotContain("Error", System.IO.File.ReadAllText(System.IO.Path.Combine(player.Folder, "Player.log")));
+        }
+
+        [Fact]
         public void AnOfferOfALowerGradeThanTheOneBoughtForItsWeaponCantBeBought()
         {
             Session player = ToShop();
@@ -127,6 +143,11 @@ namespace PlayerRun.Tests
             player.Do("pick Inventory 0 SellHere");
             Assert.Equal((coins - 40, 0), (Shared<Purse>().Coins, Shared<Inventory>().WeaponsCount));
             Assert.Contains("  Laser Gun\n40 Coins\n  (valid)\n", player.Screen);
+
+            // A kit's weapon sells for half its own price too (the Heavy Machine Gun's 70), and is offered back at that.
+            player.Do("pick Party 0", "pick Weapons 1 SellHere");
+            Assert.Equal(coins - 40 + 35, Shared<Purse>().Coins);
+            Assert.Contains("  Heavy Machine Gun\n35 Coins\n  (valid)\n", player.Screen);
         }
 
         [Fact]

@@ -34,6 +34,8 @@ internal class ShopRecomputeModsTransition : TransitionView
     {
         foreach (var reward in _modEntries.GetValue)
         {
+            if (reward.Purchased)
+                continue;
             using (var isValid = PoolableWrapper<bool>.Pool())
             {
                 yield return _fillArsenal.Recompute(reward.ModReward, isValid);
