@@ -17,7 +17,7 @@ using static PlayerRun.Host.Wiring;
 namespace PlayerRun.Host
 {
     /// <summary>
-    /// Jobs 18 and 17: the outpost's prices (the strategic assets, the ammo crate, the mods bought and sold), dearer at the
+    /// Jobs 18 and 17: the outpost's prices (the strategic assets, the ammo crate, the weapons, the mods bought and sold), dearer at the
     /// harder difficulties; the rerolls of the shop (Rumi), Margaret's medals and the mod reward, with the credits each
     /// further use costs.
     /// </summary>
