@@ -155,7 +155,7 @@ namespace PlayerRun.Host
             foreach (string slot in new[] { "Primary", "special" })
                 roots.Add(new WeaponSlotLayout.WeaponSlotRoot { key = slot, value = Node(slot, layout.transform).transform });
             return layout.gameObject.Add<WeaponsStartKitsView>().Set("_maxAmmo", Content.MaxAmmo).Set("_slotConstraint", Content.Slots).Set("_character", character)
-                .Set("_slotLayout", layout).Pooled("_pooler", WeaponView(), layout.transform);
+                .Set("_slotLayout", layout).Pooled("_pooler", WeaponView().Unwired("_reference"), layout.transform);
         }
 
         /// <summary>

@@ -43,7 +43,7 @@ namespace PlayerRun.Tests
 
             player.Do("press Continue");
             player.AssertState("TeamSelection");
-            Assert.Contains("Fio is unlocked!", player.Screen);
+            Assert.Contains("Fio is unlocked!\n  Handgun\n  ∞\n  starts with ∞\n  Heavy Machine Gun\n", player.Screen); // her kit's weapons at once
             player.Do("press Back");
             Assert.Contains("[Continue] (disabled)", player.Screen);
             Assert.Equal(100, macro.Credits);
