@@ -50,6 +50,12 @@ namespace PlayerRun.Host
             PlatformManager.Instance = null;
             Engagement.NeedEngagement = Console;
             PlatformManager.Instance.AutoStart = AutoStart;
+            if (AutoStart)
+            {
+                // Launched into a session, the platform has the user who launched it signed in.
+                Engagement.EngageUser();
+                Engagement.Engage();
+            }
             Scene = Scene.Build();
             RunUntilIdle();
             return Screen();

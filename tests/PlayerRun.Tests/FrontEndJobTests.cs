@@ -24,9 +24,8 @@ namespace PlayerRun.Tests
         public void Job1_AnAutoStartSkipsTheStartScreen_ASwitchOfUserAsksToSignInAgain()
         {
             var player = new Session(console: true, autoStart: true);
-            Assert.Contains("platform: press [Start]", player.Screen); // the meta load still waits for the user
-            player.Do("press Start");
-            player.AssertState("MainMenu");
+            player.AssertState("MainMenu"); // launched into a session: its user is signed in
+            Assert.DoesNotContain("platform:", player.Screen);
 
             player.Do("press Profiles"); // on such a platform, a profile is a platform user
             player.AssertState("MainMenu");
