@@ -57,6 +57,17 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void Job5_AWayTakenCountsATry_ItShowsVisitedWithItsStats()
+        {
+            Session player = ToWaySelection();
+            Assert.DoesNotContain("(visited)", player.Screen);
+            player.Do("pick Ways 0", "press Go", "press Lose Run", "press Continue", "press Join", "press Start", "pick Ways 0");
+            Assert.Contains("  Desert Way\n  2 Regions\n  (visited)\n", player.Screen);
+            Assert.Contains("Wins, losses, tries:\n  0\n  1\n  1\n", player.Screen);
+            Assert.Contains("\"_triesCount\":1", File.ReadAllText(Path.Combine(player.Folder, "Profile0", "Macro.json")));
+        }
+
+        [Fact]
         public void Job5_AdminUnblockAllOpensEveryWay()
         {
             Session player = ToWaySelection();
