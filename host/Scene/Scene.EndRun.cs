@@ -92,7 +92,7 @@ namespace PlayerRun.Host
             var creditsIn = new TransitionView[] { epilogues, Transition<SetUpCreditsTransition>("SetUpCredits").Set("_rect", root).Set("_view", view)
                 .Set("_setUpOnPlay", new BoolValueRef(true)).Set("_useScrollRect", new BoolValueRef(false)),
                 Transition<CreditsTransition>("ScrollCredits").Set("_rect", root).Set("_speed", new FloatValueRef(100f)).Set("_useScrollRect", new BoolValueRef(false)) };
-            var toNextRun = new TransitionView[] { Transition<ResetSaveEndRunTransition>("ResetSaveEndRun") }.Concat(_enterTeamSelection).ToArray();
+            var toNextRun = new TransitionView[] { Transition<ResetSaveEndRunTransition>("ResetSaveEndRun"), _fillDifficulties }.Concat(_enterTeamSelection).ToArray();
             Activator<LButtonStateActivator>(Button("Continue", e), next);
             Branch(next, credits, creditsIn, new FsmCondition[] { Shared<VictoryEndRunCondition>() });
             Branch(next, _teamSelection, toNextRun);

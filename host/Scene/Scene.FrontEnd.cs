@@ -52,12 +52,12 @@ namespace PlayerRun.Host
 
             // 1. The start screen when the platform needs the user's engagement, else the profiles load at once.
             Branch(boot, start, conditions: new FsmCondition[] { needEngagement });
-            Branch(boot, menu, new TransitionView[] { loadMeta, load });
+            Branch(boot, menu, new TransitionView[] { loadMeta, load, _fillDifficulties });
             // The start screen: waits for the user's engagement (the platform's prompt), or auto-starts.
             Text("Title", start.transform, "Press Start");
-            Branch(start, menu, new TransitionView[] { loadMeta, load });
+            Branch(start, menu, new TransitionView[] { loadMeta, load, _fillDifficulties });
             Node("AutoStart", start.transform).Add<StateActivator>()
-                .Set("_target", menu).Set("_transitions", new List<TransitionView> { loadMeta, load })
+                .Set("_target", menu).Set("_transitions", new List<TransitionView> { loadMeta, load, _fillDifficulties })
                 .Set("_conditions", new List<FsmCondition> { autoStart }).Set("_autoActivation", true);
 
             // 3. Main menu.
@@ -73,7 +73,7 @@ namespace PlayerRun.Host
             var toProfiles = Activator<LButtonStateActivator>(profilesButton, profiles);
             profilesButton.gameObject.Add<SelectProfileButton>().Set("_stateActivator", toProfiles).Set("_button", profilesButton);
             // 4. The admin save menu (a tester's window on the main menu); after loading a save it reloads the menu.
-            var reload = Node("ReloadMenu", m).Add<PublicStateActivator>().Set("_target", menu);
+            var reload = Node("ReloadMenu", m).Add<PublicStateActivator>().Set("_target", menu).Set("_transitions", new List<TransitionView> { _fillDifficulties });
             Node("SaveAdmin", m).Add<SaveAdminInterface>().Set("_save", save).Set("_reloadStateActivator", reload);
             BuildMeta(menu, saveRun);
 
@@ -91,10 +91,10 @@ namespace PlayerRun.Host
             profiles.Set("_profiles", a.Profiles).Set("_allProfiles", a.AllProfiles).Set("_selectedProfile", a.ActiveProfile)
                 .Set("_selector", ProfileList(p, delete));
             Activator<LButtonStateActivator>(Button("Create", p), create, null, profileLimit);
-            Activator<LButtonStateActivator>(Button("Back", p), menu, new TransitionView[] { saveMeta, load }, hasActiveProfile);
+            Activator<LButtonStateActivator>(Button("Back", p), menu, new TransitionView[] { saveMeta, load, _fillDifficulties }, hasActiveProfile);
             // A profile picked that never started a run starts its first one; another one goes to the menu.
-            Branch(profiles, _teamSelection, new[] { saveMeta }.Concat(newRun), new FsmCondition[] { isBlank });
-            Branch(profiles, menu, new TransitionView[] { saveMeta, load });
+            Branch(profiles, _teamSelection, new[] { saveMeta, _fillDifficulties }.Concat(newRun), new FsmCondition[] { isBlank });
+            Branch(profiles, menu, new TransitionView[] { saveMeta, load, _fillDifficulties });
 
             CanvasFade createPanel = Panel("CreatePanel", create.transform);
             TMP_InputField nameField = Node("Name", createPanel.transform).Add<TMP_InputField>();

@@ -45,8 +45,8 @@ namespace PlayerRun.Host
                 Transition<SetupBarracksWeaponSystemsTransition>("SetupBarracksWeaponSystems").Set("_allSystems", allSystems)
                     .Set("_commonSystems", Asset<WeaponSystemList>("CommonSystems")).Set("_otherSystems", Asset<WeaponSystemList>("OtherSystems")) });
             Node("MacroAdmin", m).Add<MacroAdminInterface>().Set("_characters", a.Characters).Set("_availableCharacters", _enterTeamSelection[0].Get<CharacterList>("_availableCharacters"))
-                .Set("_allDifficulties", Content.AllDifficulties).Set("_visibleDifficulties", _enterTeamSelection[1].Get<DifficultySettingsList>("_visibleDifficulties"))
-                .Set("_unlockedDifficulties", _enterTeamSelection[1].Get<DifficultySettingsList>("_unlockedDifficulties")).Set("_enemies", Content.Enemies);
+                .Set("_allDifficulties", Content.AllDifficulties).Set("_visibleDifficulties", _fillDifficulties.Get<DifficultySettingsList>("_visibleDifficulties"))
+                .Set("_unlockedDifficulties", _fillDifficulties.Get<DifficultySettingsList>("_unlockedDifficulties")).Set("_enemies", Content.Enemies);
 
             // 21. The badge's detail while the pointer is over Barracks or Armory (`hover Barracks`): what can be bought there.
             GameObject notifications = Node("Notifications", m);

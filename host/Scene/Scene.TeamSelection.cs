@@ -29,6 +29,12 @@ namespace PlayerRun.Host
         /// <summary>The transitions into team selection (after the new run is made).</summary>
         private TransitionView[] _enterTeamSelection;
 
+        /// <summary>
+        /// Fills the difficulties open to the profile from its runs won: as its data loads and at a run's end (not on the way
+        /// into team selection, so that the macro admin's unlock on the main menu lasts into it).
+        /// </summary>
+        private TransitionView _fillDifficulties;
+
         /// <summary>The transitions that set the saved party up on the way to the map (after Start or Continue).</summary>
         private TransitionView[] _setUpParty;
 
@@ -52,7 +58,7 @@ namespace PlayerRun.Host
             // Transitions.
             var fillCharacters = Transition<FillAvailableCharactersTransition>("FillAvailableCharacters").Set("_playerCharacters", a.Characters)
                 .Set("_availableCharacters", available).Set("_unlockedCharacters", Asset<CharacterList>("UnlockedCharacters"));
-            var fillDifficulties = Transition<FillAvailableDifficultiesTransition>("FillAvailableDifficulties").Set("_allDifficulties", c.AllDifficulties)
+            var fillDifficulties = _fillDifficulties = Transition<FillAvailableDifficultiesTransition>("FillAvailableDifficulties").Set("_allDifficulties", c.AllDifficulties)
                 .Set("_visibleDifficulties", visible).Set("_unlockedDifficulties", unlocked).Set("_completionStats", new List<Rentetor.Tools.Stats.Statistic> { c.RunWon });
             var ensureCharacter = Transition<EnsureCharacterFromListTransition>("EnsureCharacterFromList")
                 .Set("_reference", shown).Set("_list", new CharacterListValueRef(null).Set("_value", available));
@@ -65,7 +71,7 @@ namespace PlayerRun.Host
             // The character announced is one the last run unlocked, none when it unlocked none (not the one announced before).
             var ensureAnnounced = Transition<EnsureCharacterFromListTransition>("EnsureAnnouncedFromUnlocked").Set("_reference", announced)
                 .Set("_list", new CharacterListValueRef(null).Set("_value", fillCharacters.Get<CharacterList>("_unlockedCharacters")));
-            _enterTeamSelection = new TransitionView[] { fillCharacters, fillDifficulties, ensureCharacter, ensureDifficulty, ensureAnnounced };
+            _enterTeamSelection = new TransitionView[] { fillCharacters, ensureCharacter, ensureDifficulty, ensureAnnounced };
             var selectTeam = Transition<SelectTeamTransition>("SelectTeam").Set("_players", team).Set("_playerParty", a.Party)
                 .Set("_save", a.Save).Set("_slots", c.Slots).Set("_maxAmmo", c.MaxAmmo).Set("_playersCampaignSelector", Asset<TeamConfig>("CampaignTeam"));
             var loadCharacters = Transition<LoadPlayerCharacters>("LoadPlayerCharacters").Set("_data", a.Party)

@@ -123,6 +123,7 @@ namespace PlayerRun.Tests
             Assert.Contains("admin: Unlock all Difficulties\n", player.Do("press Difficulties")); // Hard is locked
             Assert.DoesNotContain("Unlock all Difficulties", player.Do("press Unlock all Difficulties"));
             Assert.Contains("admin: Big Shiee\n", player.Do("press Enemies")); // a row per enemy
+            Assert.Contains("  Insane\n  (picked)\n", player.Do("press NewGame", "pick Difficulties 2")); // the unlock lasts into team selection
         }
 
         [Fact]

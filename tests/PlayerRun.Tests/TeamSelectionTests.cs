@@ -15,13 +15,14 @@ namespace PlayerRun.Tests
         private static string[] Abilities(PartySaveData party, int index) =>
             Enumerable.Range(0, party.AbilitiesCount(index)).Select(i => party.GetAbilityId(index, i)).ToArray();
 
-        /// <summary>A run won at the first difficulty, saved as the end of a run saves it.</summary>
+        /// <summary>A run won at the first difficulty, saved as the end of a run saves it; the program started again loads it.</summary>
         private static void WinARunAtNormal(Session player)
         {
             GameContent content = player.Host.Scene.Content;
             Wiring.Shared<DifficultyStatTable>().AddStat(content.AllDifficulties.Get(0), content.RunWon, 1);
             player.Host.Flow.StartCoroutine(player.Host.Scene.Assets.Save.SaveAll());
             player.Host.RunUntilIdle();
+            player.Restart();
         }
 
         [Fact]
@@ -35,7 +36,7 @@ namespace PlayerRun.Tests
 
             // A run won at Normal: Hard opens and Insane shows, locked.
             WinARunAtNormal(player);
-            player.Do("press Back", "press NewGame", "pick Difficulties 1");
+            player.Do("press NewGame", "pick Difficulties 1");
             Assert.Contains("Hard\n  (picked)\n  [Entry(Clone)] (disabled)\n  Insane\n  (locked)\n", player.Screen);
             Assert.Equal("Hard", Wiring.Shared<DifficultySettingReference>().Object.name);
 
