@@ -56,9 +56,9 @@ namespace PlayerRun.Host
             Shared<MissionVariantTagsTable>().Get<IList>("_entries").Add(Entry("SEntry", typeof(MissionVariantTagsTable),
                 ("mission", Missions["Desert Patrol"]), ("tags", new List<string> { "Day", "Night" })));
 
-            DesertWay = Campaign("Desert Way", outskirts, town).Set("_bossMission", Missions["Iron Nokana"]);
-            JungleWay = Campaign("Jungle Way", edge, temple).Set("_bossMission", Missions["Aeshi Nero"]);
-            FinalWay = Campaign("Final Way", fortress).Set("_bossMission", Missions["General Morden"]);
+            DesertWay = Campaign("Desert Way", outskirts, town);
+            JungleWay = Campaign("Jungle Way", edge, temple);
+            FinalWay = Campaign("Final Way", fortress);
             Shared<MissionsTable>().Get<List<MissionSheet>>("_sheets").AddRange(Missions.Values);
             AllCampaigns.Set(new[] { DesertWay, JungleWay, FinalWay });
             Shared<CampaignsTable>().Get<List<CampaignSheet>>("_campaigns").AddRange(AllCampaigns.GetValue);

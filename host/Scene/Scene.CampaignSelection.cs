@@ -136,7 +136,7 @@ namespace PlayerRun.Host
             // Continue: the mission under way, else the map when the run has its campaign (set up again from the saved seed), else way
             // selection (the current campaign set up from the save, which holds none).
             Branch(continueDecision, _resumeMission, new[] { setUpCampaign }, new FsmCondition[] { Shared<HasOnGoingMissionCondition>() });
-            Branch(continueDecision, map, new[] { setUpCampaign }.Concat(_enterMap), new FsmCondition[] { Shared<HasCampaignSelectedCondition>() });
+            Branch(continueDecision, map, _enterMap, new FsmCondition[] { Shared<HasCampaignSelectedCondition>() });
             Branch(continueDecision, _waySelection, new[] { Transition<SetUpCurrentCampaignTransition>("SetUpCurrentCampaign").Set("_currentCampaign", c.CurrentCampaign) }
                 .Concat(_enterWaySelection));
         }

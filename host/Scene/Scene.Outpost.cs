@@ -40,7 +40,7 @@ namespace PlayerRun.Host
         private StateController _outpost;
         private TransitionView[] _enterOutpost;
 
-        private StateController BuildOutpost(StateController map, TransitionView saveRun)
+        private StateController BuildOutpost(TransitionView saveRun)
         {
             GameContent c = Content;
             var unit = Asset<CharacterReference>("OutpostCharacter");
@@ -151,9 +151,9 @@ namespace PlayerRun.Host
             Branch(margaret, outpost, new[] { Transition<ApplyOutpostMedalRewardTransition>("ApplyMargaretMedal").Set("_costCoin", cost), saveRun });
             Activator<LButtonStateActivator>(Button("Back", ma), outpost);
 
-            // Leaving: the boss's node no longer opens the outpost, the run is saved, then the next region's map.
-            Activator<LButtonStateActivator>(Button("Continue", o), map,
-                new TransitionView[] { Transition<ApplyOutpostTransition>("ApplyOutpost").Set("_selectedCharacter", unit) }.Concat(_enterMap));
+            // Leaving: the boss's node no longer opens the outpost, the run is saved, then on as after the boss's radio: the next region's map, or the way won.
+            Activator<LButtonStateActivator>(Button("Continue", o), AfterRadio,
+                new TransitionView[] { Transition<ApplyOutpostTransition>("ApplyOutpost").Set("_selectedCharacter", unit) });
             return outpost;
         }
 

@@ -51,7 +51,7 @@ namespace PlayerRun.Host
             });
             var afterAssets = Step(afterAmmo, "AfterAssetReward", (f, n) => BuildStrategicAssetReward(f, n, new TransitionView[0]));
             // The radio, when a transmission is set up for the node (the intermission after a boss; after a miniboss's mission, its own line).
-            var afterRadio = AddState<ScreenState>("AfterRadio").Set("_passThrough", true);
+            StateController afterRadio = AfterRadio;
             StateController radio = BuildRadio(afterRadio);
             Branch(afterAssets, radio, new TransitionView[] { Transition<PostProcessTransition>("SetUpMinibossRadio").Set("_postProcessors", new List<FlowPostProcessor> { Content.MinibossRadio }) },
                 new FsmCondition[] { Asset<Rentetor.ValleLia.PlayerRun.Narration.FsmDialogCondition>("AfterMiniboss").Set("_condition", Content.MinibossNode) });
@@ -65,6 +65,11 @@ namespace PlayerRun.Host
             Branch(afterRadio, _outpost, new[] { saveRun }.Concat(_enterOutpost), new FsmCondition[] { Shared<OpenOutpostCondition>() });
             Branch(afterRadio, map, new[] { saveRun }.Concat(_enterMap));
         }
+
+        private StateController _afterRadio;
+
+        /// <summary>The step after a region's boss (its radio, or the outpost): the run or the way won, the outpost, else the map.</summary>
+        private StateController AfterRadio => _afterRadio ??= AddState<ScreenState>("AfterRadio").Set("_passThrough", true);
 
         /// <summary>A condition that holds when the mission earned a reward of <paramref name="reward"/>'s type.</summary>
         private static MissionHasRewardTypeCondition Earned(MissionReward reward) => Asset<MissionHasRewardTypeCondition>("Has" + reward.name)

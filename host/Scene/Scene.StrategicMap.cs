@@ -22,7 +22,7 @@ namespace PlayerRun.Host
     /// </summary>
     internal partial class Scene
     {
-        /// <summary>The transitions into the map: the selectable nodes' missions preloaded.</summary>
+        /// <summary>The transitions into the map: its campaign set up (a region reached gets its nodes), the selectable nodes' missions preloaded.</summary>
         private TransitionView[] _enterMap;
 
         /// <summary>The map scene: two regions of four nodes each (the entry, two mission nodes, the boss's node).</summary>
@@ -48,7 +48,7 @@ namespace PlayerRun.Host
                 .Set("_regionComputers", c.RegionComputers).Set("_computers", c.MapComputers).Set("_selectedSecondaryReward", Assets.SecondaryReward)
                 .Set("_preview", toPreview);
             setUpCampaign = Transition<SetUpCampaignTransition>("SetUpCampaign").Set("_currentCampaign", c.CurrentCampaign).Set("_controller", controller);
-            _enterMap = new TransitionView[] { Transition<LoadTacticMapDependencies>("LoadTacticMapDependencies").Set("_controller", controller), StoryStep(m) };
+            _enterMap = new TransitionView[] { setUpCampaign, Transition<LoadTacticMapDependencies>("LoadTacticMapDependencies").Set("_controller", controller), StoryStep(m) };
             ConditionLine(m, "StoryHere", "Margaret: The story goes on in this region.", Content.StoryHere);
             ConditionLine(m, "StoryStarts", "Margaret: The story starts in these parts, with a scientist held here.", c.StoryStarts);
             ConditionLine(m, "StoryGoesOn", "Margaret: The scientist spoke of documents in this town.", c.StoryGoesOn);
@@ -71,7 +71,7 @@ namespace PlayerRun.Host
             var afterLevelUp = AddState<ScreenState>("AfterAdminLevelUp").Set("_passThrough", true);
             StateController levelUp = BuildLevelUp("AdminLevelUp", afterLevelUp, out TransitionView pickAbilities);
             Branch(afterLevelUp, map, _enterMap);
-            StateController outpost = BuildOutpost(map, saveRun);
+            StateController outpost = BuildOutpost(saveRun);
             StateController endRun = BuildEndRun();
 
             StateController result = BuildMission(map, preview, endRun, saveRun, out StateController mission, out PublicStateActivator skip, out PublicStateActivator defeat);
@@ -86,7 +86,7 @@ namespace PlayerRun.Host
             StrategicMapAdminInterface MapAdmin(Transform parent, PublicStateActivator toEndRun) => actions.Aggregate(Node("MapAdmin", parent).Add<StrategicMapAdminInterface>(),
                     (admin, action) => admin.Set("_" + char.ToLower(action.Key[0]) + action.Key.Substring(1) + "Action", new InputActionValueRef().Set("_action", action.Value)))
                 .Set("_controller", controller).Set("_mission", c.Missions["Desert Patrol"]).Set("_playerParty", Assets.PlayerUnits)
-                .Set("_campaignSelected", c.CurrentCampaign).Set("_missionPreview", toPreview).Set("_endRunActivator", toEndRun)
+                .Set("_missionPreview", toPreview).Set("_endRunActivator", toEndRun)
                 .Set("_missionResult", Public("ToResult", result)).Set("_outpostActivator", Public("ToOutpost", outpost, _enterOutpost))
                 .Set("_levelUp", Public("ToLevelUp", levelUp, new[] { pickAbilities })).Set("_skipMissionActivator", skip)
                 .Set("_triggerBoss", Public("TriggerBoss", map, _enterMap, Shared<IsRegionBossTriggeredCondition>()))

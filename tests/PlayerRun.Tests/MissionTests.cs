@@ -216,6 +216,22 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void WinRegionWinsTheBossOfTheRegionTheMapStandsIn_TheTownsCompletesTheWay_TheNextMapHasItsBossesOnTheirNodes()
+        {
+            Session player = ToMap();
+            Assert.DoesNotContain("Town Cleared", player.Do("press Win Region"));
+            using (Shared<CampaignRunData>().PoolMissionsWin(out List<string> won)) Assert.Equal(new[] { "Tani Oh" }, won);
+            Assert.Contains("achievement popup: Town Cleared", player.Do("press Continue", "press Win Region"));
+            player.Do("press Continue");
+            player.AssertState("WaySelection");
+            Assert.Equal(1, Shared<MacroData>().GetCampaignWins("Desert Way"));
+
+            player.Do("pick Ways 2", "press Go"); // the map's nodes, made the boss's by Win Region, get their own types back
+            Assert.Contains("  Rebel Fortress 1Boss: General Morden ", player.Screen);
+            Assert.Matches(@"\n  Rebel Fortress 1A: [^\n]+ \[entry\] \[open\]\n", player.Screen);
+        }
+
+        [Fact]
         public void ObjectiveRewardsAreGivenByTheirStatus()
         {
             ToMap();

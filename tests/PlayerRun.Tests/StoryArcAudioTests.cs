@@ -43,7 +43,7 @@ namespace PlayerRun.Tests
         public void OldEnginesOpensOnceTheTownsBossIsWonOrTheAdminValidatesItAndStaysOpenOverARestart()
         {
             Session player = MissionTests.ToMap();
-            player.Do("press Win Region", "press Continue"); // the way's boss, Iron Nokana, won, then saved
+            player.Do("press Win Region", "press Continue", "press Win Region", "press Continue"); // the town's boss, Iron Nokana, won, then saved
             player.Restart();
             player.Do("press Barracks", "pick Characters 2");
             Assert.Contains("  Old engines\n  opened by:\n  (unlocked)\n", player.Screen);

@@ -368,7 +368,7 @@ namespace Rentetor.ValleLia.StrategicMap
             {
                 if (node.HasState(EStrategicNodeState.Free))
                 {
-                    MissionSheet bossSheet = _campaignSelected.Object.BossMission();
+                    MissionSheet bossSheet = node.GetComponentInParent<MapRegion>().BossMission();
                     node.SetBossPickedMission(new SPickedMission()
                     {
                         mission = bossSheet,

@@ -11,16 +11,12 @@ namespace Rentetor.ValleLia.Campaigns
     {
         [SerializeField] private string _displayName;
         [SerializeField] private List<RegionSheet> _regions = new List<RegionSheet>();
-        [SerializeField] private MissionSheet _bossMission;
         [Tooltip("The credits a coin left at the end of the campaign gives")]
         [SerializeField] private float _coinToCreditConvertRatio = 0.5f;
 
         public string UniqueId => name;
         public string DisplayName => _displayName.IsNullOrEmpty() ? name : _displayName;
         public int RegionCount => _regions.Count;
-
-        /// <summary>The campaign's boss.</summary>
-        public MissionSheet BossMission() => _bossMission;
 
         /// <summary>The credits <paramref name="coin"/> coins give (rounded down).</summary>
         public int ConvertCoinToCredit(int coin) => Mathf.FloorToInt(_coinToCreditConvertRatio * coin);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Rentetor.ValleLia.Campaigns;
+using Rentetor.ValleLia.Missions;
 using UnityEngine;
 
 namespace Rentetor.ValleLia.StrategicMap
@@ -18,6 +19,9 @@ namespace Rentetor.ValleLia.StrategicMap
         public void FillNodes(List<StrategicMapNode> nodes) => nodes.AddRange(_nodes);
 
         public bool TryGetNodeOfType(EStrategicNodeType type, out StrategicMapNode node) => _nodes.TryFind(n => n.Type == type, out node);
+
+        /// <summary>The mission on the region's boss node.</summary>
+        public MissionSheet BossMission() => TryGetNodeOfType(EStrategicNodeType.Boss, out StrategicMapNode node) ? node.GetMission() : null;
 
         /// <summary>Marks the layout's entry node (with no entry set, the node typed Entry).</summary>
         public void SetupLayout(RegionSheet.SLayout layout)

@@ -39,7 +39,10 @@ namespace Rentetor.ValleLia.StrategicMap
             SetUpNodes();
         }
 
-        /// <summary>Builds the nodes of the campaign set up (with none, the nodes are left free) and keeps them in the map's context.</summary>
+        /// <summary>
+        /// Builds the nodes of the campaign set up (with none, the nodes are left free); the regions the run has reached keep the
+        /// nodes the map's context holds for them, and it keeps theirs: a region's nodes are drawn for good once the run reaches it.
+        /// </summary>
         public void SetUpNodes()
         {
             var context = new MissionSpawnContext(_context.GetRandomSeed());
@@ -62,8 +65,9 @@ namespace Rentetor.ValleLia.StrategicMap
             context.PickedMissions.Apply();
             using (PoolableList<StrategicMapNode>.Pool(out List<StrategicMapNode> nodes))
             {
-                FillNodes(nodes);
-                if (!_context.RestoreNodes(nodes)) _context.SetNodes(nodes);
+                for (int i = 0; i <= CurrentRegionIndex && i < _regions.Count; i++) _regions[i].FillNodes(nodes);
+                _context.RestoreNodes(nodes);
+                _context.SetNodes(nodes);
             }
             RefreshStates();
         }
@@ -92,7 +96,7 @@ namespace Rentetor.ValleLia.StrategicMap
         /// </summary>
         private void RefreshStates()
         {
-            int current = _runData.TryGetCurrentRegion(out RegionSheet sheet) && _campaign.IsNotNull() && _campaign.TryGetRegionIndex(sheet, out int index) ? index : -1;
+            int current = CurrentRegionIndex;
             bool bossDue = _bossTriggered.IsValid();
             using (PoolableList<StrategicMapNode>.Pool(out var nodes))
             {
@@ -112,6 +116,9 @@ namespace Rentetor.ValleLia.StrategicMap
                 }
             }
         }
+
+        /// <summary>The campaign's region the run is in (-1 with none).</summary>
+        private int CurrentRegionIndex => _runData.TryGetCurrentRegion(out RegionSheet sheet) && _campaign.IsNotNull() && _campaign.TryGetRegionIndex(sheet, out int index) ? index : -1;
 
         private void OnEnable()
         {

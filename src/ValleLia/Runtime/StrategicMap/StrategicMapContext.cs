@@ -132,13 +132,13 @@ namespace Rentetor.ValleLia.StrategicMap
             }
         }
 
-        /// <summary>Gives the nodes back the missions, rewards and flags kept for them; false when none are kept (the nodes are to be drawn).</summary>
-        public bool RestoreNodes(List<StrategicMapNode> nodes)
+        /// <summary>Gives the nodes back the missions, rewards and flags kept for them (a node none are kept for stays as drawn).</summary>
+        public void RestoreNodes(List<StrategicMapNode> nodes)
         {
-            if (SaveData.nodes.Count == 0) return false;
             foreach (StrategicMapNode node in nodes)
             {
-                NodeData data = SaveData.nodes.Find(n => n.nodeId == node.UniqueId) ?? new NodeData();
+                NodeData data = SaveData.nodes.Find(n => n.nodeId == node.UniqueId);
+                if (data == null) continue;
                 var picked = new SPickedMission { mission = _missions.GetSheet(data.missionId), variantTag = data.variantTag };
                 data.rewards.TryGetReward(picked.mission, out picked.mainReward);
                 data.rewards.TryGetReward(picked.mission, out picked.secondaryReward, EMissionRewardCategory.Secondary);
@@ -146,7 +146,6 @@ namespace Rentetor.ValleLia.StrategicMap
                 node.SetIsNarrative(data.narrative);
                 node.SetIsEntry(data.entry);
             }
-            return true;
         }
 
         public void Clear() => _data = new Data();

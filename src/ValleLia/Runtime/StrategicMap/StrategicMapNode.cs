@@ -11,9 +11,10 @@ namespace Rentetor.ValleLia.StrategicMap
 
         private SPickedMission _pickedMission;
         private EStrategicNodeState _state;
+        private bool _madeBoss;
 
         public string UniqueId => name;
-        public EStrategicNodeType Type => _type;
+        public EStrategicNodeType Type => _madeBoss ? EStrategicNodeType.Boss : _type;
         public Rect Rect => _rect;
         public bool IsNarrative { get; private set; }
         public bool IsEntry { get; private set; }
@@ -22,12 +23,17 @@ namespace Rentetor.ValleLia.StrategicMap
 
         public void SetIsEntry(bool isEntry) => IsEntry = isEntry;
 
-        public void SetPickedMission(SPickedMission pickedMission) => _pickedMission = pickedMission;
+        /// <summary>Gives the node its mission (a node made the boss's gets its own type back).</summary>
+        public void SetPickedMission(SPickedMission pickedMission)
+        {
+            _madeBoss = false;
+            _pickedMission = pickedMission;
+        }
 
-        /// <summary>Makes the node the boss's, with its mission.</summary>
+        /// <summary>Makes the node the boss's, with its mission, until it is given another.</summary>
         public void SetBossPickedMission(SPickedMission pickedMission)
         {
-            _type = EStrategicNodeType.Boss;
+            _madeBoss = true;
             _pickedMission = pickedMission;
         }
 
