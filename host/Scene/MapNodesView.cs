@@ -10,7 +10,7 @@ namespace PlayerRun.Host
 {
     /// <summary>
     /// The host's stand-in for the map's node views (art in the game): a line per node built, with its mission, variant,
-    /// rewards, flags and state, written each frame; clicking a node the player may pick selects it.
+    /// rewards, flags and state, written each frame; clicking a node the player may pick (one holding a mission) selects it.
     /// </summary>
     public class MapNodesView : MonoBehaviour
     {
@@ -50,7 +50,7 @@ namespace PlayerRun.Host
                 if (node.IsEntry) line.Append(" [entry]");
                 if (node.IsNarrative) line.Append(" [narrative]");
                 line.Append(node.HasState(EStrategicNodeState.Visited) ? " [visited]" : node.HasState(EStrategicNodeState.Selectable) ? " [open]" : "");
-                _entries[i].button.interactable = node.HasState(EStrategicNodeState.Selectable) || node.HasState(EStrategicNodeState.Free);
+                _entries[i].button.interactable = !picked.IsEmpty && (node.HasState(EStrategicNodeState.Selectable) || node.HasState(EStrategicNodeState.Free));
                 _entries[i].text.text = line.ToString();
             }
         }

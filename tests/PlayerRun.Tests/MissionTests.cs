@@ -232,6 +232,21 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void AfterUnblockAllANodeWithNoMissionCantBePressed_TheOthersPreviewAndStart()
+        {
+            var player = new Session();
+            player.Do("press NewGame");
+            FrontEndJobTests.StartRunWithOneCharacter(player);
+            player.Do("press Unblock all", "pick Ways 2", "press Go", "press Unblock all");
+            string line = player.Screen.Split('\n').First(l => l.EndsWith(": (no mission)"));
+            string node = line.Substring(0, line.IndexOf(':')).Split(' ').Last();
+            Assert.Equal($"button {node} can't be pressed now", player.Do("press " + node).Trim());
+            Assert.Equal("StrategicMap", player.State);
+            player.Do("press 1Boss", "press Start");
+            player.AssertState("Mission");
+        }
+
+        [Fact]
         public void ObjectiveRewardsAreGivenByTheirStatus()
         {
             ToMap();
