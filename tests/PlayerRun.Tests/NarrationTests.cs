@@ -109,9 +109,12 @@ namespace PlayerRun.Tests
             Assert.Contains("Margaret: The scientist spoke of documents in this town.", player.Screen);
             Assert.DoesNotContain("lost the scientist's trail", player.Screen);
             Assert.Contains("  Margaret\n  HQ here. Pick your next target.\n", player.Screen); // the map's radio line
-            MissionTests.Play(player, "Town Sweep");
+            Assert.Matches(@"\n  Desert Town 2\w+: Secret Documents - [^\n]+ \[narrative\] \[open\]\n", player.Screen); // the town drawn as the run reached it
+            Assert.False(Condition("Desert story told").Valid);
+            MissionTests.Play(player, "Secret Documents");
             MissionTests.FirstChoicesToMap(player);
             Assert.Contains("Story step 1 of 2\n  StoryBar: 50%\n  Find the secret documents in the town.\n", player.Screen);
+            Assert.True(Condition("Desert story told").Valid); // Tarma's "The documents"
 
             player = MissionTests.ToMap();
             Assert.Contains("Margaret: The story starts in these parts, with a scientist held here.", player.Screen);
