@@ -216,6 +216,37 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void WinRegionWinsTheBossOfTheRegionTheMapStandsIn_TheTownsCompletesTheWay_TheNextMapHasItsBossesOnTheirNodes()
+        {
+            Session player = ToMap();
+            Assert.DoesNotContain("Town Cleared", player.Do("press Win Region"));
+            using (Shared<CampaignRunData>().PoolMissionsWin(out List<string> won)) Assert.Equal(new[] { "Tani Oh" }, won);
+            Assert.Contains("achievement popup: Town Cleared", player.Do("press Continue", "press Win Region"));
+            player.Do("press Continue");
+            player.AssertState("WaySelection");
+            Assert.Equal(1, Shared<MacroData>().GetCampaignWins("Desert Way"));
+
+            player.Do("pick Ways 2", "press Go"); // the map's nodes, made the boss's by Win Region, get their own types back
+            Assert.Contains("  Rebel Fortress 1Boss: General Morden ", player.Screen);
+            Assert.Matches(@"\n  Rebel Fortress 1A: [^\n]+ \[entry\] \[open\]\n", player.Screen);
+        }
+
+        [Fact]
+        public void AfterUnblockAllANodeWithNoMissionCantBePressed_TheOthersPreviewAndStart()
+        {
+            var player = new Session();
+            player.Do("press NewGame");
+            FrontEndJobTests.StartRunWithOneCharacter(player);
+            player.Do("press Unblock all", "pick Ways 2", "press Go", "press Unblock all");
+            string line = player.Screen.Split('\n').First(l => l.EndsWith(": (no mission)"));
+            string node = line.Substring(0, line.IndexOf(':')).Split(' ').Last();
+            Assert.Equal($"button {node} can't be pressed now", player.Do("press " + node).Trim());
+            Assert.Equal("StrategicMap", player.State);
+            player.Do("press 1Boss", "press Start");
+            player.AssertState("Mission");
+        }
+
+        [Fact]
         public void ObjectiveRewardsAreGivenByTheirStatus()
         {
             ToMap();
