@@ -53,8 +53,9 @@ namespace PlayerRun.Host
 
         private IEnumerable<CharacterInstance> Units => Assets.PlayerUnits.AllInstances.Concat(Assets.EnemyUnits.AllInstances);
 
+        /// <summary>The first unit of the character <paramref name="id"/> standing (and not skipped).</summary>
         private CharacterInstance FindUnit(string id, ICollection<CharacterInstance> skipped = null) =>
-            Units.FirstOrDefault(u => u.UniqueId == id && u.Alive && (skipped == null || !skipped.Contains(u)));
+            Units.FirstOrDefault(u => u.ToString() == id && u.Alive && (skipped == null || !skipped.Contains(u)));
 
         /// <summary>Runs the post-processors' routines in turn, then evaluates the dialog conditions.</summary>
         private IEnumerator AfterAction(IEnumerable<IEnumerator> routines)

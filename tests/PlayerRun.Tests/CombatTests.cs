@@ -117,7 +117,7 @@ namespace PlayerRun.Tests
             Assert.Equal("no target Tower standing in the mission\n", player.Do("attack Marco > Tower 1"));
             Assert.True(SaidOnce(player, "Tarma: Just like old times, partner!", "attack Marco > Rebel Soldier 0 + Tarma > Rebel Soldier 0"));
             Assert.False(SaidOnce(player, "Tarma: Just like old times, partner!", "attack Marco > Rebel Soldier 0 + Eri > Rebel Soldier 0"));
-            Assert.Equal("Marco: Three in one burst!", Said(player, "attack Marco > Rebel Soldier 1, Rebel Tank 1, Rebel Tower 1"));
+            Assert.Equal("Marco: Three in one burst!", Said(player, "attack Marco > Rebel Soldier 1, Rebel Tank 1, Rebel Soldier 1")); // each soldier its own target
         }
 
         [Fact]

@@ -22,6 +22,7 @@ namespace Rentetor.ValleLia.TacticMap
         private readonly List<Status> _statuses = new List<Status>();
         private Characteristic _health;
         private bool _enemy;
+        private int _number;
 
         public CharacterSheet Sheet { get; private set; }
         public EnemySheet EnemySheet => Sheet as EnemySheet;
@@ -35,10 +36,11 @@ namespace Rentetor.ValleLia.TacticMap
         public bool AttackPointConsumed { get; private set; }
         public string CurrentAnimation { get; private set; }
 
-        /// <summary>Sets the unit up at full HP, or as <paramref name="saved"/> left it when given.</summary>
-        public void Init(CharacterSheet sheet, Characteristic health, bool enemy, List<WeaponInstance> weapons, CharacterInstanceData? saved = null)
+        /// <summary>Sets the unit up at full HP, or as <paramref name="saved"/> left it when given; <paramref name="number"/> units of its character came in before it.</summary>
+        public void Init(CharacterSheet sheet, Characteristic health, bool enemy, List<WeaponInstance> weapons, CharacterInstanceData? saved = null, int number = 0)
         {
             Sheet = sheet;
+            _number = number;
             _health = health;
             _enemy = enemy;
             _weapons.Clear();
@@ -66,8 +68,8 @@ namespace Rentetor.ValleLia.TacticMap
             Alive = true;
         }
 
-        /// <summary>Its id on the map: its character's.</summary>
-        public string UniqueId => ToString();
+        /// <summary>Its id on the map: its character's, numbered from the second unit of that character on (`Rebel Soldier 2`).</summary>
+        public string UniqueId => _number > 0 ? $"{this} {_number + 1}" : ToString();
 
         /// <summary>Adds <paramref name="delta"/> HP (within 0 and its max HP); at 0 it falls. True when its HP changed.</summary>
         public bool ChangeHP(int delta)

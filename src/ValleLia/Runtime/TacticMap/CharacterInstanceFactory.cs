@@ -85,7 +85,7 @@ namespace Rentetor.ValleLia.TacticMap
                 weapons.Add(new WeaponInstance(weapon.sheet, weapon.slot, weapon.ammo, weapon.mods, false));
             }
             CharacterInstance unit = handle.Result.AddComponent<CharacterInstance>();
-            unit.Init(sheet, _health, enemy, weapons, saved);
+            unit.Init(sheet, _health, enemy, weapons, saved, (enemy ? _enemyParty : _playerParty).AllInstances.FindAll(u => u.Sheet == sheet).Count);
             return unit;
         }
     }
