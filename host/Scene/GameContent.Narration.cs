@@ -90,6 +90,7 @@ namespace PlayerRun.Host
             CharacterSheet marco = team[0], eri = team[1], tarma = team[2], fio = team[3];
             T Met<T>(string name) where T : SavableDialogCondition => Asset<T>(name).Unwired("_achievementData");
             Ability grenade = Shared<AbilitiesTable>().GetAbilityImmediate("Grenade");
+            Shared<AbilityDependencyChainsTable>().TryGetDependencyChain(grenade, out DependencyChain grenades); // each grade counts
             var statusEntry = Entry("SEntry", typeof(AnyStatusTransactionCondition), ("targetFilter", Enum<AnyStatusTransactionCondition>("ECharacterFilter", "EnemyTeam")),
                 ("transaction", Rentetor.ValleLia.TacticMap.Characters.EStatusTransaction.Applied));
             var bossEntry = Entry("SEntry", typeof(BossDamageDialogCondition), ("condition", Enum<BossDamageDialogCondition>("EConditionType", "Turn")),
@@ -115,7 +116,7 @@ namespace PlayerRun.Host
                     .Set("_condition", bossEntry), "Ten in one turn! That boss felt it."),
                 ("Untouchable", Met<DogePointsCondition>("Tarma dodged 8").Set("_players", new List<CharacterSheet> { tarma }), "They shot, I wasn't there."),
                 ("Sealed orders", Met<DummyDialogCondition>("Sealed orders"), "Orders from above. Read them once they're opened."),
-                ("Grenade juggler", Met<DynamizeEnergizeCountDialogCondition>("Eri's two grenades").Set("_abilitiesToCount", new List<Ability> { grenade }).Set("_requiredAmount", 2)
+                ("Grenade juggler", Met<DynamizeEnergizeCountDialogCondition>("Eri's two grenades").Set("_abilitiesToCount", new List<Ability>(grenades.Abilities)).Set("_requiredAmount", 2)
                     .Set("_nadia", eri), "Two grenades in a turn, Eri? Leave some for me."),
                 ("Live wires", Met<ElectricMineCountDialogCondition>("Electric mine field").Set("_requiredAmount", 1).Set("_nadia", tarma), "Electric mines. Step lightly."),
                 ("Into the mines", Met<EnemiesMovedInMinesCondition>("Enemy on a mine").Set("_sheets", new List<CharacterSheet> { tarma }).Set("_value", 1), "That rebel walked right onto the mine."),

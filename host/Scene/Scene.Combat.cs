@@ -160,12 +160,14 @@ namespace PlayerRun.Host
             if (sides.Length > 1 && target == null && node == null) return $"no unit or tile {sides[1].Trim()} in the mission";
             if (node == null) target ??= user;
             if (ability.name.StartsWith("Medic") && target != null) Shared<HealManager>().Heal(target, MedicHeal);
-            if (target != null && Content.AbilityStatuses.TryGetValue(ability, out Status status))
+            // A grade acts as the first of its chain: a Grenade II or III stuns and throws as the Grenade does.
+            Ability kind = Shared<AbilityDependencyChainsTable>().TryGetDependencyChain(ability, out DependencyChain chain) ? chain.Abilities[0] : ability;
+            if (target != null && Content.AbilityStatuses.TryGetValue(kind, out Status status))
             {
                 target.SetStatus(status, true);
                 Shared<UnitsTrackedData>().RecordStatus(user, target, status, EStatusTransaction.Applied);
             }
-            if (ability == Content.Blast && target != null && target != user) Blast(user, target);
+            if (kind == Content.Blast && target != null && target != user) Blast(user, target);
             Shared<AbilitySpecialActionsTable>().TryGetValue(ability, out SpecialActionProxy action);
             Shared<AbilityUsesCount>().UseAbility(user, ability, action);
             var context = new SAContext { ability = ability, user = user, tacticMap = MissionFlow.TacticMap, targetNode = node ?? target.CurrentNode, selectedSpecialAction = action };

@@ -189,6 +189,19 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void AGrenadesUpperGradeStunsAndThrowsItsTarget_TwoOfEris_AGrenadeJuggler()
+        {
+            Session player = ToMission();
+            var party = Shared<Rentetor.ValleLia.PlayerRun.PartySaveData>();
+            foreach (int member in new[] { 0, 1 }) party.AddNewAbility(member, Shared<AbilitiesTable>().GetAbilityImmediate(member == 0 ? "Grenade II" : "Grenade III"));
+            player.Do("move Rebel Soldier 1 2", "move Marco 0 2");
+            Assert.Contains("Rebel Soldier: HP 4/4 (Stunned)\n", player.Do("special Marco Grenade II > Rebel Soldier"));
+            Assert.Equal("the tile 2 2 is taken\n", player.Do("move Eri 2 2")); // thrown from (1, 2) to (2, 2)
+            player.Do("special Eri Grenade III", "special Eri Grenade III");
+            Assert.True(Wiring.AllAssets().OfType<DynamizeEnergizeCountDialogCondition>().First(c => c.name == "Eri's two grenades").Valid);
+        }
+
+        [Fact]
         public void Job24_AHeavyHitIsKeptOnceWithItsAchievement()
         {
             Session player = ToMission();
