@@ -83,7 +83,10 @@ namespace PlayerRun.Host
                 .Set("_localizedDescription", new LocalizedStringHandler("Objectives", "Defeat Morden"));
             // The mission's save keeps its boss through the game's boss table.
             assets.Save.Get<TacticMapContext>("_tacticMapContext").Set("_bossTable", Shared<BossTable>());
-            Shared<ObjectivesContext>().Set("_computers", new List<MissionObjectiveComputer> { Shared<DefeatMordenObjective>() });
+            // The objectives decided as the mission goes: Morden's defeat, a prisoner rescued, no unit lost.
+            Shared<ObjectivesContext>().Set("_computers", new List<MissionObjectiveComputer> { Shared<DefeatMordenObjective>(),
+                Shared<RescuePowObjective>().Set("_rescuePow", SecondaryObjectives[0].ObjectiveType),
+                Shared<NoLossObjective>().Set("_noLoss", SecondaryObjectives[1].ObjectiveType).Set("_playerParty", assets.PlayerUnits) });
 
             // The reactions' lines, by character.
             CharacterSheet[] team = assets.Characters.GetValue.ToArray();

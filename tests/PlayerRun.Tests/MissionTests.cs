@@ -29,12 +29,14 @@ namespace PlayerRun.Tests
             return player;
         }
 
-        /// <summary>Plays the node whose mission is <paramref name="mission"/> to its result and goes on.</summary>
-        internal static void Play(Session player, string mission)
+        /// <summary>Plays the node whose mission is <paramref name="mission"/> (with the lines <paramref name="played"/>) to its result and goes on.</summary>
+        internal static void Play(Session player, string mission, params string[] played)
         {
             string line = player.Screen.Split("\n").First(l => l.Contains(": " + mission + " "));
             string node = line.Substring(0, line.IndexOf(':')).Split(' ').Last();
-            player.Do("press " + node, "press Start", "press Skip Mission", "press Continue");
+            player.Do("press " + node, "press Start");
+            player.Do(played);
+            player.Do("press Skip Mission", "press Continue");
         }
 
         /// <summary>On to the map after a result: the medals earned to the first member, the first choice of each level up and medal reward.</summary>
@@ -83,7 +85,7 @@ namespace PlayerRun.Tests
         public void Job11_ASkippedMissionIsWonAndItsResultsApplied()
         {
             Session player = ToMap();
-            player.Do("pick Nodes 1", "press Start", "press Skip Mission");
+            player.Do("pick Nodes 1", "press Start", "rescue Marco", "press Skip Mission");
             player.AssertState("MissionResult");
             Assert.Contains("Objective: Reach the exit (8 turns left) - Completed\n", player.Screen);
             Assert.Contains("Rewards earned:\n  Coins x150\n  Ammo Crate x1\n", player.Screen);
@@ -92,8 +94,8 @@ namespace PlayerRun.Tests
             player.AssertState("StrategicMap");
             Assert.Contains("1B: Oasis Raid - Coins + Ammo Crate [visited]", player.Screen);
             Assert.Equal(1, Shared<CampaignRunData>().GetCurrentRegionMissionWinCount());
-            Assert.Equal(150, Shared<Purse>().Coins);
-            Assert.Equal(10, Shared<PartySaveData>().GetTotalXP(0));
+            Assert.Equal(200, Shared<Purse>().Coins); // 50 for the rescue
+            Assert.Equal(15, Shared<PartySaveData>().GetTotalXP(0));
             Assert.False(Shared<TacticMapContext>().HasOnGoingMission);
         }
 
@@ -232,6 +234,24 @@ namespace PlayerRun.Tests
             rewards.Clear();
             objectives.FillRewards(rewards);
             Assert.Equal(new[] { "Ammo Crate" }, rewards.Select(r => r.name));
+            Assert.False(Shared<NoSecondaryRewardCondition>().IsValid());
+        }
+
+        [Fact]
+        public void AWonMissionsSecondaryObjectiveIsDecidedByWhatItRecorded_APrisonerRescued_NoUnitDown()
+        {
+            Session player = ToMap();
+            player.Do("pick Nodes 0", "press Start", "attack Rebel Soldier > Marco 10", "press Skip Mission");
+            Assert.Contains("Secondary objective: Lose no one - Failed\n", player.Screen);
+            Assert.True(Shared<NoSecondaryRewardCondition>().IsValid());
+
+            player = ToMap();
+            player.Do("pick Nodes 1", "press Start", "press Skip Mission");
+            Assert.Contains("Secondary objective: Rescue a prisoner - Failed\n  Rewards earned:\n  Coins x150\n", player.Screen);
+            player.Do("press Continue");
+            FirstChoicesToMap(player);
+            player.Do("pick Nodes 2", "press Start", "press Skip Mission");
+            Assert.Contains("Secondary objective: Lose no one - Completed\n  Rewards earned:\n  Scientist's Medals x2\n  Ammo Crate x1\n", player.Screen);
             Assert.False(Shared<NoSecondaryRewardCondition>().IsValid());
         }
 

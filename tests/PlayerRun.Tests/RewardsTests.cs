@@ -89,7 +89,7 @@ namespace PlayerRun.Tests
         {
             var player = new Session();
             player.Do("press NewGame", "press Join", "pick Characters 1", "press Join", "press Start", "pick Ways 0", "press Go");
-            MissionTests.Play(player, "Oasis Raid");
+            MissionTests.Play(player, "Oasis Raid", "rescue Marco"); // its secondary objective done
             player.AssertState("AmmoReward");
             player.Do("pick Party 1", "press Validate");
             player.AssertState("StrategicMap");
@@ -100,7 +100,7 @@ namespace PlayerRun.Tests
         public void AnAmmoRewardCoveringThePartyIsGivenWithTheResultAndItsScreenSkipped()
         {
             Session player = MissionTests.ToMap();
-            MissionTests.Play(player, "Oasis Raid");
+            MissionTests.Play(player, "Oasis Raid", "rescue Marco");
             player.AssertState("StrategicMap");
             Assert.Equal(1, Party.GetWeaponData(0, "special").magazines);
         }

@@ -137,12 +137,14 @@ namespace Rentetor.ValleLia.TacticMap.Flow
         private void ClearInteraction() => _interaction.SetObject(new InteractibleContext(_tacticMap, null, null));
 
         /// <summary>
-        /// The mission ends: won, its main objective and its secondary one (unless failed) are completed and each of the
-        /// player's units standing gains the mission's XP; lost, its objectives fail. Then the end post-processors.
+        /// The mission ends: won, its main objective is completed, its secondary one too if its computer decided it done from
+        /// what the mission recorded, and each of the player's units standing gains the mission's XP; lost, its objectives
+        /// fail. Then the end post-processors.
         /// </summary>
         public IEnumerator EndMission(bool victory)
         {
-            EObjectiveStatus secondary = _objectives.SecondaryStatus == EObjectiveStatus.Failed || !victory ? EObjectiveStatus.Failed : EObjectiveStatus.Completed;
+            _objectives.Evaluate();
+            EObjectiveStatus secondary = victory && _objectives.SecondaryStatus == EObjectiveStatus.Completed ? EObjectiveStatus.Completed : EObjectiveStatus.Failed;
             _objectives.SetStatuses(victory ? EObjectiveStatus.Completed : EObjectiveStatus.Failed, secondary);
             if (victory)
             {

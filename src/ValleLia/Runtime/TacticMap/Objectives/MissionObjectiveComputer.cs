@@ -17,6 +17,11 @@ namespace Rentetor.ValleLia.TacticMap.Objectives
             return false;
         }
 
-        public abstract bool TryFormat(MissionObjective objective, ObjectivesFormattingContext context, out string formattedText);
+        /// <summary>The objective's text, when this computer writes it (none by default: the formatter's table gives it).</summary>
+        public virtual bool TryFormat(MissionObjective objective, ObjectivesFormattingContext context, out string formattedText)
+        {
+            formattedText = null;
+            return false;
+        }
     }
 }
