@@ -117,7 +117,7 @@ namespace PlayerRun.Tests
             Assert.Equal("no target Tower standing in the mission\n", player.Do("attack Marco > Tower 1"));
             Assert.True(SaidOnce(player, "Tarma: Just like old times, partner!", "attack Marco > Rebel Soldier 0 + Tarma > Rebel Soldier 0"));
             Assert.False(SaidOnce(player, "Tarma: Just like old times, partner!", "attack Marco > Rebel Soldier 0 + Eri > Rebel Soldier 0"));
-            Assert.Equal("Marco: Three in one burst!", Said(player, "attack Marco > Rebel Soldier 1, Rebel Tank 1, Rebel Tower 1"));
+            Assert.Equal("Marco: Three in one burst!", Said(player, "attack Marco > Rebel Soldier 1, Rebel Tank 1, Rebel Soldier 1")); // each soldier its own target
         }
 
         [Fact]
@@ -186,6 +186,19 @@ namespace PlayerRun.Tests
             }
             player.Do("pick Arc 17"); // Marco and Tarma against a boss: not met
             player.AssertState("Barracks");
+        }
+
+        [Fact]
+        public void AGrenadesUpperGradeStunsAndThrowsItsTarget_TwoOfEris_AGrenadeJuggler()
+        {
+            Session player = ToMission();
+            var party = Shared<Rentetor.ValleLia.PlayerRun.PartySaveData>();
+            foreach (int member in new[] { 0, 1 }) party.AddNewAbility(member, Shared<AbilitiesTable>().GetAbilityImmediate(member == 0 ? "Grenade II" : "Grenade III"));
+            player.Do("move Rebel Soldier 1 2", "move Marco 0 2");
+            Assert.Contains("Rebel Soldier: HP 4/4 (Stunned)\n", player.Do("special Marco Grenade II > Rebel Soldier"));
+            Assert.Equal("the tile 2 2 is taken\n", player.Do("move Eri 2 2")); // thrown from (1, 2) to (2, 2)
+            player.Do("special Eri Grenade III", "special Eri Grenade III");
+            Assert.True(Wiring.AllAssets().OfType<DynamizeEnergizeCountDialogCondition>().First(c => c.name == "Eri's two grenades").Valid);
         }
 
         [Fact]
