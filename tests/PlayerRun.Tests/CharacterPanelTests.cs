@@ -30,5 +30,19 @@ namespace PlayerRun.Tests
             Assert.Contains("  Marco\n  colour: blue\n  sprite: Marco portrait\n  Level 1\n  0/50 EXP\n", map);
             Assert.Contains($"  {picked}\n", map.Substring(map.IndexOf("Special actions:")));
         }
+
+        [Fact]
+        public void TheBarracksListsEachOfACharactersAbilitiesOnce()
+        {
+            var player = new Session();
+            player.Do("press Barracks");
+            foreach (int i in new[] { 0, 2 }) // Marco (Grenade and Medic in his kits too), Tarma (Repair and Extra Coin in two kits)
+            {
+                string screen = player.Do($"pick Characters {i}");
+                string[] lines = screen.Substring(screen.IndexOf("  Special actions:")).Split("  [BuyAbility]")[0].Split('\n');
+                string[] names = lines.Where((l, k) => k > 0 && lines[k - 1] == "  [Entry(Clone)]").ToArray();
+                Assert.Equal(names.Distinct(), names);
+            }
+        }
     }
 }

@@ -45,12 +45,12 @@ namespace Rentetor.ValleLia.Characters
             }
         }
 
-        /// <summary>Adds the abilities of all the character's kits.</summary>
+        /// <summary>Adds the abilities of all the character's kits, each once (those already in the list are not added again).</summary>
         public void FillAbilities(CharacterSheet sheet, List<Ability> abilities)
         {
             if (TryGetStartingConfiguration(sheet, out CharacterStartingConfiguration configuration))
             {
-                configuration.kits.ForEach(k => abilities.AddRange(k.abilities.FindAll(a => a != null)));
+                configuration.kits.ForEach(k => abilities.AddRange(k.abilities.FindAll(a => a != null && !abilities.Contains(a))));
             }
         }
 
