@@ -71,6 +71,18 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void Job22_TheMedalTokensShownAtTheRunsEndArePaid()
+        {
+            Session player = ToMap(finalWay: false);
+            MissionTests.Play(player, "Rescue the Scientist");
+            player.Do("pick Party 1", "press Validate"); // the scientist's two medals to Eri
+            MissionTests.FirstChoicesToMap(player);
+            player.Do("press Lose Run");
+            Assert.Contains("Eri\n  medals: 2\n  boss tokens: 0\n  medal tokens: 2\n  tokens: 2\n", player.Screen);
+            Assert.Equal((0, 2), (Shared<MacroData>().GetToken("Marco"), Shared<MacroData>().GetToken("Eri")));
+        }
+
+        [Fact]
         public void Job23_AWonRunPlaysTheEpiloguesLineByLineThenTheCreditsAndOpensTheNextDifficulty()
         {
             Session player = ToMap(finalWay: true);

@@ -12,6 +12,8 @@ using Rentetor.ValleLia.Characters;
 using Rentetor.ValleLia.PlayerRun.Campaign;
 using Rentetor.ValleLia.PlayerRun.Narration;
 
+using Values;
+
 namespace Rentetor.ValleLia.PlayerRun {
     internal class InitEndFullRunTransition : TransitionView {
         [SerializeField]
@@ -31,6 +33,8 @@ namespace Rentetor.ValleLia.PlayerRun {
         private PartySaveData _party = default;
         [SerializeField]
         private Purse _purse = default;
+        [SerializeField]
+        private IntValueRef _medal2TokenConvertRatio = default;
 
         [SerializeField]
         private EndRunContext _context = default;
@@ -93,6 +97,7 @@ namespace Rentetor.ValleLia.PlayerRun {
 
             using (PoolableDictionary<string, int>.Pool(out var tokens)) {
                 foreach (var pair in _fullRun.FillTokenRewards(tokens)) _macro.AddToken(pair.Key, pair.Value);
+                foreach (var character in _playerTeam.GetValue) _macro.AddToken(character.UniqueId, _party.TotalAssignedMedals(character) * _medal2TokenConvertRatio.SafeGetOrDefault(1));
             }
 
             var cointCredits = ConvertCoinToCredits(out var coinCount);
