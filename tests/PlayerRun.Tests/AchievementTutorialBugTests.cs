@@ -63,7 +63,7 @@ namespace PlayerRun.Tests
             Assert.Contains("  Win a run with Marco\n  Marco's Victory\n  sprite: Marco's Victory medal\n  its character:\n  Tarma\n  unlocks the kit:\n"
                 + "  Rockets for the rebels' tanks\n  unlocks the ability:\n  Tank Hunter\n", player.Do("hover Achievement 0")); // the kit tile's
             Assert.Contains("  Town Cleared\n  its character:\n  Tarma\n  opens a story-arc dialog of:\n  Tarma\n", player.Do("hover ArcTitle 1"));
-            Assert.Contains("  unlocked by the achievement:\n  (locked)\n  Marco's Victory\n", player.Do("hover Ability 7")); // Tank Hunter
+            Assert.Contains("  unlocked by the achievement:\n  (locked)\n  Marco's Victory\n", player.Do("hover Ability 6")); // Tank Hunter
             Assert.Contains("  Comrades in Arms\n  sprite: Comrades in Arms icon\n  its character:\n  Fio\n", player.Do("pick Characters 3", "hover Achievement 0"));
         }
 
