@@ -38,8 +38,10 @@ namespace PlayerRun.Host
             Coins = Asset<MissionReward>("Coins").Set("_rewardType", coinsType).Set("_amount", 150);
             Medal = Asset<MissionReward>("Medal").Set("_rewardType", medalType).Set("_amount", 1);
             AmmoCrate = Asset<MissionReward>("Ammo Crate").Set("_rewardType", ammoType).Set("_amount", 1);
-            // A mission's medals go to the party member picked (ApplyMedalTransition, Scene.Rewards), not to the run's purse.
-            Shared<ApplyMissionReward>().Set("_coinsReward", coinsType).Set("_ammoReward", ammoType)
+            // A mission's medals go to the party member picked (ApplyMedalTransition, Scene.Rewards); an outpost medal goes to the run's
+            // purse (ApplyMissionReward), to be given at the outpost.
+            MissionRewardType purseMedalType = Asset<MissionRewardType>("PurseMedalType");
+            Shared<ApplyMissionReward>().Set("_coinsReward", coinsType).Set("_medalsReward", purseMedalType).Set("_ammoReward", ammoType)
                 .Set("_reinforcementReward", Asset<MissionRewardType>("ReinforcementType"));
 
             // The regions: their missions (the boss's last), the completion pools by boss kills, the layouts (entry nodes).
@@ -50,9 +52,10 @@ namespace PlayerRun.Host
             RegionSheet edge = Region("Jungle Edge", new[] { "1A" }, new[] { "River Crossing", "Canopy Watch", "Huge Hermit" });
             RegionSheet temple = Region("Jungle Temple", new string[0], new[] { "Temple Gates", "Idol Hunt", "Aeshi Nero" });
             RegionSheet fortress = Region("Rebel Fortress", new[] { "1A" }, new[] { "Fortress Walls", "Armory Raid", "General Morden" });
-            // Rescuing the scientist earns two medals, whatever was beaten before.
+            // Rescuing the scientist earns two medals, whatever was beaten before, and its secondary objective an outpost medal.
             ScientistMedals = Asset<MissionReward>("Scientist's Medals").Set("_rewardType", medalType).Set("_amount", 2);
-            Missions["Rescue the Scientist"].Set("_rewards", new List<MissionReward> { ScientistMedals });
+            Missions["Rescue the Scientist"].Set("_rewards", new List<MissionReward> { ScientistMedals }).Set("_secondaryRewards",
+                new List<MissionReward> { Asset<MissionReward>("Outpost Medal").Set("_rewardType", purseMedalType).Set("_amount", 1) });
             Shared<MissionVariantTagsTable>().Get<IList>("_entries").Add(Entry("SEntry", typeof(MissionVariantTagsTable),
                 ("mission", Missions["Desert Patrol"]), ("tags", new List<string> { "Day", "Night" })));
 

@@ -68,7 +68,7 @@ namespace PlayerRun.Tests
             player.AssertState("MedalRecipient");
             Assert.Equal("button Validate can't be pressed now\n", player.Do("press Validate"));
             player.Do("pick Party 0", "press Validate");
-            Assert.Equal((2, 0), (Party.Medals(0), Shared<Purse>().Medals));
+            Assert.Equal((2, 1), (Party.Medals(0), Shared<Purse>().Medals)); // the purse holds the secondary objective's outpost medal
             Assert.Contains("\"medals\":2", File.ReadAllText(Directory.GetFiles(player.Folder, "PlayerParty.json", SearchOption.AllDirectories)[0]));
             string[] ungraded = { "Steady Aim", "Quick Reload", "Sprint", "Camouflage", "Ammo Pack", "Veteran" };
             while (player.State == "LevelUp")

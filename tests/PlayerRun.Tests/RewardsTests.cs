@@ -106,6 +106,19 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void AnOutpostMedalEarnedGoesToThePurseWhichTheMapsTutorialNamesAndTheOutpostsLevelUpSpends()
+        {
+            Session player = MissionTests.ToMap();
+            MissionTests.Play(player, "Rescue the Scientist"); // its secondary objective's reward: an outpost medal
+            MissionTests.FirstChoicesToMap(player);
+            Assert.Equal(1, Shared<Purse>().Medals);
+            Assert.Contains("  Tutorial - medals\n", player.Screen);
+            player.Do("press Outpost", "press Marco", "press Confirm");
+            player.AssertState("OutpostLevelUp");
+            Assert.Equal(0, Shared<Purse>().Medals);
+        }
+
+        [Fact]
         public void Job15_AStrategicAssetRewardOffersTwoEvenReloadedByItsAdminAndGivesTheOnePickedWithAUse()
         {
             Session player = MissionTests.ToMap();
