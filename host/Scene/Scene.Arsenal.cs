@@ -188,7 +188,7 @@ namespace PlayerRun.Host
 
         /// <summary>
         /// The offers' views: each offer's type and the pointer over it (the offer hovered); the recipient's sheet; the offer
-        /// shown (the one hovered, else the one picked) with the character it goes to.
+        /// shown (the one hovered, else the one picked) with the character it goes to and its max ammo in that character's hands.
         /// </summary>
         private void ArsenalOfferViews(Transform a, ArsenalWeaponRewardUI view, ArsenalWeaponRewardUI offer, CharacterSheetUI sheet, CharacterReference character)
         {
@@ -206,13 +206,18 @@ namespace PlayerRun.Host
             Text("ShownLabel", s, "Offer shown:");
             shown.gameObject.Add<ArsenalRewardIsAmmoView>().Set("_target", Flag(Text("Ammo", s, "(one more magazine for every weapon)")));
             var weapon = Node("Sheet", s).Add<WeaponSheetView>().Unwired("_reference");
-            weapon.gameObject.Add<WeaponSheetDataView>().Set("_dataView", WeaponView(Node("Weapon", weapon.transform)).Unwired("_reference"))
-                .Set("_ammo", Content.MaxAmmo).Unwired("_owner");
+            var named = Node("Weapon", weapon.transform).Add<WeaponDataView>().Unwired("_reference"); // its name: the sheet's ammo isn't the recipient's
+            var weaponName = Node("WeaponName", named.transform).Add<RentetorText>();
+            weaponName.gameObject.Add<WeaponDataNameView>().Set("_text", weaponName);
+            weapon.gameObject.Add<WeaponSheetDataView>().Set("_dataView", named).Set("_ammo", Content.MaxAmmo).Unwired("_owner");
             shown.gameObject.Add<ArsenalWeaponRewardSheetView>().Set("_sheetView", weapon);
             Text("OwnerLabel", s, "goes to:");
             var owner = Node("Owner", s).Add<WeaponDataView>().Unwired("_reference");
             var name = Node("Character", owner.transform).Add<CharacterSheetUI>().Unwired("_reference");
             CharacterName(Node("Name", name.transform));
+            // The recipient's max ammo for it (its abilities counted), which a slot gives it.
+            GameObject maxAmmo = Node("MaxAmmo", owner.transform);
+            maxAmmo.Add<WeaponDataCharacteristicValueView>().Set("_characteristic", Content.MaxAmmo).Set("_text", maxAmmo.Add<RentetorText>()).Set("_linkWholeText", false);
             owner.gameObject.Add<WeaponDataOwnerView>().Set("_view", name);
             shown.gameObject.Add<ArsenalWeaponRewardDataView>().Set("_owner", sheet).Set("_dataView", owner);
             offer.gameObject.Add<ArsenalWeaponRewardPriorizer>().Set("_target", shown)

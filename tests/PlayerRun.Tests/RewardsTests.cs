@@ -64,7 +64,8 @@ namespace PlayerRun.Tests
             Session player = MissionTests.ToMap();
             MissionTests.Play(player, "Desert Patrol");
             WeaponSheet weapon = Shared<ArsenalWeaponRewardList>().GetValue[0].Sheet;
-            player.Do("pick Inventory 0 Take", "press Validate", "press Refuse");
+            Assert.Single(player.Do("pick Inventory 1 Take").Split("(picked)").Skip(1)); // the empty place picked, not every empty one
+            player.Do("press Validate", "press Refuse");
             Assert.Contains($"\"id\":\"{weapon.name}\",\"ammo\":{weapon.GetValue(player.Host.Scene.Content.MaxAmmo)}", Save(player, "Inventory"));
         }
 
@@ -72,12 +73,12 @@ namespace PlayerRun.Tests
         public void AnArsenalTabPicksTheRecipientAndThePointerOverAnOfferShowsIt()
         {
             var player = new Session();
-            player.Do("press NewGame", "press Join", "pick Characters 1", "press Join", "press Start", "pick Ways 0", "press Go");
+            player.Do("press NewGame", "press Next", "press Join", "pick Characters 1", "press Join", "press Start", "pick Ways 0", "press Go"); // Marco's kit with Ammo Pack
             MissionTests.Play(player, "Desert Patrol");
             List<WeaponSheet> offers = Shared<ArsenalWeaponRewardList>().GetValue.Select(o => o.Sheet).ToList();
-            player.Host.Scene.Root.GetComponentsInChildren<Rentetor.Tools.GUI.Popups.PopupTrigger>(false).Where(t => t.name == "Offer").ElementAt(1).Trigger(true);
-            Assert.Contains($"Offer shown:\n  {offers[1].name}\n", player.Do("pick Party 1"));
-            Assert.Contains("goes to:\n  Eri\n", player.Screen);
+            int max = offers[1].GetValue(player.Host.Scene.Content.MaxAmmo);
+            Assert.Contains($"Offer shown:\n  {offers[1].name}\n  goes to:\n  Marco\n  MaxAmmo [{max * 3 / 2}]\n", player.Do("hover Offer 1")); // his Ammo Pack's +50%
+            Assert.Contains($"Offer shown:\n  {offers[1].name}\n  goes to:\n  Eri\n  MaxAmmo [{max}]\n", player.Do("pick Party 1"));
 
             int fitting = offers[0].System.name == "Pistol" ? 0 : 1;
             player.Do($"pick Weapons {fitting} Take", "press Validate");

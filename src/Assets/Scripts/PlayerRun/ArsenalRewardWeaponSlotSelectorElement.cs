@@ -71,7 +71,7 @@ namespace Rentetor.ValleLia.PlayerRun
             string weaponSlot = instance.weaponData?.slotId;
             ArsenalSlotEntry selected = _slot.SafeGetObject();
             string selectedSlot = selected?.slotId;
-            _isSelected.SafeSetValue(selected != null && weaponSlot == selectedSlot);
+            _isSelected.SafeSetValue(selected != null && weaponSlot == selectedSlot && selected == _slotEntry); // the place picked (no inventory place has a slot id)
             RegisterButton(IsValid(instance));
         }
         private bool TrySkip(WeaponDataContext instance)
