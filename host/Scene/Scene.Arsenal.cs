@@ -30,7 +30,7 @@ namespace PlayerRun.Host
             var arsenal = AddState<ArsenalRewardController>("ArsenalReward");
             var character = Asset<CharacterReference>("ArsenalCharacter");
             Branch(from, arsenal, new TransitionView[] { Transition<InitArsenalTransition>("InitArsenal").Set("_arsenalType", Content.Arsenal.RewardType)
-                .Set("_selectedCharacter", character), Transition<FillArsenalCharactersTransition>("FillArsenalCharacters") },
+                .Set("_selectedCharacter", character) },
                 new FsmCondition[] { Earned(Content.Arsenal) });
 
             // The offers; the character picked (its recipient entry kept by a controller of its own), its slots, the inventory.
@@ -45,7 +45,7 @@ namespace PlayerRun.Host
             offers.Add<ArsenalWeaponRewardSelector>().Pooled("_pooler", item, offers.transform);
             var offer = Node("Offer", a).Add<ArsenalWeaponRewardUI>().Set("_reference", Shared<ArsenalWeaponRewardReference>());
             Text("OfferLabel", offer.transform, "Offer picked:");
-            ArsenalCharacters(a);
+            CharacterList(a, "Party", _partyCharacters, character); // the party's tabs: the character picked, whose recipient entry the controller below keeps
             var recipient = Node("Recipient", a).Add<TransitionsController>();
             recipient.Set("_initialState", Node("Character", recipient.transform).Add<ArsenalCharacterController>().Set("_character", character));
             var sheet = Node("Character", a).Add<CharacterSheetUI>().Set("_reference", character);
@@ -169,21 +169,6 @@ namespace PlayerRun.Host
             foreach (string id in new[] { "Primary", "special" })
                 layout.Get<List<WeaponSlotLayout.WeaponSlotRoot>>("_roots").Add(new WeaponSlotLayout.WeaponSlotRoot { key = id, value = layout.transform });
             layout.gameObject.Add<CharacterSheetWeaponsView>().Set("_layout", layout).Pooled("_pooler", slot, layout.transform);
-        }
-
-        /// <summary>
-        /// The arsenal's party tabs (an entry per member, filled on the way in; a character's shows its name): picking one makes
-        /// it the recipient of the offer.
-        /// </summary>
-        private void ArsenalCharacters(Transform parent)
-        {
-            GameObject list = Node("Party", parent), entry = Entry();
-            var character = Node("Character", entry.transform).Add<CharacterSheetUI>().Unwired("_reference");
-            CharacterName(Node("Name", character.transform));
-            var item = entry.Add<ArsenalCharacterSelectorItem>().Set("_label", entry.transform.GetComponentInChildren<TMPro.TMP_Text>(true))
-                .Set("_elements", new List<SelectableUiElement<ArsenalCharacterEntry>> { entry.Add<ArsenalTypeView>().Set("_isCharacter", Flag(character)),
-                    entry.Add<ArsenalCharacterSheetView>().Set("_sheetView", character) });
-            list.Add<ArsenalCharacterSelector>().Pooled("_pooler", item, list.transform);
         }
 
         /// <summary>

@@ -79,6 +79,7 @@ namespace PlayerRun.Tests
             int max = offers[1].GetValue(player.Host.Scene.Content.MaxAmmo);
             Assert.Contains($"Offer shown:\n  {offers[1].name}\n  goes to:\n  Marco\n  MaxAmmo [{max * 3 / 2}]\n", player.Do("hover Offer 1")); // his Ammo Pack's +50%
             Assert.Contains($"Offer shown:\n  {offers[1].name}\n  goes to:\n  Eri\n  MaxAmmo [{max}]\n", player.Do("pick Party 1"));
+            Assert.Contains($"preview: Eri with {offers[1].name}\n", player.Screen);
 
             int fitting = offers[0].System.name == "Pistol" ? 0 : 1;
             player.Do($"pick Weapons {fitting} Take", "press Validate");
