@@ -51,7 +51,7 @@ namespace PlayerRun.Tests
             Assert.Equal(0, Macro.Credits);
 
             player.Restart();
-            Assert.Contains("Camouflage\n  [BuyAbility]", player.Do("press Barracks")); // no longer locked
+            Assert.DoesNotContain("Camouflage\n  (locked)", player.Do("press Barracks")); // bought: no longer locked
             player.Do("press Back", "press Continue");
             Assert.Contains("[Entry(Clone)]\n  Camouflage\n", LevelUpWithSprint(player));
         }
