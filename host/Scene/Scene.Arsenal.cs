@@ -30,7 +30,7 @@ namespace PlayerRun.Host
             var arsenal = AddState<ArsenalRewardController>("ArsenalReward");
             var character = Asset<CharacterReference>("ArsenalCharacter");
             Branch(from, arsenal, new TransitionView[] { Transition<InitArsenalTransition>("InitArsenal").Set("_arsenalType", Content.Arsenal.RewardType)
-                .Set("_selectedCharacter", character), Transition<FillArsenalCharactersTransition>("FillArsenalCharacters") },
+                .Set("_selectedCharacter", character) },
                 new FsmCondition[] { Earned(Content.Arsenal) });
 
             // The offers; the character picked (its recipient entry kept by a controller of its own), its slots, the inventory.
@@ -45,7 +45,7 @@ namespace PlayerRun.Host
             offers.Add<ArsenalWeaponRewardSelector>().Pooled("_pooler", item, offers.transform);
             var offer = Node("Offer", a).Add<ArsenalWeaponRewardUI>().Set("_reference", Shared<ArsenalWeaponRewardReference>());
             Text("OfferLabel", offer.transform, "Offer picked:");
-            ArsenalCharacters(a);
+            CharacterList(a, "Party", _partyCharacters, character); // the party's tabs: the character picked, whose recipient entry the controller below keeps
             var recipient = Node("Recipient", a).Add<TransitionsController>();
             recipient.Set("_initialState", Node("Character", recipient.transform).Add<ArsenalCharacterController>().Set("_character", character));
             var sheet = Node("Character", a).Add<CharacterSheetUI>().Set("_reference", character);
@@ -172,23 +172,8 @@ namespace PlayerRun.Host
         }
 
         /// <summary>
-        /// The arsenal's party tabs (an entry per member, filled on the way in; a character's shows its name): picking one makes
-        /// it the recipient of the offer.
-        /// </summary>
-        private void ArsenalCharacters(Transform parent)
-        {
-            GameObject list = Node("Party", parent), entry = Entry();
-            var character = Node("Character", entry.transform).Add<CharacterSheetUI>().Unwired("_reference");
-            CharacterName(Node("Name", character.transform));
-            var item = entry.Add<ArsenalCharacterSelectorItem>().Set("_label", entry.transform.GetComponentInChildren<TMPro.TMP_Text>(true))
-                .Set("_elements", new List<SelectableUiElement<ArsenalCharacterEntry>> { entry.Add<ArsenalTypeView>().Set("_isCharacter", Flag(character)),
-                    entry.Add<ArsenalCharacterSheetView>().Set("_sheetView", character) });
-            list.Add<ArsenalCharacterSelector>().Pooled("_pooler", item, list.transform);
-        }
-
-        /// <summary>
         /// The offers' views: each offer's type and the pointer over it (the offer hovered); the recipient's sheet; the offer
-        /// shown (the one hovered, else the one picked) with the character it goes to.
+        /// shown (the one hovered, else the one picked) with the character it goes to and its max ammo in that character's hands.
         /// </summary>
         private void ArsenalOfferViews(Transform a, ArsenalWeaponRewardUI view, ArsenalWeaponRewardUI offer, CharacterSheetUI sheet, CharacterReference character)
         {
@@ -206,13 +191,18 @@ namespace PlayerRun.Host
             Text("ShownLabel", s, "Offer shown:");
             shown.gameObject.Add<ArsenalRewardIsAmmoView>().Set("_target", Flag(Text("Ammo", s, "(one more magazine for every weapon)")));
             var weapon = Node("Sheet", s).Add<WeaponSheetView>().Unwired("_reference");
-            weapon.gameObject.Add<WeaponSheetDataView>().Set("_dataView", WeaponView(Node("Weapon", weapon.transform)).Unwired("_reference"))
-                .Set("_ammo", Content.MaxAmmo).Unwired("_owner");
+            var named = Node("Weapon", weapon.transform).Add<WeaponDataView>().Unwired("_reference"); // its name: the sheet's ammo isn't the recipient's
+            var weaponName = Node("WeaponName", named.transform).Add<RentetorText>();
+            weaponName.gameObject.Add<WeaponDataNameView>().Set("_text", weaponName);
+            weapon.gameObject.Add<WeaponSheetDataView>().Set("_dataView", named).Set("_ammo", Content.MaxAmmo).Unwired("_owner");
             shown.gameObject.Add<ArsenalWeaponRewardSheetView>().Set("_sheetView", weapon);
             Text("OwnerLabel", s, "goes to:");
             var owner = Node("Owner", s).Add<WeaponDataView>().Unwired("_reference");
             var name = Node("Character", owner.transform).Add<CharacterSheetUI>().Unwired("_reference");
             CharacterName(Node("Name", name.transform));
+            // The recipient's max ammo for it (its abilities counted), which a slot gives it.
+            GameObject maxAmmo = Node("MaxAmmo", owner.transform);
+            maxAmmo.Add<WeaponDataCharacteristicValueView>().Set("_characteristic", Content.MaxAmmo).Set("_text", maxAmmo.Add<RentetorText>()).Set("_linkWholeText", false);
             owner.gameObject.Add<WeaponDataOwnerView>().Set("_view", name);
             shown.gameObject.Add<ArsenalWeaponRewardDataView>().Set("_owner", sheet).Set("_dataView", owner);
             offer.gameObject.Add<ArsenalWeaponRewardPriorizer>().Set("_target", shown)
