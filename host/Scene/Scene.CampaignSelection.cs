@@ -133,10 +133,18 @@ namespace PlayerRun.Host
             Node("ToContinue", _continueRun.transform).Add<StateActivator>().Set("_target", continueDecision)
                 .Set("_conditions", new List<FsmCondition> { resumedRun }).Set("_autoActivation", true);
 
-            // Continue: the mission under way, else the map when the run has its campaign (set up again from the saved seed), else way
-            // selection (the current campaign set up from the save, which holds none).
+            // Continue: the mission under way; else, when the run has its campaign (its map set up again from the saved seed), the step
+            // the save holds: the level ups and rewards a won mission left to give, way selection after a way won (counted already),
+            // else as after a mission's rewards (the end of the run, the outpost, the map); else way selection (the current campaign set
+            // up from the save, which holds none).
+            var savedStep = AddState<ScreenState>("SavedStep").Set("_passThrough", true);
             Branch(continueDecision, _resumeMission, new[] { setUpCampaign }, new FsmCondition[] { Shared<HasOnGoingMissionCondition>() });
-            Branch(continueDecision, map, new[] { setUpCampaign }.Concat(_enterMap), new FsmCondition[] { Shared<HasCampaignSelectedCondition>() });
+            Branch(continueDecision, savedStep, new[] { setUpCampaign, EarnedRewards(EarnedRewardsTransition.EStep.Restore) },
+                new FsmCondition[] { Shared<HasCampaignSelectedCondition>() });
+            Branch(savedStep, _afterMission, conditions: new FsmCondition[] { Asset<ReferenceSetCondition>("RewardsLeft").Set("_reference", a.MainReward) });
+            Branch(savedStep, _afterRadio, conditions: new FsmCondition[] { Shared<VictoryEndRunCondition>() });
+            Branch(savedStep, _waySelection, _enterWaySelection, new FsmCondition[] { Shared<VictoryCampaignRunCondition>() });
+            Branch(savedStep, _afterRadio);
             Branch(continueDecision, _waySelection, new[] { Transition<SetUpCurrentCampaignTransition>("SetUpCurrentCampaign").Set("_currentCampaign", c.CurrentCampaign) }
                 .Concat(_enterWaySelection));
         }

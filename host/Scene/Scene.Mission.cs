@@ -117,7 +117,8 @@ namespace PlayerRun.Host
                 .Set("_xpFeedback", new LocalizedStringHandler("Feedback", "+{count} XP")).Set("_coinsFeedback", new LocalizedStringHandler("Feedback", "+{count} coins"))
                 .Set("_countDescription", Asset<LocalizeVariableDescription>("count")).Set("_nadia", a.Characters.GetValue[3]);
 
-            // 11. Skip Mission: won; the victory's save data, the dialog conditions (a mission won's own, with their evaluator) and a save, the map cleared.
+            // 11. Skip Mission: won; the victory's save data, the dialog conditions (a mission won's own, with their evaluator), the map cleared
+            // (saved once the result is given: a quit before goes back to the mission under way).
             // A defeat (or Lose Run): the defeat's save data.
             _missionWonDialogs = Asset<Rentetor.ValleLia.PlayerRun.Narration.EvaluateDialogConditionsTransition>("EvaluateMissionWonDialogConditions")
                 .Set("_conditionsTable", c.MissionWonConditions);
@@ -128,12 +129,13 @@ namespace PlayerRun.Host
                 victory, Transition<MissionVictorySaveDataTransition>("MissionVictorySaveData").Set("_enemyParty", a.EnemyUnits)
                     .Set("_tacticMapContextRewind", a.Save.Get<TacticMapContext>("_tacticMapContextRewind")),
                 Transition<PostProcessTransition>("EvaluateDialogConditions").Set("_postProcessors", new List<FlowPostProcessor>
-                    { Shared<Rentetor.ValleLia.PlayerRun.Narration.EvaluateDialogConditionsTransition>(), _missionWonDialogs }), saveRun, clear, unload,
+                    { Shared<Rentetor.ValleLia.PlayerRun.Narration.EvaluateDialogConditionsTransition>(), _missionWonDialogs }), clear, unload,
             });
             defeat = _defeat = Node("Defeat", t).Add<PublicStateActivator>().Set("_target", endRun).Set("_transitions", new List<TransitionView>
                 { Transition<MissionEnd>("MissionDefeat"), Transition<MissionDefeatSaveDataTransition>("MissionDefeatSaveData"), clear, unload });
 
-            // 11. The result: the objectives done or failed, the XP each character gains; Continue gives the rewards, XP and alert.
+            // 11. The result: the objectives done or failed, the XP each character gains; Continue gives the rewards, XP and alert, and keeps
+            // the rewards earned for the screens after (saved once the medals are handed out).
             Transform r = result.transform;
             Text("Title", r, "Mission result");
             GameObject reward = Prefab("Reward");
@@ -142,7 +144,7 @@ namespace PlayerRun.Host
             MissionResultObjectiveTransition Objective(string name) => Node(name, r).Add<MissionResultObjectiveTransition>()
                 .Set("_completedTransition", Show(r, name + "Completed", name + " completed")).Set("_failedTransition", Show(r, name + "Failed", name + " failed"));
             var characters = BuildXpList(r);
-            var afterMission = AddState<ScreenState>("AfterMission").Set("_passThrough", true);
+            var afterMission = _afterMission = AddState<ScreenState>("AfterMission").Set("_passThrough", true);
             BuildLevelUp("LevelUp", afterMission, out _);
             BuildRewards(afterMission, map, saveRun);
             Activator<LButtonStateActivator>(Button("Continue", r), BuildMedalRecipient(afterMission, saveRun), new TransitionView[]
@@ -150,7 +152,8 @@ namespace PlayerRun.Host
                 Transition<ApplyObjectivesRewardsTransition>("ApplyObjectivesRewards").Set("_mainObjective", Objective("MainObjective"))
                     .Set("_secondaryObjectives", Objective("SecondaryObjective")),
                 Transition<ApplyMissionXPTransition>("ApplyMissionXP").Set("_selector", characters),
-                Transition<ApplyMissionAlertTransition>("ApplyMissionAlert"), Transition<TryLevelUpAlertTransition>("TryLevelUpAlert"), saveRun,
+                Transition<ApplyMissionAlertTransition>("ApplyMissionAlert"), Transition<TryLevelUpAlertTransition>("TryLevelUpAlert"),
+                EarnedRewards(EarnedRewardsTransition.EStep.Keep),
             });
 
             // 10. Resume: the map set up again, then the mission restored from the save.
@@ -163,6 +166,9 @@ namespace PlayerRun.Host
         }
 
         private StateController _resumeMission;
+
+        /// <summary>The decision after a won mission's result and its medals: its level ups, then its rewards.</summary>
+        private StateController _afterMission;
 
         /// <summary>The party's characters, each with the XP it gains.</summary>
         private CharacterSelector BuildXpList(Transform parent)

@@ -58,13 +58,23 @@ namespace PlayerRun.Host
             Branch(afterAssets, radio, new TransitionView[] { Transition<PostProcessTransition>("SetUpRadio")
                 .Set("_postProcessors", new List<FlowPostProcessor> { Shared<Rentetor.ValleLia.PlayerRun.Narration.SetUpRadioTransmissionDialogPostProcessor>() }) });
             // The run ends won (the final campaign's last boss) or lost (the alert at its highest, no reinforcement left); a way won leads to the next.
-            Branch(afterRadio, _endRun, new[] { saveRun }.Concat(_enterEndRun), new FsmCondition[] { Shared<VictoryEndRunCondition>() });
-            Branch(afterRadio, _endRun, new[] { saveRun }.Concat(_enterEndRun), new FsmCondition[] { Shared<DefeatEndRunCondition>() });
-            Branch(afterRadio, _waySelection, new[] { Transition<Rentetor.ValleLia.PlayerRun.Campaign.CompleteWayTransition>("CompleteWay"), saveRun }
+            // The mission's rewards are all given: saved, none is left for Continue.
+            _afterRadio = afterRadio;
+            TransitionView[] save = { EarnedRewards(EarnedRewardsTransition.EStep.Clear), saveRun };
+            Branch(afterRadio, _endRun, save.Concat(_enterEndRun), new FsmCondition[] { Shared<VictoryEndRunCondition>() });
+            Branch(afterRadio, _endRun, save.Concat(_enterEndRun), new FsmCondition[] { Shared<DefeatEndRunCondition>() });
+            Branch(afterRadio, _waySelection, new[] { Transition<Rentetor.ValleLia.PlayerRun.Campaign.CompleteWayTransition>("CompleteWay") }.Concat(save)
                 .Concat(_enterWaySelection), new FsmCondition[] { Shared<VictoryCampaignRunCondition>() });
-            Branch(afterRadio, _outpost, new[] { saveRun }.Concat(_enterOutpost), new FsmCondition[] { Shared<OpenOutpostCondition>() });
-            Branch(afterRadio, map, new[] { saveRun }.Concat(_enterMap));
+            Branch(afterRadio, _outpost, save.Concat(_enterOutpost), new FsmCondition[] { Shared<OpenOutpostCondition>() });
+            Branch(afterRadio, map, save.Concat(_enterMap));
         }
+
+        /// <summary>The decision after a mission's rewards and radio: the end of the run, way selection, the outpost or the map.</summary>
+        private StateController _afterRadio;
+
+        /// <summary>The rewards a won mission earned, kept in the save until all are given; restored by Continue.</summary>
+        private EarnedRewardsTransition EarnedRewards(EarnedRewardsTransition.EStep step) => Transition<EarnedRewardsTransition>("EarnedRewards" + step)
+            .Set("_step", step).Set("_mainReward", Assets.MainReward).Set("_secondaryReward", Assets.SecondaryReward);
 
         /// <summary>A condition that holds when the mission earned a reward of <paramref name="reward"/>'s type.</summary>
         private static MissionHasRewardTypeCondition Earned(MissionReward reward) => Asset<MissionHasRewardTypeCondition>("Has" + reward.name)
@@ -104,7 +114,7 @@ namespace PlayerRun.Host
             var recipient = AddState<ScreenState>("MedalRecipient");
             var decide = AddState<ScreenState>("AfterResult").Set("_passThrough", true);
             Branch(decide, recipient, conditions: new FsmCondition[] { Earned(Content.Medal) });
-            Branch(decide, next);
+            Branch(decide, next, new[] { saveRun });
             Transform r = recipient.transform;
             Text("Title", r, "Medals earned: pick who gets them");
             var character = Asset<CharacterReference>("MedalCharacter");

@@ -14,7 +14,7 @@ namespace PlayerRun.Host
 {
     /// <summary>
     /// Job 32: tutorial popups over the screen (`press Close`): a mission's start and a mission won show their tutorials not
-    /// shown yet (recorded in the profile's Tutorials.json, saved with the victory), the start's with Margaret's word on the
+    /// shown yet (recorded in the profile's Tutorials.json, saved with the victory's result), the start's with Margaret's word on the
     /// radio (the flow paused while she speaks); a run's start shows its leader's popup, when it has one. The arsenal, way
     /// selection, the barracks, team selection and the map show theirs as they open, by whichever way they are entered.
     /// </summary>
@@ -28,9 +28,9 @@ namespace PlayerRun.Host
             var root = Asset<TransformValue>("PopupsRoot").Set("_value", Node("Popups", Root.transform).transform);
             Shared<TutorialFactory>().Set("_prefab", popup.GetComponent<TutorialPopup>()).Set("_root", root);
 
-            // A mission won: its tutorials, before the victory's save.
+            // A mission won: its tutorials, before the map is cleared.
             var skip = Root.GetComponentsInChildren<PublicStateActivator>(true).First(a => a.name == "SkipMission").Get<List<TransitionView>>("_transitions");
-            skip.Insert(skip.FindIndex(t => t is SaveTransition), Transition<ScreenTutorialsTransition>("MissionWonTutorials")
+            skip.Insert(skip.FindIndex(t => t is Rentetor.ValleLia.PlayerRun.StrategicMap.ClearTacticMap), Transition<ScreenTutorialsTransition>("MissionWonTutorials")
                 .Set("_tutorials", new List<Tutorial> { Content.FirstVictory }));
 
             // A mission's start: its tutorials, Margaret's word on the radio with them.

@@ -82,6 +82,7 @@ namespace PlayerRun.Tests
             Assert.Contains("Tutorial - a mission\n", player.Screen);
             Assert.Contains("Tutorial - a mission won\n", player.Do("press Skip Mission"));
             Assert.DoesNotContain("Tutorial - a mission won", player.Do("press Close", "press Close"));
+            player.Do("press Continue"); // the victory is saved with its result
             Assert.Contains("FirstVictory", File.ReadAllText(Directory.GetFiles(player.Folder, "Tutorials.json", SearchOption.AllDirectories).Single()));
 
             player.Restart();

@@ -60,6 +60,9 @@ namespace PlayerRun.Tests
             string WinBoss(string node) => player.Do("press Unblock all", "press " + node, "press Start")
                 + player.Do("press Skip Mission", "press Continue", "pick Choices 0", "press Validate", "pick Choices 0", "press Validate", "press Validate", "press Skip");
             WinBoss("2Boss"); // the Desert Way's last boss: the way is won
+            player.Restart().Do("press Continue"); // a quit: Continue goes on with way selection, the way counted once
+            player.AssertState("WaySelection");
+            Assert.Equal(1, Shared<MacroData>().GetCampaignWins("Desert Way"));
             player.Do("pick Ways 2", "press Go");
             string finalBoss = WinBoss("1Boss"); // the final way's boss: the run is won
             Assert.Contains("Room profile: Normal (way won 0 time(s), regions won in the run: 1)", finalBoss); // its spawn, after a way won
@@ -68,6 +71,11 @@ namespace PlayerRun.Tests
             Assert.Contains("Marco\n  medals: 0\n  boss tokens: 6\n  medal tokens: 0\n  tokens: 6\n", player.Screen); // 3 regions, 2 tokens each
             Assert.Contains("alive when region 3's boss fell", player.Screen);
             Assert.Equal((6, 6), (Shared<MacroData>().GetToken("Marco"), Shared<MacroData>().GetToken("Eri")));
+
+            player.Do("press Continue"); // a quit during the epilogues: Continue goes back to the end of the run, paid once
+            player.Restart().Do("press Continue");
+            player.AssertState("EndRun");
+            Assert.Equal((6, 1), (Shared<MacroData>().GetToken("Marco"), Shared<MacroData>().GetCampaignWins("Final Way")));
         }
 
         [Fact]

@@ -132,14 +132,15 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
-        public void AMissionLostDoesNotComeBackOnContinue()
+        public void AMissionLostDoesNotComeBackOnContinue_TheRunsEndDoes()
         {
             Session player = ToMap();
             player.Do("pick Nodes 1", "press Start", "turn", "defeat");
             player.AssertState("EndRun");
             player.Restart();
             player.Do("press Continue");
-            player.AssertState("StrategicMap");
+            player.AssertState("EndRun"); // the run lost, as saved
+            Assert.Equal(1, Shared<MacroData>().GetCampaignLosses("Desert Way")); // counted once: saved as the next run starts
         }
 
         [Fact]

@@ -61,5 +61,37 @@ namespace PlayerRun.Tests
             player.Host.RunUntilIdle();
             Assert.DoesNotContain("Saving...", player.Host.Screen());
         }
+
+        [Fact]
+        public void AQuitAmidAWonMissionsStepsContinuesFromTheSavedStepWithNoRewardLost()
+        {
+            Session player = MissionTests.ToMap();
+            void Quit(string state) // the program started again on its save, then Continue
+            {
+                player.Restart().Do("press Continue");
+                player.AssertState(state);
+            }
+            string Offers() => player.Screen.Split("Nothing picked")[0].Substring(player.Screen.IndexOf("[MedalChoice"));
+            MissionTests.Play(player, "Oasis Raid");
+            MissionTests.Play(player, "Rescue the Scientist");
+            player.AssertState("MedalRecipient");
+            Quit("Mission"); // nothing saved since the mission: it comes back
+            player.Do("press Skip Mission", "press Continue", "pick Party 0", "press Validate");
+            Quit("LevelUp");
+            while (player.State == "LevelUp") player.Do("pick Choices 0", "press Validate");
+            string offers = Offers();
+            Quit("MedalReward");
+            Assert.Equal(offers, Offers()); // the medal reward's upgrades, offered again
+            player.Do("pick Choices 0", "press Validate");
+            MissionTests.Play(player, "Tani Oh");
+            Quit("ModReward");
+            player.Do("pick Offers 0", "press Validate");
+            player.AssertState("Radio"); // the outskirts' intermission
+            player.Do("press Skip");
+            Quit("Outpost");
+            player.Do("press Continue");
+            Quit("StrategicMap");
+            Assert.Contains("Desert Town 2A: ", player.Screen);
+        }
     }
 }

@@ -32,6 +32,7 @@ namespace Rentetor.ValleLia.StrategicMap
             public bool latestIsBoss;
             public bool latestIsMiniboss;
             public bool latestIsNarrative;
+            public SMissionRewardsData earned;
         }
 
         [Tooltip("The run's map random, which seeds each campaign's map")]
@@ -147,6 +148,19 @@ namespace Rentetor.ValleLia.StrategicMap
                 node.SetIsEntry(data.entry);
             }
             return true;
+        }
+
+        /// <summary>Keeps the rewards the mission of the node visited last earned, until they are all given (none: nothing is left to give).</summary>
+        public void SetEarnedRewards(MissionReward main, MissionReward secondary) => SaveData.earned = new SMissionRewardsData(main, secondary);
+
+        /// <summary>The mission of the node visited last, and the rewards it earned that are left to give (null when none).</summary>
+        public MissionSheet GetEarnedRewards(out MissionReward main, out MissionReward secondary)
+        {
+            string node = SaveData.visitedNodes.Count > 0 ? SaveData.visitedNodes[SaveData.visitedNodes.Count - 1] : null;
+            MissionSheet mission = _missions.GetSheet(SaveData.nodes.Find(n => n.nodeId == node)?.missionId);
+            SaveData.earned.TryGetReward(mission, out main);
+            SaveData.earned.TryGetReward(mission, out secondary, EMissionRewardCategory.Secondary);
+            return mission;
         }
 
         public void Clear() => _data = new Data();
