@@ -134,14 +134,15 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
-        public void AMissionLostDoesNotComeBackOnContinue()
+        public void AMissionLostDoesNotComeBackOnContinue_TheRunsEndDoes()
         {
             Session player = ToMap();
             player.Do("pick Nodes 1", "press Start", "turn", "defeat");
             player.AssertState("EndRun");
             player.Restart();
             player.Do("press Continue");
-            player.AssertState("StrategicMap");
+            player.AssertState("EndRun"); // the run lost, as saved
+            Assert.Equal(1, Shared<MacroData>().GetCampaignLosses("Desert Way")); // counted once: saved as the next run starts
         }
 
         [Fact]
@@ -282,7 +283,7 @@ namespace PlayerRun.Tests
             player.Do("press Continue");
             FirstChoicesToMap(player);
             player.Do("pick Nodes 2", "press Start", "press Skip Mission");
-            Assert.Contains("Secondary objective: Lose no one - Completed\n  Rewards earned:\n  Scientist's Medals x2\n  Ammo Crate x1\n", player.Screen);
+            Assert.Contains("Secondary objective: Lose no one - Completed\n  Rewards earned:\n  Scientist's Medals x2\n  Outpost Medal x1\n", player.Screen);
             Assert.False(Shared<NoSecondaryRewardCondition>().IsValid());
         }
 
