@@ -100,7 +100,7 @@ namespace PlayerRun.Host
             Activator<LButtonStateActivator>(Button("Back", s), outpost);
             Activator<LButtonStateActivator>(Button("Shop", o), shop);
             Node("OutpostAdmin", s).Add<OutpostAdminInterface>().Set("_initTransition", init);
-            Branch(shop, bought, ShopWeapons(s, shop, bought, picked, shopCharacter, weapons, Transition<ShopPerformBuy>("ShopPerformBuy").Set("_entries", mods)));
+            Branch(shop, bought, ShopWeapons(s, shop, bought, picked, shopCharacter, weapons, mods, Transition<ShopPerformBuy>("ShopPerformBuy").Set("_entries", mods)));
             ReferenceSetCondition Bought(string name, RentetorScriptableObject reference) => Asset<ReferenceSetCondition>(name).Set("_reference", reference);
             var applyAsset = new TransitionView[] { Transition<ApplyStrategicAssetReward>("ShopApplyAsset").Set("_candidateStrategicAssets", Asset<SpecialActionProxyList>("ShopAssets")) };
             Branch(bought, shop, new TransitionView[] { Transition<ApplyArsenalModRewardTransition>("ShopApplyMod"), recompute, loadSales },
@@ -163,14 +163,14 @@ namespace PlayerRun.Host
         /// `SellHere` (its weapon sold, then offered back). Returns the purchase's transitions: a weapon bought placed, then <paramref name="buy"/>.
         /// </summary>
         private List<TransitionView> ShopWeapons(Transform s, StateController shop, StateController bought, OutpostEntryReference picked, CharacterReference character,
-            OutpostEntryList weapons, TransitionView buy)
+            OutpostEntryList weapons, OutpostEntryList mods, TransitionView buy)
         {
             Shared<WeaponDataContextReference>(); // the weapon views' own, made first as the shared one
             var slotPicked = Asset<WeaponDataContextReference>("ShopSlot");
             var purchase = new List<TransitionView> { Transition<ShopWeaponTransition>("ShopPlaceWeapon").Set("_step", ShopWeaponTransition.EStep.Place)
                 .Set("_selectedEntry", picked).Set("_slot", slotPicked).Set("_maxAmmo", Content.MaxAmmo), buy };
             var sell = Node("SellWeapon", s).Add<StateActivator>().Set("_target", shop).Set("_transitions", new List<TransitionView> { Transition<ShopWeaponTransition>("ShopSellWeapon")
-                .Set("_step", ShopWeaponTransition.EStep.Sell).Set("_entries", weapons).Set("_slot", slotPicked) });
+                .Set("_step", ShopWeaponTransition.EStep.Sell).Set("_entries", weapons).Set("_modEntries", mods).Set("_slot", slotPicked) });
             var buyOnSlot = Node("BuyOnSlot", s).Add<StateActivator>().Set("_target", bought).Set("_transitions", purchase);
             WeaponDataView Slot()
             {

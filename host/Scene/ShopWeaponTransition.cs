@@ -16,7 +16,7 @@ namespace PlayerRun.Host
     /// <see cref="EStep.Stock"/> puts each weapon of the stock on sale at the price the outpost's table gives it (by the difficulty);
     /// <see cref="EStep.Place"/> gives the weapon offer bought to the slot picked (the character's, or the inventory's, as
     /// OutpostController did); <see cref="EStep.Sell"/> sells the weapon of the slot picked at the table's selling price,
-    /// then offers it back at that price.
+    /// then offers it back at that price (the mod offers for it not bought yet are withdrawn).
     /// </summary>
     public class ShopWeaponTransition : TransitionView
     {
@@ -26,6 +26,7 @@ namespace PlayerRun.Host
         [SerializeField] private List<WeaponSheet> _stock = new List<WeaponSheet>();
         [SerializeField] private OutpostItemPricesTable _prices;
         [SerializeField] private OutpostEntryList _entries;
+        [SerializeField] private OutpostEntryList _modEntries;
         [SerializeField] private OutpostEntryReference _selectedEntry;
         [SerializeField] private WeaponDataContextReference _slot;
         [SerializeField] private PartySaveData _playerParty;
@@ -53,6 +54,10 @@ namespace PlayerRun.Host
                 else _playerParty.RemoveWeapon(slot.owner, slot.weaponData);
                 _purse.AddCoins(price);
                 _entries.Add(Offer(sold, price));
+                foreach (OutpostEntry offer in _modEntries.GetValue.FindAll(o => !o.Purchased && o.ModReward.Owner == slot.owner && o.ModReward.WeaponSheet == sold))
+                {
+                    _modEntries.Remove(offer);
+                }
                 yield break;
             }
             OutpostEntry entry = _selectedEntry.Object;
