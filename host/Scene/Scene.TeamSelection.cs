@@ -58,7 +58,7 @@ namespace PlayerRun.Host
             // Transitions.
             var fillCharacters = Transition<FillAvailableCharactersTransition>("FillAvailableCharacters").Set("_playerCharacters", a.Characters)
                 .Set("_availableCharacters", available).Set("_unlockedCharacters", Asset<CharacterList>("UnlockedCharacters"));
-            var fillDifficulties = _fillDifficulties = Transition<FillAvailableDifficultiesTransition>("FillAvailableDifficulties").Set("_allDifficulties", c.AllDifficulties)
+            _fillDifficulties = Transition<FillAvailableDifficultiesTransition>("FillAvailableDifficulties").Set("_allDifficulties", c.AllDifficulties)
                 .Set("_visibleDifficulties", visible).Set("_unlockedDifficulties", unlocked).Set("_completionStats", new List<Rentetor.Tools.Stats.Statistic> { c.RunWon });
             var ensureCharacter = Transition<EnsureCharacterFromListTransition>("EnsureCharacterFromList")
                 .Set("_reference", shown).Set("_list", new CharacterListValueRef(null).Set("_value", available));
