@@ -174,7 +174,7 @@ namespace PlayerRun.Host
             var buyOnSlot = Node("BuyOnSlot", s).Add<StateActivator>().Set("_target", bought).Set("_transitions", purchase);
             WeaponDataView Slot()
             {
-                WeaponDataView slot = WeaponView();
+                WeaponDataView slot = WeaponView().Unwired("_reference");
                 Transform t = slot.transform;
                 LButton buyHere = Button("BuyHere", t), sellHere = Button("SellHere", t);
                 t.gameObject.Add<OutpostWeaponBuyOnSlotView>().Set("_selectedEntry", picked).Set("_recipient", slotPicked).Set("_target", Flag(buyHere))

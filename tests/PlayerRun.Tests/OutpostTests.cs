@@ -144,11 +144,12 @@ namespace PlayerRun.Tests
             Assert.Equal((coins - 40, 0), (Shared<Purse>().Coins, Shared<Inventory>().WeaponsCount));
             Assert.Contains("  Laser Gun\n40 Coins\n  (valid)\n", player.Screen);
 
-            // A kit's weapon sells for half its own price too (the Heavy Machine Gun's 70), and is offered back at that.
+            // A kit's weapon sells for half its own price too (the Heavy Machine Gun's 70), and is offered back at that; the member's other weapon stays on its panel.
             Assert.Contains(Offers(player, "_modEntries"), o => o.ModReward.WeaponSheet.name == "Heavy Machine Gun");
             player.Do("pick Party 0", "pick Weapons 1 SellHere");
             Assert.Equal(coins - 40 + 35, Shared<Purse>().Coins);
             Assert.Contains("  Heavy Machine Gun\n35 Coins\n  (valid)\n", player.Screen);
+            Assert.Contains("  Handgun\n  ∞\n  [SellHere]\n", player.Screen);
             // Its mod offers are withdrawn with it: a mod bought afterwards leads back to the shop.
             Assert.DoesNotContain(Offers(player, "_modEntries"), o => o.ModReward.WeaponSheet.name == "Heavy Machine Gun");
             player.Do("pick Mods 0", "press Confirm");
