@@ -170,7 +170,7 @@ namespace PlayerRun.Host
             var purchase = new List<TransitionView> { Transition<ShopWeaponTransition>("ShopPlaceWeapon").Set("_step", ShopWeaponTransition.EStep.Place)
                 .Set("_selectedEntry", picked).Set("_slot", slotPicked).Set("_maxAmmo", Content.MaxAmmo), buy };
             var sell = Node("SellWeapon", s).Add<StateActivator>().Set("_target", shop).Set("_transitions", new List<TransitionView> { Transition<ShopWeaponTransition>("ShopSellWeapon")
-                .Set("_step", ShopWeaponTransition.EStep.Sell).Set("_entries", weapons).Set("_modEntries", mods).Set("_slot", slotPicked) });
+                .Set("_step", ShopWeaponTransition.EStep.Sell).Set("_entries", weapons).Set("_modEntries", mods).Set("_selectedEntry", picked).Set("_slot", slotPicked) });
             var buyOnSlot = Node("BuyOnSlot", s).Add<StateActivator>().Set("_target", bought).Set("_transitions", purchase);
             WeaponDataView Slot()
             {

@@ -16,7 +16,7 @@ namespace PlayerRun.Host
     /// <see cref="EStep.Stock"/> puts each weapon of the stock on sale at the price the outpost's table gives it (by the difficulty);
     /// <see cref="EStep.Place"/> gives the weapon offer bought to the slot picked (the character's, or the inventory's, as
     /// OutpostController did); <see cref="EStep.Sell"/> sells the weapon of the slot picked at the table's selling price,
-    /// then offers it back at that price (the mod offers for it not bought yet are withdrawn).
+    /// then offers it back at that price (the mod offers for it not bought yet are withdrawn, and let go when picked).
     /// </summary>
     public class ShopWeaponTransition : TransitionView
     {
@@ -57,6 +57,7 @@ namespace PlayerRun.Host
                 foreach (OutpostEntry offer in _modEntries.GetValue.FindAll(o => !o.Purchased && o.ModReward.Owner == slot.owner && o.ModReward.WeaponSheet == sold))
                 {
                     _modEntries.Remove(offer);
+                    _selectedEntry.RegisterObject(offer, false);
                 }
                 yield break;
             }

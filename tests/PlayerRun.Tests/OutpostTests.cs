@@ -145,13 +145,15 @@ namespace PlayerRun.Tests
             Assert.Contains("  Laser Gun\n40 Coins\n  (valid)\n", player.Screen);
 
             // A kit's weapon sells for half its own price too (the Heavy Machine Gun's 70), and is offered back at that; the member's other weapon stays on its panel.
-            Assert.Contains(Offers(player, "_modEntries"), o => o.ModReward.WeaponSheet.name == "Heavy Machine Gun");
-            player.Do("pick Party 0", "pick Weapons 1 SellHere");
+            int modOffer = Offers(player, "_modEntries").FindIndex(o => o.ModReward.WeaponSheet.name == "Heavy Machine Gun");
+            Assert.NotEqual(-1, modOffer);
+            player.Do($"pick Mods {modOffer}", "pick Party 0", "pick Weapons 1 SellHere");
             Assert.Equal(coins - 40 + 35, Shared<Purse>().Coins);
             Assert.Contains("  Heavy Machine Gun\n35 Coins\n  (valid)\n", player.Screen);
             Assert.Contains("  Handgun\n  ∞\n  [SellHere]\n", player.Screen);
-            // Its mod offers are withdrawn with it: a mod bought afterwards leads back to the shop.
+            // Its mod offers are withdrawn with it, the one picked let go: a mod bought afterwards leads back to the shop.
             Assert.DoesNotContain(Offers(player, "_modEntries"), o => o.ModReward.WeaponSheet.name == "Heavy Machine Gun");
+            Assert.Equal("button Confirm can't be pressed now\n", player.Do("press Confirm"));
             player.Do("pick Mods 0", "press Confirm");
             player.AssertState("Shop");
         }
