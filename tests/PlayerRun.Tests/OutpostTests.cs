@@ -122,7 +122,7 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
-        public void Job18_TheOutpostPlaysItsSoundsAndItsShopsWeaponPricedByTheDifficultyIsBoughtOntoAnInventoryPlaceAndSoldBackForHalf()
+        public void Job18_TheOutpostPlaysItsSoundsAndItsShopsWeaponPricedByTheDifficultyIsBoughtOntoAnInventoryPlaceAndSoldBackForHalfAndBoughtBackIntoItsSlot()
         {
             Session player = MissionTests.ToMap();
             Assert.Contains("MarcoOutpostIdle", player.Do("press Win Region").Split('\n').First(l => l.StartsWith("  sounds: "))); // with an earlier test's, the stand-in's events outliving it
@@ -156,6 +156,11 @@ namespace PlayerRun.Tests
             Assert.Equal("button Confirm can't be pressed now\n", player.Do("press Confirm"));
             player.Do("pick Mods 0", "press Confirm");
             player.AssertState("Shop");
+
+            // Bought back into its emptied slot, it stays on the panel as the shop reopens.
+            player.Do("pick WeaponOffers 2", "pick Weapons 1 Rebuy", "press Back", "press Shop");
+            Assert.Equal(("Heavy Machine Gun", 200), (Party.GetWeaponData(0, "special").id, Party.GetWeaponData(0, "special").ammo));
+            Assert.Contains("  Heavy Machine Gun\n  200/200\n  [SellHere]\n", player.Screen);
         }
 
         [Fact]
