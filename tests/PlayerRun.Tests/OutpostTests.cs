@@ -122,7 +122,7 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
-        public void Job18_TheOutpostPlaysItsSoundsAndItsShopsWeaponPricedByTheDifficultyIsBoughtOntoAnInventoryPlaceAndSoldBackForHalf()
+        public void Job18_TheOutpostPlaysItsSoundsAndItsShopsWeaponPricedByTheDifficultyIsBoughtOntoAnInventoryPlaceAndSoldBackForHalfAndBoughtBackIntoItsSlot()
         {
             Session player = MissionTests.ToMap();
             Assert.Contains("MarcoOutpostIdle", player.Do("press Win Region").Split('\n').First(l => l.StartsWith("  sounds: "))); // with an earlier test's, the stand-in's events outliving it
@@ -144,15 +144,23 @@ namespace PlayerRun.Tests
             Assert.Equal((coins - 40, 0), (Shared<Purse>().Coins, Shared<Inventory>().WeaponsCount));
             Assert.Contains("  Laser Gun\n40 Coins\n  (valid)\n", player.Screen);
 
-            // A kit's weapon sells for half its own price too (the Heavy Machine Gun's 70), and is offered back at that.
-            Assert.Contains(Offers(player, "_modEntries"), o => o.ModReward.WeaponSheet.name == "Heavy Machine Gun");
-            player.Do("pick Party 0", "pick Weapons 1 SellHere");
+            // A kit's weapon sells for half its own price too (the Heavy Machine Gun's 70), and is offered back at that; the member's other weapon stays on its panel.
+            int modOffer = Offers(player, "_modEntries").FindIndex(o => o.ModReward.WeaponSheet.name == "Heavy Machine Gun");
+            Assert.NotEqual(-1, modOffer);
+            player.Do($"pick Mods {modOffer}", "pick Party 0", "pick Weapons 1 SellHere");
             Assert.Equal(coins - 40 + 35, Shared<Purse>().Coins);
             Assert.Contains("  Heavy Machine Gun\n35 Coins\n  (valid)\n", player.Screen);
-            // Its mod offers are withdrawn with it: a mod bought afterwards leads back to the shop.
+            Assert.Contains("  Handgun\n  ∞\n  [SellHere]\n", player.Screen);
+            // Its mod offers are withdrawn with it, the one picked let go: a mod bought afterwards leads back to the shop.
             Assert.DoesNotContain(Offers(player, "_modEntries"), o => o.ModReward.WeaponSheet.name == "Heavy Machine Gun");
+            Assert.Equal("button Confirm can't be pressed now\n", player.Do("press Confirm"));
             player.Do("pick Mods 0", "press Confirm");
             player.AssertState("Shop");
+
+            // Bought back into its emptied slot, it stays on the panel as the shop reopens.
+            player.Do("pick WeaponOffers 2", "pick Weapons 1 Rebuy", "press Back", "press Shop");
+            Assert.Equal(("Heavy Machine Gun", 200), (Party.GetWeaponData(0, "special").id, Party.GetWeaponData(0, "special").ammo));
+            Assert.Contains("  Heavy Machine Gun\n  200/200\n  [SellHere]\n", player.Screen);
         }
 
         [Fact]
