@@ -30,8 +30,9 @@ namespace PlayerRun.Host
 
             // The arsenal offers the weapons the profile has unlocked.
             Shared<Rentetor.ValleLia.PlayerRun.Arsenal.FillArsenalEntries>().Set("_weaponUnlockedPredicate", Shared<WeaponIsUnlockedPredicate>());
-            // A weapon put in the inventory starts at its max ammo.
+            // A weapon put in the inventory starts at its max ammo; one dragged between a slot and the inventory keeps its ammo, up to its max.
             Shared<Inventory>().Set("_startingAmmo", MaxAmmo);
+            Shared<InventoryWeaponFactory>().Set("_maxAmmo", MaxAmmo);
 
             // The strategic assets, each given by an ability (the party holds one at a time: Scene.Rewards).
             foreach (string name in new[] { "Air Strike", "Supply Drop", "Radio Jammer" })

@@ -70,6 +70,16 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void Job13_AWeaponDraggedFromTheInventoryOntoASlotKeepsItsAmmo()
+        {
+            Session player = MissionTests.ToMap();
+            MissionTests.Play(player, "Desert Patrol", "attack Marco special > Rebel Soldier 1"); // a shot of the Heavy Machine Gun's 200
+            player.Do("pick Weapons 1 Drag", "pick Inventory 0 Drop", "pick Inventory 0 Drag");
+            Assert.Contains("Heavy Machine Gun\n  199/200\n", player.Do("pick Weapons 1 Drop"));
+            Assert.Equal(199, Party.GetWeaponData(0, "special").ammo);
+        }
+
+        [Fact]
         public void AnArsenalTabPicksTheRecipientAndThePointerOverAnOfferShowsIt()
         {
             var player = new Session();
