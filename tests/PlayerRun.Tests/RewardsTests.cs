@@ -64,7 +64,8 @@ namespace PlayerRun.Tests
             Session player = MissionTests.ToMap();
             MissionTests.Play(player, "Desert Patrol");
             WeaponSheet weapon = Shared<ArsenalWeaponRewardList>().GetValue[0].Sheet;
-            Assert.Single(player.Do("pick Inventory 1 Take").Split("(picked)").Skip(1)); // the empty place picked, not every empty one
+            player.Do("pick Inventory 2 Take");
+            Assert.Single(player.Do("pick Inventory 1 Take").Split("(picked)").Skip(1)); // the empty place picked last, not every empty one nor none
             player.Do("press Validate", "press Refuse");
             Assert.Contains($"\"id\":\"{weapon.name}\",\"ammo\":{weapon.GetValue(player.Host.Scene.Content.MaxAmmo)}", Save(player, "Inventory"));
         }

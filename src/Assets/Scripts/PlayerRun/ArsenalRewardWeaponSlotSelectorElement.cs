@@ -158,7 +158,7 @@ namespace Rentetor.ValleLia.PlayerRun
             string weaponSlot = instance.weaponData?.slotId;
             if (_slot.Object != null)
             {
-                if (_slot.Object.slotId == weaponSlot)
+                if (_slot.Object.slotId == weaponSlot && _slot.Object == _slotEntry) // the place picked again (no inventory place has a slot id)
                 {
                     _slot.SafeSetObject(null);
                     return;
