@@ -64,9 +64,20 @@ namespace PlayerRun.Tests
             Session player = MissionTests.ToMap();
             MissionTests.Play(player, "Desert Patrol");
             WeaponSheet weapon = Shared<ArsenalWeaponRewardList>().GetValue[0].Sheet;
-            Assert.Single(player.Do("pick Inventory 1 Take").Split("(picked)").Skip(1)); // the empty place picked, not every empty one
+            player.Do("pick Inventory 2 Take");
+            Assert.Single(player.Do("pick Inventory 1 Take").Split("(picked)").Skip(1)); // the empty place picked last, not every empty one nor none
             player.Do("press Validate", "press Refuse");
             Assert.Contains($"\"id\":\"{weapon.name}\",\"ammo\":{weapon.GetValue(player.Host.Scene.Content.MaxAmmo)}", Save(player, "Inventory"));
+        }
+
+        [Fact]
+        public void Job13_AWeaponDraggedFromTheInventoryOntoASlotKeepsItsAmmo()
+        {
+            Session player = MissionTests.ToMap();
+            MissionTests.Play(player, "Desert Patrol", "attack Marco special > Rebel Soldier 1"); // a shot of the Heavy Machine Gun's 200
+            player.Do("pick Weapons 1 Drag", "pick Inventory 0 Drop", "pick Inventory 0 Drag");
+            Assert.Contains("Heavy Machine Gun\n  199/200\n", player.Do("pick Weapons 1 Drop"));
+            Assert.Equal(199, Party.GetWeaponData(0, "special").ammo);
         }
 
         [Fact]
