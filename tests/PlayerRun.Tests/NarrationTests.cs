@@ -131,6 +131,9 @@ namespace PlayerRun.Tests
             MissionTests.FirstChoicesToMap(player);
             Assert.Contains("Story step 1 of 2\n  StoryBar: 50%\n  Find the secret documents in the town.\n", player.Screen);
             Assert.True(Condition("Desert story told").Valid); // Tarma's "The documents"
+            player.Do("press Win Region", "press Continue", "pick Ways 2", "press Go"); // the Desert Way won: the story told, on to the final way
+            player.AssertState("StrategicMap");
+            Assert.DoesNotContain("documents in this town", player.Screen);
 
             player = MissionTests.ToMap();
             Assert.Contains("Margaret: The story starts in these parts, with a scientist held here.", player.Screen);

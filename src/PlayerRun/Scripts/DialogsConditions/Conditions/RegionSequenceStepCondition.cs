@@ -41,7 +41,7 @@ namespace Rentetor.ValleLia.PlayerRun.Narration
                         return false;
                 }
 
-                return currentRegion == fail.Region;
+                return fail != null && currentRegion == fail.Region;
             }
         }
     }
