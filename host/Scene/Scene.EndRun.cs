@@ -31,7 +31,7 @@ namespace PlayerRun.Host
     /// </summary>
     internal partial class Scene
     {
-        /// <summary>The transitions into the end of the run: its rewards paid, its dialog conditions, progress report and, won, its difficulty completed.</summary>
+        /// <summary>The transitions into the end of the run: its rewards paid, its dialog conditions and, won, its difficulty completed.</summary>
         private TransitionView[] _enterEndRun;
         private StateController _endRun;
 
@@ -56,8 +56,7 @@ namespace PlayerRun.Host
                 .Set("_regionCreditsReward", Count(e, "RegionCredits", "Regions: +{0} credits"))
                 .Set("_coinCount", Count(e, "Coins", "Coins left: {0}")).Set("_coinCreditsReward", Count(e, "CoinCredits", "  +{0} credits"));
             _enterEndRun = new TransitionView[] { init, Transition<PostProcessTransition>("EndRunPostProcess")
-                .Set("_postProcessors", new List<FlowPostProcessor> { Shared<EvaluateDialogConditionsTransition>(), Shared<ProgressRunEndFlowPostProcessor>(),
-                    Shared<SaveDifficultyStatsPostProcessor>() }) };
+                .Set("_postProcessors", new List<FlowPostProcessor> { Shared<EvaluateDialogConditionsTransition>(), Shared<SaveDifficultyStatsPostProcessor>() }) };
 
             // Margaret's word when the run is won (its full run's end, EndFullRunDialogCondition), shown as the screen opens.
             Node("RunWonLine", e).Add<DialogConditionActivateGameobject>().Set("_condition", Asset<EndFullRunDialogCondition>("EndFullRunWon"))
@@ -95,7 +94,9 @@ namespace PlayerRun.Host
                 Transition<SetUpCreditsTransition>("SetUpCredits").Set("_rect", root).Set("_view", view)
                 .Set("_setUpOnPlay", new BoolValueRef(true)).Set("_useScrollRect", new BoolValueRef(false)),
                 Transition<CreditsTransition>("ScrollCredits").Set("_rect", root).Set("_speed", new FloatValueRef(100f)).Set("_useScrollRect", new BoolValueRef(false)) };
-            var toNextRun = new TransitionView[] { Transition<ResetSaveEndRunTransition>("ResetSaveEndRun"), _fillDifficulties }.Concat(_enterTeamSelection).ToArray();
+            // The run's end is reported to the platform as it is saved, when the next run starts (a quit before: Continue reports it once).
+            var toNextRun = new TransitionView[] { Transition<PostProcessTransition>("ProgressRunEnd").Set("_postProcessors", new List<FlowPostProcessor>
+                { Shared<ProgressRunEndFlowPostProcessor>() }), Transition<ResetSaveEndRunTransition>("ResetSaveEndRun"), _fillDifficulties }.Concat(_enterTeamSelection).ToArray();
             Activator<LButtonStateActivator>(Button("Continue", e), next);
             Branch(next, credits, creditsIn, new FsmCondition[] { Shared<VictoryEndRunCondition>() });
             Branch(next, _teamSelection, toNextRun);

@@ -40,10 +40,10 @@ namespace PlayerRun.Tests
             Assert.Contains("Eri\n  medals: 0\n", player.Screen);
             var macro = Shared<MacroData>();
             Assert.Equal((100, 1), (macro.Credits, macro.GetCampaignLosses("Desert Way")));
-            Assert.EndsWith("RunFailed\n", Progress(player));
 
             player.Do("press Continue");
             player.AssertState("TeamSelection");
+            Assert.EndsWith("RunFailed\n", Progress(player)); // reported as the next run starts
             Assert.Contains("Fio is unlocked!\n  Handgun\n  ∞\n  starts with ∞\n  Heavy Machine Gun\n", player.Screen); // her kit's weapons at once
             player.Do("press Back");
             Assert.Contains("[Continue] (disabled)", player.Screen);
@@ -77,6 +77,9 @@ namespace PlayerRun.Tests
             player.Restart().Do("press Continue");
             player.AssertState("EndRun");
             Assert.Equal((6, 1), (Shared<MacroData>().GetToken("Marco"), Shared<MacroData>().GetCampaignWins("Final Way")));
+            player.Do("press Continue", "input Validate", "input Validate", "input Validate", "input Validate", "input Validate", "input Validate", "press Continue");
+            player.AssertState("TeamSelection");
+            Assert.Single(Progress(player).Split('\n'), line => line == "RunCompleted"); // reported once, as the next run starts
         }
 
         [Fact]
@@ -98,7 +101,6 @@ namespace PlayerRun.Tests
             player.Do("press Win Run");
             Assert.Contains("Victory: the run is won!\n", player.Screen);
             Assert.Equal(1, Shared<MacroData>().GetCampaignWins("Final Way"));
-            Assert.EndsWith("RunCompleted\n", Progress(player));
 
             Assert.Contains("Marco goes back to the Regular Army.", player.Do("press Continue"));
             Assert.Contains("He keeps the medals in a shoebox.", player.Do("input Validate"));
@@ -112,6 +114,7 @@ namespace PlayerRun.Tests
             Assert.DoesNotContain("Metal Slug Tactics", player.Do("wait 1"));
             player.Do("press Continue");
             player.AssertState("TeamSelection");
+            Assert.EndsWith("RunCompleted\n", Progress(player));
             Assert.Contains("  Hard\n  [Entry(Clone)] (disabled)\n  Insane\n  (locked)\n", player.Screen); // won at Normal: Hard opens
         }
 
