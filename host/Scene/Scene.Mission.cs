@@ -209,12 +209,12 @@ namespace PlayerRun.Host
         private static IntTarget Count(Transform parent, string name, string format) =>
             Node(name + "Count", parent).Add<IntTarget>().Set("_text", Text(name, parent)).Set("_format", format);
 
-        /// <summary>A mark shown by its transition (an animation in the game).</summary>
+        /// <summary>A mark shown by its transition (an animation of its screen in the game).</summary>
         private TransitionView Show(Transform parent, string name, string text)
         {
             GameObject mark = Text(name, parent, text).gameObject;
             mark.SetActive(false);
-            return Transition<ShowTransition>("Show" + name).Set("_target", mark);
+            return Node("Show" + name, parent).Add<ShowTransition>().Set("_target", mark);
         }
 
         #region The tactic map's events (host lines)

@@ -284,6 +284,7 @@ namespace PlayerRun.Tests
             FirstChoicesToMap(player);
             player.Do("pick Nodes 2", "press Start", "press Skip Mission");
             Assert.Contains("Secondary objective: Lose no one - Completed\n  Rewards earned:\n  Scientist's Medals x2\n  Outpost Medal x1\n", player.Screen);
+            Assert.DoesNotContain("SecondaryObjective failed", player.Screen); // the first result's mark, hidden as its screen closed
             Assert.False(Shared<NoSecondaryRewardCondition>().IsValid());
         }
 
