@@ -94,13 +94,16 @@ namespace PlayerRun.Host
                 using (attacker.PoolWeapons(EWeaponInstanceFilter.All, out List<WeaponInstance> weapons)) weapon ??= weapons.FirstOrDefault();
                 if (weapon != null && weapon.CurrentAmmo < weapon.GetValueWithModifiers(Content.AmmoPerAttack)) return $"{attacker}'s {weapon.Sheet.name} has no ammo left";
                 var targets = new List<(string, int, bool)>();
+                var named = new List<CharacterInstance>();
                 foreach (string target in sides[1].Split(','))
                 {
                     string[] parts = target.Trim().Split(' ');
                     bool dodged = parts.Length > 2 && parts[^2] == "dodges";
                     string id = string.Join(' ', parts.SkipLast(dodged ? 2 : 1));
                     if (!int.TryParse(parts.Last(), out int damage) || damage < 0) return $"no damage in \"{target.Trim()}\"";
-                    if (FindUnit(id) == null && Prop(id) == null) return $"no target {id} standing in the mission";
+                    CharacterInstance unit = FindUnit(id, named);
+                    if (unit == null && Prop(id) == null) return FindUnit(id) == null ? $"no target {id} standing in the mission" : $"fewer units {id} standing in the mission than named";
+                    named.Add(unit);
                     targets.Add((id, damage, dodged));
                 }
                 attacks.Add((attacker, weapon, targets));

@@ -75,6 +75,7 @@ namespace PlayerRun.Tests
             Session player = ToMission();
             Assert.Equal("Marco: No! We lost one of ours!", Said(player, "attack Rebel Soldier > Eri 10"));
             Assert.Contains("Eri: HP 0/10 (down)\n", player.Screen);
+            Assert.Equal("fewer units Rebel Soldier standing in the mission than named\n", player.Do("attack Marco > Rebel Soldier 1, Rebel Soldier 1, Rebel Soldier 1"));
             Assert.Equal("Marco: Two with one shot!", Said(player, "attack Marco > Rebel Soldier 4, Rebel Soldier 4"));
             Assert.Equal("no unit Rebel Soldier standing in the mission\n", player.Do("attack Rebel Soldier > Marco 1"));
         }
