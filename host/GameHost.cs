@@ -103,6 +103,7 @@ namespace PlayerRun.Host
             if (button != null)
             {
                 if (!button.interactable) return $"button {name} can't be pressed now";
+                if (Cover(button) is CanvasGroup cover) return $"button {name} is under {cover.name}";
                 button.onClick.Invoke();
                 return null;
             }
@@ -171,6 +172,7 @@ namespace PlayerRun.Host
             }
             if (index >= entries.Count) return $"list {name} has {entries.Count} entries" + (buttonName != null ? $" with a button {buttonName}" : "");
             if (!entries[index].interactable) return $"entry {index} of {name} can't be picked now";
+            if (Cover(entries[index]) is CanvasGroup cover) return $"entry {index} of {name} is under {cover.name}";
             entries[index].onClick.Invoke();
             return null;
         }
@@ -202,6 +204,10 @@ namespace PlayerRun.Host
         }
 
         private IEnumerable<Button> ActiveButtons() => Scene.Root.GetComponentsInChildren<Button>(false);
+
+        /// <summary>An image over the screen whose CanvasGroup blocks raycasts (the bug reporter's while it pauses the game): clicks don't reach the buttons under it.</summary>
+        private CanvasGroup Cover(Button button) => Scene.Root.GetComponentsInChildren<CanvasGroup>(false)
+            .FirstOrDefault(g => g.blocksRaycasts && g.GetComponent<Image>() != null && !g.GetComponentsInChildren<Button>(false).Contains(button));
 
         /// <summary>The active state and what the screen shows: texts, buttons, input fields, admin-menu labels.</summary>
         private AudioEvent _music, _ambiance;

@@ -15,7 +15,7 @@ namespace PlayerRun.Host
         private void BuildBugReporter()
         {
             GameObject node = Node("BugReporter", Root.transform);
-            node.Add<CanvasGroup>();
+            node.Add<CanvasGroup>().blocksRaycasts = false; // until the reporter pauses the game
             node.Add<BugReporter>().Set("_openOnEnable", false).Set("_canvasGroup", node.GetComponent<CanvasGroup>()).Set("_image", node.Add<Image>())
                 .Set("_version", Asset<StringValue>("Version").Set("_value", "1.0 (host)"));
         }

@@ -123,7 +123,9 @@ namespace PlayerRun.Tests
         public void Job33_TheBugReporterPausesTheGameAndZipsTheSaveLogsScreenshotAndInfos()
         {
             var player = new Session();
-            player.Do("press NewGame", "press Join", "press Start", "press Close", "pick Ways 0", "press Go", "pick Nodes 1", "press Start");
+            player.Do("press NewGame", "press Join", "press Start", "press Close", "pick Ways 0", "press Go", "admin BugReporter");
+            Assert.Equal("button 1B is under BugReporter\n", player.Do("press 1B")); // its screen blocks the map's clicks
+            player.Do("admin BugReporter", "pick Nodes 1", "press Start");
             string screen = player.Do("admin BugReporter");
             Assert.StartsWith("state: Mission (paused)\n", screen);
             Assert.Contains("  admin: Brush color:\n  admin: Red\n  admin: Green\n", screen);
