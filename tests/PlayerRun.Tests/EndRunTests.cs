@@ -40,6 +40,10 @@ namespace PlayerRun.Tests
             Assert.Contains("Eri\n  medals: 0\n", player.Screen);
             var macro = Shared<MacroData>();
             Assert.Equal((100, 1), (macro.Credits, macro.GetCampaignLosses("Desert Way")));
+            // The admin's Characters list the team with its stats, no team picked: the party is kept.
+            Assert.Contains("admin: Eri\n", player.Do("press Characters"));
+            player.Do("press Characters");
+            Assert.Equal(2, player.Host.Scene.Assets.Party.Count);
 
             player.Do("press Continue");
             player.AssertState("TeamSelection");

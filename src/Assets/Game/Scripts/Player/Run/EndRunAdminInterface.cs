@@ -218,9 +218,9 @@ namespace Rentetor.ValleLia.PlayerRun {
         private bool TryButtonCycle<T>(string name, T item, List<T> values, int buttonOffset, out T selected, List<T> validValues = null) {
             selected = item;
             if (item == null) {
-                var firstValid = validValues.RemoveAtAndGet(0);
+                var firstValid = validValues != null ? validValues.RemoveAtAndGet(0) : default;
                 selected = firstValid != null ? firstValid : values.SafeGetWithDefault(0);
-                return true;
+                return selected != null;
             }
             if (GUILayout.Button(name)) {
                 if (Event.current.button != 0) {
@@ -229,7 +229,7 @@ namespace Rentetor.ValleLia.PlayerRun {
 
                 var startingIndex = values.IndexOf(item);
                 if (startingIndex < 0) {
-                    var firstValid = validValues.RemoveAtAndGet(0);
+                    var firstValid = validValues != null ? validValues.RemoveAtAndGet(0) : default;
                     selected = firstValid != null ? firstValid : values.SafeGetWithDefault(0);
                     return true;
                 }
