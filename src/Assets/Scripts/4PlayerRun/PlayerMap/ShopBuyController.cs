@@ -76,7 +76,7 @@ namespace Rentetor.ValleLia.PlayerRun.Outpost
             }
             bool interactable = CanBuy(entry);
             _buyConfirmButton.SafeSetInteractable(interactable);
-            if (_buyConfirmButton.IsNotNull()) {
+            if (_buyConfirmButton.IsNotNull() || !interactable) {
                 return;
             }
             RequestBuy(entry);
