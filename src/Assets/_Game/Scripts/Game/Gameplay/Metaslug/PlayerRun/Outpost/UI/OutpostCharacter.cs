@@ -251,6 +251,7 @@ namespace Rentetor.ValleLia.PlayerRun.Outpost
             
             _selected = isSelected;
             _isSelected.SafeSetValue(isSelected);
+            _currentTickId = 0;
 
             if (isSelected)
             {
@@ -266,8 +267,6 @@ namespace Rentetor.ValleLia.PlayerRun.Outpost
                 _currentTickId = -idleAnim?.TickDuration ?? 0;
                 _nextTickId = GetRandomDelay(_randomDelayInTicksRange);
             }
-            
-            _currentTickId = 0;
         }
 
         private void OnTick()
@@ -284,7 +283,7 @@ namespace Rentetor.ValleLia.PlayerRun.Outpost
                 
                 PlayAnim(anim, false, out OrientedMsAnimation nextAnim);
                 
-                _currentTickId = nextAnim?.TickDuration ?? 0;
+                _currentTickId = -(nextAnim?.TickDuration ?? 0);
             }
         }
 
