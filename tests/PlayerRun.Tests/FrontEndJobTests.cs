@@ -152,6 +152,11 @@ namespace PlayerRun.Tests
             player.Do("press Load Save from ZIP");
             player.AssertState("MainMenu");
             Assert.DoesNotContain("Zed", player.Do("press Profiles"));
+
+            // An archive that can't be read leaves the save folder as it was.
+            File.WriteAllText(Path.Combine(Path.GetDirectoryName(player.Folder), "Broken.zip"), "not an archive");
+            player.Do("press Back", "press Load Save from ZIP");
+            Assert.True(Directory.Exists(Path.Combine(player.Folder, "meta")));
         }
 
         /// <summary>What team selection (job 7) does when a run starts: the party gets its first character.</summary>

@@ -52,11 +52,25 @@ namespace Rentetor.ValleLia.PlayerRun
                         return;
                     }
 
+                    string savePath = manager.GetSaveFolderPath().TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+                    string extractPath = savePath + "_" + Path.GetRandomFileName();
+                    try
+                    {
+                        ZipFile.ExtractToDirectory(file, extractPath);
+                    }
+                    catch
+                    {
+                        if (Directory.Exists(extractPath))
+                        {
+                            Directory.Delete(extractPath, true);
+                        }
+                        throw;
+                    }
                     if (Directory.Exists(manager.GetSaveFolderPath()))
                     {
                         Directory.Delete(manager.GetSaveFolderPath(), true);
                     }
-                    ZipFile.ExtractToDirectory(file, manager.GetSaveFolderPath());
+                    Directory.Move(extractPath, savePath);
                     Run(_save.LoadMeta().Append(_save.Load()).Append(_reloadStateActivator.RequestNextState));
                 }
                 catch (Exception e)
