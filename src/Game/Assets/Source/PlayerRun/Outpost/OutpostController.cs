@@ -84,7 +84,7 @@ internal class OutpostController : StateController
         SetSellableEntries();
         SetBuyButtonInteractable();
         SetSellButtonInteractable();
-        _recipientText.text = _recipient.Object.sheet == null ? "From Inventory" : _recipient.Object.sheet.DisplayName + "'s equipment";
+        _recipientText.text = _recipient.Object?.sheet == null ? "From Inventory" : _recipient.Object.sheet.DisplayName + "'s equipment";
     }
 
     private void SetBuyButtonInteractable()
