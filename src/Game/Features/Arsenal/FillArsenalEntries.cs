@@ -137,7 +137,7 @@ namespace Rentetor.ValleLia.PlayerRun.Arsenal
             {
                 bool ForbiddenPredicate(WeaponSheet w)
                 {
-                    return (_weaponUnlockedPredicate.Predicate(w) == false) || !Context.forbiddenWeapons.Contains(w);
+                    return (_weaponUnlockedPredicate.Predicate(w) == false) || Context.forbiddenWeapons.Contains(w);
                 }
 
                 loadRandom = _weaponsPool.GetRandomWeaponPredicate(ForbiddenPredicate);
@@ -221,6 +221,7 @@ namespace Rentetor.ValleLia.PlayerRun.Arsenal
             {
                 forbiddenWeapons.Clear();
                 players.Clear();
+                recipients.Clear();
             }
         }
     }
