@@ -61,7 +61,7 @@ namespace Rentetor.ValleLia.PlayerRun
                 }
             }
 
-            if (_currentCampaign.IsCampaignCompleted())
+            if (!_currentCampaign.IsCampaignCompleted())
             {
                 index = -1;
                 return false;
