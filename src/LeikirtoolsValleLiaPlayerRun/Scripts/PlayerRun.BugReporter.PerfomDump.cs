@@ -53,7 +53,7 @@ namespace Rentetor.ValleLia.PlayerRun
             var bugFolder = destinationPath.Replace(".zip", string.Empty);
             if (Directory.Exists(bugFolder))
             {
-                Directory.Delete(bugFolder);
+                Directory.Delete(bugFolder, true);
             }
             Directory.CreateDirectory(bugFolder);
             return bugFolder;
@@ -64,7 +64,10 @@ namespace Rentetor.ValleLia.PlayerRun
             var playerLogPath = Application.persistentDataPath + "/Player.log";
             var destinationPath = GetPath(bugFolder, "Logs", "txt");
             DeleteIfExists(destinationPath);
-            File.Copy(playerLogPath, destinationPath);
+            if (File.Exists(playerLogPath))
+            {
+                File.Copy(playerLogPath, destinationPath);
+            }
         }
 
         private void DumpSave(string bugFolder)
