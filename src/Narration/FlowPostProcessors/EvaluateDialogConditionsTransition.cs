@@ -39,7 +39,7 @@ namespace Rentetor.ValleLia.PlayerRun.Narration
 
         private bool Validate(SavableDialogCondition c)
         {
-            if (_display.CancelValidation(c))
+            if (_display.IsNotNull() && _display.CancelValidation(c))
             {
                 c.Restore(false);
                 return false;
