@@ -12,6 +12,7 @@ namespace Rentetor.Tools
     public class AddressableAtlasedSpriteSpriteSheetTargetAnim : MonoBehaviour
     {
         private static int _loading;
+        private bool _counted;
 
         [SerializeField] private AssetReferenceAtlasedSprite _sprite;
         [SerializeField] private Image _image;
@@ -23,13 +24,23 @@ namespace Rentetor.Tools
 
         private void OnEnable() => StartCoroutine(Load());
 
+        private void OnDisable() => EndLoading();
+
+        private void EndLoading()
+        {
+            if (!_counted) return;
+            _counted = false;
+            _loading--;
+        }
+
         private IEnumerator Load()
         {
             _loading++;
+            _counted = true;
             var operation = Addressables.LoadAssetAsync<Sprite>(_sprite.RuntimeKey);
             yield return operation;
             _image.SafeSetSprite(operation.Result);
-            _loading--;
+            EndLoading();
         }
     }
 }
