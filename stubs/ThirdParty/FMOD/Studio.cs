@@ -23,6 +23,9 @@ namespace FMOD.Studio
         public void start() => Playing.Add(this);
 
         public void stop(STOP_MODE mode) => Playing.Remove(this);
+
+        /// <summary>Frees the instance once it has stopped (it plays on until then); the stand-in holds nothing to free.</summary>
+        public void release() { }
     }
 
     public class Bus

@@ -23,6 +23,7 @@ namespace Rentetor.Tools.Audio
         {
             var instance = FMODUnity.RuntimeManager.CreateInstance("event:/" + audioEvent.name);
             instance.start();
+            instance.release();
             return new EventPlayer(instance);
         }
 
