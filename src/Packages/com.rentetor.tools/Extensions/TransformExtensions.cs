@@ -30,12 +30,12 @@ namespace Rentetor
             return pool;
         }
 
-        /// <summary>The rect in world space: its size around its position.</summary>
+        /// <summary>The rect in world space: from its bottom left corner to its top right corner.</summary>
         public static Rect GetWorldRect(this RectTransform rect)
         {
-            Vector3 position = rect.position;
-            Vector2 size = rect.sizeDelta;
-            return new Rect(position.x - size.x / 2f, position.y - size.y / 2f, size.x, size.y);
+            Vector3[] corners = new Vector3[4];
+            rect.GetWorldCorners(corners);
+            return new Rect(corners[0].x, corners[0].y, corners[2].x - corners[0].x, corners[2].y - corners[0].y);
         }
 
         /// <summary>The rect's corners on screen (bottom left, top left, top right, bottom right): an overlay's world is the screen.</summary>
