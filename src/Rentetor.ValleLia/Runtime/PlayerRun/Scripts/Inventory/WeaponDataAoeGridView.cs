@@ -23,7 +23,7 @@ namespace Rentetor.ValleLia.PlayerRun.UI
         AoEPatron GetAoe(WeaponDataContext sheet) 
         {
             AoEPatron aoePatron = default;
-            if(sheet == null)
+            if(sheet == null || sheet.sheet == null)
                 return null;
 
             using(sheet.PoolAbilities(_weaponModComputer, out var abilities))
