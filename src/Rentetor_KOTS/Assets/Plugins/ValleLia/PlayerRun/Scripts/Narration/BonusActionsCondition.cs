@@ -82,7 +82,7 @@ namespace Rentetor.ValleLia.PlayerRun.Narration
 			}
 
 			int count = GetCount();
-			Owner = _players[0];
+			Owner = _players.SafeGet(0);
 			if (count >= _requiredBonuses && RandomHelper.Roll100(_probability))
 			{
 				TriggeredThisTurn = true;
