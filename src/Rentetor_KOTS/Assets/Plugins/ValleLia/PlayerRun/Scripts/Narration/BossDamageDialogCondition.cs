@@ -66,12 +66,13 @@ namespace Rentetor.ValleLia.PlayerRun.Narration
 		private List<SEntry> _triggeredConditions;
 		private int _turnCount;
 		private Dictionary<CharacterInstance, List<UnitAttackData>> _previousAttacks;
+		private Dictionary<CharacterInstance, List<UnitAttackData>> _previousAttacksTemp;
 		private BossInstance Boss;
 
 		private List<string> DistinctTargets => _distincTargets ?? (_distincTargets = new(10));
 		private List<SEntry> TriggeredConditions => _triggeredConditions ?? (_triggeredConditions = new());
 		private Dictionary<CharacterInstance, List<UnitAttackData>> PreviousAttacks => _previousAttacks ?? (_previousAttacks = new());
-		private Dictionary<CharacterInstance, List<UnitAttackData>> PreviousAttacksTemp => new();
+		private Dictionary<CharacterInstance, List<UnitAttackData>> PreviousAttacksTemp => _previousAttacksTemp ?? (_previousAttacksTemp = new());
 
 		private CharacterSheet Owner { get; set; }
 
@@ -162,7 +163,7 @@ namespace Rentetor.ValleLia.PlayerRun.Narration
 					if (PreviousAttacksTemp.ContainsKey(instance))
 						PreviousAttacksTemp[instance].AddRangeNotNullNoDuplicate(unitAttackDatas);
 					else
-						PreviousAttacksTemp.Add(instance, unitAttackDatas);
+						PreviousAttacksTemp.Add(instance, new List<UnitAttackData>(attacks[0].attacks));
 
 					if (CheckSync(entry, unitAttackDatas, out bool isSync) == false || unitAttackDatas.IsNullOrEmpty())
 						continue;
