@@ -151,8 +151,11 @@ namespace Rentetor.ValleLia.PlayerRun.Narration
                 case ETurn.CurrentTurn: if (transaction.turn != _flow.Turns) return false; break;
             }
 
+            if (entry.transaction != transaction.type)
+                return false;
+
             Owner = entry.speaker == EOwner.Caster ? caster.Sheet : target.Sheet;
-            return entry.transaction == transaction.type;
+            return true;
         }
 
         private bool CheckCaster(SEntry entry, SStatusTransaction transaction, out CharacterInstance caster)
