@@ -250,7 +250,7 @@ namespace Rentetor.ValleLia.PlayerRun.Narration
                         targetsAndDamages.AddInt(damage.target, damage.damageTotal);
 
                         previousTargetsAndDamages.TryGetValue(damage.target, out int previousEntryDamage);
-                        bestSingleHit = Mathf.Max(previousEntryDamage, damage.damageTotal);
+                        bestSingleHit = Mathf.Max(bestSingleHit, Mathf.Max(previousEntryDamage, damage.damageTotal));
                     }
                 }
 
