@@ -21,6 +21,9 @@ namespace TMPro
         public SubmitEvent onSubmit => m_OnSubmit;
         public SubmitEvent onEndEdit => m_OnEndEdit;
 
+        /// <summary>Whether the edit was ended by the cancel key (Escape); the host types no such key, so an edit ends by a submit or a loss of focus.</summary>
+        public bool wasCanceled { get; private set; }
+
         /// <summary>Setting a different text fires onValueChanged, as in TMP.</summary>
         public string text
         {

@@ -92,6 +92,7 @@ namespace Rentetor.ValleLia.PlayerRun.Profiles
 
     private void OnCancel(string input)
     {
+      if (!_newProfile.wasCanceled) return;
       Cancel();
     }
 
