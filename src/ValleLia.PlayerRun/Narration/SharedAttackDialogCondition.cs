@@ -97,7 +97,8 @@ namespace Rentetor.ValleLia.PlayerRun.Narration
 
         private Dictionary<CharacterInstance, List<UnitAttackData>> _previousAttacks;
         private Dictionary<CharacterInstance, List<UnitAttackData>> PreviousAttacks => _previousAttacks ?? (_previousAttacks = new Dictionary<CharacterInstance, List<UnitAttackData>>());
-        private Dictionary<CharacterInstance, List<UnitAttackData>> PreviousAttacksTemp => new Dictionary<CharacterInstance, List<UnitAttackData>>();
+        private Dictionary<CharacterInstance, List<UnitAttackData>> _previousAttacksTemp;
+        private Dictionary<CharacterInstance, List<UnitAttackData>> PreviousAttacksTemp => _previousAttacksTemp ?? (_previousAttacksTemp = new Dictionary<CharacterInstance, List<UnitAttackData>>());
 
         private CharacterSheet Owner { get; set; }
         
@@ -210,7 +211,7 @@ namespace Rentetor.ValleLia.PlayerRun.Narration
                 }
                 else
                 {
-                    PreviousAttacksTemp.Add(playerUnit, attacks);
+                    PreviousAttacksTemp.Add(playerUnit, new List<UnitAttackData>(turnDatasCurrent[0].attacks));
                 }
 
                 bool isSync;
@@ -360,7 +361,8 @@ namespace Rentetor.ValleLia.PlayerRun.Narration
                         dmgPerTarget.AddInt(damage.target, damage.damageTotal);
                         int lastDmg;
                         maxDmgPerTarget.TryGetValue(damage.target, out lastDmg);
-                        maxCumulated = Mathf.Max(lastDmg, damage.damageTotal);
+                        maxDmgPerTarget[damage.target] = Mathf.Max(lastDmg, damage.damageTotal);
+                        maxCumulated = Mathf.Max(maxCumulated, maxDmgPerTarget[damage.target]);
                     }
                 }
 
