@@ -108,7 +108,7 @@ namespace Rentetor.ValleLia.PlayerRun.Narration
 
         private int Count(CharacterInstance unit)
         {
-            if (_validStatuses.IsNullOrEmpty() && _invalidStatuses.IsNullOrEmpty())
+            if (_validStatuses.IsNullOrEmpty() && _invalidStatuses.IsNullOrEmpty() && _invoker.IsNull() && !_checkTurn)
             {
                 return unit.CountStatuses();
             }
