@@ -69,7 +69,7 @@ namespace Rentetor.ValleLia.TacticMap
         /// <summary>Gives the units' prefabs back.</summary>
         public void ReleaseAddressables()
         {
-            _instances.ForEach(Addressables.ReleaseInstance);
+            _instances.ForEach(h => Addressables.ReleaseInstance(h));
             _instances.Clear();
         }
 
@@ -84,7 +84,7 @@ namespace Rentetor.ValleLia.TacticMap
             {
                 weapons.Add(new WeaponInstance(weapon.sheet, weapon.slot, weapon.ammo, weapon.mods, false));
             }
-            CharacterInstance unit = handle.Result.AddComponent<CharacterInstance>();
+            CharacterInstance unit = handle.WaitForCompletion().AddComponent<CharacterInstance>();
             unit.Init(sheet, _health, enemy, weapons, saved, (enemy ? _enemyParty : _playerParty).AllInstances.FindAll(u => u.Sheet == sheet).Count);
             return unit;
         }
