@@ -24,6 +24,8 @@ namespace UnityEngine
         #region Hierarchy
         public Transform parent { get => m_Parent; set => SetParent(value, true); }
         public IEnumerator GetEnumerator() => new List<Transform>(Main.m_Children).GetEnumerator();
+        public int childCount => Main.m_Children.Count;
+        public Transform GetChild(int index) => Main.m_Children[index];
 
         internal Transform Main => (object)m_GameObject != null ? m_GameObject.m_Transform : this;
 

@@ -64,7 +64,12 @@ namespace Rentetor.ValleLia.TacticMap
 
         public void Clear()
         {
-            foreach (Transform child in transform) Destroy(child.gameObject);
+            for (int i = transform.childCount - 1; i >= 0; i--)
+            {
+                Transform child = transform.GetChild(i);
+                child.SetParent(null, false);
+                Destroy(child.gameObject);
+            }
             _tilemap.Safe()?.Clear();
             _rooms.Rooms.Clear();
             _delayedVehicles.Clear();
