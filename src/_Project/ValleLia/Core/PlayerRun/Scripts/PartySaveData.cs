@@ -594,7 +594,8 @@ namespace Rentetor.ValleLia.PlayerRun
             WeaponData characterData = Data.characters.Find(c => c.id == character.UniqueId).weapons.GetWeaponData(weapon);
             if (characterData != null)
             {
-                characterData.ResetElement();
+                characterData.SetSheet(null);
+                characterData.mods.Clear();
             }
 
             CallUpdateCallback();
