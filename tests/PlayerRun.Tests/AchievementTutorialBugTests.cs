@@ -43,7 +43,7 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
-        public void Fault2_AKitBehindAnAchievementIsNotBoughtBeforeItAndIsTheCharactersAfter()
+        public void AKitBehindAnAchievementIsNotBoughtBeforeItAndIsTheCharactersAfter()
         {
             var player = new Session();
             var macro = Wiring.Shared<MacroData>();
