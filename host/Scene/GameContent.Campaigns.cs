@@ -142,7 +142,7 @@ namespace PlayerRun.Host
                 .Set("uncompletedIcon", Icon(name)).Set("completedIcon", Icon(name + " cleared"));
         }
 
-        /// <summary>A region's icon: blank art under its name.</summary>
+        /// <summary>An icon (a region's, a weapon system's, a character's): blank art under its name.</summary>
         private static Sprite Icon(string name)
         {
             Sprite icon = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));

@@ -23,9 +23,7 @@ namespace PlayerRun.Host
                 AddEntry(texts, "_entries", sheet, text);
                 AddEntry(colours, "_entries", sheet, colour);
                 AddEntry(sprites, "_entries", sheet, new AssetReferenceAtlasedSprite().Set("m_AssetGUID", name + " portrait"));
-                Sprite icon = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
-                icon.name = name + " icon";
-                sheet.Set("_sprite", icon);
+                sheet.Set("_sprite", Icon(name + " icon"));
             }
         }
     }

@@ -23,7 +23,7 @@ namespace PlayerRun.Host
                 weapon.Get<CharacteristicValues>("_characteristics").Get<List<CharacteristicValues.Entry>>("_entries")
                     .Add(new CharacteristicValues.Entry { characteristic = HitsPerAttack, value = 1 });
             foreach (WeaponSystem system in weapons.Select(w => w.System).Distinct())
-                AddEntry(Shared<WeaponSystemSpriteTable>(), "_entries", system, BlankSprite(system.name + " icon"));
+                AddEntry(Shared<WeaponSystemSpriteTable>(), "_entries", system, Icon(system.name + " icon"));
 
             var blast = Asset<AoEPatron>("Blast");
             blast.Cells.AddRange(new[] { new Vector2Int(0, 0), new Vector2Int(1, 0), new Vector2Int(-1, 0), new Vector2Int(0, 1), new Vector2Int(0, -1) });
@@ -31,13 +31,6 @@ namespace PlayerRun.Host
                 if (weapon.name == "Rocket Launcher") weapon.Set("_aoe", blast);
                 else weapon.Unwired("_aoe");
             AddEntry(Shared<AoEPatronDescriptor>(), "_entries", blast, "Blast: its target's tile and the four around it");
-        }
-
-        private static Sprite BlankSprite(string name)
-        {
-            Sprite sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
-            sprite.name = name;
-            return sprite;
         }
     }
 }
