@@ -215,6 +215,30 @@ namespace PlayerRun.Tests
         }
 
         [Fact]
+        public void Job24_ASingleAttackConditionOnTheBossOrSharedCountsOnlyTheAttacksSinceItsLastCheck()
+        {
+            var player = new Session();
+            player.Do("press NewGame", "press Join", "pick Characters 1", "press Join", "press Start", "pick Ways 0", "press Go", "press Unblock all", "press 1Boss", "press Start");
+            object Entry(System.Type owner) => System.Activator.CreateInstance(owner.GetNestedType("SEntry", System.Reflection.BindingFlags.NonPublic)); // a single attack's damage of 8
+            var sharedEntries = (System.Collections.IList)System.Activator.CreateInstance(typeof(List<>).MakeGenericType(Entry(typeof(SharedAttackDialogCondition)).GetType()));
+            sharedEntries.Add(Entry(typeof(SharedAttackDialogCondition)));
+            var conditions = new SavableDialogCondition[]
+            {
+                UnityEngine.ScriptableObject.CreateInstance<BossDamageDialogCondition>().Set("_condition", Entry(typeof(BossDamageDialogCondition)))
+                    .Set("_bossSheets", Wiring.AllAssets().OfType<BossDamageDialogCondition>().First().Get("_bossSheets")),
+                UnityEngine.ScriptableObject.CreateInstance<SharedAttackDialogCondition>().Set("_conditions", sharedEntries),
+            };
+            foreach (SavableDialogCondition condition in conditions)
+                condition.Set("_unitsData", Shared<UnitsTrackedData>()).Set("_flow", Shared<TacticMapFlowManager>()).Set("_playerParty", player.Host.Scene.Assets.PlayerUnits);
+            player.Do("attack Marco > Tani Oh 7");
+            Assert.All(conditions, c => Assert.False(c.Evaluate()));
+            player.Do("attack Marco > Tani Oh 1", "attack Eri > Tani Oh 1");
+            Assert.All(conditions, c => Assert.False(c.Evaluate())); // 1 and 1 since the check: Marco's 7 is not counted again
+            player.Do("attack Eri > Tani Oh 8");
+            Assert.All(conditions, c => Assert.True(c.Evaluate()));
+        }
+
+        [Fact]
         public void ReactionsGoByTier_DeathAndSyncBeforeTheGeneralOne_MargaretLast()
         {
             Session player = ToMission();

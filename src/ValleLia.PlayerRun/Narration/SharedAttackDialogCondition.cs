@@ -224,7 +224,10 @@ namespace Rentetor.ValleLia.PlayerRun.Narration
                             Owner = entry.overrideSpeaker && entry.speaker.IsNotNull() ? entry.speaker : playerUnit.Sheet;
                         }
                     }
-                    attackDatas.AddRange(turnDatasCurrent);
+                    UnitAttackTurnData filtered = new UnitAttackTurnData { unit = turnDatasCurrent[0].unit, turn = turnDatasCurrent[0].turn };
+                    filtered.attacks.AddRange(attacks);
+                    filtered.enemiesHitDistinct.AddRange(turnDatasCurrent[0].enemiesHitDistinct.FindAll(target => attacks.Exists(a => a.damages.Exists(d => d.target == target))));
+                    attackDatas.Add(filtered);
                 }
             }
 

@@ -65,6 +65,7 @@ namespace Rentetor.ValleLia.PlayerRun.Narration
 			}
 			
 			_skipping = false;
+			Register(toggle: false);
 			if(_skipTime.IsNotNull())
 			{
 				_skipTime.NormalMode();

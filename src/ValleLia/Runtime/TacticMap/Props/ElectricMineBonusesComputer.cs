@@ -15,7 +15,7 @@ namespace Rentetor.ValleLia.TacticMap.Props
         public void RestoreBonuses()
         {
             _mines.Clear();
-            using (_flow.TacticMap.PoolPropModules(out List<LandMine> mines))
+            using (_flow.TacticMap.PoolPropModules(out List<ElectricMine> mines))
             {
                 _mines.AddRange(mines);
             }

@@ -167,6 +167,9 @@ internal class OutpostController : StateController
 
     private void OnSell()
     {
+        var reward = _saleEntry.Object.ModReward;
+        _purse.AddCoins(_saleEntry.Object.Price);
+        _playerParty.RemoveWeaponMod(reward.Owner, reward.BaseWeaponData.slotId, reward.BaseWeaponMod);
         SetPurse();
         _sellableEntries.Remove(_saleEntry.Object);
         _saleEntry.SetObject(null);

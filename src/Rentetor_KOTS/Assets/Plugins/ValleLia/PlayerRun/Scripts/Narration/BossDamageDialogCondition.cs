@@ -171,7 +171,9 @@ namespace Rentetor.ValleLia.PlayerRun.Narration
 					if (isSync == false && Owner.IsNull())
 						Owner = instance.Sheet;
 
-					attackDatas.AddRange(attacks);
+					UnitAttackTurnData filtered = new UnitAttackTurnData { unit = attacks[0].unit, turn = attacks[0].turn };
+					filtered.attacks.AddRange(unitAttackDatas);
+					attackDatas.Add(filtered);
 				}
 			}
 
