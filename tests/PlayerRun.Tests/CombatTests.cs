@@ -220,8 +220,9 @@ namespace PlayerRun.Tests
             var player = new Session();
             player.Do("press NewGame", "press Join", "pick Characters 1", "press Join", "press Start", "pick Ways 0", "press Go", "press Unblock all", "press 1Boss", "press Start");
             object Entry(System.Type owner) => System.Activator.CreateInstance(owner.GetNestedType("SEntry", System.Reflection.BindingFlags.NonPublic)); // a single attack's damage of 8
-            var sharedEntries = (System.Collections.IList)System.Activator.CreateInstance(typeof(List<>).MakeGenericType(Entry(typeof(SharedAttackDialogCondition)).GetType()));
-            sharedEntries.Add(Entry(typeof(SharedAttackDialogCondition)));
+            object sharedEntry = Entry(typeof(SharedAttackDialogCondition));
+            var sharedEntries = (System.Collections.IList)System.Activator.CreateInstance(typeof(List<>).MakeGenericType(sharedEntry.GetType()));
+            sharedEntries.Add(sharedEntry);
             var conditions = new SavableDialogCondition[]
             {
                 UnityEngine.ScriptableObject.CreateInstance<BossDamageDialogCondition>().Set("_condition", Entry(typeof(BossDamageDialogCondition)))
